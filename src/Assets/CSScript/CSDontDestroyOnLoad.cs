@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CSDontDestroyOnLoad : MonoBehaviour {
+	
+	private void Awake ()
+	{
+		DontDestroyOnLoad(this);
+	}
+}

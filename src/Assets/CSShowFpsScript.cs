@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CSShowFpsScript : MonoBehaviour
+{
+    public UILabel m_Label;
+}

@@ -1,0 +1,6 @@
+public class CSRandomRange
+{
+    public int m_Max;
+
+    public int m_Min;
+}

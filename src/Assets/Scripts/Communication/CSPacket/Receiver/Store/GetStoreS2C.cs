@@ -1,0 +1,65 @@
+using System;
+using System.Collections;
+using UnityEngine;
+using CSRespondData;
+
+public class GetStoreS2C : CSCommunication.Receiver
+{
+	static public event Action<int, StoreData> onRespond;
+
+	public override void Parse(Hashtable param)
+	{
+		string key = CSSharedData.RES;
+		if (!param.ContainsKey(key))
+		{
+			Debug.LogWarning("packet key: " + key + " is not exist!");
+			
+			if (onRespond != null)
+				onRespond(-1, null);
+			return;
+		}
+		int NetResult = int.Parse(param[key].ToString());
+		
+		StoreData storeData = new StoreData();
+
+		key = CSSharedData.COMMODITY_LIST;
+		if (param.ContainsKey(key))
+		{
+
+            int index = 0;
+			foreach (ArrayList table in param[key] as ArrayList)
+			{
+                index++;
+				if (table.Count == 0)
+				{
+					continue;
+				}
+                StoreItem item = new StoreItem();
+                item.index = index-1;
+				item.buyFlag = int.Parse(table[0].ToString());
+                item.itemID = table[1].ToString();
+				item.itemAmount = int.Parse(table[2].ToString());
+                item.itemCost = int.Parse(table[3].ToString());
+                item.coinType = int.Parse(table[4].ToString());
+
+                storeData.commodity_list.Add(item);
+			}
+		}
+		else
+		{
+			Debug.LogWarning("packet key: " + key + " is not exist!");
+		}
+        key = CSSharedData.REFRESH_TIMES;
+        if (param.ContainsKey(key))
+        {
+            storeData.refresh_times = int.Parse(param[key].ToString());
+        }
+        else
+        {
+            Debug.LogWarning("packet key: " + key + " is not exist!");
+        }
+		
+		if (onRespond != null)
+            onRespond(NetResult, storeData);
+	}
+};

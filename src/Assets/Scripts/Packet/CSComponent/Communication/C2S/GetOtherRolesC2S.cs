@@ -1,0 +1,13 @@
+public class GetOtherRolesC2S : CSCommunication.Sender {
+    public static void Send(System.Collections.Hashtable pseudo = null) {
+        if(null == pseudo) {
+            System.Collections.Hashtable ht = new System.Collections.Hashtable();
+
+            CSCommunication.SendPacket(typeof(GetOtherRolesC2S).Name, ht, true);
+        }
+        else {
+            var dummyS2C = new GetOtherRolesS2C();
+            dummyS2C.Parse(pseudo);
+        }
+    }
+}

@@ -1,0 +1,976 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public partial class CSDatabase
+{
+	public List<CSDatabase.ItemInfo> GetItemOfBlueprintByMaterial(string materialId)
+	{
+		List<CSDatabase.ItemInfo> list = new List<CSDatabase.ItemInfo>();
+		if (!string.IsNullOrEmpty(materialId))
+		{
+			foreach (CSDatabase.ItemInfo current in this.m_itemTable.Values)
+			{
+				if (current.m_BlueprintEquip != null)
+				{
+					List<string> material = current.m_BlueprintEquip.m_material;
+					foreach (string current2 in material)
+					{
+						if (current2 == materialId)
+						{
+							list.Add(current);
+						}
+					}
+				}
+			}
+		}
+		return list;
+	}
+
+	public List<CSDatabase.ItemInfo> GetItemOfBuffProperty()
+	{
+		List<CSDatabase.ItemInfo> list = new List<CSDatabase.ItemInfo>();
+		using (CSDatabase.ItemTable.Enumerator enumerator = this.m_itemTable.GetEnumerator())
+		{
+			while (enumerator.MoveNext())
+			{
+				KeyValuePair<string, CSDatabase.ItemInfo> current = enumerator.Current;
+				if (current.Value.m_BuffProperty.Count > 0)
+				{
+					list.Add(current.Value);
+				}
+			}
+		}
+		return list;
+	}
+
+	public List<CSDatabase.ItemInfo> GetItemListByItemEffectCode(CSDatabase.ItemEffectCode itemEffectCode)
+	{
+		List<CSDatabase.ItemInfo> list = new List<CSDatabase.ItemInfo>();
+		foreach (KeyValuePair<string, CSDatabase.ItemInfo> current in this.m_itemTable)
+		{
+			if (current.Value.m_effectCode == itemEffectCode)
+			{
+				list.Add(current.Value);
+			}
+		}
+		return list;
+	}
+
+	public CSDatabase.ItemInfo GetApIem()
+	{
+		foreach (KeyValuePair<string, CSDatabase.ItemInfo> current in this.m_itemTable)
+		{
+			if (current.Value.m_effectCode == CSDatabase.ItemEffectCode.Activity && current.Value.Amount > 0)
+			{
+				return current.Value;
+			}
+		}
+		foreach (KeyValuePair<string, CSDatabase.ItemInfo> current2 in this.m_itemTable)
+		{
+			if (current2.Value.m_effectCode == CSDatabase.ItemEffectCode.Activity)
+			{
+				return current2.Value;
+			}
+		}
+		return null;
+	}
+
+	public void ClearItemData()
+	{
+		using (CSDatabase.ItemTable.Enumerator enumerator = this.m_itemTable.GetEnumerator())
+		{
+			while (enumerator.MoveNext())
+			{
+				enumerator.Current.Value.Amount = 0;
+			}
+		}
+	}
+
+	public CSDatabase.ItemInfo GetPassTicket()
+	{
+		using (CSDatabase.ItemTable.Enumerator enumerator = this.m_itemTable.GetEnumerator())
+		{
+			while (enumerator.MoveNext())
+			{
+				KeyValuePair<string, CSDatabase.ItemInfo> current = enumerator.Current;
+				if (current.Value.m_effectCode == CSDatabase.ItemEffectCode.PassTicket)
+				{
+					return current.Value;
+				}
+			}
+		}
+		return null;
+	}
+
+	private void LoadItemInfoData()
+	{
+		string text = this.LoadTextData("item_info", string.Empty, true);
+		ArrayList _itemTable = new ArrayList();
+		this.ParseTextData(text, delegate(string[] fields)
+		{
+			if (fields.Length < 8)
+			{
+				UnityEngine.Debug.Log("There are not enough fields in item_info");
+			}
+			else
+			{
+				CSDatabase.ItemInfo itemInfo = new CSDatabase.ItemInfo();
+				itemInfo.m_id = fields[0];
+				itemInfo.m_name = CSLocalization.Get(fields[1]);
+				itemInfo.m_description = CSLocalization.Get(fields[2]);
+				Hashtable hashtable = (Hashtable)MiniJSON.jsonDecode(fields[3]);
+				foreach (DictionaryEntry dictionaryEntry in hashtable)
+				{
+					string text2 = dictionaryEntry.Key.ToString();
+					if (text2 != "LV")
+					{
+						itemInfo.m_effectCode = (CSDatabase.ItemEffectCode)int.Parse(text2);
+						if (itemInfo.m_effectCode == CSDatabase.ItemEffectCode.Components)
+						{
+							itemInfo.m_attrValue = new CSDatabase.AttrValue();
+							Hashtable hashtable2 = (Hashtable)dictionaryEntry.Value;
+							foreach (DictionaryEntry dictionaryEntry2 in hashtable2)
+							{
+								itemInfo.m_attrValue.m_key = int.Parse(dictionaryEntry2.Key.ToString());
+								itemInfo.m_attrValue.m_value = int.Parse(dictionaryEntry2.Value.ToString());
+							}
+							break;
+						}
+						if (itemInfo.m_effectCode == CSDatabase.ItemEffectCode.Blueprint)
+						{
+							itemInfo.m_BlueprintEquip = new CSDatabase.ItemInfo.BlueprintEquip();
+							Hashtable hashtable3 = (Hashtable)dictionaryEntry.Value;
+							if (hashtable3.ContainsKey("id"))
+							{
+								itemInfo.m_BlueprintEquip.m_id = hashtable3["id"].ToString();
+							}
+							if (hashtable3.ContainsKey("slot"))
+							{
+								ArrayList arrayList = (ArrayList)hashtable3["slot"];
+								for (int i = 0; i < arrayList.Count; i++)
+								{
+									itemInfo.m_BlueprintEquip.m_material.Add(arrayList[i].ToString());
+								}
+							}
+							if (hashtable3.ContainsKey("gcoin"))
+							{
+								itemInfo.m_BlueprintEquip.m_gcoin = int.Parse(hashtable3["gcoin"].ToString());
+							}
+							break;
+						}
+						if (itemInfo.m_effectCode == CSDatabase.ItemEffectCode.Fukubukuro)
+						{
+							break;
+						}
+						itemInfo.m_effectValue = int.Parse(dictionaryEntry.Value.ToString());
+						break;
+					}
+					else
+					{
+						itemInfo.m_lv = int.Parse(dictionaryEntry.Value.ToString());
+					}
+				}
+				itemInfo.m_buyPrice = new List<int>();
+				Hashtable hashtable4 = (Hashtable)MiniJSON.jsonDecode(fields[4]);
+				foreach (DictionaryEntry dictionaryEntry3 in hashtable4)
+				{
+					itemInfo.m_buyPrice.Add(int.Parse(dictionaryEntry3.Value.ToString()));
+				}
+				itemInfo.m_sellPrice = int.Parse(fields[5]);
+				itemInfo.m_icon = fields[6];
+				if (itemInfo.m_icon == null || itemInfo.m_icon == string.Empty)
+				{
+					UnityEngine.Debug.Log("Item " + itemInfo.m_id + " icon is null");
+				}
+				itemInfo.Quality = int.Parse(fields[7]);
+				if (fields.Length > 8)
+				{
+					itemInfo.m_fromWhere = fields[8];
+				}
+				if (fields.Length > 9 && !string.IsNullOrEmpty(fields[9]))
+				{
+					ArrayList arrayList2 = (ArrayList)MiniJSON.jsonDecode(fields[9]);
+					foreach (ArrayList arrayList3 in arrayList2)
+					{
+						List<int> list = new List<int>();
+						foreach (object current in arrayList3)
+						{
+							list.Add(int.Parse(current.ToString()));
+						}
+						itemInfo.m_BuffProperty.Add(list);
+					}
+				}
+				_itemTable.Add(itemInfo);
+			}
+		});
+		_itemTable.Sort(new CSDatabase.SkillDoingComparer());
+		foreach (CSDatabase.ItemInfo current in _itemTable)
+		{
+			if (this.m_itemTable.ContainsKey(current.m_id))
+			{
+				this.m_itemTable[current.m_id] = current;
+			}
+			else
+			{
+				this.m_itemTable.Add(current.m_id, current);
+			}
+		}
+		if (this.m_itemTable.Count == 0)
+		{
+			if (CSTalkingData.s_instance != null)
+			{
+				CSTalkingData.s_instance.OnEvent("\u8cc7\u6599\u932f\u8aa4", "txt", "item_info");
+			}
+			UnityEngine.Debug.LogWarning("\u8cc7\u6599\u932f\u8aa4txt item_info");
+			CSDatabase.s_IsDataError = true;
+		}
+	}
+
+	public void SetLogisticsOwn(CSRespondData.Equip equip)
+	{
+		CSDatabase.LogisticsInfo logisticsInfoById = this.GetLogisticsInfoById(equip.id);
+		if (logisticsInfoById != null)
+		{
+			logisticsInfoById.Set(equip);
+			logisticsInfoById.Amount = 1;
+			if (!this.m_logisticsOwn.ContainsKey(logisticsInfoById.m_id))
+			{
+				this.m_logisticsOwn.Add(logisticsInfoById.m_id, logisticsInfoById);
+			}
+			else
+			{
+				this.m_logisticsOwn[logisticsInfoById.m_id] = logisticsInfoById;
+			}
+		}
+		else
+		{
+			UnityEngine.Debug.Log(equip.id + "not found");
+		}
+	}
+
+	public void ClearLogisticsOwn()
+	{
+		this.m_logisticsOwn.Clear();
+	}
+
+	public void ClearLogisticsDatabase()
+	{
+		using (CSDatabase.LogisticsDatabase.Enumerator enumerator = this.m_logisticsDatabase.GetEnumerator())
+		{
+			while (enumerator.MoveNext())
+			{
+				KeyValuePair<CSDatabase.LogisticsType, CSDatabase.LogisticsTable> current = enumerator.Current;
+				using (CSDatabase.LogisticsTable.Enumerator enumerator2 = current.Value.GetEnumerator())
+				{
+					while (enumerator2.MoveNext())
+					{
+						KeyValuePair<string, CSDatabase.LogisticsInfo> current2 = enumerator2.Current;
+						current2.Value.m_lv = 0;
+						current2.Value.Quality = 1;
+						current2.Value.m_currentOwn = false;
+						current2.Value.Amount = 0;
+						current2.Value.Slot.Clear();
+						for (int i = 0; i < 6; i++)
+						{
+							current2.Value.Slot.Add(string.Empty);
+						}
+						current2.Value.m_prop.Clear();
+					}
+				}
+			}
+		}
+	}
+
+	public bool CheckStarUp(CSDatabase.LogisticsInfo logisticsInfo)
+	{
+		if (logisticsInfo.m_lv < CSGlobalScript.s_MaxStarCount)
+		{
+			CSDatabase.FragmentInfo fragmentInfoById = this.GetFragmentInfoById(logisticsInfo.m_CombineFrom);
+			if (fragmentInfoById == null)
+			{
+				return false;
+			}
+			int num = 1;
+			num = ((!logisticsInfo.m_currentOwn) ? fragmentInfoById.m_condition[0] : fragmentInfoById.m_condition[logisticsInfo.m_lv]);
+			if (logisticsInfo.m_lv >= fragmentInfoById.m_starMaxLv)
+			{
+				return false;
+			}
+			if (fragmentInfoById.Amount >= num)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	public float CalculateLogisticsValue(CSDatabase.LogisticsInfo _LogisticsInfo)
+	{
+		float result = 0f;
+		if (_LogisticsInfo != null)
+		{
+			int num = _LogisticsInfo.m_lv - 1;
+			if (num < _LogisticsInfo.m_levelAddition.Count)
+			{
+				if (num < 0)
+				{
+					num = 0;
+				}
+				if (_LogisticsInfo.m_levelAddition[num].Count > 0)
+				{
+					result = _LogisticsInfo.m_levelAddition[num][0];
+				}
+			}
+		}
+		return result;
+	}
+
+	private void CreateLogisticsDatabase()
+	{
+		if (!this.m_logisticsDatabase.ContainsKey(CSDatabase.LogisticsType.Trainer))
+		{
+			this.m_logisticsDatabase.Add(CSDatabase.LogisticsType.Trainer, new CSDatabase.LogisticsTable());
+		}
+		if (!this.m_logisticsDatabase.ContainsKey(CSDatabase.LogisticsType.ProtectionStaff))
+		{
+			this.m_logisticsDatabase.Add(CSDatabase.LogisticsType.ProtectionStaff, new CSDatabase.LogisticsTable());
+		}
+		if (!this.m_logisticsDatabase.ContainsKey(CSDatabase.LogisticsType.Cheerleading))
+		{
+			this.m_logisticsDatabase.Add(CSDatabase.LogisticsType.Cheerleading, new CSDatabase.LogisticsTable());
+		}
+		if (!this.m_logisticsDatabase.ContainsKey(CSDatabase.LogisticsType.FoldingStool))
+		{
+			this.m_logisticsDatabase.Add(CSDatabase.LogisticsType.FoldingStool, new CSDatabase.LogisticsTable());
+		}
+		if (!this.m_logisticsDatabase.ContainsKey(CSDatabase.LogisticsType.Mouthguard))
+		{
+			this.m_logisticsDatabase.Add(CSDatabase.LogisticsType.Mouthguard, new CSDatabase.LogisticsTable());
+		}
+	}
+
+	public CSDatabase.LogisticsInfo GetLogisticsInfoById(string id)
+	{
+		if (!string.IsNullOrEmpty(id))
+		{
+			foreach (CSDatabase.LogisticsTable current in this.m_logisticsDatabase.Values)
+			{
+				if (current.ContainsKey(id))
+				{
+					return current[id];
+				}
+			}
+		}
+		return null;
+	}
+
+	public CSDatabase.LogisticsDatabase GetLogisticsTable()
+	{
+		return this.m_logisticsDatabase;
+	}
+
+	public CSDatabase.LogisticsInfo GetLogisticsOwn(string id)
+	{
+		if (!this.m_logisticsOwn.ContainsKey(id))
+		{
+			return null;
+		}
+		return this.m_logisticsOwn[id];
+	}
+
+	public CSDatabase.LogisticsOwn GetLogisticsInfoOwn()
+	{
+		if (this.m_logisticsOwn.Count == 0)
+		{
+			return null;
+		}
+		return this.m_logisticsOwn;
+	}
+
+	public CSDatabase.LogisticsTable GetLogisticsTableByType(CSDatabase.LogisticsType logisticsType)
+	{
+		if (this.m_logisticsDatabase.ContainsKey(logisticsType))
+		{
+			return this.m_logisticsDatabase[logisticsType];
+		}
+		return null;
+	}
+
+	public CSDatabase.LogisticsType GetLogisticsTypeById(string id)
+	{
+		if (!string.IsNullOrEmpty(id))
+		{
+			if (id != "0")
+			{
+				string prefix = id.Substring(0, 4);
+				if (prefix != null)
+				{
+					if (!(prefix == "0401"))
+					{
+						if (!(prefix == "0402"))
+						{
+							if (!(prefix == "0403"))
+							{
+								if (!(prefix == "0404"))
+								{
+									if (prefix == "0405")
+									{
+										return CSDatabase.LogisticsType.FoldingStool;
+									}
+								}
+								else
+								{
+									return CSDatabase.LogisticsType.Mouthguard;
+								}
+							}
+							else
+							{
+								return CSDatabase.LogisticsType.Cheerleading;
+							}
+						}
+						else
+						{
+							return CSDatabase.LogisticsType.ProtectionStaff;
+						}
+					}
+					else
+					{
+						return CSDatabase.LogisticsType.Trainer;
+					}
+				}
+			}
+		}
+		return CSDatabase.LogisticsType.None;
+	}
+
+	public void LoadLogisticsInfoData()
+	{
+		string text = this.LoadTextData("equip_info", string.Empty, true);
+		this.ParseTextData(text, delegate(string[] fields)
+		{
+			if (fields.Length < 15)
+			{
+				this.m_LoadEquipInfoSuccess = false;
+				UnityEngine.Debug.Log("There are not enough fields in equip_info");
+			}
+			else
+			{
+				CSDatabase.LogisticsInfo logisticsInfo = new CSDatabase.LogisticsInfo();
+				string text2 = fields[0];
+				if (text2[0] == '-')
+				{
+					logisticsInfo.m_id = text2.Substring(1);
+					logisticsInfo.m_dontOpen = true;
+				}
+				else
+				{
+					logisticsInfo.m_id = text2;
+					logisticsInfo.m_dontOpen = false;
+				}
+				if (!(text2.Substring(0, 2) != "04"))
+				{
+					logisticsInfo.m_name = CSLocalization.Get(fields[1]);
+					logisticsInfo.m_levelAddition = new List<List<float>>();
+					for (int i = 2; i <= 6; i++)
+					{
+						List<float> list = new List<float>();
+						ArrayList arrayList = (ArrayList)MiniJSON.jsonDecode(fields[i]);
+						foreach (object current in arrayList)
+						{
+							list.Add(float.Parse(current.ToString()));
+						}
+						logisticsInfo.m_levelAddition.Add(list);
+					}
+					logisticsInfo.m_sellPrice = int.Parse(fields[7]);
+					logisticsInfo.m_buyPrice = new List<int>();
+					Hashtable hashtable = (Hashtable)MiniJSON.jsonDecode(fields[8]);
+					foreach (DictionaryEntry dictionaryEntry in hashtable)
+					{
+						logisticsInfo.m_buyPrice.Add(int.Parse(dictionaryEntry.Value.ToString()));
+					}
+					logisticsInfo.m_description = CSLocalization.Get(fields[9]);
+					logisticsInfo.m_equippedLevel = int.Parse(fields[10]);
+					logisticsInfo.m_suitId = fields[11];
+					logisticsInfo.m_icon = fields[12];
+					logisticsInfo.m_model = fields[13];
+					logisticsInfo.Quality = int.Parse(fields[14]);
+					if (fields.Length > 31)
+					{
+						logisticsInfo.m_fromWhere = fields[31];
+					}
+					logisticsInfo.m_type = this.GetLogisticsTypeById(logisticsInfo.m_id);
+					if (fields.Length > 33)
+					{
+						logisticsInfo.m_ToFragmentAmount = int.Parse(fields[33]);
+					}
+					if (this.m_logisticsDatabase.ContainsKey(logisticsInfo.m_type))
+					{
+						this.m_LoadLogisticsInfoSuccess = true;
+						this.m_logisticsDatabase[logisticsInfo.m_type].Add(logisticsInfo.m_id, logisticsInfo);
+					}
+					else
+					{
+						this.m_LoadLogisticsInfoSuccess = false;
+						UnityEngine.Debug.Log(string.Concat(new object[]
+						{
+							"(id:",
+							logisticsInfo.m_id,
+							" name:",
+							logisticsInfo.m_name,
+							")",
+							logisticsInfo.m_type,
+							"'s inventory table doesn't exist!"
+						}));
+					}
+				}
+			}
+		});
+		foreach (KeyValuePair<CSDatabase.LogisticsType, CSDatabase.LogisticsTable> current in this.m_logisticsDatabase)
+		{
+			if (current.Value.Count == 0)
+			{
+				if (CSTalkingData.s_instance != null)
+				{
+					CSTalkingData.s_instance.OnEvent("\u8cc7\u6599\u932f\u8aa4", "txt", "equip_info - logistics");
+				}
+				UnityEngine.Debug.LogWarning("\u8cc7\u6599\u932f\u8aa4txt equip_info-logistics");
+				CSDatabase.s_IsDataError = true;
+				return;
+			}
+		}
+	}
+
+	public string GetLogisticDescription(CSDatabase.LogisticsInfo info)
+	{
+		if (info == null)
+		{
+			return string.Empty;
+		}
+		CSDatabase.LogisticsType logisticsTypeById = this.GetLogisticsTypeById(info.m_id);
+		if (logisticsTypeById == CSDatabase.LogisticsType.None)
+		{
+			return string.Empty;
+		}
+		string text = string.Empty;
+		switch (logisticsTypeById)
+		{
+		case CSDatabase.LogisticsType.Trainer:
+			text = Localization.Get("BoxHallAddExpWhenWin");
+			break;
+		case CSDatabase.LogisticsType.ProtectionStaff:
+			text = Localization.Get("FallenTimeReduce");
+			break;
+		case CSDatabase.LogisticsType.Cheerleading:
+			text = Localization.Get("BoxerExpAdd");
+			break;
+		case CSDatabase.LogisticsType.Mouthguard:
+			text = Localization.Get("ReduceEnemySuperAttack");
+			break;
+		case CSDatabase.LogisticsType.FoldingStool:
+			text = Localization.Get("RecoverResistPointAfterTurn");
+			break;
+		}
+		int num = info.m_lv - 1;
+		float num2 = 0f;
+		if (num < info.m_levelAddition.Count)
+		{
+			if (num < 0)
+			{
+				num = 0;
+			}
+			if (info.m_levelAddition[num].Count > 0)
+			{
+				num2 = info.m_levelAddition[num][0];
+			}
+		}
+		return text.Replace("##", num2.ToString());
+	}
+
+	private void LoadMessageInfoData()
+	{
+		string text = this.LoadTextData("message_info", "UrlFile", true);
+		UnityEngine.Debug.LogWarning("message_info DATA " + text);
+		if (!PlayerPrefs.HasKey("b"))
+		{
+			PlayerPrefs.SetString("b", text);
+		}
+		else
+		{
+			text = PlayerPrefs.GetString("b");
+		}
+		this.ParseTextData(text, delegate(string[] fields)
+		{
+			CSDatabase.MessageInfo messageInfo = new CSDatabase.MessageInfo();
+			messageInfo.m_id = fields[0];
+			messageInfo.m_type = (CSDatabase.MessageInfoType)int.Parse(fields[1]);
+			messageInfo.m_content = CSLocalization.Get(fields[2]);
+			if (fields.Length > 3)
+			{
+				messageInfo.m_picture = fields[3];
+			}
+			if (!this.m_messageTable.ContainsKey(messageInfo.m_type))
+			{
+				this.m_messageTable.Add(messageInfo.m_type, new Dictionary<string, CSDatabase.MessageInfo>());
+			}
+			if (messageInfo.m_type == CSDatabase.MessageInfoType.Loading && string.IsNullOrEmpty(messageInfo.m_picture))
+			{
+				UnityEngine.Debug.LogWarning("message_info " + messageInfo.m_id + " pic is null");
+			}
+			else
+			{
+				if (this.m_messageTable[messageInfo.m_type].ContainsKey(messageInfo.m_id))
+				{
+					this.m_messageTable[messageInfo.m_type][messageInfo.m_id] = messageInfo;
+				}
+				else
+				{
+					this.m_messageTable[messageInfo.m_type].Add(messageInfo.m_id, messageInfo);
+				}
+			}
+		});
+	}
+
+	public CSDatabase.MessageTable GetMessageTable()
+	{
+		if (this.m_messageTable != null)
+		{
+			return this.m_messageTable;
+		}
+		return null;
+	}
+
+	public CSDatabase.MessageInfo GetMessageInfoById(CSDatabase.MessageInfoType type, string id)
+	{
+		if (!this.m_messageTable.ContainsKey(type))
+		{
+			return null;
+		}
+		if (!this.m_messageTable[type].ContainsKey(id))
+		{
+			return null;
+		}
+		return this.m_messageTable[type][id];
+	}
+
+	public CSDatabase.MessageInfo GetRandomMessageInfo(CSDatabase.MessageInfoType type)
+	{
+		if (!this.m_messageTable.ContainsKey(type))
+		{
+			return null;
+		}
+		Dictionary<string, CSDatabase.MessageInfo> dictionary = this.m_messageTable[type];
+		int num = 0;
+		int num2 = UnityEngine.Random.Range(0, dictionary.Count);
+		foreach (KeyValuePair<string, CSDatabase.MessageInfo> current in dictionary)
+		{
+			if (num == num2)
+			{
+				return current.Value;
+			}
+			num++;
+		}
+		return null;
+	}
+
+	public void ClearMission()
+	{
+		using (CSDatabase.MissionTable.Enumerator enumerator = this.m_MissionTable.GetEnumerator())
+		{
+			while (enumerator.MoveNext())
+			{
+				KeyValuePair<string, CSDatabase.MissionInfo> current = enumerator.Current;
+				current.Value.m_State = CSDatabase.MissionState.Doing;
+				current.Value.m_finishAmount = 0;
+			}
+		}
+	}
+
+	public CSDatabase.MissionTable GetMissionTable()
+	{
+		return this.m_MissionTable;
+	}
+
+	public ArrayList GetMissionByCycleType(CSDatabase.MissionCycleType Type)
+	{
+		ArrayList arrayList = new ArrayList();
+		using (CSDatabase.MissionTable.Enumerator enumerator = this.m_MissionTable.GetEnumerator())
+		{
+			while (enumerator.MoveNext())
+			{
+				KeyValuePair<string, CSDatabase.MissionInfo> current = enumerator.Current;
+				if (current.Value.m_cycle == Type)
+				{
+					arrayList.Add(current.Value);
+				}
+			}
+		}
+		return arrayList;
+	}
+
+	public ArrayList GetMissionByType(CSDatabase.MissionType Type)
+	{
+		ArrayList arrayList = new ArrayList();
+		using (CSDatabase.MissionTable.Enumerator enumerator = this.m_MissionTable.GetEnumerator())
+		{
+			while (enumerator.MoveNext())
+			{
+				KeyValuePair<string, CSDatabase.MissionInfo> current = enumerator.Current;
+				if (current.Value.m_targetType == Type)
+				{
+					arrayList.Add(current.Value);
+				}
+			}
+		}
+		return arrayList;
+	}
+
+	public CSDatabase.MissionInfo GetMissionInfoById(string id)
+	{
+		if (this.m_MissionTable.ContainsKey(id))
+		{
+			return this.m_MissionTable[id];
+		}
+		return null;
+	}
+
+	public CSDatabase.MissionInfo GetMissionInfoByTargetId(int targetId)
+	{
+		using (CSDatabase.MissionTable.Enumerator enumerator = this.m_MissionTable.GetEnumerator())
+		{
+			while (enumerator.MoveNext())
+			{
+				KeyValuePair<string, CSDatabase.MissionInfo> current = enumerator.Current;
+				if (current.Value.m_targetId == targetId)
+				{
+					return current.Value;
+				}
+			}
+		}
+		return null;
+	}
+
+	public CSDatabase.MissionInfo GetMissionInfo(CSDatabase.MissionType type, int target)
+	{
+		using (CSDatabase.MissionTable.Enumerator enumerator = this.m_MissionTable.GetEnumerator())
+		{
+			while (enumerator.MoveNext())
+			{
+				KeyValuePair<string, CSDatabase.MissionInfo> current = enumerator.Current;
+				if (current.Value.m_targetType == type && current.Value.m_targetId == target)
+				{
+					return current.Value;
+				}
+			}
+		}
+		return null;
+	}
+
+	public bool IsMissionFinish()
+	{
+		using (CSDatabase.MissionTable.Enumerator enumerator = this.m_MissionTable.GetEnumerator())
+		{
+			while (enumerator.MoveNext())
+			{
+				KeyValuePair<string, CSDatabase.MissionInfo> current = enumerator.Current;
+				if (current.Value.m_State == CSDatabase.MissionState.Finish)
+				{
+					if (current.Value.m_cycle != CSDatabase.MissionCycleType.Daily || !CSDatabase.instance.GetLockResult(CSDatabase.LockType.MissionDaily, false))
+					{
+						if (current.Value.m_cycle != CSDatabase.MissionCycleType.Mission || !CSDatabase.instance.GetLockResult(CSDatabase.LockType.EquipGloves, false))
+						{
+							return true;
+						}
+					}
+				}
+			}
+		}
+		return false;
+	}
+
+	public bool IsMissionFinish(CSDatabase.MissionCycleType Type)
+	{
+		bool result;
+		using (CSDatabase.MissionTable.Enumerator enumerator = this.m_MissionTable.GetEnumerator())
+		{
+			while (enumerator.MoveNext())
+			{
+				KeyValuePair<string, CSDatabase.MissionInfo> current = enumerator.Current;
+				if (current.Value.m_cycle == Type && current.Value.m_State == CSDatabase.MissionState.Finish)
+				{
+					if (Type != CSDatabase.MissionCycleType.Daily || !CSDatabase.instance.GetLockResult(CSDatabase.LockType.MissionDaily, false))
+					{
+						if (Type != CSDatabase.MissionCycleType.Mission || !CSDatabase.instance.GetLockResult(CSDatabase.LockType.EquipGloves, false))
+						{
+							result = true;
+							return result;
+						}
+					}
+				}
+			}
+		}
+		result = false;
+		return result;
+	}
+
+	public CSDatabase.MissionInfo SetMissionData(string ID, int State, int Times)
+	{
+		CSDatabase.MissionInfo missionInfoById = this.GetMissionInfoById(ID);
+		if (missionInfoById != null)
+		{
+			missionInfoById.m_State = (CSDatabase.MissionState)State;
+			missionInfoById.m_finishAmount = Times;
+		}
+		else
+		{
+			UnityEngine.Debug.Log("cannot found mission id " + ID);
+		}
+		return missionInfoById;
+	}
+
+	public void SetMissionState(string ID, int State)
+	{
+		CSDatabase.MissionInfo missionInfoById = this.GetMissionInfoById(ID);
+		if (missionInfoById != null)
+		{
+			missionInfoById.m_State = (CSDatabase.MissionState)State;
+		}
+		else
+		{
+			UnityEngine.Debug.Log("cannot found mission id " + ID);
+		}
+	}
+
+	private void LoadMissionData()
+	{
+		string text = this.LoadTextData("mission_info", string.Empty, true);
+		this.ParseTextData(text, delegate(string[] fields)
+		{
+			CSDatabase.MissionInfo missionInfo = new CSDatabase.MissionInfo();
+			missionInfo.m_id = CSCommonFunctionScript.GetStringData(fields, 0);
+			missionInfo.m_name = CSLocalization.Get(CSCommonFunctionScript.GetStringData(fields, 1));
+			missionInfo.m_description = CSLocalization.Get(CSCommonFunctionScript.GetStringData(fields, 2));
+			missionInfo.m_cycle = (CSDatabase.MissionCycleType)CSCommonFunctionScript.GetIntData(fields, 3, string.Empty);
+			missionInfo.m_targetType = (CSDatabase.MissionType)CSCommonFunctionScript.GetIntData(fields, 4, string.Empty);
+			if (fields[5] == string.Empty)
+			{
+				missionInfo.m_targetId = 0;
+			}
+			else
+			{
+				missionInfo.m_targetId = CSCommonFunctionScript.GetIntData(fields, 5, string.Empty);
+			}
+			missionInfo.m_targetAmount = CSCommonFunctionScript.GetIntData(fields, 6, string.Empty);
+			missionInfo.m_reward = new List<CSDatabase.RewardInfo>();
+			if (fields[7] != null && fields[7] != string.Empty)
+			{
+				ArrayList arrayList = new ArrayList();
+				Hashtable hashtable = (Hashtable)MiniJSON.jsonDecode(fields[7]);
+				foreach (DictionaryEntry dictionaryEntry in hashtable)
+				{
+					arrayList.Add(this.NewRewardInfo(dictionaryEntry.Key.ToString(), int.Parse(dictionaryEntry.Value.ToString()), string.Empty, 0));
+				}
+				foreach (CSDatabase.RewardInfo rewardInfo in arrayList)
+				{
+					if (rewardInfo.m_ID == "exp")
+					{
+						missionInfo.m_reward.Add(rewardInfo);
+					}
+				}
+				foreach (CSDatabase.RewardInfo rewardInfo2 in arrayList)
+				{
+					if (rewardInfo2.m_ID != "exp")
+					{
+						missionInfo.m_reward.Add(rewardInfo2);
+					}
+				}
+			}
+			missionInfo.m_preProcedureID = CSCommonFunctionScript.GetStringData(fields, 8);
+			this.m_MissionTable.Add(missionInfo.m_id, missionInfo);
+		});
+		this.LoadMissionTypePicData();
+	}
+
+	public CSDatabase.MissionTypePic GetMissionTypePicByMission(CSDatabase.MissionInfo Data)
+	{
+		int targetType = (int)Data.m_targetType;
+		string text = targetType.ToString();
+		if (Data.m_targetType == CSDatabase.MissionType.CollectionEquip)
+		{
+			text = text + "_0" + Data.m_targetId;
+		}
+		if (!this.m_MissionTypePicTable.ContainsKey(text))
+		{
+			return null;
+		}
+		return this.m_MissionTypePicTable[text];
+	}
+
+	private void LoadMissionTypePicData()
+	{
+		string text = this.LoadTextData("mission_typepic", "Local", true);
+		this.ParseTextData(text, delegate(string[] fields)
+		{
+			CSDatabase.MissionTypePic missionTypePic = new CSDatabase.MissionTypePic();
+			missionTypePic.m_Type = CSCommonFunctionScript.GetStringData(fields, 0);
+			missionTypePic.m_Description = CSCommonFunctionScript.GetStringData(fields, 1);
+			missionTypePic.m_Item = CSCommonFunctionScript.GetIntData(fields, 2, string.Empty);
+			missionTypePic.m_PicName = CSCommonFunctionScript.GetStringData(fields, 3);
+			this.m_MissionTypePicTable.Add(missionTypePic.m_Type, missionTypePic);
+		});
+	}
+
+	private void LoadNpcEquipData()
+	{
+		string text = this.LoadTextData("npc_equip", "UrlFile", true);
+		this.ParseTextData(text, delegate(string[] fields)
+		{
+			string text2 = fields[0];
+			if (!string.IsNullOrEmpty(text2))
+			{
+				this.m_NpcEquip_Gloves.Add(text2);
+			}
+			text2 = fields[1];
+			if (!string.IsNullOrEmpty(text2))
+			{
+				this.m_NpcEquip_Shoes.Add(text2);
+			}
+			text2 = fields[2];
+			if (!string.IsNullOrEmpty(text2))
+			{
+				this.m_NpcEquip_Bikini.Add(text2);
+			}
+		});
+	}
+
+	public ArrayList GetNpcEquipRandom()
+	{
+		if (this.m_NpcEquip_Gloves.Count == 0)
+		{
+			this.LoadNpcEquipData();
+		}
+		ArrayList arrayList = new ArrayList();
+		string value = this.m_NpcEquip_Gloves[UnityEngine.Random.Range(0, this.m_NpcEquip_Gloves.Count)];
+		arrayList.Add(value);
+		value = this.m_NpcEquip_Shoes[UnityEngine.Random.Range(0, this.m_NpcEquip_Shoes.Count)];
+		arrayList.Add(value);
+		value = this.m_NpcEquip_Bikini[UnityEngine.Random.Range(0, this.m_NpcEquip_Bikini.Count)];
+		arrayList.Add(value);
+		return arrayList;
+	}
+
+	public CSDatabase.NpcTable GetNpcTable()
+	{
+		return this.m_npcTable;
+	}
+
+	public CSDatabase.NpcInfo GetNpcInfoById(string id)
+	{
+		if (!string.IsNullOrEmpty(id) && this.m_npcTable.ContainsKey(id))
+		{
+			return this.m_npcTable[id];
+		}
+		return null;
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class CSInterfaceSignInRewardGroup : MonoBehaviour
+{
+	public CSInterfaceSignInRewadDay[] m_DayItem;
+
+	public CSInterfaceSignInRewardGroup()
+	{
+	}
+}

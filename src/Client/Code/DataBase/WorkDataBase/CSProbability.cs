@@ -1,0 +1,6 @@
+public class CSProbability
+{
+	public int Attack { get; set; }
+	public int Dodge { get; set; }
+	public int Defense { get; set; }
+}

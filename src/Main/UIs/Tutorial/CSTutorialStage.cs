@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CSTutorialStage : MonoBehaviour {
+    public bool m_IsSaveInEnd = true;
+    public CSTutorial[] m_AllTutorial;
+}

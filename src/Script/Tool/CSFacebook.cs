@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class CSFacebookFriend
+{
+	public string name;
+	public string id;
+}
