@@ -85,27 +85,27 @@ public class CSTryWearing : MonoBehaviour
 		switch(m_InventoryInfo.m_type)
 		{
 		case CSDatabase.InventoryType.Bikini:
-			Rele.m_equipIn[(int)CSDatabase.EquipInType.Bikini] = m_InventoryInfo.m_id;
+			Rele.m_equipIn[(int)CSDatabase.EquipOrder.Bikini] = m_InventoryInfo.m_id;
 			break;
 			
 		case CSDatabase.InventoryType.Gloves:
-			Rele.m_equipIn[(int)CSDatabase.EquipInType.Gloves] = m_InventoryInfo.m_id;
+			Rele.m_equipIn[(int)CSDatabase.EquipOrder.Gloves] = m_InventoryInfo.m_id;
 			break;
 			
 		case CSDatabase.InventoryType.Hair:
-			Rele.m_equipIn[(int)CSDatabase.EquipInType.Hair] = m_InventoryInfo.m_id;
+			Rele.m_equipIn[(int)CSDatabase.EquipOrder.Hair] = m_InventoryInfo.m_id;
 			break;
 			
 		case CSDatabase.InventoryType.Shoes:
-			Rele.m_equipIn[(int)CSDatabase.EquipInType.Shoes] = m_InventoryInfo.m_id;
+			Rele.m_equipIn[(int)CSDatabase.EquipOrder.Shoes] = m_InventoryInfo.m_id;
 			break;
 			
 		case CSDatabase.InventoryType.Waist:
-			Rele.m_equipIn[(int)CSDatabase.EquipInType.Waist] = m_InventoryInfo.m_id;
+			Rele.m_equipIn[(int)CSDatabase.EquipOrder.Waist] = m_InventoryInfo.m_id;
 			break;
 
 		case CSDatabase.InventoryType.Accessory:
-			Rele.m_equipIn[(int)CSDatabase.EquipInType.Accessory] = m_InventoryInfo.m_id;
+			Rele.m_equipIn[(int)CSDatabase.EquipOrder.Accessory] = m_InventoryInfo.m_id;
 			break;
 
 		}
@@ -147,12 +147,12 @@ public class CSTryWearing : MonoBehaviour
 		Rele.BodySkinId = CSDataCenter.m_PKRoleInfo.BodySkinId;
 		Rele.BodyBreastId = CSDataCenter.m_PKRoleInfo.BodyBreastId;
 		
-		Rele.SetEquipIn((int)CSDatabase.EquipInType.Bikini	, CSDataCenter.m_PKRoleInfo.EquipIn[(int)CSDatabase.EquipInType.Bikini]);
-		Rele.SetEquipIn((int)CSDatabase.EquipInType.Gloves	, CSDataCenter.m_PKRoleInfo.EquipIn[(int)CSDatabase.EquipInType.Gloves]);
-		Rele.SetEquipIn((int)CSDatabase.EquipInType.Hair	, CSDataCenter.m_PKRoleInfo.EquipIn[(int)CSDatabase.EquipInType.Hair]);
-		Rele.SetEquipIn((int)CSDatabase.EquipInType.Shoes	, CSDataCenter.m_PKRoleInfo.EquipIn[(int)CSDatabase.EquipInType.Shoes]);
-		Rele.SetEquipIn((int)CSDatabase.EquipInType.Waist	, CSDataCenter.m_PKRoleInfo.EquipIn[(int)CSDatabase.EquipInType.Waist]);
-		Rele.SetEquipIn((int)CSDatabase.EquipInType.Accessory	, CSDataCenter.m_PKRoleInfo.EquipIn[(int)CSDatabase.EquipInType.Accessory]);
+		Rele.SetEquipIn((int)CSDatabase.EquipOrder.Bikini	, CSDataCenter.m_PKRoleInfo.EquipIn[(int)CSDatabase.EquipOrder.Bikini]);
+		Rele.SetEquipIn((int)CSDatabase.EquipOrder.Gloves	, CSDataCenter.m_PKRoleInfo.EquipIn[(int)CSDatabase.EquipOrder.Gloves]);
+		Rele.SetEquipIn((int)CSDatabase.EquipOrder.Hair	, CSDataCenter.m_PKRoleInfo.EquipIn[(int)CSDatabase.EquipOrder.Hair]);
+		Rele.SetEquipIn((int)CSDatabase.EquipOrder.Shoes	, CSDataCenter.m_PKRoleInfo.EquipIn[(int)CSDatabase.EquipOrder.Shoes]);
+		Rele.SetEquipIn((int)CSDatabase.EquipOrder.Waist	, CSDataCenter.m_PKRoleInfo.EquipIn[(int)CSDatabase.EquipOrder.Waist]);
+		Rele.SetEquipIn((int)CSDatabase.EquipOrder.Accessory	, CSDataCenter.m_PKRoleInfo.EquipIn[(int)CSDatabase.EquipOrder.Accessory]);
 		
 		return Rele;
 	}

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Holoville.HOTween;
-using Holoville.HOTween.Core.TweenDelegate;
+using static Holoville.HOTween.Core.TweenDelegate;
 
 public class CSTutorial_IntroductionItem : MonoBehaviour
 {

@@ -37,7 +37,7 @@ public class CSInterfaceLobby : MonoBehaviour {
 	
 	//===================================
 	void Awake(){
-        if(CSDataManager.s_instance.GetCurrentType() != CSDataManager.LogInType.Guest)
+        if(CSDataManager.s_instance.GetCurrentType() != (int)CSAccount.eType.OPEN_UDID)
         {
             FBCanvas.SetActive(true);
         }

@@ -1,7 +1,5 @@
-using Effect;
 using UnityEngine;
 using System;
-using AssetBundles;
 
 /// <summary>
 /// 角色音效管理

@@ -53,7 +53,7 @@ public class CSMessageSkillInfo : MonoBehaviour
 				
 				float MultipleValue = _effect.m_value;
 				if(_effect.m_AttributeType == CSDatabase.SkillAttributeType.HpLess ||
-					_effect.m_AttributeType == CSDatabase.SkillAttributeType.Null &&
+					_effect.m_AttributeType == CSDatabase.SkillAttributeType.Append &&
 					(_effect.m_type == (int)CSDatabase.EffectType.Burnning || _effect.m_type == (int)CSDatabase.EffectType.Poison))
 				{
 					MultipleValue *= 100;
@@ -75,7 +75,7 @@ public class CSMessageSkillInfo : MonoBehaviour
 			obj.gameObject.SetActive(false);
 		}
 		
-		CSDatabase.SkillAttribute _attribute = null;
+		CSDatabase.SkillEffect _attribute = null;
 		for(int i = 0; i < skillInfo.m_CanLevelUpSkillEffects.Count; i++)
 		{
 			//取得数据库

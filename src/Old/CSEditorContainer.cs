@@ -1,5 +1,4 @@
 using UnityEngine;
-using CSAnimation;
 using System.Collections.Generic;
 
 public class CSEditorContainer : MonoBehaviour

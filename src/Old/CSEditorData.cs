@@ -1,8 +1,6 @@
-using CSAnimation;
 using System;
 using System.IO;
 using System.Collections.Generic;
-using Util;
 using UnityEngine;
 
 public class CSEditorData : MonoBehaviour

@@ -1,5 +1,4 @@
 using System;
-using CSAnimation;
 using UnityEngine;
 
 public class CSEditorDialog : MonoBehaviour

@@ -337,5 +337,21 @@ public class CSCommunication : MonoBehaviour {
 
     }
 
+    // 封包回應 res
+    public enum Result {
+        SUCCESS = 0,
+    }
+
+    // LoginS2C 分段回傳的 step (依序 SCORE, PLAYER, SKILL, ITEM, EQUIP; EQUIP 且 size 為 0 時結束)
+    public static class Login {
+        public enum Step {
+            EQUIP = 0,
+            ITEM = 1,
+            SKILL = 2,
+            PLAYER = 3,
+            SCORE = 4,
+        }
+    }
+
     #endregion 通用介面
 }

@@ -318,8 +318,8 @@ public class CSGlobalScript : MonoBehaviour
                             return false;
                 }
                 break;
-            case CSDatabase.CSChapterType.Elite:
-            case CSDatabase.CSChapterType.TimeLimit:
+            case CSDatabase.CSChapterType.OutSide:
+            case CSDatabase.CSChapterType.Special:
                 switch (type)
                 {
                     /* 顯示 fight mode clasp */

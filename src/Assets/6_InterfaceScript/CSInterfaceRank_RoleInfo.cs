@@ -410,51 +410,51 @@ public class CSInterfaceRank_RoleInfo : MonoBehaviour
                 {
                     int type = -1;
                     int.TryParse(buff.Key.ToString(), out type);
-                    switch ((CSProperty.BUFFTYPE)type)
+                    switch ((eBuffProperty)type)
                     {
-                        case CSProperty.BUFFTYPE.JAB:
+                        case eBuffProperty.jab:
                             float.TryParse(buff.Value.ToString(), out fe.buffProperty.Jab);
                             break;
-                        case CSProperty.BUFFTYPE.HOOK:
+                        case eBuffProperty.hook:
                             float.TryParse(buff.Value.ToString(), out fe.buffProperty.Hook);
                             break;
-                        case CSProperty.BUFFTYPE.UPPER:
+                        case eBuffProperty.upper:
                             float.TryParse(buff.Value.ToString(), out fe.buffProperty.Upper);
                             break;
-                        case CSProperty.BUFFTYPE.SPIRIT:
+                        case eBuffProperty.spirit:
                             float.TryParse(buff.Value.ToString(), out fe.buffProperty.Spirit);
                             break;
-                        case CSProperty.BUFFTYPE.VIGOR:
+                        case eBuffProperty.vigor:
                             float.TryParse(buff.Value.ToString(), out fe.buffProperty.Vigor);
                             break;
-                        case CSProperty.BUFFTYPE.DEFINSE_JAB:
+                        case eBuffProperty.defense_jab:
                             float.TryParse(buff.Value.ToString(), out fe.buffProperty.Defense_Jab);
                             break;
-                        case CSProperty.BUFFTYPE.DEFINSE_HOOK:
+                        case eBuffProperty.defense_hook:
                             float.TryParse(buff.Value.ToString(), out fe.buffProperty.Defense_Hook);
                             break;
-                        case CSProperty.BUFFTYPE.DEFINSE_UPPER:
+                        case eBuffProperty.defense_upper:
                             float.TryParse(buff.Value.ToString(), out fe.buffProperty.Defense_Upper);
                             break;
-                        case CSProperty.BUFFTYPE.SPEED_JAB:
+                        case eBuffProperty.speed_jab:
                             float.TryParse(buff.Value.ToString(), out fe.buffProperty.Speed_Jab);
                             break;
-                        case CSProperty.BUFFTYPE.SPEED_HOOK:
+                        case eBuffProperty.speed_hook:
                             float.TryParse(buff.Value.ToString(), out fe.buffProperty.Speed_Hook);
                             break;
-                        case CSProperty.BUFFTYPE.SPEED_UPPER:
+                        case eBuffProperty.speed_upper:
                             float.TryParse(buff.Value.ToString(), out fe.buffProperty.Speed_Upper);
                             break;
-                        case CSProperty.BUFFTYPE.CIRTLV:
+                        case eBuffProperty.critLV:
                             float.TryParse(buff.Value.ToString(), out fe.buffProperty.CritLV);
                             break;
-                        case CSProperty.BUFFTYPE.BLOODREPLY:
+                        case eBuffProperty.bloodReply:
                             float.TryParse(buff.Value.ToString(), out fe.buffProperty.BloodReply);
                             break;
-                        case CSProperty.BUFFTYPE.SIRITDAMAGE:
+                        case eBuffProperty.critDamage:
                             float.TryParse(buff.Value.ToString(), out fe.buffProperty.CritDamage);
                             break;
-                        case CSProperty.BUFFTYPE.BLOOD:
+                        case eBuffProperty.bloodAddition:
                             float.TryParse(buff.Value.ToString(), out fe.buffProperty.BloodAddition);
                             break;
                     }

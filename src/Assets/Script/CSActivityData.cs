@@ -42,6 +42,7 @@ public class CSActivityData
 		Doing = 1,
 		NotOpen = 2,
 		None = 3,
+		Receive = 4,
 	}
 	
 }

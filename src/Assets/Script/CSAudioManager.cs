@@ -8,6 +8,13 @@ public class CSAudioManager : MonoBehaviour
 {
     public static CSAudioManager m_AudioManager;
 
+    // m_SoundList 中的介面音效索引
+    public enum AUDIOTYPE
+    {
+        UI_BUTTON_FEEDBACK_SMALLER = 26,
+        UI_BUTTON_CANCEL = 27,
+    }
+
     // Listener
     protected static AudioListener m_Listener;
 

@@ -260,8 +260,8 @@ public class CSDataManager: MonoBehaviour
 				{
 					CSAccount acc = m_Account[i] as CSAccount;
 					acc.m_Key = "Account_"+i;
-					string data = ProduceAccountDataString(acc.m_Account,acc.m_Password,acc.m_Type,acc.m_NetworkId,acc.m_Name);
-					PlayerPrefs.SetString(acc.m_Key,data);
+					string accData = ProduceAccountDataString(acc.m_Account,acc.m_Password,acc.m_Type,acc.m_NetworkId,acc.m_Name);
+					PlayerPrefs.SetString(acc.m_Key,accData);
 				}
 			}
 			CSAccount newAcc = new CSAccount();

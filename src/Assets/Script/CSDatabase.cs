@@ -509,17 +509,6 @@ public partial class CSDatabase
     /// <summary>
     /// Cost類型
     /// </summary>
-    public enum CostType
-    {
-        None,
-        EnhanceEquip,
-        UpgradeEquip,
-        LevelUpSkill,
-        UpgradeSkill,
-        UpgradeItem,
-        LevelUpRole,
-        LevelUpSkillAll,
-    }
     public Dictionary<CostType, CSCost> m_CostData = new Dictionary<CostType, CSCost>();
     #endregion
     #region Combine

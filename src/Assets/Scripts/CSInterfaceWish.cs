@@ -3,7 +3,7 @@ using System;
 using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
-using CSRespondData;
+using static CSRespondData;
 
 public class CSInterfaceWish : MonoBehaviour
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
-using Holoville.HOTween.Plugins;
 
 
 public class CSUITrainingContents : MonoBehaviour 

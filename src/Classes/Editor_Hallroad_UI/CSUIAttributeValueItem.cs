@@ -1,5 +1,4 @@
 using UnityEngine;
-using Spine;
 
 /// <summary>
 /// 能力值管理

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ValsaDex;
 
 public class CSUIBoxingHallMenu : MonoBehaviour
 {

@@ -1,4 +1,3 @@
-using ValsaDex;
 using UnityEngine;
 using System;
 [Serializable]

@@ -151,7 +151,7 @@ public class CSInterfaceAutoMode : MonoBehaviour
     //------ AI ------
     void InGameResetAI()
     {
-        if (CSGameManager.s_GameState != GAME_STATE.NULL && CSGameManager.s_instance != null)
+        if (CSGameManager.s_GameState != GAMESTATE.GAME_INIT && CSGameManager.s_instance != null)
         {
             CSGameManager.s_instance.ResetAIBehavior();
         }

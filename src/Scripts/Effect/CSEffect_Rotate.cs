@@ -1,5 +1,5 @@
 using Holoville.HOTween;
-using Holoville.HOTween.Core.TweenDelegate;
+using static Holoville.HOTween.Core.TweenDelegate;
 using UnityEngine;
 
 public class CSEffect_Rotate : CSEffect_Base

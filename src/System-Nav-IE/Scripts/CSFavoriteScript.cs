@@ -231,7 +231,7 @@ public class CSFavorite_GetNeedCodeType : MonoBehaviour
 
         m_CodeTypeName.text = _CoinType.ToString();
 
-        if (_CoinType == CSFavorite_GetNeed.CoinType.Money)
+        if (_CoinType == CSFavorite_GetNeed.CoinType.General)
         {
             m_CodeTypeName.text = "鈔票";
         }

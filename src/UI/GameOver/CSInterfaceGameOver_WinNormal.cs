@@ -56,10 +56,10 @@ public class CSInterfaceGameOver_WinNormal : CSInterfaceGameOver_Base
 
         CSDatabase.ChapterInfo chapter = CSDatabase.instance.GetChapterInfoById(CSGameManager.s_ChapterData.m_ID);
 
-        int add_role_exp = (int)(chapter.m_Exp_Player * (1.0f + CSCharManager.instance.m_CSCharControl[(int)CSCharManager.CHAR_TYPE.MAINCHAR].m_RoleInfoAddition.m_AddRoleExp * 0.01f));
+        int add_role_exp = (int)(chapter.m_Exp_Player * (1.0f + CSCharManager.instance.m_CSCharControl[(int)ROLE_TYPE.PLAYER].m_RoleInfoAddition.m_AddRoleExp * 0.01f));
         m_RoleAddExp.text = "+" + add_role_exp.ToString();
 
-        int gym_exp = (int)(chapter.m_Exp_Hallroad * (1.0f + CSCharManager.instance.m_CSCharControl[(int)CSCharManager.CHAR_TYPE.MAINCHAR].m_RoleInfoAddition.m_AddPlayerExp * 0.01f));
+        int gym_exp = (int)(chapter.m_Exp_Hallroad * (1.0f + CSCharManager.instance.m_CSCharControl[(int)ROLE_TYPE.PLAYER].m_RoleInfoAddition.m_AddPlayerExp * 0.01f));
         m_GymExp.text = "+" + gym_exp.ToString();
 
         int chapter_start_level = CSDataCenter.m_PKRoleInfo.LV;

@@ -22,6 +22,25 @@ public class CSBattleSkill_Passive {
 
 	CSRoleInfoAddition 						m_RoleInfoAddition;
 
+	// 被動效果編號: 對應 Buff_24 ~ Buff_38 (裝備 buff 的 key 也用此編號)
+	public enum BattleSkillPassiveEffectCode {
+		Jab = 24,
+		Hook = 25,
+		Upper = 26,
+		Spirit = 27,
+		Vigor = 28,
+		Defense_Jab = 29,
+		Defense_Hook = 30,
+		Defense_Upper = 31,
+		Speed_Jab = 32,
+		Speed_Hook = 33,
+		Speed_Upper = 34,
+		CriticalChance = 35,
+		CriticalRecover = 36,
+		CriticalDamage = 37,
+		CriticalAddition = 38,
+	}
+
 	public void Init(ROLE_TYPE Use, ROLE_TYPE Match) {
 		m_OpponentInfo = CSCharManager.instance.m_CSCharControl[(int)Match].m_BattleSkill_Passive;
 	}

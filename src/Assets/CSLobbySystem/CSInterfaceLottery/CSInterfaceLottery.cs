@@ -58,7 +58,7 @@ public class CSInterfaceLottery : MonoBehaviour
 
 	public void Init()
 	{
-		if (CSInterfaceLottery.LotteryReNewType == 1 || CSDataCenter.s_instance.m_LotteryItemArray.Count == 0)
+		if (CSInterfaceLottery.LotteryReNewType == CSInterfaceLottery.LotteryType.Normal || CSDataCenter.s_instance.m_LotteryItemArray.Count == 0)
 		{
 			Debug.Log("更新轉蛋");
 			CSDataCenter.s_instance.GetLotteryItemFromServer(new Action(this.GetItemFinish));
@@ -94,7 +94,7 @@ public class CSInterfaceLottery : MonoBehaviour
 			{
 				csinterfaceLotteryButton.RefreshButton();
 			}
-			CSDataCenter.s_instance.m_GachaEventImage[CSInterfaceLottery.LotteryReNewType - 1] = null;
+			CSDataCenter.s_instance.m_GachaEventImage[(int)CSInterfaceLottery.LotteryReNewType - 1] = null;
 			if (this.m_Panel[3].gameObject.activeSelf || this.m_Panel[2].gameObject.activeSelf)
 			{
 				if (CSDataCenter.GachaType == 1)
@@ -448,7 +448,7 @@ public class CSInterfaceLottery : MonoBehaviour
 
 	public static CSInterfaceLottery.LotteryType s_LotteryType;
 
-	public static int LotteryReNewType;
+	public static CSInterfaceLottery.LotteryType LotteryReNewType;
 
 	[SerializeField]
 	private CSInterfaceLotteryMessageItem m_MessageItem;

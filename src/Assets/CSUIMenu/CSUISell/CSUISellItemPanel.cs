@@ -1,6 +1,5 @@
 using System.Collections;
 using Holoville.HOTween;
-using Holoville.HOTween.Plugins;
 using UnityEngine;
 
 public class CSUISellItemPanel : MonoBehaviour

@@ -825,6 +825,17 @@ public class CSRespondData {
 		public ArrayList succestList = new ArrayList();
 	}
 	#endregion
+
+	#region ResponsesAddFriend
+
+	//回應好友邀請
+	public class ResponsesAddFriend {
+		public enum Type {
+			Accepted = 0,
+			Refused = 1,
+		}
+	}
+	#endregion
 	#region AddBuffData
 
 	//取戰鬥道具增益

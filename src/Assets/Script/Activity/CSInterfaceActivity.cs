@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Holoville.HOTween.Core.TweenDelegate;
+using static Holoville.HOTween.Core.TweenDelegate;
 using System;
 
 public class CSInterfaceActivity : MonoBehaviour
@@ -280,7 +280,7 @@ public class CSInterfaceActivity : MonoBehaviour
 					(m_NowActivityData.m_Type != ActivityType.TimeSign || m_NowActivityData.m_Reward[0].m_State == 0);
 
 			if (l_Active == true)
-			if (m_NowActivityData.m_ActivityTypeData.m_LockType != CSLockData.LockType.None &&
+			if (m_NowActivityData.m_ActivityTypeData.m_LockType != CSDatabase.LockType.None &&
 				CSDatabase.instance.GetLockResult(m_NowActivityData.m_ActivityTypeData.m_LockType) == true)
 				l_Active = false;
 

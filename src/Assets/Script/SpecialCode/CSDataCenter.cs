@@ -2915,7 +2915,7 @@ public class CSDataCenter : UnityEngine.MonoBehaviour
         string UrlFile = CSDatabase.instance.LoadTextData("Lottery_Info", "UrlFile", true);
         switch (CSInterfaceLottery.LotteryReNewType)
         {
-            case CSInterfaceLottery.LotteryType.All:
+            case CSInterfaceLottery.LotteryType.None:
                 m_LotteryItemArrayNormal.PraseLotteryEventData(UrlFile, "Normal", GachaEventID[0].ToString());
                 m_LotteryItemArrayVirtual.PraseLotteryEventData(UrlFile, "Virtual", GachaEventID[1].ToString());
                 if (GachaType == 1)
@@ -2938,7 +2938,7 @@ public class CSDataCenter : UnityEngine.MonoBehaviour
                 CSInterfaceLottery.s_instance.m_Panel[1].UpdateBanner();
                 break;
 
-            case CSInterfaceLottery.LotteryType.Banner1:
+            case CSInterfaceLottery.LotteryType.Choice:
                 if (GachaType == 1)
                 {
                     m_LotteryItemArrayChoice.PraseLotteryEventData(UrlFile, "Choice", GachaEventID[0].ToString());
@@ -4152,7 +4152,7 @@ public class CSDataCenter : UnityEngine.MonoBehaviour
 
                 foreach (CSDatabase.InventoryInfo inventoryInfo in data.Values)
                 {
-                    if (CSDatabase.instance.GetEquipOrderById(inventoryInfo.m_id) != (CSDatabase.EQUIPTYPE)i)
+                    if (CSDatabase.instance.GetEquipOrderById(inventoryInfo.m_id) != (CSDatabase.EquipOrder)i)
                     {
                         continue;
                     }

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using CSCommunication;
+using static CSCommunication;
 
 public class DeleteFriendC2S : Sender
 {

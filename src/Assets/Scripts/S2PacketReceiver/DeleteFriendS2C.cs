@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using CSCommunication;
+using static CSCommunication;
 using System;
 
 public class DeleteFriendS2C : Receiver

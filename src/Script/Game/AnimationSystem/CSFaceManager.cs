@@ -55,6 +55,7 @@ public class CSFaceManager : MonoBehaviour
 		HP_low_Angry,
 		HP50,
 		HP20,
+		Attack,
 		Max,
 	}
 

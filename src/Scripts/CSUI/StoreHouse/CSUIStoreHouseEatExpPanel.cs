@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using CSDatabase;
+using static CSDatabase;
 using Holoville.HOTween;
 using System;
 using Holoville.HOTween.Core;

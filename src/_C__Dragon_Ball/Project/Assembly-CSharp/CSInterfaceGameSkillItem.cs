@@ -1,4 +1,3 @@
-using JaltaTo;
 using UnityEngine;
 
 public class CSInterfaceGameSkillItem : MonoBehaviour

@@ -43,19 +43,12 @@ public partial class CSDatabase
         Max
     }
 
-    public enum DataType
+
+    // 技能效果類型 (SkillEffect.m_type): 持續傷害的百分比效果
+    public enum EffectType
     {
-        None = 0,
-        Equipment,
-        Item,
-        Skill,
-        Logistics,
-        Fragment,
-        Role,
-        NPC,
-        Chapter,
-        Blueprint,
-        RankItem,
+        Burnning = 2,
+        Poison = 3,
     }
 
     public enum EquipOrder
@@ -324,6 +317,7 @@ public partial class CSDatabase
         Chapter,
         Level,
         EnoughItem,
-        Mission
+        Mission,
+        None
     }
 }

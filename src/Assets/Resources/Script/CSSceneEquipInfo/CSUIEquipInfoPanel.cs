@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
-using Holoville.HOTween.Plugins;
 using System;
 
 public class CSUIEquipInfoPanel : MonoBehaviour
@@ -366,7 +365,7 @@ public class CSUIEquipInfoPanel : MonoBehaviour
             m_GlowQualityUp.SetActive(false);
         }
 
-        CSDatabase.PropertyValue PropertyValue = CSDataCenter.GetEquipmentPropertyValue(m_inventoryInfo.m_id, 0);
+        CSPropertyValue PropertyValue = CSDataCenter.GetEquipmentPropertyValue(m_inventoryInfo.m_id, 0);
 
         ShowAttributeValue(0, CSDatabase.PropertyCode.Jab, PropertyValue.Jab);
         ShowAttributeValue(1, CSDatabase.PropertyCode.Hook, PropertyValue.Hook);

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Holoville.HOTween.Core;
-using Engine.Utility;
 
 
 

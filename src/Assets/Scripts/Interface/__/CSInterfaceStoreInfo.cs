@@ -129,7 +129,7 @@ public class CSInterfaceStoreInfo : MonoBehaviour
 
         int Level = 0;
 
-        if ((CSDatabase.CSInventoryType)CSDatabase.instance.GetInventoryTypeById(Info.m_id) != CSDatabase.CSInventoryType.Null)
+        if (CSDatabase.instance.GetInventoryTypeById(Info.m_id) != CSDatabase.InventoryType.None)
         {
             CSDatabase.InventoryInfo EquipInfo = CSDatabase.instance.GetInventoryInfoById(Info.m_id);
 
@@ -145,7 +145,7 @@ public class CSInterfaceStoreInfo : MonoBehaviour
                 CSUIAttributeValueItem.SetOneEquipIconData(m_AttributeValueItem, Value, Color.white);
             }
         }
-        else if ((CSDatabase.CSLogisticsType)CSDatabase.instance.GetLogisticsTypeById(Info.m_id) != CSDatabase.CSLogisticsType.Null)
+        else if (CSDatabase.instance.GetLogisticsTypeById(Info.m_id) != CSDatabase.LogisticsType.None)
         {
             CSDatabase.LogisticsInfo LogisticsInfo = CSDatabase.instance.GetLogisticsInfoById(Info.m_id);
 

@@ -2,9 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using Holoville.HOTween;
-using Holoville.HOTween.Plugins;
 using Holoville.HOTween.Core;
-using Holoville.HOTween.Core.Easing;
 
 public class CSInterfaceSpecial : MonoBehaviour
 {

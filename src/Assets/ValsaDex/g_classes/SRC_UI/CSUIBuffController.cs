@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.CompilerServices;
-using ValsaDex;
 using UnityEngine;
 [Serializable]
 public class CSUIBuffController

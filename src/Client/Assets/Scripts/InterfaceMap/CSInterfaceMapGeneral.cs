@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using DataTable;
 using Holoville.HOTween;
-using Process;
 
 public class CSInterfaceMapGeneral : MonoBehaviour
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using CSCommunication;
+using static CSCommunication;
 
 public class LevelUpSkillS2C : Receiver {
     public static event Action<int> onRespond;

@@ -77,7 +77,7 @@ public class CSInterfaceMailbox : MonoBehaviour
         //未讀
         foreach (CSDataCenter.MailData MailData in SortMail)
         {
-            if(MailData.m_State== CSDataCenter.MailState.New)
+            if(MailData.m_State== CSDataCenter.MailState.NotRead)
             {
                 NewItem(MailData);
             }

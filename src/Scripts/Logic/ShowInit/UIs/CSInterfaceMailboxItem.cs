@@ -31,7 +31,7 @@ public class CSInterfaceMailboxItem : MonoBehaviour
 
     public void UpdateReadIcon()
     {
-        if(m_MailData.m_State==CSDataCenter.MailState.New)
+        if(m_MailData.m_State==CSDataCenter.MailState.NotRead)
         {
             m_NoteIcon.gameObject.SetActive(true);
         }

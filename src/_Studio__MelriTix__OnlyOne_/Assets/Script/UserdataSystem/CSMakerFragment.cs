@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Holoville.HOTween;
-using Holoville.HOTween.Plugins;
 using Holoville.HOTween.Core;
 
 public class CSMakerFragment : MonoBehaviour

@@ -22,14 +22,14 @@ public class CSButtonAudioScript : MonoBehaviour
         {
             if (CSAudioManager.m_AudioManager != null)
             {
-                CSAudioManager.m_AudioManager.PlaySound(true, (uint)CSAudioManager.AUDIOTYPE.UI_BUTTON_FEEDBACK_SMALLER, false);
+                CSAudioManager.m_AudioManager.PlaySound(true, (int)CSAudioManager.AUDIOTYPE.UI_BUTTON_FEEDBACK_SMALLER, false);
             }
         }
         else if (m_ButtonType == Button_Type.CANCEL)
         {
             if (CSAudioManager.m_AudioManager != null)
             {
-                CSAudioManager.m_AudioManager.PlaySound(true, (uint)CSAudioManager.AUDIOTYPE.UI_BUTTON_CANCEL, false);
+                CSAudioManager.m_AudioManager.PlaySound(true, (int)CSAudioManager.AUDIOTYPE.UI_BUTTON_CANCEL, false);
             }
         }
     }
@@ -40,14 +40,14 @@ public class CSButtonAudioScript : MonoBehaviour
         {
             if (CSAudioManager.m_AudioManager != null)
             {
-                CSAudioManager.m_AudioManager.PlaySound(true, (uint)CSAudioManager.AUDIOTYPE.UI_BUTTON_FEEDBACK_SMALLER, false);
+                CSAudioManager.m_AudioManager.PlaySound(true, (int)CSAudioManager.AUDIOTYPE.UI_BUTTON_FEEDBACK_SMALLER, false);
             }
         }
         else if (type == Button_Type.CANCEL)
         {
             if (CSAudioManager.m_AudioManager != null)
             {
-                CSAudioManager.m_AudioManager.PlaySound(true, (uint)CSAudioManager.AUDIOTYPE.UI_BUTTON_CANCEL, false);
+                CSAudioManager.m_AudioManager.PlaySound(true, (int)CSAudioManager.AUDIOTYPE.UI_BUTTON_CANCEL, false);
             }
         }
     }

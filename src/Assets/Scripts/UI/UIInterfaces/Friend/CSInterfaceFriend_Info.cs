@@ -3,7 +3,6 @@ using System.Linq;
 using UnityEngine;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
-using Holoville.HOTween.Plugins;
 
 /// <summary>
 /// 这个类式关于显示好友信息相关的类

@@ -1,5 +1,4 @@
 using UnityEngine;
-using CSCommonEvent;
 using System.Collections;
 using System;
 

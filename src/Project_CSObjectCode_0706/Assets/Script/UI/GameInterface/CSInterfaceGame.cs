@@ -831,7 +831,7 @@ public class CSInterfaceGame : MonoBehaviour
         {
             CSTutorialManager.Instance.Click(float.MaxValue);
             CSTutorialManager.Instance.DoTutorial();
-            CSEnemyStateManager.s_instance.ChangeState((int)CSEnemyStateManager.State.Dizzy, CSGlobalScript.s_DizzyParameter(DIRECTION_TYPE.CENTER, Int32.MaxValue));
+            CSEnemyStateManager.s_instance.ChangeState((int)ROLE_STATE.DIZZY, CSGlobalScript.s_DizzyParameter(DIRECTION_TYPE.CENTER, Int32.MaxValue));
         }
     }
 
@@ -973,7 +973,7 @@ public class CSInterfaceGame : MonoBehaviour
     #region 貓爪連打
     public void BoxingComboTutorialEnd()
     {
-        CSEnemyStateManager.s_instance.ChangeState((int)CSEnemyStateManager.State.Idle);
+        CSEnemyStateManager.s_instance.ChangeState((int)ROLE_STATE.IDLE);
     }
     #endregion
 

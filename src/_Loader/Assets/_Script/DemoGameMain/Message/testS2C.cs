@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using CSRespondData;
+using static CSRespondData;
 
 public class testS2C : CSCommunication.Receiver
 {

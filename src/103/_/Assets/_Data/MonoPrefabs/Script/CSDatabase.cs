@@ -194,6 +194,12 @@ public partial class CSDatabase
         /// 關卡類型,0:選手宿舍,1:地下拳場
         /// </summary>
         public int m_PosType;
+
+        // m_PosType 的值
+        public enum PosType
+        {
+            HORIZONTAL = 1,
+        }
         /// <summary>
         /// Normal:地下拳場,OutSide:選手宿舍
         /// </summary>

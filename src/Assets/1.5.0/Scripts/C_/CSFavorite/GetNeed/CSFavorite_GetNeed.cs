@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using CSRespondData;
+using static CSRespondData;
 
 public class CSFavorite_GetNeed : MonoBehaviour
 {
@@ -125,12 +125,12 @@ public class CSFavorite_GetNeed : MonoBehaviour
 
     private void OnEnable()
     {
-        CSRespondData.NoticeUpdateS2C.onRespond += OnRespond_NoticeUpdate;
+        NoticeUpdateS2C.onRespond += OnRespond_NoticeUpdate;
     }
 
     private void OnDisable()
     {
-        CSRespondData.NoticeUpdateS2C.onRespond -= OnRespond_NoticeUpdate;
+        NoticeUpdateS2C.onRespond -= OnRespond_NoticeUpdate;
     }
 
     //------------------------------------------------------------------------------

@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Linq;
-using CSRespondData;
+using static CSRespondData;
 
 public class GetPvPBattleRecordS2C : CSCommunication.Receiver
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using CSRespondData;
+using static CSRespondData;
 
 public class GetPvPLeaderboardS2C : CSCommunication.Receiver
 {

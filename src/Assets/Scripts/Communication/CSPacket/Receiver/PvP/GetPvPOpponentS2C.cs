@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using CSRespondData;
+using static CSRespondData;
 
 public class GetPvPOpponentS2C : CSCommunication.Receiver
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using CSRespondData;
+using static CSRespondData;
 
 public class GetSigninS2C : CSCommunication.Receiver
 {

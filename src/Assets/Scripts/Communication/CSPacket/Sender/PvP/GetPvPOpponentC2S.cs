@@ -1,7 +1,6 @@
 using LitJson;
 using System.Collections;
-using CSCommunication;
-using CSPacket;
+using static CSCommunication;
 
 public class GetPvPOpponentC2S : CSCommunication.Sender
 {

@@ -2,8 +2,8 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 
-using CSCommunication;
-using CSRespondData;
+using static CSCommunication;
+using static CSRespondData;
 
 public class getRankListC2S : Sender
 {

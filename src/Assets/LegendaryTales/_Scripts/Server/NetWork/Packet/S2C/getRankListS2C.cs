@@ -4,8 +4,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-using CSCommunication;
-using CSRespondData;
+using static CSCommunication;
+using static CSRespondData;
 
 public class getRankListS2C : Receiver
 {

@@ -3,8 +3,8 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 
-using CSCommunication;
-using CSRespondData;
+using static CSCommunication;
+using static CSRespondData;
 
 public class getRankRewardListS2C : Receiver
 {

@@ -3,8 +3,8 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 
-using CSCommunication;
-using CSRespondData;
+using static CSCommunication;
+using static CSRespondData;
 using System.Collections.Generic;
 
 public class getRoleDetailS2C : Receiver

@@ -564,7 +564,7 @@ public class CSUISelectCharacter : MonoBehaviour
                 {
                     m_UICharacterEquipScript[index].InventoryId = string.Empty;
                     tempCSItemObject.gameObject.SetActive(true);
-                    tempCSItemObject.SetEquitData(string.Empty, 1, (int)CSDatabase.EquipQuality.COMMON, true);
+                    tempCSItemObject.SetEquitData(string.Empty, 1, (int)CSDatabase.QualityCode.White, true);
                     CSCommonFunctionScript.SetSpriteIconAuto(tempCSItemObject.m_Pic, CSDatabase.instance.GetDefaultIconByEquipOrder((CSDatabase.EquipOrder)index));
                     tempCSItemObject.m_Pic.color = Color.black;
                     index++;
@@ -576,7 +576,7 @@ public class CSUISelectCharacter : MonoBehaviour
 
                 if (tempInventoryInfo.m_lv <= 0)
                 {
-                    tempCSItemObject.SetEquitData(tempInventoryInfo.m_id, 1, (int)CSDatabase.EquipQuality.COMMON, true);
+                    tempCSItemObject.SetEquitData(tempInventoryInfo.m_id, 1, (int)CSDatabase.QualityCode.White, true);
                     tempCSItemObject.m_Pic.color = Color.white;
                 }
                 else
@@ -591,7 +591,7 @@ public class CSUISelectCharacter : MonoBehaviour
             for (int i = index; i < m_Equips.Length; i++)
             {
                 tempCSItemObject = m_Equips[i];
-                tempCSItemObject.SetEquitData(string.Empty, 1, (int)CSDatabase.EquipQuality.COMMON, true);
+                tempCSItemObject.SetEquitData(string.Empty, 1, (int)CSDatabase.QualityCode.White, true);
                 CSCommonFunctionScript.SetSpriteIconAuto(tempCSItemObject.m_Pic, CSDatabase.instance.GetDefaultIconByEquipOrder((CSDatabase.EquipOrder)i));
                 tempCSItemObject.m_Pic.color = Color.black;
             }
@@ -600,7 +600,7 @@ public class CSUISelectCharacter : MonoBehaviour
         {
 
             int index = 0;
-            for (int i = (int)(CSDatabase.EquipOrder.COAT); i <= (int)(CSDatabase.EquipOrder.ANKLE_4); i++)
+            for (int i = (int)(CSDatabase.EquipOrder.Hair); i <= (int)(CSDatabase.EquipOrder.Accessory); i++)
             {
                 tempCSItemObject = m_Equips[index];
                 CSDatabase.InventoryInfo tempInventoryInfo = CSDatabase.instance.GetInventoryInfoById(CSDataCenter.m_PKRoleInfo.EquipIn[i]);
@@ -612,7 +612,7 @@ public class CSUISelectCharacter : MonoBehaviour
 
                     if (tempInventoryInfo.m_lv <= 0)
                     {
-                        tempCSItemObject.SetEquitData(CSDataCenter.m_PKRoleInfo.EquipIn[i], 1, (int)CSDatabase.EquipQuality.COMMON, true);
+                        tempCSItemObject.SetEquitData(CSDataCenter.m_PKRoleInfo.EquipIn[i], 1, (int)CSDatabase.QualityCode.White, true);
                         tempCSItemObject.m_Pic.color = Color.white;
                     }
                     else
@@ -624,7 +624,7 @@ public class CSUISelectCharacter : MonoBehaviour
                 else
                 {
                     m_UICharacterEquipScript[index].InventoryId = string.Empty;
-                    tempCSItemObject.SetEquitData(string.Empty, 1, (int)CSDatabase.EquipQuality.COMMON, true);
+                    tempCSItemObject.SetEquitData(string.Empty, 1, (int)CSDatabase.QualityCode.White, true);
                     CSCommonFunctionScript.SetSpriteIconAuto(tempCSItemObject.m_Pic, CSDatabase.instance.GetDefaultIconByEquipOrder((CSDatabase.EquipOrder)index));
                     tempCSItemObject.m_Pic.color = Color.black;
                 }

@@ -670,51 +670,51 @@ public class LoginS2C : CSCommunication.Receiver
 			{
 				int type = -1;
 				int.TryParse(item.Key.ToString(), out type);
-				switch ((GameCS.BuffPropertyType)type)
+				switch ((eBuffProperty)type)
 				{
-				case GameCS.BuffPropertyType.Jab:
+				case eBuffProperty.jab:
 					float.TryParse(item.Value.ToString(), out equip.buffProperty.Jab);
 					break;
-				case GameCS.BuffPropertyType.Hook:
+				case eBuffProperty.hook:
 					float.TryParse(item.Value.ToString(), out equip.buffProperty.Hook);
 					break;
-				case GameCS.BuffPropertyType.Upper:
+				case eBuffProperty.upper:
 					float.TryParse(item.Value.ToString(), out equip.buffProperty.Upper);
 					break;
-				case GameCS.BuffPropertyType.Spirit:
+				case eBuffProperty.spirit:
 					float.TryParse(item.Value.ToString(), out equip.buffProperty.Spirit);
 					break;
-				case GameCS.BuffPropertyType.Vigor:
+				case eBuffProperty.vigor:
 					float.TryParse(item.Value.ToString(), out equip.buffProperty.Vigor);
 					break;
-				case GameCS.BuffPropertyType.Defense_Jab:
+				case eBuffProperty.defense_jab:
 					float.TryParse(item.Value.ToString(), out equip.buffProperty.Defense_Jab);
 					break;
-				case GameCS.BuffPropertyType.Defense_Hook:
+				case eBuffProperty.defense_hook:
 					float.TryParse(item.Value.ToString(), out equip.buffProperty.Defense_Hook);
 					break;
-				case GameCS.BuffPropertyType.Defense_Upper:
+				case eBuffProperty.defense_upper:
 					float.TryParse(item.Value.ToString(), out equip.buffProperty.Defense_Upper);
 					break;
-				case GameCS.BuffPropertyType.Speed_Jab:
+				case eBuffProperty.speed_jab:
 					float.TryParse(item.Value.ToString(), out equip.buffProperty.Speed_Jab);
 					break;
-				case GameCS.BuffPropertyType.Speed_Hook:
+				case eBuffProperty.speed_hook:
 					float.TryParse(item.Value.ToString(), out equip.buffProperty.Speed_Hook);
 					break;
-				case GameCS.BuffPropertyType.Speed_Upper:
+				case eBuffProperty.speed_upper:
 					float.TryParse(item.Value.ToString(), out equip.buffProperty.Speed_Upper);
 					break;
-				case GameCS.BuffPropertyType.CritLV:
+				case eBuffProperty.critLV:
 					float.TryParse(item.Value.ToString(), out equip.buffProperty.CritLV);
 					break;
-				case GameCS.BuffPropertyType.BloodReply:
+				case eBuffProperty.bloodReply:
 					float.TryParse(item.Value.ToString(), out equip.buffProperty.BloodReply);
 					break;
-				case GameCS.BuffPropertyType.CritDamage:
+				case eBuffProperty.critDamage:
 					float.TryParse(item.Value.ToString(), out equip.buffProperty.CritDamage);
 					break;
-				case GameCS.BuffPropertyType.BloodAddition:
+				case eBuffProperty.bloodAddition:
 					float.TryParse(item.Value.ToString(), out equip.buffProperty.BloodAddition);
 					break;
 				default:

@@ -1,0 +1,7 @@
+// Tab of the friend screen.
+public enum FriendType
+{
+    Friend,
+    Request,
+    Invite,
+}

@@ -1,0 +1,8 @@
+// Result codes of a packet reply ("res").
+public class CS_Protocol_Base
+{
+    public enum ProtocolResponeStatusCode
+    {
+        Success = 0,
+    }
+}

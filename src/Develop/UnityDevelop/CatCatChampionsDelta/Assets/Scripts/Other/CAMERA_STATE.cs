@@ -1,0 +1,8 @@
+// What the fight camera is doing (CSCameraState).
+public enum CAMERA_STATE
+{
+    NOTHING,
+    SHAKE,
+    ZOOM,
+    LASTATK,
+}

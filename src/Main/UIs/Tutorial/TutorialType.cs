@@ -1,0 +1,25 @@
+// Tutorials; CSTutorialManager keeps tutorial n as bit (n - 1) of the teaching flag, so values run 1..31.
+public enum TutorialType
+{
+    None = 0,
+    IndexMission = 1,
+    OneMission = 2,
+    TrainBaseAttribute = 3,
+    TrainSkill = 4,
+    FourMissState = 5,
+    EquipStarUp = 7,
+    Lottery = 8,
+    EquipGloves = 10,
+    EquipSuit = 11,
+    EquipShoes = 12,
+    BoxingCombo = 14,
+    ChapterSelect = 15,
+    BattleButton = 16,
+    BattleFree1 = 17,
+    BattleAI = 19,
+    KnowBlueprint = 20,
+    MissionDaily = 22,
+    ChangeRole = 23,
+    ExchangeCoin = 25,
+    Max = 32,
+}

@@ -1,0 +1,7 @@
+// State of a lottery's free draw.
+public enum LotteryState
+{
+    Free,
+    InCD,
+    NoFree,
+}

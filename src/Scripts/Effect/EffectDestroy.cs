@@ -1,0 +1,6 @@
+// When CSEffect_Destroy removes its effect.
+public enum EffectDestroy
+{
+    ChildCountZero,
+    UseTrailRenderer,
+}

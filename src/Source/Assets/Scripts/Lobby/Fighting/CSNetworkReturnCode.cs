@@ -1,0 +1,5 @@
+// Result code of a packet reply ("res").
+public static class CSNetworkReturnCode
+{
+    public const int SUCCESS = 0;
+}

@@ -1,0 +1,98 @@
+// Stand-in for NGUI (EventDelegate): a handler kept in a list and called when the list is executed.
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+// Serializable as in NGUI: a copied object keeps a target and method name (mapped to the copy), not a callback.
+[System.Serializable]
+public class EventDelegate
+{
+    public delegate void Callback();
+
+    [System.NonSerialized] Callback mCallback;
+    MonoBehaviour mTarget;
+    string mMethodName;
+
+    // For a view, which sets mTarget and mMethodName.
+    EventDelegate()
+    {
+    }
+
+    // A method of a script also keeps its target and name, so a copy calls the copy's script.
+    public EventDelegate(Callback call)
+    {
+        mCallback = call;
+        mTarget = call != null ? call.Target as MonoBehaviour : null;
+        mMethodName = mTarget != null ? call.Method.Name : null;
+    }
+
+    public EventDelegate(MonoBehaviour target, string methodName)
+    {
+        mTarget = target;
+        mMethodName = methodName;
+    }
+
+    public void Execute()
+    {
+        if (!ReferenceEquals(mTarget, null) && mTarget == null)
+        {
+            // The target script was destroyed.
+            return;
+        }
+        if (mCallback != null)
+        {
+            mCallback();
+            return;
+        }
+        if (mTarget == null || string.IsNullOrEmpty(mMethodName))
+        {
+            return;
+        }
+        for (System.Type t = mTarget.GetType(); t != null; t = t.BaseType)
+        {
+            MethodInfo method = t.GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, System.Type.EmptyTypes, null);
+            if (method != null)
+            {
+                method.Invoke(mTarget, null);
+                return;
+            }
+        }
+    }
+
+    public void Clear()
+    {
+        mCallback = null;
+        mTarget = null;
+        mMethodName = null;
+    }
+
+    public static EventDelegate Add(List<EventDelegate> list, Callback callback)
+    {
+        foreach (EventDelegate del in list)
+        {
+            if (del != null && del.mCallback == callback)
+            {
+                return del;
+            }
+        }
+        EventDelegate added = new EventDelegate(callback);
+        list.Add(added);
+        return added;
+    }
+
+    public static void Execute(List<EventDelegate> list)
+    {
+        if (list == null)
+        {
+            return;
+        }
+        // A handler may change the list while it runs.
+        for (int i = 0; i < list.Count; i++)
+        {
+            if (list[i] != null)
+            {
+                list[i].Execute();
+            }
+        }
+    }
+}

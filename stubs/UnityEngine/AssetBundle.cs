@@ -1,0 +1,27 @@
+// Stand-in for the Unity engine (UnityEngine): AssetBundle. Engine bundles cannot be read here, so a bundle holds no loadable asset.
+using System;
+
+namespace UnityEngine
+{
+    public class AssetBundle : Object
+    {
+        internal AssetBundle()
+        {
+        }
+
+        public Object LoadAsset(string name, Type type)
+        {
+            return null;
+        }
+
+        public Object[] LoadAllAssets()
+        {
+            return new Object[0];
+        }
+
+        public void Unload(bool unloadAllLoadedObjects)
+        {
+            Destroy(this);
+        }
+    }
+}

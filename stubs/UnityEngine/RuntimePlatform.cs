@@ -1,0 +1,11 @@
+// Stand-in for the Unity engine (UnityEngine): RuntimePlatform, the platform the game runs on.
+namespace UnityEngine
+{
+    public enum RuntimePlatform
+    {
+        OSXPlayer = 1,
+        WindowsPlayer = 2,
+        Android = 11,
+        LinuxPlayer = 13
+    }
+}
