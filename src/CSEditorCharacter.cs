@@ -199,7 +199,7 @@ public class CSEditorCharacter : MonoBehaviour {
 		this.OnChange_Skin(m_CSEditorData.m_NpcInfo.m_BodySkin);
 		
 		switch(CSEditorManager.s_instance.m_Editor_Version){
-			case Editor_Version.Old :
+			case Editor_Ver.Old :
 			this.OnChangeAction_Face(m_CSEditorData.m_NpcInfo.m_ActionFaceClip);
 			this.OnChangeEmoticons(m_CSEditorData.m_NpcInfo.m_EmoticonsClip);
 			break;

@@ -19,7 +19,7 @@ public class CSMessageClick : MonoBehaviour {
     gameObject.SetActive(false);
   }
 
-  public void OnMessageDisplay(string str, System.Action clickOK, bool ChangeColor, int Depth = int.MaxValue) {
+  public void OnMessageDisplay(string str, System.Action clickOK = null, bool ChangeColor = true, int Depth = int.MaxValue) {
     if (CSLoginPanel_News.s_instance != null)
       CSLoginPanel_News.s_instance.Close();
     m_Panel.gameObject.SetActive(true);

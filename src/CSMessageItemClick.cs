@@ -50,7 +50,7 @@ public class CSMessageItemClick : MonoBehaviour {
     m_Note.text = Text;
   }
 
-  public void ShowItemPanel(System.Collections.ArrayList Data, System.Action CloseCallback ,int Depth = int.MaxValue, bool IsAddItem = true)
+  public void ShowItemPanel(System.Collections.ArrayList Data, System.Action CloseCallback = null ,int Depth = int.MaxValue, bool IsAddItem = true)
   {
     m_Note.text = string.Empty;
 

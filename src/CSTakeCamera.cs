@@ -60,11 +60,11 @@ public class CSTakeCamera : MonoBehaviour
 		}
 	}
 
-	public static void TakeCameraTo(int index, EaseType easetype = EaseType.Linear, float durationtime = 0.3f)
+	public static void TakeCameraTo(int index, EaseType ease = EaseType.Linear, float duration = 0.3f)
 	{
 		if(instance != null)
 		{
-			instance.TakeCamera(index, easetype, durationtime);
+			instance.TakeCamera(index, ease, duration);
 		}
 	}
 }

@@ -24,7 +24,7 @@ public class CSMessageChoose : MonoBehaviour
 		base.gameObject.SetActive(false);
 	}
 
-	public void OnMessageDisplay(string str, Action clickOK, Action clickCancel, bool ChangeColor, int depth = 140, string btnEnter = "", string btnCancel = "")
+	public void OnMessageDisplay(string str, Action clickOK, Action clickCancel = null, bool ChangeColor = true, int depth = 140, string btnEnter = "", string btnCancel = "")
 	{
 		if (CSLoginPanel_News.s_instance != null)
 		{

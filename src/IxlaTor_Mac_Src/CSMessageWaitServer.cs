@@ -18,9 +18,9 @@ public class CSMessageWaitServer : MonoBehaviour
         gameObject.SetActive(false);
     }
 
-	public void SetVisible(bool IsVisible )
+	public void SetVisible(bool isVisible )
 	{
-		m_Panel.gameObject.SetActive( IsVisible );
+		m_Panel.gameObject.SetActive( isVisible );
 	}
 
 }

@@ -198,7 +198,7 @@ public class CSEditorData : MonoBehaviour
     {
         if (string.IsNullOrEmpty(id) == false)
         {
-            if (CSEditorManager.s_instance.m_Editor_Version == CSEditorVersion.Old)
+            if (CSEditorManager.s_instance.m_Editor_Version == Editor_Ver.Old)
             {
                 foreach (var data in m_ListActionFace)
                 {

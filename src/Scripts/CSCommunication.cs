@@ -194,7 +194,7 @@ public class CSCommunication : MonoBehaviour {
     public static void Connect(string hostName, int portNumber) {
         if (instance != null) {
             string serverIP = string.Empty;
-            Ipv6.getIPType(hostName, portNumber.ToString(), ref serverIP, ref newAddressFamily);
+            Ipv6.getIPType(hostName, portNumber.ToString(), out serverIP, out newAddressFamily);
             Debug.Log("Socket AddressFamily:" + newAddressFamily + " ServerIp:" + serverIP);
             hostName = serverIP;
 
@@ -242,7 +242,7 @@ public class CSCommunication : MonoBehaviour {
     /// <param name="method">送的事件名稱</param>
     /// <param name="param">參數</param>
     /// <param name="IsWaitResult">是否等待封包回傳</param>
-    public static void SendPacket(string method, Hashtable param, bool IsWaitResult) {
+    public static void SendPacket(string method, Hashtable param, bool IsWaitResult = false) {
         if (!instance.m_IsWaitResult) instance.m_IsWaitResult = IsWaitResult;
         //需要等封包则重新计时
         if (instance.m_IsWaitResult) instance.m_AccTime = 0;
@@ -299,6 +299,9 @@ public class CSCommunication : MonoBehaviour {
     #region 通用介面
 
     public class Sender {
+        protected static void SendPacket(string method, Hashtable param, bool IsWaitResult = false) {
+            CSCommunication.SendPacket(method, param, IsWaitResult);
+        }
     }
 
     public class Receiver {

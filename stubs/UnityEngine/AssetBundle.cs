@@ -9,6 +9,12 @@ namespace UnityEngine
         {
         }
 
+        // A bundle read from its downloaded bytes; none from no bytes.
+        public static AssetBundle LoadFromMemory(byte[] binary)
+        {
+            return binary == null || binary.Length == 0 ? null : new AssetBundle();
+        }
+
         public Object LoadAsset(string name, Type type)
         {
             return null;

@@ -34,6 +34,7 @@ namespace UnityEngine
 
     public static class GUIUtility
     {
+        public static string systemCopyBuffer { get; set; } = string.Empty;
         // Turns the GUI matrix by angle degrees around pivot, as Unity does.
         public static void RotateAroundPivot(float angle, Vector2 pivotPoint)
         {

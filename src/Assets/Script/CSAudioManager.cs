@@ -259,7 +259,7 @@ public class CSAudioManager : MonoBehaviour
 
 	int m_NowPlayIndex = int.MaxValue;
 	
-	public void ChangeMusic( int index,bool fade)
+	public void ChangeMusic( int index,bool fade = true)
 	{
 		if( m_MusicList != null )
 		{

@@ -799,7 +799,7 @@ public partial class CSDatabase
 	}
 
 	//取得互動角色資料 - 2個參數
-	public List<CSRoleInteractive> GetRoleInteractiveDataByType (CSRoleInteractiveType Type, int Params_1, int Params_2)
+	public List<CSRoleInteractive> GetRoleInteractiveDataByType (CSRoleInteractiveType Type, int Params_1, int Params_2 = -1)
 	{
 		if (!m_RoleInteractive.ContainsKey (Type))
 			return null;

@@ -80,7 +80,7 @@ public class CSInterfaceStory : MonoBehaviour {
 
 	//-------------------------------------------------
 
-	public static void Show(int ChapterID, int ShowTime, Action EndCallback)
+	public static void Show(int ChapterID, int ShowTime, Action EndCallback = null)
 	{
 		CSDatabase.ChapterInfo ChapterData = CSDatabase.instance.GetChapterInfoById(ChapterID);
 

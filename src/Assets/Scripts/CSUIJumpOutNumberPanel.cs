@@ -30,7 +30,7 @@ public class CSUIJumpOutNumberPanel : MonoBehaviour
         if (CSInterfaceBasicInfo.s_instance == null) return;
         if (instance == null)
         {
-            CSLoadingGameObject.LoadPrefabAndInstanceByAsync("InterfaceJumpOutNumber", "Prefab/UIs", doBringParent: true, delegate (GameObject go)
+            CSLoadingGameObject.LoadPrefabAndInstanceByAsync("InterfaceJumpOutNumber", "Prefab/UIs", IsLoadAssetBoundle: true, delegate (GameObject go)
             {
                 go.transform.parent = CSInterfaceBasicInfo.s_instance.m_BasicAll.transform;
                 go.transform.localScale = Vector3.one;
@@ -49,7 +49,7 @@ public class CSUIJumpOutNumberPanel : MonoBehaviour
         if (CSInterfaceBasicInfo.s_instance == null) return;
         if (instance == null)
         {
-            CSLoadingGameObject.LoadPrefabAndInstanceByAsync("InterfaceJumpOutNumber", "Prefab/UIs", doBringParent: true, delegate (GameObject go)
+            CSLoadingGameObject.LoadPrefabAndInstanceByAsync("InterfaceJumpOutNumber", "Prefab/UIs", IsLoadAssetBoundle: true, delegate (GameObject go)
             {
                 go.transform.parent = CSInterfaceBasicInfo.s_instance.m_BasicAll.transform;
                 go.transform.localScale = Vector3.one;
@@ -68,7 +68,7 @@ public class CSUIJumpOutNumberPanel : MonoBehaviour
         if (CSInterfaceBasicInfo.s_instance == null) return;
         if (instance == null)
         {
-            CSLoadingGameObject.LoadPrefabAndInstanceByAsync("InterfaceJumpOutNumber", "Prefab/UIs", doBringParent: true, delegate (GameObject go)
+            CSLoadingGameObject.LoadPrefabAndInstanceByAsync("InterfaceJumpOutNumber", "Prefab/UIs", IsLoadAssetBoundle: true, delegate (GameObject go)
             {
                 go.transform.parent = CSInterfaceBasicInfo.s_instance.m_BasicAll.transform;
                 go.transform.localScale = Vector3.one;
@@ -87,7 +87,7 @@ public class CSUIJumpOutNumberPanel : MonoBehaviour
         if (CSInterfaceBasicInfo.s_instance == null) return;
         if (instance == null)
         {
-            CSLoadingGameObject.LoadPrefabAndInstanceByAsync("InterfaceJumpOutNumber", "Prefab/UIs", doBringParent: true, delegate (GameObject go)
+            CSLoadingGameObject.LoadPrefabAndInstanceByAsync("InterfaceJumpOutNumber", "Prefab/UIs", IsLoadAssetBoundle: true, delegate (GameObject go)
             {
                 go.transform.parent = CSInterfaceBasicInfo.s_instance.m_BasicAll.transform;
                 go.transform.localScale = Vector3.one;
@@ -105,7 +105,7 @@ public class CSUIJumpOutNumberPanel : MonoBehaviour
     {
         if (instance == null)
         {
-            CSLoadingGameObject.LoadPrefabAndInstanceByAsync("InterfaceJumpOutNumber", "Prefab/UIs", doBringParent: true, delegate (GameObject go)
+            CSLoadingGameObject.LoadPrefabAndInstanceByAsync("InterfaceJumpOutNumber", "Prefab/UIs", IsLoadAssetBoundle: true, delegate (GameObject go)
             {
                 go.transform.parent = parentobject;
                 go.transform.localScale = Vector3.one;

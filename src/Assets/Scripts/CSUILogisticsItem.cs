@@ -27,7 +27,7 @@ public class CSUILogisticsItem : MonoBehaviour
     {
         m_CanCombineIcon.SetActive(value: false);
         m_itemInfo = itemInfo;
-        m_itemObject.SetData(m_itemInfo.m_id, 0, null, null, do_not_show_Lv: false, isInInventory: false, isLogistics: true);
+        m_itemObject.SetData(m_itemInfo.m_id, 0, null, null);
         m_name.text = itemInfo.m_name;
         string text = Localization.Get("Boxer LV Req:");
         m_limits.text = text + itemInfo.m_equippedLevel;

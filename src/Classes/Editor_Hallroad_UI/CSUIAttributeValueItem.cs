@@ -22,7 +22,7 @@ public class CSUIAttributeValueItem : MonoBehaviour
         get { return m_PropertyCode; }
     }
 
-    public void ShowIcon(CSDatabase.PropertyCode property, float value, float standardvalue = 0f, bool showsymbol = true)
+    public void ShowIcon(CSDatabase.PropertyCode property, float value = 0f, float standardvalue = 0f, bool showsymbol = true)
     {
         m_PropertyCode = property;
 

@@ -196,7 +196,7 @@ public class CSInterfaceGameOver_WinNormal : CSInterfaceGameOver_Base
             CSDatabase.CSTutorialAndLock know_BP = CSDatabase.instance.GetUnLockData(CSDatabase.LockType.KnowBlueprint.ToString());
             if (know_BP!=null&&know_BP.m_Value == CSGameManager.s_ChapterData.m_ID)
             {
-                ArrayList bp_list = CSDatabase.instance.FindOwnBlueprint(false);
+                System.Collections.Generic.List<CSDatabase.InventoryType> bp_list = CSDatabase.instance.FindOwnBlueprint(false);
                 foreach (CSDatabase.InventoryType per in bp_list)
                 {
                     if (per == CSDatabase.InventoryType.Bikini)

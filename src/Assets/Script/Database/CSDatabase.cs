@@ -871,7 +871,7 @@ public partial class CSDatabase
     /// 取得解鎖結果(狀態)
     /// </summary>
     /// <returns>True(不可使用) False(可使用)</returns>
-    public bool GetLockResult(LockType Type, bool ShowLockMessage)
+    public bool GetLockResult(LockType Type, bool ShowLockMessage = false)
     {
         if (!CSSceneManager.s_instance.m_LockSystem)
         {

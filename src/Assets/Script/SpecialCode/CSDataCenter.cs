@@ -4102,7 +4102,7 @@ public class CSDataCenter : UnityEngine.MonoBehaviour
         CSUIJumpOutNumberPanel.ShowVirtualCoin(-roleInfo.m_price);
     }
 
-    public void SetDataWithChangeRoleResult(CSRespondData.Role role,bool IsNow)
+    public void SetDataWithChangeRoleResult(CSRespondData.Role role,bool IsNow = false)
     {
         m_PKHallRoad.Last_Use = role.rid;
 

@@ -95,7 +95,7 @@ public class CSCharManager:MonoBehaviour
 		CSCharManager.instance.m_CSCharControl[1].CreateCharacter(pk.BodyFaceId, pk.BodySkinId, pk.BodyBreastId, pk.EquipIn, null);
 	}
 
-	public void CreatePlayerBody(PacketRoleInfo pk, Action Callback)
+	public void CreatePlayerBody(PacketRoleInfo pk, Action Callback = null)
 	{
 		this.SetBattleBuff();
 		this.m_CSCharControl[0].EquipInUseDefault_IsNullOrEmpty(pk.EquipIn, pk.RoleID);

@@ -150,8 +150,8 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
         m_ItemEntry.Init(inventoryInfo, false);
         m_inventoryInfo = inventoryInfo;
         string istr = CSDataCenter.m_PKRoleInfo.LV >= inventoryInfo.m_equippedLevel ? CSColor.GetBBCode(0,60,0) : CSColor.GetBBCode(255,60,153);
-        String str = Localization.Get("Boxer LV Req:");
-        m_equipedLimits.text = string.Format("{1}{2}{0}", inventoryInfo.m_equippedLevel,istr,str);
+        String lvstr = Localization.Get("Boxer LV Req:");
+        m_equipedLimits.text = string.Format("{1}{2}{0}", inventoryInfo.m_equippedLevel,istr,lvstr);
         m_introduction.text = m_Color+m_inventoryInfo.m_description;
         float verticalOffset = m_introduction.printedSize.y - m_propertyInfoBaseDelta;
         m_propertyInfos.localPosition = new Vector3(m_propertyInfoStartPosition.x, m_propertyInfoStartPosition.y - verticalOffset);

@@ -58,7 +58,7 @@ public class CSPlayEffect : MonoBehaviour
         return NewEffect.gameObject.GetComponentInChildren<CSPlayEffect>().Play(PlayEndCB, IsAutoDestroy, float.MaxValue, IsAutoHide);
     }
 
-    public float Play(System.Action PlayEndCB, bool IsAutoDestroy = false, float EndTime = float.MaxValue, bool IsAutoHide = true)
+    public float Play(System.Action PlayEndCB = null, bool IsAutoDestroy = false, float EndTime = float.MaxValue, bool IsAutoHide = true)
     {
         m_IsAutoDestroy = IsAutoDestroy;
         m_IsAutoHide = IsAutoHide;

@@ -88,7 +88,7 @@ public class CSPartAvatarChar : MonoBehaviour
         }
         else
         {
-            CSLoadingGameObject.LoadPrefabAndInstanceByAsync(model, "Prefab/Avatar", UILoading: true, ChangeLoadFinish);
+            CSLoadingGameObject.LoadPrefabAndInstanceByAsync(model, "Prefab/Avatar", IsLoadAssetBoundle: true, ChangeLoadFinish);
         }
     }
 
@@ -195,7 +195,7 @@ public class CSPartAvatarChar : MonoBehaviour
             if (m_AttachCallback != null) m_AttachCallback(null);
             return;
         }
-        CSLoadingGameObject.LoadPrefabAndInstanceByAsync(model, "Prefab/Avatar", UILoading: true, AttachLoadFinish);
+        CSLoadingGameObject.LoadPrefabAndInstanceByAsync(model, "Prefab/Avatar", IsLoadAssetBoundle: true, AttachLoadFinish);
     }
 
     private void AttachLoadFinish(GameObject go)

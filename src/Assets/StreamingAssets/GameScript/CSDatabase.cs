@@ -869,7 +869,7 @@ public partial class CSDatabase
 				Hashtable hashtable = (Hashtable)MiniJSON.jsonDecode(fields[7]);
 				foreach (DictionaryEntry dictionaryEntry in hashtable)
 				{
-					arrayList.Add(this.NewRewardInfo(dictionaryEntry.Key.ToString(), int.Parse(dictionaryEntry.Value.ToString()), string.Empty, 0));
+					arrayList.Add(CSDatabase.NewRewardInfo(dictionaryEntry.Key.ToString(), int.Parse(dictionaryEntry.Value.ToString()), string.Empty, 0));
 				}
 				foreach (CSDatabase.RewardInfo rewardInfo in arrayList)
 				{

@@ -5,7 +5,7 @@ public class CSUIEquipDetailAttributeContent : MonoBehaviour
     public UISprite m_Icon;
     public UILabel m_PropertyValue;
     public UILabel m_PropertyName;
-	public void ShowIcon(CSDatabase.PropertyCode property, float value, float standardvalue = 0f, bool showsymbol = true)
+	public void ShowIcon(CSDatabase.PropertyCode property, float value = 0f, float standardvalue = 0f, bool showsymbol = true)
 	{
 		m_Icon.gameObject.SetActive(true);
 		if(m_PropertyValue != null)

@@ -98,7 +98,7 @@ public class CSCheckData
             for (int i = 0; i < Datas.Length; i++)
             {
                 String[] separator = { "\t" };
-                String[] Multidata = Datas[i].Split(separator);
+                String[] Multidata = Datas[i].Split(separator, StringSplitOptions.None);
                 if (Multidata.Length >= 2)
                 {
                     //如果名稱在排除項目，就不下載

@@ -177,7 +177,7 @@ public class CSTutorialManager : MonoBehaviour {
         m_IsInTutorial = false;
     }
 
-    public void TutorialEnd(bool IsDirectEnd)
+    public void TutorialEnd(bool IsDirectEnd = true)
     {
         if (IsDirectEnd)
         {

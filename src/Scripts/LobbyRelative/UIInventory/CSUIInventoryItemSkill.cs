@@ -117,9 +117,9 @@ public class CSUIInventoryItemSkill : CSUIInventoryItem
             string levelInfo = Localization.Get("Boxer LV Req:");
             string notic = Localization.Get("CanNotSelect");
             sb.Append(string.Format(CSMessage.s_Color + "{2}\t[FFFFFF]{1}{0}", m_skillInfo.m_equipedLevelLimit, levelInfo, notic));
-            for (int i = 0, max = m_skillInfo.m_attributeLimit.Length; i < max; ++i)
+            for (int i = 0, max = m_skillInfo.m_attributeLimit.Count; i < max; ++i)
             {
-                CSDatabase.SkillEffect effect = m_skillInfo.m_attributeLimit[i];
+                CSDatabase.SkillEffect effect = (CSDatabase.SkillEffect)m_skillInfo.m_attributeLimit[i];
                 switch (effect.m_type)
                 {
                     case 1:

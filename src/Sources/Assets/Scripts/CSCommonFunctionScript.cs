@@ -327,13 +327,13 @@ public class CSCommonFunctionScript : MonoBehaviour
 
     //Alpha滲入
     public static void AlphaBlending(UnityEngine.Object obj, float blendingtime, float AlphaValue,
-                                    TweenDelegate.TweenCallback tc = null, float delay = 0f, EaseType type = EaseType.EaseOutSine, UpdateType updateType = UpdateType.Update)
+                                    TweenDelegate.TweenCallback tc = null, float delay = 0f, EaseType _EaseType = EaseType.EaseOutSine, UpdateType updateType = UpdateType.Update)
     {
 
         TweenParms Parms = new TweenParms();
         Parms.AutoKill(true);
         Parms.Prop("alpha", AlphaValue);
-        Parms.Ease(type);
+        Parms.Ease(_EaseType);
         Parms.Delay(delay);
         Parms.UpdateType(updateType);
 
@@ -427,7 +427,7 @@ public class CSCommonFunctionScript : MonoBehaviour
     }
 
     //放大縮小到
-    public static void LocalScaleTo(Transform obj, Vector3 scale, float blendingtime, EaseType type, TweenDelegate.TweenCallback tc = null, float delay = 0f , bool noscale = false , UpdateType updateType = UpdateType.Update )
+    public static void LocalScaleTo(Transform obj, Vector3 scale, float blendingtime, EaseType type = EaseType.EaseOutSine, TweenDelegate.TweenCallback callback = null, float delay = 0f , bool noscale = false , UpdateType updateType = UpdateType.Update )
     {
 
         TweenParms Parms = new TweenParms();
@@ -442,23 +442,23 @@ public class CSCommonFunctionScript : MonoBehaviour
             Parms.UpdateType( UpdateType.TimeScaleIndependentUpdate );
         }
 
-        if (tc != null)
+        if (callback != null)
         {
-            Parms.OnComplete(tc);
+            Parms.OnComplete(callback);
         }
 
         HOTween.To(obj, blendingtime, Parms);
     }
 
     //顏色變化 
-    public static void ColorTo(UnityEngine.Object obj, Color color, float blendingtime, EaseType type, TweenDelegate.TweenCallback tc = null, float delay = 0f , bool noscale = false )
+    public static void ColorTo(UnityEngine.Object obj, Color color, float blendingtime, EaseType type = EaseType.EaseOutSine, TweenDelegate.TweenCallback tc = null, float delayTime = 0f , bool noscale = false )
     {
 
         TweenParms Parms = new TweenParms();
         Parms.AutoKill(true);
         Parms.Prop("color", color);
         Parms.Ease(type);
-        Parms.Delay(delay);
+        Parms.Delay(delayTime);
 
         if (noscale)
         {
@@ -517,7 +517,7 @@ public class CSCommonFunctionScript : MonoBehaviour
     }
 
     //取出Data[Index]使用Int.Parse轉換為Int->在逆向轉成Int型態
-    public static int GetIntData(string[] data, int index, string Error)
+    public static int GetIntData(string[] data, int index, string Error = "")
     {
         if (index >= data.Length)
         {

@@ -73,7 +73,7 @@ public class CSLoadEffectObj : MonoBehaviour
 				{
 					continue;
 				}
-				string[] m_effectID = item.m_SkillInfo.m_effectID;
+				ArrayList m_effectID = item.m_SkillInfo.m_effectID;
 				foreach (string skillID in m_effectID)
 				{
 					CheckEffectList(skillID);

@@ -125,7 +125,7 @@ public class CSLoadingPlayer : MonoBehaviour
 		if (CSTutorialManager.Instance.CheckIsFinish((int)Type))
 		{
 			CSDatabase.CSTutorialAndLock unLockData = CSDatabase.instance.GetUnLockData(Type.ToString());
-			CSDatabase.RewardInfo[] arrayChapterRewardOfIconById = CSDatabase.instance.GetArrayChapterRewardOfIconById(unLockData.m_Value);
+			System.Collections.ArrayList arrayChapterRewardOfIconById = CSDatabase.instance.GetArrayChapterRewardOfIconById(unLockData.m_Value);
 			foreach (CSDatabase.RewardInfo rewardInfo in arrayChapterRewardOfIconById)
 			{
 				if (rewardInfo.m_ID == "vcoin")

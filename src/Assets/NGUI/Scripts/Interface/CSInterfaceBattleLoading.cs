@@ -39,7 +39,7 @@ public class CSInterfaceBattleLoading : MonoBehaviour
 		return m_Panel.activeSelf;
 	}
 
-	public void SetVisible(bool IsVisible, string Text, bool ShowVersion = false)
+	public void SetVisible(bool IsVisible, string Text = null, bool ShowVersion = false)
 	{
 		m_Panel.SetActive(IsVisible);
 

@@ -714,7 +714,7 @@ public class CSUIItemInfo : MonoBehaviour
                         CSDatabase.RewardInfo reward = CSDatabase.NewRewardInfo(rewards[i]);
                         ar.Add(reward);
                     }
-                    CSMessageItemClick.s_instance.ShowItemPanel(ar, null, 150.0f);
+                    CSMessageItemClick.s_instance.ShowItemPanel(ar, null, 150);
                 }
 
                 if (s_UseItemCallback != null) s_UseItemCallback(true);

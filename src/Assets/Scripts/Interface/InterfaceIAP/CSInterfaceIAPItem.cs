@@ -87,17 +87,17 @@ public class CSInterfaceIAPItem : MonoBehaviour
         // 設置外框背景圖
         if (typeNumber == 0)
         {
-            Localization lz = null;
+            CSDatabase.InventoryInfo lz = null;
             m_Frame.spriteName = CSDatabase.instance.GetFrameName(0,lz);
         }
         else if (typeNumber < 6)
         {
-            Localization lz = null;
+            CSDatabase.InventoryInfo lz = null;
             m_Frame.spriteName = CSDatabase.instance.GetFrameName(typeNumber - 1,lz);
         }
         else
         {
-            Localization lz = null;
+            CSDatabase.InventoryInfo lz = null;
             m_Frame.spriteName = CSDatabase.instance.GetFrameName(6, lz);
         }
 

@@ -19,7 +19,7 @@ public class CSUIBuffController
         }
     }
 
-    public int Use(string IconName, float UseTime)
+    public int Use(string IconName, float UseTime = 1f)
     {
         int i = CheckItem();
         if (i >= 0)

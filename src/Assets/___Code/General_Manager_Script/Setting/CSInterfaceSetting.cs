@@ -112,7 +112,7 @@ public class CSInterfaceSetting : MonoBehaviour
         m_ControlSound.Init(CSAudioManager.m_AudioManager.GetSound(), new System.Action<int>(this.UpdateSound));
         m_ControlRoleAudio.Init(CSAudioManager.m_AudioManager.GetRoleAudio(), new System.Action<int>(this.UpdateRoleAudio));
 
-        List<NetworkInformation> m = CSDatabase.instance.GetNetworkList(false);
+        List<CSNetwork> m = CSDatabase.instance.GetNetworkList(false);
         int v = m.Count;
 
         m_LogOutButton.SetActive(true);

@@ -70,7 +70,7 @@ public class CSEditorUIInfo : MonoBehaviour
 		m_PopupListFace.m_items.Clear();
 		m_PopupListBreast.m_items.Clear();
 		m_PopupListSkin.m_items.Clear();
-		if (CSEditorManager.s_instance.m_Editor_Version == Editor_Version.Old)
+		if (CSEditorManager.s_instance.m_Editor_Version == Editor_Ver.Old)
 		{
 			foreach (CSEditorData_Action item in m_CSEditorData.ListActionFace)
 			{

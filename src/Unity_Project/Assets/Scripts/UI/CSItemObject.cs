@@ -652,7 +652,7 @@ public class CSItemObject : MonoBehaviour
         m_UIDragScrollView.enabled = IsEnable;
     }
 
-    public static CSItemObject CloneAndSetObject(CSItemObject ItemObject, GameObject ItemPrefab, GameObject ItemAttach, bool SetDragEnable)
+    public static CSItemObject CloneAndSetObject(CSItemObject ItemObject, GameObject ItemPrefab, GameObject ItemAttach, bool SetDragEnable = false)
     {
         if (ItemObject == null)
         {

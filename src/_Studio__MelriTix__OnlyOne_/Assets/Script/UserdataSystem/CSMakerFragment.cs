@@ -74,7 +74,7 @@ public class CSMakerFragment : MonoBehaviour
         s_instance = this;
     }
 
-    public static void Show(CSDatabase.InventoryInfo equipInfo, Action<bool> callback_InterfaceEquipInfo)
+    public static void Show(CSDatabase.InventoryInfo equipInfo, Action<bool> callback_InterfaceEquipInfo = null)
     {
         CSDatabase.ItemInfo blurprintInfo = CSDatabase.instance.GetItemOfBlueprintByEquipId(equipInfo.m_id);
         if (blurprintInfo == null)

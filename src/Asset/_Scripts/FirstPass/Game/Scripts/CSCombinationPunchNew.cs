@@ -101,13 +101,13 @@ public class CSCombinationPunchNew : MonoBehaviour
     {
         switch (Type)
         {
-            case (int)CSDatabase.FISTTYPE.JAB:
+            case (int)ROLE_STATE.JAB:
                 Command(CSDatabase.FISTTYPE.JAB);
                 break;
-            case (int)CSDatabase.FISTTYPE.HOOK:
+            case (int)ROLE_STATE.HOOK:
                 Command(CSDatabase.FISTTYPE.HOOK);
                 break;
-            case (int)CSDatabase.FISTTYPE.UPPER:
+            case (int)ROLE_STATE.UPPER:
                 Command(CSDatabase.FISTTYPE.UPPER);
                 break;
             case 0:

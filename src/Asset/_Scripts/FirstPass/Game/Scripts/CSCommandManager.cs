@@ -142,7 +142,7 @@ public class CSCommandManager : MonoBehaviour
         s_instance.m_RockerR.RemovePress();
     }
 
-    public static void OnSendChangeState(int ID, Hashtable Parameter)
+    public static void OnSendChangeState(int ID, Hashtable Parameter = null)
     {
         BALive.OnLocalCommand(ID, Parameter);
         if (!CSGameManager.s_InAutoFight)

@@ -1,6 +1,7 @@
 namespace NorveRo
 {
     using System;
+    using System.Collections;
 
     #region Bool Extensions
 
@@ -40,5 +41,41 @@ namespace NorveRo
         }
     }
     #endregion  // Bool Extensions
+
+    #region Hashtable Extensions
+
+    // A table read from JSON or XML (MiniJSON, SimpleXmlImporter): a missing key gives null.
+    public static class HashtableExtensions
+    {
+        public static String GetString(this Hashtable aTable, string aKey)
+        {
+            object value = aTable[aKey];
+            if (value == null)
+                return null;
+            return value.ToString();
+        }
+
+        public static ArrayList GetArrayList(this Hashtable aTable, string aKey)
+        {
+            return aTable[aKey] as ArrayList;
+        }
+
+        public static String JsonString(this Hashtable aTable)
+        {
+            return MiniJSON.jsonEncode(aTable);
+        }
+    }
+    #endregion  // Hashtable Extensions
+
+    #region ArrayList Extensions
+
+    public static class ArrayListExtensions
+    {
+        public static Hashtable GetHashtable(this ArrayList aList, int aIndex)
+        {
+            return aList[aIndex] as Hashtable;
+        }
+    }
+    #endregion  // ArrayList Extensions
 
 }

@@ -152,7 +152,7 @@ public class CSInterfaceGame : MonoBehaviour
         UpdateBar(EnemyInfo, m_Bar_Enemy_Durable, m_Bar_Enemy_Blood, m_Bar_Enemy_Rage, true);
 
         // 玩家條狀態
-        CSRoleFightInfo PlayerInfo = CSGameManager.s_instance.m_RoleFightInfo[(int)ROLE_TYPE.PLAYER];
+        CSRoleFightInfo PlayerInfo = CSGameManager.s_instance.m_RoleFightInfo[ROLE_TYPE.PLAYER];
         UpdateBar(PlayerInfo, m_Bar_Player_Durable, m_Bar_Player_Blood, m_Bar_Player_Rage, true);
 
         // 攝影機動畫
@@ -249,7 +249,7 @@ public class CSInterfaceGame : MonoBehaviour
         EnemyBloodMax = EnemyInfo.Blood;
 
         // 玩家條狀態
-        CSRoleFightInfo PlayerInfo = CSGameManager.s_instance.m_RoleFightInfo[(int)ROLE_TYPE.PLAYER];
+        CSRoleFightInfo PlayerInfo = CSGameManager.s_instance.m_RoleFightInfo[ROLE_TYPE.PLAYER];
         UpdateBar(PlayerInfo, m_Bar_Player_Durable, m_Bar_Player_Blood, m_Bar_Player_Rage, true);
 
         // 攝影機動畫
@@ -347,7 +347,7 @@ public class CSInterfaceGame : MonoBehaviour
         }
 
         // 玩家
-        CSRoleFightInfo PlayerInfo = CSGameManager.s_instance.m_RoleFightInfo[(int)ROLE_TYPE.PLAYER];
+        CSRoleFightInfo PlayerInfo = CSGameManager.s_instance.m_RoleFightInfo[ROLE_TYPE.PLAYER];
         if (m_KOCount[1].text != (PlayerInfo.Skill_KOCount - PlayerInfo.IndexTKO).ToString())
         {
             CSCommonFunctionScript.LocalScaleTo
@@ -386,7 +386,7 @@ public class CSInterfaceGame : MonoBehaviour
     // 設定玩家KO次數
     private void SetUIKOCountCallback_P()
     {
-        CSRoleFightInfo PlayerInfo = CSGameManager.s_instance.m_RoleFightInfo[(int)ROLE_TYPE.PLAYER];
+        CSRoleFightInfo PlayerInfo = CSGameManager.s_instance.m_RoleFightInfo[ROLE_TYPE.PLAYER];
         m_KOCount[1].text = (PlayerInfo.Skill_KOCount - PlayerInfo.IndexTKO).ToString();
     }
 
@@ -433,7 +433,7 @@ public class CSInterfaceGame : MonoBehaviour
             }
 
             // 玩家條狀態
-            CSRoleFightInfo PlayerInfo = CSGameManager.s_instance.m_RoleFightInfo[(int)ROLE_TYPE.PLAYER];
+            CSRoleFightInfo PlayerInfo = CSGameManager.s_instance.m_RoleFightInfo[ROLE_TYPE.PLAYER];
             UpdateBar(PlayerInfo, m_Bar_Player_Durable, m_Bar_Player_Blood, m_Bar_Player_Rage);
 
             RefreshConditionProgress();

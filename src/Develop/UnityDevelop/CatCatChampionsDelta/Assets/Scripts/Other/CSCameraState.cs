@@ -331,7 +331,7 @@ public class CSCameraState : MonoBehaviour
 		}
 	}
 
-	public void OnCameraZoomOut(float ZoomOutTimer,System.Action Callback)
+	public void OnCameraZoomOut(float ZoomOutTimer,System.Action Callback = null)
 	{
 		if(CameraState == CAMERA_STATE.LASTATK){
 			m_ZoomInEnable = false;

@@ -1,0 +1,20 @@
+using System.Collections;
+
+public class RegisterPvPContestantC2S : CSCommunication.Sender
+{
+    public static void Send(string rid, string pvp_ai_type, Hashtable pseudo = null)
+    {
+        if (pseudo == null)
+        {
+            Hashtable param = new Hashtable();
+            param.Add(CSSharedData.RID, rid);
+            param.Add(CSSharedData.PVP_AI_TYPE, pvp_ai_type);
+            CSCommunication.SendPacket(typeof(RegisterPvPContestantC2S).Name, param, true);
+        }
+        else
+        {
+            RegisterPvPContestantS2C receiver = new RegisterPvPContestantS2C();
+            receiver.Parse(pseudo);
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+public class BuyRoleS2C : CSCommunication.Receiver
+{
+    static public event Action<int> onRespond;
+
+    public override void Parse(Hashtable param)
+    {
+        string key = CSSharedData.RES;
+        if (!param.ContainsKey(key))
+        {
+            Debug.LogWarning("packet key: " + key + " is not exist!");
+
+            if (onRespond != null)
+                onRespond(-1);
+            return;
+        }
+        int netResult = int.Parse(param[key].ToString());
+
+        if (onRespond != null)
+            onRespond(netResult);
+    }
+}

@@ -1,0 +1,238 @@
+// Stand-in for the game's login server (HTTP, CSLoginHttps/CSDataManager) and game server (the packet channel of
+// BAHttpSocket), on 127.0.0.1. Usage: GameServer <port> <replies file> <downloads folder>
+// Replies file: { "XxxC2S": { reply body } or [ { body }, ... ] } -- a list answers with several packets in order;
+// a body's "methodName" names the reply class when it is not XxxS2C. The server adds res (0 unless given), size
+// (the packets still to come) and whatTime, and echoes the request's S_id.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Globalization;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Text.Json.Nodes;
+using System.Threading;
+using System.Web;
+
+public class GameServer
+{
+    readonly HttpListener m_Listener = new HttpListener();
+    readonly JsonObject m_Replies;
+    readonly string m_Folder;
+    readonly Dictionary<string, string> m_Accounts = new Dictionary<string, string>();
+    readonly ConcurrentQueue<JsonObject> m_Pushes = new ConcurrentQueue<JsonObject>();
+
+    public static void Main(string[] args)
+    {
+        if (args.Length < 3)
+        {
+            Console.Error.WriteLine("usage: GameServer <port> <replies file> <downloads folder>");
+            Environment.Exit(2);
+        }
+        new GameServer(int.Parse(args[0]), args[1], args[2]).Start();
+        Console.WriteLine("GameServer on http://127.0.0.1:" + args[0] + "/");
+        Thread.Sleep(Timeout.Infinite);
+    }
+
+    public GameServer(int port, string repliesFile, string folder)
+    {
+        m_Replies = JsonNode.Parse(File.ReadAllText(repliesFile)).AsObject();
+        m_Folder = folder;
+        m_Listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+    }
+
+    public void Start()
+    {
+        m_Listener.Start();
+        new Thread(Serve) { IsBackground = true }.Start();
+    }
+
+    public void Stop()
+    {
+        m_Listener.Close();
+    }
+
+    // Queues a server push; it goes out with the next packet answer.
+    public void Push(string methodName, string paramJson)
+    {
+        JsonObject body = JsonNode.Parse(paramJson).AsObject();
+        Complete(body, 0);
+        m_Pushes.Enqueue(Envelope(methodName, body));
+    }
+
+    void Serve()
+    {
+        while (true)
+        {
+            HttpListenerContext context;
+            try
+            {
+                context = m_Listener.GetContext();
+            }
+            catch (Exception)
+            {
+                return;
+            }
+            try
+            {
+                Handle(context);
+            }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine("GameServer: " + context.Request.Url + ": " + e.Message);
+                Answer(context, 500, Encoding.UTF8.GetBytes(e.Message), "text/plain");
+            }
+        }
+    }
+
+    void Handle(HttpListenerContext context)
+    {
+        HttpListenerRequest request = context.Request;
+        string path = request.Url.AbsolutePath;
+        switch (path)
+        {
+            case "/BALoginServer/Login/Create":
+                Answer(context, Create(request.QueryString["acc"], request.QueryString["pwd"]));
+                break;
+            case "/BALoginServer/Login/Verify":
+                Answer(context, Verify(request.QueryString["acc"], request.QueryString["pwd"], request.LocalEndPoint));
+                break;
+            case "/BALoginServer/Login/FastAccBinding":
+                Answer(context, Binding(HttpUtility.ParseQueryString(ReadBody(request))));
+                break;
+            case "/BAGameServer/Packet":
+                Answer(context, request.HttpMethod == "POST" ? Packet(JsonNode.Parse(ReadBody(request)).AsObject()) : new JsonArray());
+                break;
+            case "/BAGameServer/Push":
+                JsonObject push = JsonNode.Parse(ReadBody(request)).AsObject();
+                Push((string)push["methodName"], push["paramObject"].ToJsonString());
+                Answer(context, new JsonObject());
+                break;
+            default:
+                string file = Path.Combine(m_Folder, Uri.UnescapeDataString(path).TrimStart('/'));
+                if (File.Exists(file))
+                    Answer(context, 200, File.ReadAllBytes(file), "application/octet-stream");
+                else
+                    Answer(context, 404, Encoding.UTF8.GetBytes("not found"), "text/plain");
+                break;
+        }
+    }
+
+    // Login server: 1003 the account is taken, 1005 no such account or a wrong password.
+    JsonObject Create(string account, string password)
+    {
+        if (m_Accounts.ContainsKey(account))
+            return Result(1003);
+        m_Accounts[account] = password;
+        return Result(0);
+    }
+
+    JsonObject Verify(string account, string password, IPEndPoint self)
+    {
+        string known;
+        if (!m_Accounts.TryGetValue(account, out known) || known != password)
+            return Result(1005);
+        JsonObject world = new JsonObject { ["id"] = 1, ["ip"] = self.Address.ToString(), ["name"] = "BoxingAngel",
+            ["port"] = self.Port, ["psize"] = 0, ["status"] = 0 };
+        JsonObject answer = Result(0);
+        answer["game_list"] = new JsonArray(world);
+        answer["token"] = Guid.NewGuid().ToString();
+        return answer;
+    }
+
+    // Moves the fast (guest) account to the account it is bound to.
+    JsonObject Binding(NameValueCollection form)
+    {
+        string known;
+        if (!m_Accounts.TryGetValue(form["fast_acc"], out known) || known != form["fast_pwd"])
+            return Result(1005);
+        if (m_Accounts.ContainsKey(form["binding_acc"]))
+            return Result(1003);
+        m_Accounts.Remove(form["fast_acc"]);
+        m_Accounts[form["binding_acc"]] = form["binding_pwd"];
+        return Result(0);
+    }
+
+    // Game server: the replies to one packet ({methodName, paramObject: JSON text}), then the queued pushes.
+    JsonArray Packet(JsonObject envelope)
+    {
+        string method = (string)envelope["methodName"];
+        JsonNode param = envelope["paramObject"];
+        JsonObject request = param is JsonValue ? JsonNode.Parse((string)param).AsObject() : param.AsObject();
+
+        JsonArray answer = new JsonArray();
+        JsonNode entry;
+        if (m_Replies.TryGetPropertyValue(method, out entry))
+        {
+            List<JsonNode> bodies = new List<JsonNode>();
+            if (entry is JsonArray)
+                bodies.AddRange(entry.AsArray());
+            else
+                bodies.Add(entry);
+            for (int i = 0; i < bodies.Count; i++)
+            {
+                JsonObject body = bodies[i].DeepClone().AsObject();
+                string name = method.EndsWith("C2S") ? method.Substring(0, method.Length - 3) + "S2C" : method;
+                JsonNode named;
+                if (body.Remove("methodName", out named))
+                    name = (string)named;
+                Complete(body, bodies.Count - 1 - i);
+                if (request.ContainsKey("S_id"))
+                    body["S_id"] = request["S_id"].DeepClone();
+                answer.Add(Envelope(name, body));
+            }
+        }
+        else
+        {
+            Console.WriteLine("GameServer: no reply for " + method);
+        }
+
+        JsonObject push;
+        while (m_Pushes.TryDequeue(out push))
+        {
+            answer.Add(push);
+        }
+        return answer;
+    }
+
+    static void Complete(JsonObject body, int size)
+    {
+        if (!body.ContainsKey("res"))
+            body["res"] = 0;
+        body["size"] = size;
+        body["whatTime"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture);
+    }
+
+    static JsonObject Envelope(string methodName, JsonObject body)
+    {
+        return new JsonObject { ["methodName"] = methodName, ["paramObject"] = body };
+    }
+
+    static JsonObject Result(int res)
+    {
+        return new JsonObject { ["res"] = res };
+    }
+
+    static string ReadBody(HttpListenerRequest request)
+    {
+        using (StreamReader reader = new StreamReader(request.InputStream, Encoding.UTF8))
+        {
+            return reader.ReadToEnd();
+        }
+    }
+
+    static void Answer(HttpListenerContext context, JsonNode json)
+    {
+        Answer(context, 200, Encoding.UTF8.GetBytes(json.ToJsonString()), "application/json");
+    }
+
+    static void Answer(HttpListenerContext context, int status, byte[] body, string type)
+    {
+        context.Response.StatusCode = status;
+        context.Response.ContentType = type;
+        context.Response.ContentLength64 = body.Length;
+        context.Response.OutputStream.Write(body, 0, body.Length);
+        context.Response.Close();
+    }
+}
