@@ -1,5 +1,6 @@
 // The host's part of the start: what the first scene holds, then the engine's frames until Application.Quit
 // or the frame count given as the first argument.
+using System.IO;
 using UnityEngine;
 
 public static class Program
@@ -7,8 +8,13 @@ public static class Program
     public static void Main(string[] args)
     {
         int frames = args.Length > 0 ? int.Parse(args[0]) : 300;
+        // The game-server stand-in, on the port the worlds table (Data/Setting/network_info) names.
+        string root = Path.GetFullPath(Path.Combine(Application.dataPath, "..", ".."));
+        GameServer server = new GameServer(8080, Path.Combine(root, "stubs/GameServer/replies.json"), Path.Combine(Application.dataPath, "BoxingAngel/Resources"));
+        server.Start();
         CreateFirstScene();
         Host.Run(frames);
+        server.Stop();
     }
 
     // The persistent root "SceneManager" with the managers, its UI root, and the logo with its language panel.
@@ -22,7 +28,9 @@ public static class Program
         root.AddComponent<CSCommunication>();
         root.AddComponent<CSNetworkManager>();
         root.AddComponent<CSPackageManager>();
-        root.AddComponent<CSDataCenter>();
+        CSDataCenter dataCenter = root.AddComponent<CSDataCenter>();
+        dataCenter.m_OutSideTimes.AddRange(new[] { 2, 2, 2 });
+        dataCenter.m_SpecialTimes.AddRange(new[] { 5, 5, 5, 5, 5 });
         root.AddComponent<CSDataManager>();
         root.AddComponent<CSIAPManager>().m_IsUseIAP = false;
         root.AddComponent<AssetLoader>();
