@@ -34,8 +34,9 @@ public static class Program
         root.AddComponent<CSDataManager>();
         root.AddComponent<CSIAPManager>().m_IsUseIAP = false;
         root.AddComponent<AssetLoader>();
-        root.AddComponent<CSAudioManager>();
+        root.AddComponent<CSAudioManager>().m_RoleSoundName = new string[0];
         root.AddComponent<CSTutorialManager>();
+        root.AddComponent<CSTutorialUnlock>();
         root.AddComponent<CSReadNickname>();
 
         GameObject ui = new GameObject("UIRoot");

@@ -19,8 +19,10 @@ namespace UnityEngine
         Dictionary<string, object> m_Properties;
         int m_Owner;
 
+        // As in Unity, a material always has a shader: the default one until another is set.
         internal Material()
         {
+            shader = Shader.Find("Standard");
         }
 
         public Shader shader { get; set; }

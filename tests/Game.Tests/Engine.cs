@@ -1,4 +1,5 @@
 using System.IO;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -11,11 +12,19 @@ public static class Engine
     public static void Reset()
     {
         Host.Reset();
+        Application.dataPath = Path.GetFullPath(Path.Combine(SourceFolder(), "../../src/Assets"));
         string dir = Path.Combine(Path.GetTempPath(), "BoxingAngelTests", Path.GetRandomFileName());
         Application.persistentDataPath = Path.Combine(dir, "persistent");
         Application.temporaryCachePath = Path.Combine(dir, "cache");
         Directory.CreateDirectory(Application.persistentDataPath);
         Directory.CreateDirectory(Application.temporaryCachePath);
+        CSDatabase.s_IsDataError = false;
+        CSDatabase.ResetData();
+    }
+
+    static string SourceFolder([CallerFilePath] string path = "")
+    {
+        return Path.GetDirectoryName(path);
     }
 
     public static void Frames(int count, float deltaTime = 1f / 30)

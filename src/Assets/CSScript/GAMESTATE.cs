@@ -2,7 +2,7 @@
 public enum GAMESTATE
 {
     GAME_INIT = 0,
-    GAMEREADY,
+    GAMEREADY = GAME_INIT,          // before the first fight the state is still the default
     GAMESTART,
     GAMEING,
     GAME_INTERMISSION,

@@ -256,7 +256,7 @@ public partial class CSDatabase {
             canQualityUp = false;
         }
         if (canQualityUp) {
-            canQualityUp = CheckQualityIsMax(inventoryInfo);
+            canQualityUp = !CheckQualityIsMax(inventoryInfo);
         }
         return canQualityUp;
     }

@@ -368,6 +368,7 @@ public class CSDataCenter : UnityEngine.MonoBehaviour
         m_PKHallRoad.PT_Time = result.player.tp_time;
         m_PKHallRoad.ServerTime = result.server_time;
         m_PKHallRoad.m_ownRoles.Add(result.role.rid, result.role.lv);
+        CSTutorialManager.Instance.Init(result.player.teaching_flag);
 
         NewRole(new PacketRoleInfo(result.role));
         SetNowRole(result.role.rid);

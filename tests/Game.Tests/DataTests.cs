@@ -1,0 +1,159 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class DataTests
+{
+    // The program's first scene (CSSceneManager names the data source) and the tables loaded as the login loads them.
+    static void LoadTables(CSSceneManager.ResourcesDataType source = CSSceneManager.ResourcesDataType.Resource)
+    {
+        Program.CreateFirstScene();
+        CSSceneManager.s_instance.m_DataType = source;
+        CSLocalization.instance = new CSLocalization();
+        CSDatabase.instance.LoadData();
+    }
+
+    // The program's start up to its login screen, then logging in there on the offline world of network_info (id 2):
+    // LoadData, then the pseudo reply of CSInterfaceLogin.SendLogin into CSDataCenter.SetDataWithLoginResult.
+    static void LogInOffline()
+    {
+        CSInterfaceLogin.s_instance = null;
+        CSDataCenter.m_PKHallRoad = null;
+        Program.CreateFirstScene();
+        for (int i = 0; i < 300 && CSInterfaceLogin.s_instance == null; i++)
+        {
+            Engine.Frames(1);
+        }
+        Engine.Frames(1);
+        CSNetworkManager.s_instance.SetNetwork(2);
+        CSInterfaceLogin.s_instance.LoginGmaeServer();
+        for (int i = 0; i < 60 && CSDataCenter.m_PKHallRoad == null; i++)
+        {
+            Engine.Frames(1);
+        }
+    }
+
+    [Fact]
+    public void ShippedTablesLoadIntoTheirRecords()
+    {
+        Engine.Reset();
+        LoadTables();
+
+        Assert.False(CSDatabase.s_IsDataError);
+        CSDatabase.RoleInfo mia = CSDatabase.instance.GetRoleInfoById("1100002");
+        Assert.Equal("Mia", mia.m_name);
+        Assert.Equal(1, mia.m_unlockLevel);
+        Assert.Equal(3000, mia.m_price);
+        Assert.Equal("0103007", mia.m_defaultGloves);
+        Assert.Equal("2201002", mia.m_defaultFace);
+        CSDatabase.InventoryInfo gloves = CSDatabase.instance.GetInventoryInfoById("0103015");
+        Assert.Equal(3, gloves.Quality);
+        Assert.Equal("UI_CH00G015", gloves.m_icon);
+    }
+
+    [Theory]
+    [InlineData(CSSceneManager.ResourcesDataType.Resource, "Mia")]
+    [InlineData(CSSceneManager.ResourcesDataType.Server, "Maya")]
+    public void DownloadedTablesInTheCacheWinOverTheBuiltInOnesUnlessTheWorldUsesBuiltInData(CSSceneManager.ResourcesDataType source, string name)
+    {
+        Engine.Reset();
+        string shipped = File.ReadAllText(Path.Combine(Application.dataPath, "BoxingAngel/Resources/Data/role_info.txt"));
+        File.WriteAllText(Path.Combine(Application.temporaryCachePath, "role_info.txt"), shipped.Replace("\tMia\t", "\tMaya\t"));
+
+        LoadTables(source);
+
+        Assert.False(CSDatabase.s_IsDataError);
+        Assert.Equal(name, CSDatabase.instance.GetRoleInfoById("1100002").m_name);
+    }
+
+    // Issue 7: skill_info is read through SkillField, whose attacked column sits five after atk.
+    [Fact]
+    public void SkillRowIsReadThroughItsColumnEnum()
+    {
+        Engine.Reset();
+        LoadTables();
+
+        CSDatabase.SkillInfo upper = CSDatabase.instance.GetSkillInfoById("0301003");
+        Assert.Equal(CSDatabase.FISTTYPE.UPPER, upper.m_fist);
+        Assert.Equal(3, upper.m_equipedLevelLimit);
+        Assert.True(upper.m_canDefense && upper.m_canDodge && upper.m_DodgeDisplayForLeft);
+        Assert.Equal("UI_Skill_03", upper.m_icon);
+        Assert.Equal(60f, ((CSDatabase.SkillEffect)upper.m_effect[0]).m_value_base);
+    }
+
+    [Theory]
+    [InlineData("0103006", CSDatabase.DataType.Equipment)]
+    [InlineData("0201005", CSDatabase.DataType.Item)]
+    [InlineData("0301001", CSDatabase.DataType.Skill)]
+    [InlineData("0401001", CSDatabase.DataType.Logistics)]
+    [InlineData("0501001", CSDatabase.DataType.Fragment)]
+    [InlineData("1001010", CSDatabase.DataType.Chapter)]
+    [InlineData("1100001", CSDatabase.DataType.Role)]
+    [InlineData("2001001", CSDatabase.DataType.NPC)]
+    [InlineData("5001001", CSDatabase.DataType.Blueprint)]
+    [InlineData("6001001", CSDatabase.DataType.RankItem)]
+    [InlineData("9901001", CSDatabase.DataType.None)]
+    [InlineData("", CSDatabase.DataType.None)]
+    public void IdIsClassifiedByItsPrefix(string id, CSDatabase.DataType type)
+    {
+        Engine.Reset();
+
+        Assert.Equal(type, CSDatabase.instance.GetDataTypeById(id));
+    }
+
+    // TutorialAndLock: PVP is a level lock (type 2) opening at gym level 8.
+    [Theory]
+    [InlineData(true, 7, true)]
+    [InlineData(true, 8, false)]
+    [InlineData(false, 1, false)]
+    public void LevelLockHoldsBelowTheTablesLevel(bool lockSystem, int level, bool locked)
+    {
+        Engine.Reset();
+        LoadTables();
+        CSSceneManager.s_instance.m_LockSystem = lockSystem;
+        CSRespondData.Player player = new CSRespondData.Player();
+        player.lv = level;
+        player.coin.AddRange(new[] { 0, 0, 0, 0 });
+        CSDataCenter.m_PKHallRoad = new PacketHallRoad(player);
+
+        Assert.Equal(locked, CSDatabase.instance.GetLockResult(CSDatabase.LockType.PVP));
+    }
+
+    [Fact]
+    public void StarUpNeedsTheFragmentsTheTableAsksForTheNextStar()
+    {
+        Engine.Reset();
+        LogInOffline();   // owns every equipment at its init_lv 1, and 50 of each fragment
+        CSDatabase db = CSDatabase.instance;
+
+        CSDatabase.InventoryInfo training = db.GetInventoryInfoById("0103006");   // fragment 0501001: 10, 20, 30, 40, 50
+        Assert.True(db.CheckStarUp(training));
+        db.SetItemData("0501001", -31);
+        Assert.False(db.CheckStarUp(training));
+
+        CSDatabase.InventoryInfo iron = db.GetInventoryInfoById("0103007");       // fragment 0505007: 10, 20, 30, then none
+        iron.m_lv = 3;
+        Assert.False(db.CheckStarUp(iron));
+    }
+
+    [Fact]
+    public void QualityUpNeedsEverySlotFilledAndAQualityLeft()
+    {
+        Engine.Reset();
+        LogInOffline();
+        CSDatabase.InventoryInfo gloves = CSDatabase.instance.GetInventoryInfoById("0103006");
+        gloves.m_QualityMax = 5;
+        gloves.Quality = 3;
+        gloves.Slot.Clear();
+        gloves.Slot.AddRange(new[] { "0201001", "0201001", "0201001", "0201001", "0201001", "0201001" });
+        Assert.True(CSDatabase.instance.CheckQualityUp(gloves));
+
+        gloves.Slot[5] = "";
+        Assert.False(CSDatabase.instance.CheckQualityUp(gloves));
+
+        gloves.Slot[5] = "0201001";
+        gloves.Quality = 5;
+        Assert.False(CSDatabase.instance.CheckQualityUp(gloves));
+    }
+}

@@ -1,0 +1,206 @@
+using System;
+using System.IO;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class FightTests
+{
+    // The hit event of a punch clip: effect, effect position, direction.
+    const string Hit = "FX_Hit_01,1,1";
+
+    [Fact]
+    public void PlayersJabLandsAndLowersTheOpponentsBlood()
+    {
+        StartRound();
+        CSRoleStateManager player = CSGameManager.s_instance.m_RolePlayer;
+        CSRoleStateManager enemy = CSGameManager.s_instance.m_RoleEnemy;
+        float blood = enemy.m_RoleData.Blood;
+        float damage = (player.m_RoleData.m_ATK_Jab * 0.1f + 10f) * (1f - (enemy.m_RoleData.Defense_Jab - 100f) / 300f);
+
+        CSCommandManager.OnSendChangeState((int)ROLE_STATE.JAB, CSGlobalScript.s_LeftDefaultParameter);
+        Assert.Equal((int)ROLE_STATE.JAB, player.CurrentStateIndex);
+        AnimationEvent(player, "OnHit", Hit);
+
+        Assert.Equal(blood - damage, enemy.m_RoleData.Blood, 3);
+        Assert.Equal((int)ROLE_STATE.HIT, enemy.CurrentStateIndex);
+        Assert.Equal(1, player.m_RoleData.IndexAttackJabSuccess);
+        AnimationEvent(player, "OnFinish", "");
+        Assert.Equal((int)ROLE_STATE.IDLE, player.CurrentStateIndex);
+    }
+
+    // The opponent's jab against the player standing, blocking or dodging: full damage and a hit, a fifth, or nothing.
+    [Theory]
+    [InlineData(ROLE_STATE.IDLE, 1f, ROLE_STATE.HIT)]
+    [InlineData(ROLE_STATE.BLOCK, 0.2f, ROLE_STATE.BLOCK)]
+    [InlineData(ROLE_STATE.DODGE, 0f, ROLE_STATE.DODGE)]
+    public void OpponentsJabAgainstThePlayersGuard(ROLE_STATE guard, float share, ROLE_STATE after)
+    {
+        StartRound();
+        CSRoleStateManager player = CSGameManager.s_instance.m_RolePlayer;
+        CSRoleStateManager enemy = CSGameManager.s_instance.m_RoleEnemy;
+        float blood = player.m_RoleData.Blood;
+        float damage = (enemy.m_RoleData.m_ATK_Jab * 0.1f + 10f) * (1f - (player.m_RoleData.Defense_Jab - 100f) / 300f);
+        if (guard == ROLE_STATE.BLOCK)
+        {
+            CSCommandManager.OnSendChangeState((int)ROLE_STATE.BLOCK, null);
+        }
+        else if (guard == ROLE_STATE.DODGE)
+        {
+            CSCommandManager.OnSendChangeState((int)ROLE_STATE.DODGE, CSGlobalScript.s_LeftDefaultParameter);
+            AnimationEvent(player, "OnStart", null);
+        }
+
+        enemy.ChangeState((int)ROLE_STATE.JAB, CSGlobalScript.s_RightDefaultParameter);
+        AnimationEvent(enemy, "OnHit", Hit);
+
+        Assert.Equal(blood - damage * share, player.m_RoleData.Blood, 3);
+        Assert.Equal((int)after, player.CurrentStateIndex);
+    }
+
+    // The hit that empties the blood knocks the opponent down and stops the round; the third knock-down ends the fight.
+    [Theory]
+    [InlineData(0, GAMESTATE.GAME_KO, ROLE_STATE.KOLOSE, ROLE_STATE.IDLE)]
+    [InlineData(2, GAMESTATE.GAMEOVER, ROLE_STATE.LOSE, ROLE_STATE.WIN)]
+    public void KnockOutEndsTheRound(int knockDowns, GAMESTATE game, ROLE_STATE loser, ROLE_STATE winner)
+    {
+        StartRound();
+        CSRoleStateManager player = CSGameManager.s_instance.m_RolePlayer;
+        CSRoleStateManager enemy = CSGameManager.s_instance.m_RoleEnemy;
+        // The rounds' earlier punches: the opponent is down to her last point of blood.
+        enemy.m_RoleData.IndexTKO = knockDowns;
+        enemy.m_RoleData.Blood = 1f;
+
+        CSCommandManager.OnSendChangeState((int)ROLE_STATE.JAB, CSGlobalScript.s_LeftDefaultParameter);
+        AnimationEvent(player, "OnHit", Hit);
+        AnimationEvent(player, "OnFinish", "");
+
+        Assert.Equal(0f, enemy.m_RoleData.Blood);
+        Assert.Equal(game, CSGameManager.s_GameState);
+        Assert.Equal(ROLE_TYPE.ENEMY, CSGameManager.s_instance.m_KOLoser);
+        Assert.Equal((int)loser, enemy.CurrentStateIndex);
+        Assert.Equal((int)winner, player.CurrentStateIndex);
+        Assert.Equal(knockDowns + 1, enemy.m_RoleData.IndexTKO);
+        CSCommandManager.OnSendChangeState((int)ROLE_STATE.JAB, CSGlobalScript.s_LeftDefaultParameter);
+        Assert.Equal((int)winner, player.CurrentStateIndex);
+    }
+
+    // The opponent's AI (its AIBehavior row: a choice every 0.5 s of idle) punches, blocks and dodges on its own; the player's waits for input.
+    [Fact]
+    public void OpponentsAIIssuesCommandsOverFrames()
+    {
+        StartRound();
+        CSRoleStateManager player = CSGameManager.s_instance.m_RolePlayer;
+        CSRoleStateManager enemy = CSGameManager.s_instance.m_RoleEnemy;
+        Engine.Frames(10);
+        Assert.Equal((int)ROLE_STATE.IDLE, enemy.CurrentStateIndex);
+
+        int commands = 0;
+        int last = enemy.CurrentStateIndex;
+        for (int i = 0; i < 300; i++)
+        {
+            Engine.Frames(1);
+            int state = enemy.CurrentStateIndex;
+            if (state != last && state != (int)ROLE_STATE.IDLE)
+            {
+                commands++;
+            }
+            // The punch and dodge clips end.
+            if (state != (int)ROLE_STATE.IDLE && state != (int)ROLE_STATE.BLOCK)
+            {
+                AnimationEvent(enemy, "OnFinish", "");
+            }
+            last = enemy.CurrentStateIndex;
+        }
+
+        Assert.True(commands >= 5, "commands: " + commands);
+        Assert.Equal((int)ROLE_STATE.IDLE, player.CurrentStateIndex);
+    }
+
+    // An event of the fighter's animation clip, sent to the fighter's scripts as Unity sends it.
+    static void AnimationEvent(CSRoleStateManager role, string name, string parameter)
+    {
+        role.gameObject.SendMessage(name, parameter, SendMessageOptions.DontRequireReceiver);
+    }
+
+    // The fight scene as the game reaches it: the first scene, the tables and the player's role, the fighters' rig,
+    // the chapter and its NPC (CSInterfaceMapInfo.LoadBody), then the "Game" scene's CSGameManager; the round starts when both fighters stand ready.
+    static void StartRound()
+    {
+        Engine.Reset();
+        Application.dataPath = AssetsFolder();
+        Program.CreateFirstScene();
+        // The fight is reached from the lobby: the logo's start (download, login) is left out.
+        GameObject.Find("Logo").SetActive(false);
+        CSGameManager.s_ResetData();
+        // The scene's serialized list of role voices (empty: no role sounds are shipped).
+        CSAudioManager.m_AudioManager.m_RoleSoundName = new string[0];
+        Engine.Frames(1);
+        // The screens before the fight have read the string table (LoadData reloads it).
+        CSLocalization.Get("Fight");
+        CSDatabase.instance.LoadData();
+
+        // The login's reply: the player and the role Lily with her given skills.
+        CSRespondData.LoginResult login = new CSRespondData.LoginResult();
+        login.player = new CSRespondData.Player();
+        login.player.lv = 1;
+        login.player.coin.AddRange(new int[] { 0, 0, 0, 0 });
+        login.role = new CSRespondData.Role();
+        login.role.rid = "1100001";
+        login.role.lv = 1;
+        login.role.skill = new string[] { "0301001", "0301002" };
+        login.role.passiveSkill = "0302001";
+        CSDataCenter.s_instance.SetDataWithLoginResult(login);
+        CSUIsManager.s_Load_BasicInfo();
+
+        // As CSLoadingPlayer after the login: the fighters' rig under the root, and the player's logistics.
+        CSLoadingGameObject.LoadPrefabAndInstanceByAsync("CharManager", "Prefab", true, null, CSSceneManager.s_instance.gameObject);
+        CSCharManager.instance.SetLogistics_Player();
+        Engine.Frames(1);
+
+        // No avatar models are written: a missing part is left bare instead of falling back to the default model (remote-config setting "3").
+        CSDataCenter.s_instance.m_BrokenToNaked = true;
+        CSGameManager.s_ChapterData = CSDatabase.instance.GetChapterInfoById(1001010);
+        CSGameManager.s_FightingNpcInfo = CSDatabase.instance.GetNpcInfoById(CSGameManager.s_ChapterData.m_NPCID);
+        Engine.Frames(1);
+
+        GameObject scene = new GameObject("GameManager");
+        scene.SetActive(false);
+        CSGameManager game = scene.AddComponent<CSGameManager>();
+        game.m_Light_Char = Child(scene, "LightChar").AddComponent<Light>();
+        game.m_Light_Scene = Child(scene, "LightScene").AddComponent<Light>();
+        game.m_EnterToScene_Enemy = Child(scene, "EnterEnemy").transform;
+        game.m_EnterToScene_Enemy.position = new Vector3(0, 0, 3);
+        game.m_EnterToScene_Player = Child(scene, "EnterPlayer").transform;
+        game.m_EnterToScene_Player.position = new Vector3(0, 0, -3);
+        game.m_InterMission_Player = Child(scene, "InterMissionPlayer").transform;
+        game.m_Logistics_ChairPos = Child(scene, "ChairPos").transform;
+        game.m_Logistics_Chair = Child(scene, "Chair");
+        game.m_AD = Child(scene, "AD");
+        game.m_FX_FlashManagement = new CS_FX_FlashManagement[0];
+        scene.SetActive(true);
+
+        // Both fighters walk in from the entrances; in idle they are ready and the round animation hands over to the round.
+        Engine.Frames(1);
+        for (int i = 0; i < 90 && (game.m_RoleEnemy.CurrentStateIndex != (int)ROLE_STATE.IDLE || game.m_RolePlayer.CurrentStateIndex != (int)ROLE_STATE.IDLE); i++)
+        {
+            Engine.Frames(1);
+        }
+        game.OnGameingEvent();
+        UnityEngine.Random.InitState(7);
+    }
+
+    // The repo's src/Assets (the build may sit outside the repo).
+    static string AssetsFolder([CallerFilePath] string source = "")
+    {
+        return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(source), "..", "..", "src", "Assets"));
+    }
+
+    static GameObject Child(GameObject parent, string name)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.parent = parent.transform;
+        return go;
+    }
+}

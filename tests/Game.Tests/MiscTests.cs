@@ -1,0 +1,186 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class MiscTests
+{
+    const int OfflineWorld = 2;
+
+    [Fact]
+    public void MissionsScreenListsTheMissionsOfTheReplyAndCollectsAFinishedOne()
+    {
+        StartOffline();
+        ArrayList list = new ArrayList { Mission("1001", CSDatabase.MissionState.Finish, 1), Mission("1002", CSDatabase.MissionState.Doing, 1) };
+        Receive("GetMissionS2C", Reply("list", list));
+
+        CSUIsManager.s_LoadMainUI("InterfaceMission", "InterfaceLobby");
+        Engine.Frames(30);
+        Transform screen = CSInterfaceMission.s_instance.transform;
+        // 1002 waits until 1001, its previous mission, is collected.
+        Assert.Equal(new[] { "First Victory" }, Rows(screen, "Name"));
+        Assert.Equal(new[] { "1/1" }, Rows(screen, "Progress"));
+
+        screen.Find("List").GetChild(0).Find("BtnGet").gameObject.SendMessage("OnClick");
+        Engine.Frames(30);
+        Assert.Contains("First Victory", screen.Find("Message/Title").GetComponent<UILabel>().text);
+        screen.Find("Message/BtnOK").gameObject.SendMessage("OnClick");
+        Engine.Frames(30);
+
+        Assert.Equal(CSDatabase.MissionState.GetFinish, CSDatabase.instance.GetMissionInfoById("1001").m_State);
+        Assert.False(screen.Find("Message").gameObject.activeSelf);
+        Assert.Equal(new[] { "Gym Builder" }, Rows(screen, "Name"));
+        Assert.Equal(new[] { "1/3" }, Rows(screen, "Progress"));
+    }
+
+    [Fact]
+    public void EliteScreenAsksItsRivalAndStartsTheFight()
+    {
+        Login();
+        CSUIsManager.s_LoadMainUI("InterfaceElite", "InterfaceLobby");
+        Engine.Frames(30);
+        Transform screen = CSUIsManager.s_MainPanel.transform;
+
+        CSDatabase.ChapterInfo first = CSDatabase.instance.GetFirstEliteBattleChapterData();
+        Assert.NotNull(first.m_ElitePlayerInfo);
+        Assert.Equal(first.m_ElitePlayerInfo.m_RoleName, screen.Find("RivalName").GetComponent<UILabel>().text);
+        Assert.Contains(CSDatabase.instance.GetRoleTable().Values, role => role.m_name == first.m_ElitePlayerInfo.m_RoleName);
+
+        // No avatar models are written: a missing part is left bare instead of falling back to the default model (remote-config setting "3").
+        CSDataCenter.s_instance.m_BrokenToNaked = true;
+        screen.Find("BtnBattle").gameObject.SendMessage("OnClick");
+        Engine.Frames(30);
+        Assert.Same(first, CSGameManager.s_ChapterData);
+        Assert.Same(first.m_EliteNpcInfo, CSGameManager.s_FightingNpcInfo);
+        Assert.Equal(first.m_ElitePlayerInfo.m_RoleName, CSGameManager.s_FightingNpcInfo.m_name);
+    }
+
+    [Fact]
+    public void LoadConfigSetsTheMainServersSettingsFromTheDownloadedConfig()
+    {
+        Engine.Reset();
+        string config = Path.Combine(Application.temporaryCachePath, "config.xml");
+        File.WriteAllText(config, "<town>"
+            + "<config name=\"mainserver\" sexysystemios=\"open\" sexysystemandroid=\"close\" forceupdateandroid=\"1.2.0\" forceupdateios=\"1.3.0\""
+            + " storydifficult=\"1.5\" bossdifficult=\"2\" pvpdifficult=\"1\" assassindifficult=\"1\" dualdifficult=\"1\" gamesms=\"1.0-pay-A1,2.0-vip-B2\"/>"
+            + "<config name=\"testserver\" sexysystemios=\"open\" sexysystemandroid=\"open\" forceupdateandroid=\"9.9.9\" forceupdateios=\"9.9.9\""
+            + " storydifficult=\"9\" bossdifficult=\"9\" pvpdifficult=\"9\" assassindifficult=\"9\" dualdifficult=\"9\" gamesms=\"9-x-y\"/>"
+            + "</town>");
+        GameObject root = new GameObject("SceneManager");
+        root.AddComponent<LoadConfig>().StartCoroutine("SetupTownFromServer", new Uri(config).AbsoluteUri);
+        Until(() => PlayerPrefs.HasKey("gamesms"));
+
+        // Only the main server's entry is applied on "SceneManager"; the Android switch comes after the iOS one.
+        Assert.Equal(0, PlayerPrefs.GetInt("sexysystem"));
+        Assert.Equal("1.2.0", PlayerPrefs.GetString("checkupdateversion"));
+        Assert.Equal("1.3.0", PlayerPrefs.GetString("checkupdateversioniOS"));
+        Assert.Equal(1.5f, PlayerPrefs.GetFloat("difficult"));
+        Assert.Equal("1.0-pay-A1,2.0-vip-B2", PlayerPrefs.GetString("gamesms"));
+        Assert.Equal("1.0", PlayerPrefs.GetString("gameSMSVersion0pay"));
+        Assert.Equal("B2", PlayerPrefs.GetString("gameSMS1vip"));
+    }
+
+    [Fact]
+    public void NicknamePanelStripsBannedWordsAndRefusesABannedName()
+    {
+        Engine.Reset();
+        Program.CreateFirstScene();
+        Until(() => CSMessageDisplay.s_instance != null);
+        // The login screen's nickname panel (its role widgets are not needed: no role table is loaded yet).
+        GameObject panel = new GameObject("NickNamePanel");
+        panel.SetActive(false);
+        CSLoginNickname nickname = panel.AddComponent<CSLoginNickname>();
+        UIInput input = panel.AddComponent<UIInput>();
+        typeof(CSLoginNickname).GetField("m_InputNickname", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(nickname, input);
+        nickname.NickNameSMS = new GameObject("NickNameSMS");
+        nickname.NickNameSMS.SetActive(false);
+        panel.SetActive(true);
+        Engine.Frames(1);
+        Assert.NotEqual("", input.value);
+
+        // Typed: the banned word ("gm", shipped filter table) is taken out and the warning shown.
+        input.value = "gmLucky";
+        Engine.Frames(1);
+        Assert.Equal("Lucky", input.value);
+        Assert.True(nickname.NickNameSMS.activeSelf);
+
+        // Sent as it is: refused, no player is created.
+        CSInterfaceLogin.s_PlayerName = null;
+        input.value = "admin";
+        nickname.OnTakeNameComplete();
+        Assert.Equal(Localization.Get("Error_FilterPlayerName2"), CSMessageDisplay.s_instance.m_Message.text);
+        Assert.Null(CSInterfaceLogin.s_PlayerName);
+    }
+
+    // The program's own start up to the login screen, then the offline world and its tables, as the login loads them.
+    static void StartOffline()
+    {
+        Engine.Reset();
+        CSDataCenter.m_PKHallRoad = null;
+        Program.CreateFirstScene();
+        Until(() => CSInterfaceLogin.s_instance != null);
+        Engine.Frames(1);
+        CSNetworkManager.s_instance.SetNetwork(OfflineWorld);
+        CSDatabase.instance.PreInit();
+        CSDatabase.instance.LoadData();
+    }
+
+    // Then the login into the offline world.
+    static void Login()
+    {
+        StartOffline();
+        CSInterfaceLogin.s_instance.SendLogin(false);
+        Until(() => CSDataCenter.m_PKHallRoad != null);
+        Engine.Frames(30);
+    }
+
+    // A server reply arriving through CSCommunication's receive path.
+    static void Receive(string packet, Hashtable reply)
+    {
+        CSCommunication communication = CSSceneManager.s_instance.GetComponent<CSCommunication>();
+        typeof(CSCommunication).GetMethod("OnSocketReceiveData", BindingFlags.Instance | BindingFlags.NonPublic)
+            .Invoke(communication, new object[] { packet, reply });
+    }
+
+    static Hashtable Reply(string key, object value)
+    {
+        Hashtable reply = new Hashtable();
+        reply.Add("res", 0);
+        reply.Add("size", 0);
+        reply.Add(key, value);
+        return reply;
+    }
+
+    static Hashtable Mission(string id, CSDatabase.MissionState state, int progress)
+    {
+        Hashtable mission = new Hashtable();
+        mission.Add("id", id);
+        mission.Add("status", (int)state);
+        mission.Add("progress", progress);
+        return mission;
+    }
+
+    // A label of each row of the missions list, in list order.
+    static string[] Rows(Transform screen, string label)
+    {
+        Transform list = screen.Find("List");
+        return Enumerable.Range(0, list.childCount).Select(i => list.GetChild(i))
+            .OrderByDescending(row => row.localPosition.y).Select(row => row.Find(label).GetComponent<UILabel>().text).ToArray();
+    }
+
+    // Steps frames until the condition holds (downloads run on background tasks: a short pause between frames), at most 300 frames.
+    static void Until(Func<bool> done)
+    {
+        for (int i = 0; i < 300 && !done(); i++)
+        {
+            Engine.Frames(1);
+            Thread.Sleep(10);
+        }
+        Assert.True(done());
+    }
+}

@@ -1,0 +1,453 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.CompilerServices;
+using System.Text.Json.Nodes;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// The game modes' jobs (J15, J18, J20-J23, J41) through their screens and CSGameManager, in the offline world (each reply is the
+// pseudo reply the game builds itself), then the refusals and the server's defeat notice through the game-server stand-in.
+[Collection("Engine")]
+public class ModeTests
+{
+    [Fact]
+    public void FightStartedFromTheChapterSpendsTheEntryAPAndLoadsTheGameScene()
+    {
+        LogIn();
+        CSDataManager.s_instance.SaveShowStory(0);
+        PacketHallRoad gym = CSDataCenter.m_PKHallRoad;
+        CSDatabase.ChapterInfo chapter = CSDatabase.instance.GetChapterInfoById(1001020);
+        chapter.m_IsPass = false;
+        MapInfo(chapter).OnBeginClick();
+        Until(() => CSInterfaceFighting.s_instance != null && CSUIsManager.s_MainPanel == CSInterfaceFighting.s_instance.gameObject);
+        Engine.Frames(30);
+        int ap = gym.AP;
+
+        CSInterfaceFighting.s_instance.ClickFightManual();
+
+        Assert.Equal(ap - chapter.m_AP_Fail, gym.AP);
+        Assert.True(chapter.m_IsPass);
+        Until(() => Application.loadedLevelName == "Game");
+    }
+
+    [Fact]
+    public void WonChapterReportRaisesLevelPaysCoinsKeepsStarsAndChargesAP()
+    {
+        LogIn();
+        PacketHallRoad gym = CSDataCenter.m_PKHallRoad;
+        CSDatabase.ChapterInfo chapter = CSDatabase.instance.GetChapterInfoById(1001020);
+        chapter.m_Evaluate[0] = chapter.m_Evaluate[1] = chapter.m_Evaluate[2] = 0;
+        CSGameManager.s_ChapterData = chapter;
+        CSGameManager.s_FightingNpcInfo = CSDatabase.instance.GetNpcInfoById(chapter.m_NPCID);
+        CSGameManager game = Fight();
+        gym.Exp = CSDatabase.instance.GetHallroadExp(gym.LV) - 1;
+        int lv = gym.LV, ap = gym.AP, coins = gym.Coin_General;
+        game.m_RolePlayer.ChangeState((int)ROLE_STATE.WIN);
+
+        game.gameObject.SendMessage("SendPacket");
+
+        Assert.Equal(lv + 1, gym.LV);
+        Assert.Equal(chapter.m_Exp_Hallroad - 1, gym.Exp);
+        Assert.Equal(ap - chapter.m_AP_Need + chapter.m_AP_Fail, gym.AP);
+        Assert.Equal(3, game.m_Coin.Count);
+        Assert.Equal(coins + game.m_Coin.Sum(), gym.Coin_General);
+        Assert.Contains(game.m_GameEvaluate, score => score != 0);
+        Assert.Equal(game.m_GameEvaluate, chapter.m_Evaluate.Take(3));
+    }
+
+    [Fact]
+    public void MapSweepSpendsATicketAndAPAndPaysTheChaptersRewards()
+    {
+        LogIn();
+        PacketHallRoad gym = CSDataCenter.m_PKHallRoad;
+        CSDatabase.ChapterInfo chapter = CSDatabase.instance.GetChapterInfoById(1001020);
+        CSInterfaceMapInfo info = MapInfo(chapter);
+        gym.Exp = 0;
+        int tickets = CSDatabase.instance.GetPassTicket().Amount, ap = gym.AP, coins = gym.Coin_General, played = chapter.m_DayAccTimes;
+
+        info.OnStraightClick();
+
+        Assert.Equal(tickets - 1, CSDatabase.instance.GetPassTicket().Amount);
+        Assert.Equal(ap - chapter.m_AP_Need, gym.AP);
+        Assert.Equal(chapter.m_Exp_Hallroad, gym.Exp);
+        Assert.Equal(played + 1, chapter.m_DayAccTimes);
+        UILabel gold = info.transform.Find("Reward/Coin").GetComponent<UILabel>();
+        Assert.Equal(coins + int.Parse(gold.text), gym.Coin_General);
+        Assert.Equal("x " + (tickets - 1), info.transform.Find("Ticket").GetComponent<UILabel>().text);
+    }
+
+    [Fact]
+    public void PlayedOutHardChapterIsResetForDiamonds()
+    {
+        LogIn();
+        PacketHallRoad gym = CSDataCenter.m_PKHallRoad;
+        CSDatabase.ChapterInfo chapter = CSDatabase.instance.GetChapterInfoById(1001021);
+        chapter.m_DayAccTimes = chapter.m_Times;
+        chapter.m_DayResetTimes = 0;
+        CSInterfaceMapInfo info = MapInfo(chapter);
+        GameObject reset = info.transform.Find("BtnReset").gameObject;
+        Assert.True(reset.activeSelf);
+        int diamonds = gym.Coin_Virtual, cost = CSDatabase.instance.GetCostDataByIndex(CSDatabase.CostType.ResetLevel, 0).m_Cost;
+
+        info.OnBeginClick();
+        CSMessageChoose.s_instance.ClickOK();
+
+        Assert.Equal(0, chapter.m_DayAccTimes);
+        Assert.Equal(1, chapter.m_DayResetTimes);
+        Assert.Equal(diamonds - cost, gym.Coin_Virtual);
+        Assert.False(reset.activeSelf);
+    }
+
+    [Fact]
+    public void BeatenLobbyNpcReportedOfflineGivesAPAndLeavesTheLobby()
+    {
+        LogIn();
+        CSDataCenter data = CSDataCenter.s_instance;
+        PacketHallRoad gym = CSDataCenter.m_PKHallRoad;
+        BeatenNpc();
+        CSInterfaceNPC panel = Lobby();
+        CSInterfaceLobby.s_instance.ShowNpcMessage();
+        int ap = gym.AP;
+
+        panel.ClickOK();
+
+        Assert.Equal(ap + 2, gym.AP);
+        Assert.Null(data.m_NpcData);
+        Assert.False(panel.gameObject.activeSelf);
+        Assert.Equal(Localization.Get("GetAP").Replace("##", CSMessage.s_Color + "2[-]"), CSMessageClick.s_instance.m_Message.text);
+    }
+
+    [Fact]
+    public void TutorialStepEndedOfflineIsSavedAndReadBackAtTheNextStart()
+    {
+        LogIn();
+        Assert.False(CSTutorialManager.Instance.CheckIsFinish((int)TutorialType.ChapterSelect));
+
+        CSTutorialManager.Instance.TutorialEndOther(TutorialType.ChapterSelect);
+
+        // The next start: a new process keeps only the saved files.
+        Host.Reset();
+        CSDatabase.ResetData();
+        StartAndLogIn();
+        Assert.True(CSTutorialManager.Instance.CheckIsFinish((int)TutorialType.ChapterSelect));
+        Assert.False(CSTutorialManager.Instance.CheckIsFinish((int)TutorialType.BattleFree1));
+    }
+
+    [Fact]
+    public void WonArenaFightReportTakesTheOpponentsRankAndLogsTheFight()
+    {
+        LogIn();
+        CSDataCenter data = CSDataCenter.s_instance;
+        data.m_PVP_Rank = 120;
+        data.m_PVP_Win = 3;
+        data.m_IsGetPvpRecord = true;
+        CSPVP_PlayerData opponent = ArenaOpponent(50);
+        CSGameManager.s_ChapterData = CSDatabase.instance.GetChapterInfoByNpcId(opponent.m_RoleID, CSDatabase.CSChapterType.PVP);
+        CSGameManager.s_PVP_Opponent = opponent;
+        CSGameManager.s_FightingNpcInfo = CSPVP_NPC.ParseNpcData(opponent);
+        CSGameManager game = Fight();
+        game.m_RolePlayer.ChangeState((int)ROLE_STATE.WIN);
+
+        game.gameObject.SendMessage("SendPacket");
+
+        Assert.Equal(50, data.m_PVP_Rank);
+        Assert.Equal(4, data.m_PVP_Win);
+        Assert.Equal(70, game.m_RankChange);
+        CSPVP_PlayerData record = (CSPVP_PlayerData)data.m_PVP_RecordData[data.m_PVP_RecordData.Count - 1];
+        Assert.Equal(opponent.m_RoleName, record.m_RoleName);
+        Assert.Equal(70, record.m_Change);
+    }
+
+    [Fact]
+    public void WonEliteStageReportAdvancesTheStagePaysCoinsAndKeepsTheHPLeft()
+    {
+        LogIn();
+        PacketHallRoad gym = CSDataCenter.m_PKHallRoad;
+        gym.ChapterLevel_EliteBattle = 0;
+        CSUIsManager.s_LoadMainUI("InterfaceElite", "InterfaceLobby");
+        Until(() => CSUIsManager.s_MainPanel != null && CSUIsManager.s_MainPanel.name == "InterfaceElite");
+        CSInterfaceElite elite = CSUIsManager.s_MainPanel.GetComponent<CSInterfaceElite>();
+        Until(() => CSDatabase.instance.GetFirstEliteBattleChapterData().m_EliteNpcInfo != null);
+        elite.ClickBattle();
+        CSGameManager game = Fight();
+        int coins = gym.Coin_General;
+        game.m_RolePlayer.m_RoleData.Durable = game.m_RolePlayer.m_RoleData.m_DurableLimit * 0.4f;
+        game.m_RolePlayer.ChangeState((int)ROLE_STATE.WIN);
+
+        game.gameObject.SendMessage("SendPacket");
+
+        Assert.Equal(CSDatabase.instance.GetFirstEliteBattleChapterData().m_ID + 1, gym.ChapterLevel_EliteBattle);
+        Assert.InRange(game.m_EliteBattleCoin, 1000, 4999);
+        Assert.Equal(coins + game.m_EliteBattleCoin, gym.Coin_General);
+        Assert.Equal(40, CSDataCenter.m_PKRoleInfo.EliteHP);
+        Assert.Equal(0, CSGameManager.s_ChapterData.m_EliteNpcInfo.EliteHP);
+    }
+
+    [Fact]
+    public void RefusedRepliesReachTheirHandlersAndChangeNothing()
+    {
+        int port;
+        GameServer server = Serve(out port, "PlayChapterC2S", "StraightAheadChapterC2S", "ReportPassersC2S", "ReportChapterC2S");
+        try
+        {
+            LogIn(port);
+            PacketHallRoad gym = CSDataCenter.m_PKHallRoad;
+            CSDatabase.ChapterInfo chapter = CSDatabase.instance.GetChapterInfoById(1001020);
+            CSDataManager.s_instance.SaveShowStory(0);
+            CSDatabase.instance.GetPassTicket().Amount = 3;
+            int ap = gym.AP, lv = gym.LV, exp = gym.Exp, coins = gym.Coin_General;
+
+            CSInterfaceMapInfo info = MapInfo(chapter);
+            info.OnStraightClick();
+            UntilReply(() => Shown("StraightAheadChapter_1002"));
+            Assert.Equal(3, CSDatabase.instance.GetPassTicket().Amount);
+
+            info.OnBeginClick();
+            Until(() => CSInterfaceFighting.s_instance != null && CSUIsManager.s_MainPanel == CSInterfaceFighting.s_instance.gameObject);
+            CSInterfaceFighting.s_instance.ClickFightManual();
+            UntilReply(() => Shown("PlayChapter_1002"));
+            Engine.Frames(30);
+            Assert.NotEqual("Game", Application.loadedLevelName);
+
+            BeatenNpc();
+            CSInterfaceNPC panel = Lobby();
+            CSInterfaceLobby.s_instance.ShowNpcMessage();
+            panel.ClickOK();
+            UntilReply(() => Shown("ReportPassers_1002"));
+            Assert.NotNull(CSDataCenter.s_instance.m_NpcData);
+
+            CSGameManager.s_ChapterData = chapter;
+            CSGameManager.s_FightingNpcInfo = CSDatabase.instance.GetNpcInfoById(chapter.m_NPCID);
+            CSGameManager game = Fight();
+            game.m_RolePlayer.ChangeState((int)ROLE_STATE.WIN);
+            game.gameObject.SendMessage("SendPacket");
+            UntilReply(() => Shown("Mes_ConnectBroken"));
+
+            Assert.Equal(ap, gym.AP);
+            Assert.Equal(lv, gym.LV);
+            Assert.Equal(exp, gym.Exp);
+            Assert.Equal(coins, gym.Coin_General);
+        }
+        finally
+        {
+            server.Stop();
+        }
+    }
+
+    [Fact]
+    public void DefeatNoticePushedByTheServerDropsTheArenaRank()
+    {
+        int port;
+        GameServer server = Serve(out port);
+        try
+        {
+            LogIn(port);
+            CSDataCenter data = CSDataCenter.s_instance;
+            data.m_PVP_Rank = 40;
+            data.m_PVP_Lose = 2;
+            data.m_PVP_RecordData.Clear();
+            data.m_PvpLogChange = false;
+
+            server.Push("BulletinBattleFailS2C", "{ \"ctime\": 1735689600000, \"opponent_auid\": \"1110910579\", \"opponent_name\": \"Rival\", " +
+                "\"opponent_rid\": \"1100002\", \"opponent_lv\": 12, \"variation\": -5, \"fail\": 3 }");
+            Engine.Frames(41, 1f);
+            UntilReply(() => data.m_PvpLogChange);
+
+            Assert.Equal(45, data.m_PVP_Rank);
+            Assert.Equal(3, data.m_PVP_Lose);
+            Assert.Empty(data.m_PVP_RecordData);
+        }
+        finally
+        {
+            server.Stop();
+        }
+    }
+
+    // A fresh program, then its own start up to the login screen and the offline world's login.
+    static void LogIn()
+    {
+        Engine.Reset();
+        Application.dataPath = AssetsFolder();
+        StartAndLogIn();
+    }
+
+    static void StartAndLogIn()
+    {
+        StartToLoginScreen();
+        CSNetworkManager.s_instance.SetNetwork(BAOffline.OfflineNetwork());
+        CSInterfaceLogin.s_instance.LoginGmaeServer();
+        Until(() => CSDataCenter.m_PKHallRoad != null && CSCharManager.instance != null);
+        LoggedIn();
+    }
+
+    // The same through the online world pointed at the game-server stand-in: a new account registered and logged in.
+    static void LogIn(int port)
+    {
+        Engine.Reset();
+        Application.dataPath = AssetsFolder();
+        StartToLoginScreen();
+        CSNetwork world = CSDatabase.instance.GetNetworkInfoDataByID(1).Copy();
+        world.m_IP = "127.0.0.1:" + port;
+        CSNetworkManager.s_instance.SetNetwork(world);
+        CSInterfaceLogin.s_instance.Login("modes" + port, "secret01", 1, "secret01");
+        UntilReply(() => CSDataCenter.m_PKHallRoad != null && CSCharManager.instance != null);
+        // The loading after the login asks the server for the player's other data (a reconnection waits 10 s).
+        for (int i = 0; i < 400; i++)
+        {
+            Engine.Frames(1);
+            Thread.Sleep(5);
+        }
+        LoggedIn();
+    }
+
+    static void StartToLoginScreen()
+    {
+        CSDataCenter.m_PKHallRoad = null;
+        Program.CreateFirstScene();
+        Until(() => CSInterfaceLogin.s_instance != null);
+        Engine.Frames(1);
+        CSSceneManager.s_instance.m_ShowTutorial = true;
+    }
+
+    static void LoggedIn()
+    {
+        // No avatar models are written: a missing part is left bare (remote-config setting "3").
+        CSDataCenter.s_instance.m_BrokenToNaked = true;
+        // The lobby's top bar, which the lobby loads after the login.
+        if (CSInterfaceBasicInfo.s_instance == null)
+        {
+            CSUIsManager.s_Load_BasicInfo();
+        }
+    }
+
+    // An NPC turns up after a chapter (NPCs switched on by the remote config) and is beaten (CSInterfaceGameOver_WinNPC).
+    static void BeatenNpc()
+    {
+        CSSceneManager.s_instance.m_IsNPC = true;
+        CSDataCenter.s_instance.m_ShowNPC = true;
+        CSDataCenter.s_instance.ClearNPC();
+        CSDataCenter.s_instance.CreateNPC(CSDatabase.instance.GetChapterInfoById(1001020));
+        CSDataCenter.s_instance.SetNPCIsDead();
+    }
+
+    // The lobby as the loading after the login leaves it; its NPC panel.
+    static CSInterfaceNPC Lobby()
+    {
+        CSUIsManager.s_LoadMainUI("InterfaceLobby");
+        Until(() => CSInterfaceLobby.s_instance != null);
+        Engine.Frames(30);
+        return CSInterfaceLobby.s_instance.transform.Find("NpcMessage").GetComponent<CSInterfaceNPC>();
+    }
+
+    // The chapter's information panel as the story map opens it (CSInterfaceMapGeneral.OnOpenInformation).
+    static CSInterfaceMapInfo MapInfo(CSDatabase.ChapterInfo chapter)
+    {
+        CSInterfaceMapInfo info = null;
+        CSUIsManager.s_LoadChildUI("InterfaceMapInfo", go => info = go.GetComponentInChildren<CSInterfaceMapInfo>());
+        Until(() => info != null);
+        info.OnOpenInformation(CSInterfaceMapInfo.InfoType.Normal, chapter);
+        Engine.Frames(30);
+        return info;
+    }
+
+    // The "Game" scene's manager (scenes are not written), started on the chapter and opponent the screens have set.
+    static CSGameManager Fight()
+    {
+        // The first scene's serialized list of role voices (empty: no role sounds are shipped).
+        CSAudioManager.m_AudioManager.m_RoleSoundName = new string[0];
+        GameObject scene = new GameObject("GameManager");
+        scene.SetActive(false);
+        CSGameManager game = scene.AddComponent<CSGameManager>();
+        game.m_Light_Char = Child(scene, "LightChar").AddComponent<Light>();
+        game.m_Light_Scene = Child(scene, "LightScene").AddComponent<Light>();
+        game.m_EnterToScene_Enemy = Child(scene, "EnterEnemy").transform;
+        game.m_EnterToScene_Player = Child(scene, "EnterPlayer").transform;
+        game.m_InterMission_Player = Child(scene, "InterMissionPlayer").transform;
+        game.m_Logistics_ChairPos = Child(scene, "ChairPos").transform;
+        game.m_Logistics_Chair = Child(scene, "Chair");
+        game.m_AD = Child(scene, "AD");
+        game.m_FX_FlashManagement = new CS_FX_FlashManagement[0];
+        scene.SetActive(true);
+        Engine.Frames(1);
+        return game;
+    }
+
+    static GameObject Child(GameObject parent, string name)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.parent = parent.transform;
+        return go;
+    }
+
+    // An arena opponent (role Mia) of the given rank as the arena screen gets it offline (GetPvPOpponentS2C of CSPVP_NPC.NewOpponent).
+    static CSPVP_PlayerData ArenaOpponent(int rank)
+    {
+        ArrayList opponent = CSPVP_NPC.NewOpponent(rank);
+        opponent[6] = "1100002";
+        List<CSRespondData.PvpOpponent> list = null;
+        Action<int, List<CSRespondData.PvpOpponent>> onList = (res, opponents) => list = opponents;
+        GetPvPOpponentS2C.onRespond += onList;
+        Hashtable reply = new Hashtable();
+        reply.Add("res", "0");
+        reply.Add("list", new ArrayList { opponent });
+        GetPvPOpponentC2S.Send(reply);
+        GetPvPOpponentS2C.onRespond -= onList;
+        return CSPVP_NPC.ParseOpponentData(0, list[0]);
+    }
+
+    // The game-server stand-in on a free port with the shipped replies, the named packets refused with res 1002.
+    static GameServer Serve(out int port, params string[] refused)
+    {
+        JsonObject replies = JsonNode.Parse(File.ReadAllText(Path.Combine(AssetsFolder(), "..", "..", "stubs/GameServer/replies.json"))).AsObject();
+        foreach (string packet in refused)
+        {
+            replies[packet] = new JsonObject { ["res"] = 1002 };
+        }
+        string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        File.WriteAllText(file, replies.ToJsonString());
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        GameServer server = new GameServer(port, file, Path.Combine(AssetsFolder(), "BoxingAngel/Resources"));
+        server.Start();
+        return server;
+    }
+
+    static bool Shown(string key)
+    {
+        return CSMessageDisplay.s_instance.m_Message.text == Localization.Get(key);
+    }
+
+    // Frames until the condition holds; the replies come over real HTTP, so each frame leaves them a moment.
+    static void UntilReply(Func<bool> done)
+    {
+        for (int i = 0; i < 300 && !done(); i++)
+        {
+            Engine.Frames(1);
+            Thread.Sleep(10);
+        }
+        Assert.True(done());
+    }
+
+    static void Until(Func<bool> done, int maxFrames = 600)
+    {
+        for (int i = 0; i < maxFrames && !done(); i++)
+        {
+            Engine.Frames(1);
+        }
+        Assert.True(done());
+    }
+
+    // The repo's src/Assets (the build may sit outside the repo).
+    static string AssetsFolder([CallerFilePath] string source = "")
+    {
+        return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(source), "..", "..", "src", "Assets"));
+    }
+}

@@ -1,0 +1,185 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// The connection to the game: the login server and the game server (the stand-in, in-process on a free port) reached
+// through the login screen, CSLoginHttps, CSNetworkManager, CSCommunication and BAHttpSocket; and the offline world.
+[Collection("Engine")]
+public class NetTests
+{
+    const int OnlineWorld = 1;
+    const int OfflineWorld = 2;
+
+    [Fact]
+    public void NewAccountLogsInThroughTheServerAndTheHeartbeatComesBack()
+    {
+        Engine.Reset();
+        int port;
+        GameServer server = StartServer(Path.Combine(Root(), "stubs/GameServer/replies.json"), out port);
+        bool loggedIn = false;
+        int beats = 0;
+        Action<int, List<CSRespondData.Role>> onRoles = (res, roles) => loggedIn = res == 0;    // the login's last reply
+        Action onBeat = () => beats++;
+        GetOtherRolesS2C.onRespond += onRoles;
+        regularSocketS2C.onRespond += onBeat;
+        try
+        {
+            FirstScene();
+            CSInterfaceLogin.s_instance = null;
+            CSUIsManager.s_LoadMainUI("InterfaceLogin");
+            Until(() => CSInterfaceLogin.s_instance != null);
+            Engine.Frames(1);
+            UseWorldAt(port);
+            CSDataCenter.m_PKHallRoad = null;
+            string account = "tester" + port;
+
+            // the register panel's call: create, verify, connect, load the tables, log in
+            CSInterfaceLogin.s_instance.Login(account, "secret01", 1, "secret01");
+            Until(() => loggedIn);
+
+            Assert.Equal(account, CSDataManager.s_instance.GetCurrentAccount());
+            Assert.Equal(port, CSNetworkManager.port);
+            Assert.Equal("session-1110910578", CSDataCenter.s_instance.m_sessionKey);
+            Assert.Equal("Believe", CSDataCenter.m_PKHallRoad.Name);
+            Assert.Equal("1100001", CSDataCenter.m_PKRoleInfo.RoleID);
+
+            // the heartbeat, due every 40 s once logged in, goes and its reply comes back
+            beats = 0;
+            CSSceneManager.s_instance.GetComponent<CSCommunication>().m_RegularSocketTimer = 0f;
+            Until(() => beats > 0);
+        }
+        finally
+        {
+            GetOtherRolesS2C.onRespond -= onRoles;
+            regularSocketS2C.onRespond -= onBeat;
+            server.Stop();
+        }
+    }
+
+    [Fact]
+    public void ReplyIsDispatchedToItsReceiverByName()
+    {
+        Engine.Reset();
+        int port;
+        GameServer server = StartServer(Path.Combine(Root(), "stubs/GameServer/replies.json"), out port);
+        try
+        {
+            Connect(port);
+            bool done = false;
+
+            CSDataCenter.s_instance.GetMailFromServer(() => done = true);
+            Until(() => done);
+
+            Assert.Equal("Welcome", CSDataCenter.s_instance.GetMail(1).m_Title);
+        }
+        finally
+        {
+            server.Stop();
+        }
+    }
+
+    [Fact]
+    public void ServerErrorCodeReachesTheCallersHandler()
+    {
+        Engine.Reset();
+        string replies = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        File.WriteAllText(replies, "{ \"GetMailC2S\": { \"res\": 1002 } }");
+        int port;
+        GameServer server = StartServer(replies, out port);
+        try
+        {
+            Connect(port);
+            bool done = false;
+
+            CSDataCenter.s_instance.GetMailFromServer(() => done = true);
+            Until(() => CSMessageDisplay.s_instance.m_Message.text == Localization.Get("GetMail_1002"));
+
+            Assert.False(done);
+            Assert.Empty(CSDataCenter.s_instance.GetAllMail());
+        }
+        finally
+        {
+            server.Stop();
+            File.Delete(replies);
+        }
+    }
+
+    [Fact]
+    public void OfflineWorldAnswersWithoutAServer()
+    {
+        Engine.Reset();
+        FirstScene();
+        CSNetworkManager.s_instance.SetNetwork(OfflineWorld);
+        bool done = false;
+
+        CSDataCenter.s_instance.GetMailFromServer(() => done = true);
+
+        Assert.True(done);
+        Assert.Equal(10, CSDataCenter.s_instance.GetAllMail().Count);
+        Assert.False(CSCommunication.IsConnected());
+    }
+
+    // The program's first scene; the logo waits on the language panel, so the start chain stays put.
+    static void FirstScene()
+    {
+        Program.CreateFirstScene();
+        CSSceneManager.s_instance.m_IsSelectLanguage = true;
+        Engine.Frames(1);
+        CSDatabase.instance.LoadNetworkInfoData();
+    }
+
+    // The shipped online world, pointed at the test's server instead of the port in network_info.
+    static void UseWorldAt(int port)
+    {
+        CSNetwork world = CSDatabase.instance.GetNetworkInfoDataByID(OnlineWorld).Copy();
+        world.m_IP = "127.0.0.1:" + port;
+        CSNetworkManager.s_instance.SetNetwork(world);
+    }
+
+    // Connected to the game server as after the login server's answer (its game world's address).
+    static void Connect(int port)
+    {
+        FirstScene();
+        UseWorldAt(port);
+        CSNetworkManager.host = "127.0.0.1";
+        CSNetworkManager.port = port;
+        bool connected = false;
+        CSNetworkManager.s_instance.OnConnectBegin(() => connected = true);
+        Until(() => connected);
+        CSDatabase.instance.PreInit();
+        CSDatabase.instance.LoadData();
+    }
+
+    // The repo's root, above Application.dataPath (= <repo>/src/Assets).
+    static string Root()
+    {
+        return Path.GetFullPath(Path.Combine(Application.dataPath, "..", ".."));
+    }
+
+    static GameServer StartServer(string replies, out int port)
+    {
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        GameServer server = new GameServer(port, replies, Path.Combine(Application.dataPath, "BoxingAngel/Resources"));
+        server.Start();
+        return server;
+    }
+
+    // Steps frames until the condition holds, at most 300; HTTP is real, so each frame leaves it a moment.
+    static void Until(Func<bool> done)
+    {
+        for (int i = 0; i < 300 && !done(); i++)
+        {
+            Engine.Frames(1);
+            Thread.Sleep(10);
+        }
+        Assert.True(done());
+    }
+}
