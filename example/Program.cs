@@ -38,6 +38,7 @@ public static class Program
         root.AddComponent<CSTutorialManager>();
         root.AddComponent<CSTutorialUnlock>();
         root.AddComponent<CSReadNickname>();
+        root.AddComponent<CSClientPushNotificationManagerScript>();
 
         GameObject ui = new GameObject("UIRoot");
         ui.transform.parent = root.transform;

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
@@ -9,6 +10,8 @@ public class FightTests
 {
     // The hit event of a punch clip: effect, effect position, direction.
     const string Hit = "FX_Hit_01,1,1";
+    // The offline world of network_info: the chapter's report is answered locally.
+    const int OfflineWorld = 2;
 
     [Fact]
     public void PlayersJabLandsAndLowersTheOpponentsBlood()
@@ -86,6 +89,66 @@ public class FightTests
         Assert.Equal((int)winner, player.CurrentStateIndex);
     }
 
+    // Punches fill the opponent's dizzy meter: at its limit she is stunned, with the stun buff on the HUD, until her dizzy time runs out.
+    [Fact]
+    public void PunchesStunTheOpponentUntilHerDizzyTimeRunsOut()
+    {
+        StartRound();
+        CSRoleStateManager player = CSGameManager.s_instance.m_RolePlayer;
+        CSRoleStateManager enemy = CSGameManager.s_instance.m_RoleEnemy;
+        enemy.m_RoleData.Dizzy = enemy.m_RoleData.m_DizzyLimit - 0.01f;
+
+        CSCommandManager.OnSendChangeState((int)ROLE_STATE.JAB, CSGlobalScript.s_LeftDefaultParameter);
+        AnimationEvent(player, "OnHit", Hit);
+        AnimationEvent(player, "OnFinish", "");
+
+        Assert.Equal((int)ROLE_STATE.DIZZY, enemy.CurrentStateIndex);
+        CSUIBuff stun = CSInterfaceGame.s_Instance.m_Buff[(int)ROLE_TYPE.ENEMY].m_Items[0];
+        Assert.True(stun.m_IsUse);
+        Assert.Equal("icon_stun", stun.m_UseIcon);
+        for (int i = 0; i < 300 && enemy.CurrentStateIndex == (int)ROLE_STATE.DIZZY; i++)
+        {
+            Engine.Frames(1);
+        }
+        Assert.NotEqual((int)ROLE_STATE.DIZZY, enemy.CurrentStateIndex);
+        Assert.False(stun.m_IsUse);
+    }
+
+    // The third knock-down wins the fight (the chapter's report answered offline), a time-out in the last round loses it;
+    // the HUD opens the game-over screen, whose button leaves the fight for the screen the fight was opened from.
+    [Theory]
+    [InlineData(true, "InterfaceGameOver_WinNormal")]
+    [InlineData(false, "InterfaceGameOver_Lose")]
+    public void TheFightEndsOnItsGameOverScreenAndLeaves(bool knockOut, string screen)
+    {
+        StartRound();
+        CSDatabase.instance.LoadNetworkInfoData();
+        CSNetworkManager.s_instance.SetNetwork(OfflineWorld);
+        CSUIsManager.s_FrontList.Add("InterfaceLobby");
+        CSGameManager game = CSGameManager.s_instance;
+        if (knockOut)
+        {
+            game.m_RoleEnemy.m_RoleData.IndexTKO = 2;
+            game.m_RoleEnemy.m_RoleData.Blood = 1f;
+            CSCommandManager.OnSendChangeState((int)ROLE_STATE.JAB, CSGlobalScript.s_LeftDefaultParameter);
+            AnimationEvent(game.m_RolePlayer, "OnHit", Hit);
+        }
+        else
+        {
+            game.m_RoundIndex = CSGameManager.s_ChapterData.m_RoundCount;
+            game.m_RoundTime = 0.1f;
+        }
+
+        Engine.Frames(30);
+        Assert.Equal(screen, CSUIsManager.s_MainPanel.name);
+        Assert.Equal(knockOut, CSInterfaceGame.s_IsWin);
+        Assert.Null(CSInterfaceGame.s_Instance);
+        CSUIsManager.s_MainPanel.transform.Find("Box/BtnNext").gameObject.SendMessage("OnClick");
+        Engine.Frames(30);
+        Assert.Equal("InterfaceLobby", CSUIsManager.s_MainPanel.name);
+        Assert.Equal(GAMESTATE.GAMELEAVE, CSGameManager.s_GameState);
+    }
+
     // The opponent's AI (its AIBehavior row: a choice every 0.5 s of idle) punches, blocks and dodges on its own; the player's waits for input.
     [Fact]
     public void OpponentsAIIssuesCommandsOverFrames()
@@ -134,9 +197,14 @@ public class FightTests
         // The fight is reached from the lobby: the logo's start (download, login) is left out.
         GameObject.Find("Logo").SetActive(false);
         CSGameManager.s_ResetData();
-        // The scene's serialized list of role voices (empty: no role sounds are shipped).
+        // No player before the login (another test's is left in the statics).
+        CSDataCenter.m_PKHallRoad = null;
+        // The scene's serialized lists of role voices and sounds (empty: no sounds are shipped).
         CSAudioManager.m_AudioManager.m_RoleSoundName = new string[0];
+        CSAudioManager.m_AudioManager.m_SoundList = new AudioClip[0];
         Engine.Frames(1);
+        // The message popups, as the download screen loads them before the login.
+        CSMessage.s_instance.InitOtherPanel();
         // The screens before the fight have read the string table (LoadData reloads it).
         CSLocalization.Get("Fight");
         CSDatabase.instance.LoadData();
@@ -159,8 +227,6 @@ public class FightTests
         CSCharManager.instance.SetLogistics_Player();
         Engine.Frames(1);
 
-        // No avatar models are written: a missing part is left bare instead of falling back to the default model (remote-config setting "3").
-        CSDataCenter.s_instance.m_BrokenToNaked = true;
         CSGameManager.s_ChapterData = CSDatabase.instance.GetChapterInfoById(1001010);
         CSGameManager.s_FightingNpcInfo = CSDatabase.instance.GetNpcInfoById(CSGameManager.s_ChapterData.m_NPCID);
         Engine.Frames(1);
@@ -179,15 +245,18 @@ public class FightTests
         game.m_Logistics_Chair = Child(scene, "Chair");
         game.m_AD = Child(scene, "AD");
         game.m_FX_FlashManagement = new CS_FX_FlashManagement[0];
+        // The scene's break-model cameras and the KO blur camera.
+        CSExploderCamera exploder = Child(scene, "ExploderCamera").AddComponent<CSExploderCamera>();
+        typeof(CSExploderCamera).GetField("m_Camera", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(exploder, new[] { Child(scene, "CameraEnemy"), Child(scene, "CameraPlayer") });
+        Child(scene, "BreastWave").AddComponent<CSCameraBreastWave>().m_Camera = Child(scene, "BlurCamera").AddComponent<Camera>();
         scene.SetActive(true);
 
-        // Both fighters walk in from the entrances; in idle they are ready and the round animation hands over to the round.
-        Engine.Frames(1);
-        for (int i = 0; i < 90 && (game.m_RoleEnemy.CurrentStateIndex != (int)ROLE_STATE.IDLE || game.m_RolePlayer.CurrentStateIndex != (int)ROLE_STATE.IDLE); i++)
+        // The start opens the HUD (InterfaceGame); both fighters walk in from the entrances and the HUD's round animation starts the round.
+        for (int i = 0; i < 90 && CSGameManager.s_GameState != GAMESTATE.GAMEING; i++)
         {
             Engine.Frames(1);
         }
-        game.OnGameingEvent();
+        Assert.Equal(GAMESTATE.GAMEING, CSGameManager.s_GameState);
         UnityEngine.Random.InitState(7);
     }
 

@@ -51,8 +51,6 @@ public class MiscTests
         Assert.Equal(first.m_ElitePlayerInfo.m_RoleName, screen.Find("RivalName").GetComponent<UILabel>().text);
         Assert.Contains(CSDatabase.instance.GetRoleTable().Values, role => role.m_name == first.m_ElitePlayerInfo.m_RoleName);
 
-        // No avatar models are written: a missing part is left bare instead of falling back to the default model (remote-config setting "3").
-        CSDataCenter.s_instance.m_BrokenToNaked = true;
         screen.Find("BtnBattle").gameObject.SendMessage("OnClick");
         Engine.Frames(30);
         Assert.Same(first, CSGameManager.s_ChapterData);

@@ -126,7 +126,7 @@ public class ModeTests
     [Fact]
     public void TutorialStepEndedOfflineIsSavedAndReadBackAtTheNextStart()
     {
-        LogIn();
+        LogIn(true);
         Assert.False(CSTutorialManager.Instance.CheckIsFinish((int)TutorialType.ChapterSelect));
 
         CSTutorialManager.Instance.TutorialEndOther(TutorialType.ChapterSelect);
@@ -134,7 +134,7 @@ public class ModeTests
         // The next start: a new process keeps only the saved files.
         Host.Reset();
         CSDatabase.ResetData();
-        StartAndLogIn();
+        StartAndLogIn(true);
         Assert.True(CSTutorialManager.Instance.CheckIsFinish((int)TutorialType.ChapterSelect));
         Assert.False(CSTutorialManager.Instance.CheckIsFinish((int)TutorialType.BattleFree1));
     }
@@ -269,21 +269,21 @@ public class ModeTests
         }
     }
 
-    // A fresh program, then its own start up to the login screen and the offline world's login.
-    static void LogIn()
+    // A fresh program, then its own start up to the login screen and the offline world's login; with the new-player
+    // tutorial off the loading after the login ends in the lobby.
+    static void LogIn(bool tutorial = false)
     {
         Engine.Reset();
         Application.dataPath = AssetsFolder();
-        StartAndLogIn();
+        StartAndLogIn(tutorial);
     }
 
-    static void StartAndLogIn()
+    static void StartAndLogIn(bool tutorial)
     {
-        StartToLoginScreen();
+        StartToLoginScreen(tutorial);
         CSNetworkManager.s_instance.SetNetwork(BAOffline.OfflineNetwork());
         CSInterfaceLogin.s_instance.LoginGmaeServer();
-        Until(() => CSDataCenter.m_PKHallRoad != null && CSCharManager.instance != null);
-        LoggedIn();
+        LoggedIn(tutorial, done => Until(done));
     }
 
     // The same through the online world pointed at the game-server stand-in: a new account registered and logged in.
@@ -291,39 +291,35 @@ public class ModeTests
     {
         Engine.Reset();
         Application.dataPath = AssetsFolder();
-        StartToLoginScreen();
+        StartToLoginScreen(false);
         CSNetwork world = CSDatabase.instance.GetNetworkInfoDataByID(1).Copy();
         world.m_IP = "127.0.0.1:" + port;
         CSNetworkManager.s_instance.SetNetwork(world);
         CSInterfaceLogin.s_instance.Login("modes" + port, "secret01", 1, "secret01");
-        UntilReply(() => CSDataCenter.m_PKHallRoad != null && CSCharManager.instance != null);
-        // The loading after the login asks the server for the player's other data (a reconnection waits 10 s).
-        for (int i = 0; i < 400; i++)
-        {
-            Engine.Frames(1);
-            Thread.Sleep(5);
-        }
-        LoggedIn();
+        // The loading after the login asks the server for the player's other data.
+        LoggedIn(false, done => UntilReply(done));
     }
 
-    static void StartToLoginScreen()
+    static void StartToLoginScreen(bool tutorial)
     {
         CSDataCenter.m_PKHallRoad = null;
         Program.CreateFirstScene();
         Until(() => CSInterfaceLogin.s_instance != null);
         Engine.Frames(1);
-        CSSceneManager.s_instance.m_ShowTutorial = true;
+        CSSceneManager.s_instance.m_ShowTutorial = tutorial;
     }
 
-    static void LoggedIn()
+    // The loading after the login run to its end: the lobby and its top bar shown (the tutorial's first view is not written).
+    static void LoggedIn(bool tutorial, Action<Func<bool>> until)
     {
-        // No avatar models are written: a missing part is left bare (remote-config setting "3").
-        CSDataCenter.s_instance.m_BrokenToNaked = true;
-        // The lobby's top bar, which the lobby loads after the login.
-        if (CSInterfaceBasicInfo.s_instance == null)
+        until(() => CSDataCenter.m_PKHallRoad != null && CSDataCenter.s_instance.LoginComplete);
+        if (tutorial)
         {
-            CSUIsManager.s_Load_BasicInfo();
+            return;
         }
+        until(() => CSUIsManager.s_MainPanel != null && CSUIsManager.s_MainPanel.name == "InterfaceLobby" && CSInterfaceLobby.s_instance != null
+            && CSInterfaceBasicInfo.s_instance != null);
+        Engine.Frames(30);
     }
 
     // An NPC turns up after a chapter (NPCs switched on by the remote config) and is beaten (CSInterfaceGameOver_WinNPC).
@@ -333,14 +329,20 @@ public class ModeTests
         CSDataCenter.s_instance.m_ShowNPC = true;
         CSDataCenter.s_instance.ClearNPC();
         CSDataCenter.s_instance.CreateNPC(CSDatabase.instance.GetChapterInfoById(1001020));
+        // CreateNPC picks a random open role; chapter_info has NPC chapters only for 1100001-1100003.
+        CSDataCenter.s_instance.m_NpcData.m_Role = "1100002";
         CSDataCenter.s_instance.SetNPCIsDead();
     }
 
-    // The lobby as the loading after the login leaves it; its NPC panel.
+    // The lobby (opened again if another screen is shown), showing the NPC as it does when it opens; its NPC panel.
     static CSInterfaceNPC Lobby()
     {
-        CSUIsManager.s_LoadMainUI("InterfaceLobby");
-        Until(() => CSInterfaceLobby.s_instance != null);
+        if (CSInterfaceLobby.s_instance == null)
+        {
+            CSUIsManager.s_LoadMainUI("InterfaceLobby");
+            Until(() => CSInterfaceLobby.s_instance != null);
+        }
+        CSInterfaceLobby.s_instance.ShowNPC();
         Engine.Frames(30);
         return CSInterfaceLobby.s_instance.transform.Find("NpcMessage").GetComponent<CSInterfaceNPC>();
     }

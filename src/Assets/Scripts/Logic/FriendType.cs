@@ -1,7 +1,7 @@
 // Tab of the friend screen.
 public enum FriendType
 {
-    Friend,
+    Friend = 1,
     Request,
     Invite,
 }

@@ -1,0 +1,351 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// The offline world after its login, as the program reaches it: the first scene, the login screen, the
+// offline world of network_info, the built-in tables, the login screen's own offline replies, then the lobby.
+// Shared by the test files that start from a logged-in player.
+internal static class OfflineGame
+{
+    internal const int OfflineWorld = 2;
+    internal const int OnlineWorld = 1;
+
+    internal static void Login()
+    {
+        Engine.Reset();
+        Random.InitState(1);                                    // the offline world's random goods, mails and rewards
+        CSDataCenter.m_PKHallRoad = null;                       // the player another test left
+        Program.CreateFirstScene();
+        CSSceneManager.s_instance.m_IsSelectLanguage = true;    // the logo waits on the language panel
+        Engine.Frames(1);
+        CSDataCenter.ResetData();                               // the rest of the game's statics another test left
+        CSMessage.s_instance.InitOtherPanel();                  // as the download screen does when the login screen takes over
+        CSUIsManager.s_LoadMainUI("InterfaceLogin");
+        Engine.Frames(10);
+        CSNetworkManager.s_instance.SetNetwork(OfflineWorld);
+        CSDatabase.instance.PreInit();
+        CSDatabase.instance.LoadData();
+        CSInterfaceLogin.s_instance.SendLogin(false);
+        // the login screen hands on to InterfaceLoadingPlayer, which loads the player's data and then the lobby
+        for (int i = 0; i < 100 && CSInterfaceLobby.s_instance == null; i++)
+        {
+            Engine.Frames(1);
+        }
+    }
+
+    // A screen or panel view loaded as the program loads a child screen.
+    internal static T Open<T>(string view) where T : Component
+    {
+        T screen = null;
+        CSUIsManager.s_LoadChildUI(view, go => screen = go.GetComponentInChildren<T>(true));
+        return screen;
+    }
+
+    // The selected world becomes the online one, so the screens send their packets to the server.
+    internal static Loopback GoOnline()
+    {
+        CSNetworkManager.s_instance.SetNetwork(OnlineWorld);
+        return Loopback.Connect();
+    }
+
+    internal static Hashtable Json(string json)
+    {
+        return (Hashtable)MiniJSON.jsonDecode(json);
+    }
+
+    internal static Hashtable Error(int res)
+    {
+        Hashtable reply = new Hashtable();
+        reply.Add("res", res);
+        return reply;
+    }
+
+    // What the player owns of a reward id: a currency, an item or a fragment.
+    internal static int Owned(string id)
+    {
+        CSDatabase.FragmentInfo fragment = CSDatabase.instance.GetFragmentInfoById(id);
+        return fragment != null ? fragment.Amount : CSDatabase.instance.GetItemAmount(id);
+    }
+
+    internal static string Message()
+    {
+        return CSMessageDisplay.s_instance.m_Message.text;
+    }
+}
+
+// The game server's side of the connection in a test: what the client sends is kept, and the test's replies arrive
+// through CSCommunication's receive path, as the server's replies and pushes do.
+internal sealed class Loopback : CSClientSocket
+{
+    internal readonly List<KeyValuePair<string, Hashtable>> m_Sent = new List<KeyValuePair<string, Hashtable>>();
+
+    internal static Loopback Connect()
+    {
+        CSCommunication communication = CSSceneManager.s_instance.GetComponent<CSCommunication>();
+        Loopback socket = new Loopback();
+        socket.isConnected = true;
+        communication.enabled = false;
+        typeof(CSCommunication).GetField("m_clientSocket", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(communication, socket);
+        communication.enabled = true;
+        return socket;
+    }
+
+    public override void SendData(string methodName, string methodParam)
+    {
+        m_Sent.Add(new KeyValuePair<string, Hashtable>(methodName, (Hashtable)MiniJSON.jsonDecode(methodParam)));
+    }
+
+    public override void Update()
+    {
+    }
+
+    public override void Shutdown()
+    {
+    }
+
+    internal Hashtable Sent(string methodName)
+    {
+        return m_Sent.FindLast(p => p.Key == methodName).Value;
+    }
+
+    internal void Reply(string methodName, Hashtable param)
+    {
+        RaiseReceiveData(methodName, param);
+    }
+}
+
+[Collection("Engine")]
+public class EconomyTests
+{
+    [Fact]
+    public void BoxerIsBoughtAndBecomesTheActiveOne()
+    {
+        OfflineGame.Login();
+        CSUICharacterPanel.OpenPanel();                         // the boxing hall's roster
+        Engine.Frames(30);
+        CSUISelectCharacter roster = Object.FindObjectOfType<CSUISelectCharacter>();
+        int diamonds = CSDataCenter.m_PKHallRoad.Coin_Virtual;
+
+        roster.PickCharacter(1);                                // Mia, not yet bought
+        roster.PickCharacter(1);                                // picked again: the offer to buy her
+        CSMessageChoose.s_instance.ClickOK();
+
+        Assert.Equal(diamonds - CSDatabase.instance.GetRoleInfoById("1100002").m_price, CSDataCenter.m_PKHallRoad.Coin_Virtual);
+        Assert.True(CSDataCenter.m_PKHallRoad.m_ownRoles.ContainsKey("1100002"));
+        Assert.Equal("1100002", CSDataCenter.m_PKHallRoad.Last_Use);
+        Assert.Equal("1100002", CSDataCenter.m_PKRoleInfo.RoleID);
+        Assert.Equal("0102006", CSDataCenter.m_PKRoleInfo.EquipIn[(int)CSDatabase.EquipOrder.Bikini]);
+    }
+
+    [Fact]
+    public void PurchaseThroughTheTopUpPathEndsUnpaid()
+    {
+        OfflineGame.Login();
+        CSIAPManager.instance.m_IsUseIAP = true;               // as the settings turn top-up on
+        GoogleIAB.init(string.Empty);                           // the billing service binds, as CSIAPManager.Start does then
+        CSDataCenter.s_instance.GetIapDataFromServer(null);
+        int diamonds = CSDataCenter.m_PKHallRoad.Coin_Virtual;
+
+        CSDataCenter.s_instance.PurchaseProduct(CSDataCenter.s_instance.GetAllIAPData()[0]);
+
+        Assert.Equal(diamonds, CSDataCenter.m_PKHallRoad.Coin_Virtual);
+        Assert.Equal(Localization.Get("PurchaseFailed"), OfflineGame.Message());
+        Assert.False(CSMessageWaitServer.s_instance.m_Panel.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void BuyingInTheStoreTakesTheCoinsAndAddsTheItem()
+    {
+        OfflineGame.Login();
+        CSInterfaceStore.s_StoreType = StoreType.Normal;
+        CSInterfaceStore store = OfflineGame.Open<CSInterfaceStore>("InterfaceStore");
+        store.Init();
+        ArrayList goods = CSDataCenter.s_instance.GetStoreDataByType(StoreType.Normal);
+        int index = goods.IndexOf(goods.Cast<CSStoreData>().First(g => !g.m_IsSoldOut));
+        CSStoreData data = (CSStoreData)goods[index];
+        CSInterfaceStoreItem item = store.GetComponentsInChildren<CSInterfaceStoreItem>(true)[index];
+        int general = CSDataCenter.m_PKHallRoad.Coin_General;
+        int diamonds = CSDataCenter.m_PKHallRoad.Coin_Virtual;
+        int owned = OfflineGame.Owned(data.m_ItemID);
+
+        item.OnClick();
+        store.m_InfoScript.Click_Buy();
+
+        Assert.Equal(general - (data.m_CostType == 0 ? data.m_Cost : 0), CSDataCenter.m_PKHallRoad.Coin_General);
+        Assert.Equal(diamonds - (data.m_CostType == 1 ? data.m_Cost : 0), CSDataCenter.m_PKHallRoad.Coin_Virtual);
+        Assert.Equal(owned + data.m_ItemAmount, OfflineGame.Owned(data.m_ItemID));
+        Assert.True(item.m_SoldOut.activeSelf);
+        Assert.True(data.m_IsSoldOut);
+    }
+
+    [Fact]
+    public void ActivitiesArriveWithTheirRewardTiers()
+    {
+        OfflineGame.Login();
+
+        CSDataCenter.s_instance.GetActivityDataFromServer(null);
+
+        List<CSActivityData> activities = CSDataCenter.s_instance.GetActivityData();
+        Assert.Equal(6, activities.Count);
+        CSActivityData exchange = activities.Find(a => a.m_ID == "2011");
+        Assert.Equal(ActivityType.Rank_ExchangeOne, exchange.m_Type);
+        Assert.Equal(CSActivityData.OpenState.Doing, exchange.GetOpenState());
+        Assert.Equal(new[] { "10", "100" }, exchange.m_Reward.ConvertAll(r => r.m_ID));
+        Assert.Equal(5, exchange.m_Reward[0].m_Reward.Find(r => r.m_ID == "0501001").m_Amount);
+        Assert.Equal("0201001", exchange.m_TargetItem);
+        Assert.Equal(8, activities.Find(a => a.m_ID == "900").m_Reward[0].m_TargetItem.Find(r => r.m_ID == "0201006").m_Amount);
+        Assert.Equal(new[] { 1, 2, 3, 4, 5, 6 }, activities.Find(a => a.m_ID == "1").m_LabelNote);
+    }
+
+    [Fact]
+    public void SigningInClaimsTheNextDaysReward()
+    {
+        OfflineGame.Login();
+        CSDataCenter.s_instance.m_AccSignIn = 3;        // a player with three days signed; today's not yet claimed
+        CSRespondData.SignInData day = (CSRespondData.SignInData)CSDataCenter.s_instance.GetSignInData()[3];
+        int owned = OfflineGame.Owned(day.id);
+
+        CSUIsManager.s_LoadChildUI("InterfaceSignInReward");
+        Engine.Frames(30);                                  // the screen claims today's reward by itself, then plays the stamp
+
+        Assert.Equal(4, CSDataCenter.s_instance.m_AccSignIn);
+        Assert.False(CSDataCenter.s_instance.m_SignInCanGet);
+        Assert.Equal(owned + day.amount, OfflineGame.Owned(day.id));
+    }
+
+    [Fact]
+    public void BuyingStaminaSpendsDiamonds()
+    {
+        OfflineGame.Login();
+        CSDatabase.CSCostData cost = CSDatabase.instance.GetCostData(CSDatabase.CostType.BuyAP, true);
+        int ap = CSDataCenter.m_PKHallRoad.AP;
+        int diamonds = CSDataCenter.m_PKHallRoad.Coin_Virtual;
+        int times = CSDatabase.instance.GetCost(CSDatabase.CostType.BuyAP).m_Times;
+
+        CSMessageChooseAP.s_instance.OnMessageDisplay(null);
+        CSMessageChooseAP.s_instance.ClickBuy();
+
+        Assert.Equal(ap + cost.m_Value, CSDataCenter.m_PKHallRoad.AP);
+        Assert.Equal(diamonds - cost.m_Cost, CSDataCenter.m_PKHallRoad.Coin_Virtual);
+        Assert.Equal(times + 1, CSDatabase.instance.GetCost(CSDatabase.CostType.BuyAP).m_Times);
+    }
+
+    [Fact]
+    public void OneGachaDrawChargesItsPriceAndAddsTheDrawnPieces()
+    {
+        OfflineGame.Login();
+        CSInterfaceLottery.s_LotteryType = CSInterfaceLottery.LotteryType.Normal;
+        CSUIsManager.s_LoadMainUI("InterfaceLottery", "InterfaceLobby");     // the lobby's gacha button
+        Engine.Frames(60);
+        CSInterfaceLotteryItem one = System.Array.Find(Object.FindObjectsByType<CSInterfaceLotteryItem>(FindObjectsInactive.Exclude, FindObjectsSortMode.None),
+            item => item.name == "One");
+        int gold = CSDataCenter.m_PKHallRoad.Coin_General;
+        int pieces = OfflineGame.Owned("0505008");
+
+        one.ClickButton();
+
+        Assert.Equal(gold - CSDatabase.instance.GetCostDataByIndex(CSDatabase.CostType.Lottery_Normal, 0, true).m_Cost, CSDataCenter.m_PKHallRoad.Coin_General);
+        Assert.Equal(pieces + CSDatabase.instance.GetInventoryInfoById("0105008").m_ToFragmentAmount, OfflineGame.Owned("0505008"));
+    }
+
+    [Fact]
+    public void WishPoolArrivesWithItsCostsAndStarSteps()
+    {
+        OfflineGame.Login();
+        Loopback server = OfflineGame.GoOnline();
+
+        CSDataCenter.s_instance.GetWishPoolDataFromServer(null);
+        server.Reply("getWishPoolDataS2C", OfflineGame.Json("{ \"res\": 0, \"step\": 1, \"size\": 1, \"type\": \"31\", \"consume\": [ { \"0202001\": 5 } ] }"));
+        server.Reply("getWishPoolDataS2C", OfflineGame.Json("{ \"res\": 0, \"step\": 0, \"size\": 0, \"data\": [ { \"id\": \"W1\", \"type\": \"31\", " +
+            "\"title\": \"Wish\", \"interval\": { \"100\": [ \"0101001\" ], \"300\": [ \"0102006\", \"0103007\" ] } } ] }"));
+
+        Assert.NotNull(server.Sent("getWishPoolDataC2S"));
+        CSDataCenter.CSWishPoolData pool = CSDataCenter.s_instance.GetWishPoolDataList()[0];
+        Assert.Equal(31, pool.m_Type);
+        Assert.Equal(5, pool.m_Consumables["0202001"]);
+        Assert.Equal(new[] { "0102006", "0103007" }, pool.m_StarInterval[300]);
+    }
+
+    [Fact]
+    public void RefusedRepliesChangeNothing()
+    {
+        OfflineGame.Login();
+        Loopback server = OfflineGame.GoOnline();
+        int general = CSDataCenter.m_PKHallRoad.Coin_General;
+        int diamonds = CSDataCenter.m_PKHallRoad.Coin_Virtual;
+        int ap = CSDataCenter.m_PKHallRoad.AP;
+        int potions = CSDatabase.instance.GetItemAmount("0201001");
+
+        CSInterfaceStore.s_StoreType = StoreType.Normal;
+        CSInterfaceStore store = OfflineGame.Open<CSInterfaceStore>("InterfaceStore");
+        store.Init();
+        server.Reply("GetStoreS2C", OfflineGame.Json("{ \"res\": 0, \"commodity_list\": [ [ 0, \"0201001\", 1, 100, 0 ] ], \"refresh_times\": 0 }"));
+        CSInterfaceStoreItem item = store.GetComponentInChildren<CSInterfaceStoreItem>();
+        item.OnClick();
+        store.m_InfoScript.Click_Buy();
+        server.Reply("StoreShoppingS2C", OfflineGame.Error(1002));
+        Assert.Equal(Localization.Get("StoreShopping_1002"), OfflineGame.Message());
+        Assert.False(item.m_SoldOut.activeSelf);
+
+        bool changed = false;
+        CSDataCenter.s_instance.ChangeRole("1100002", role => changed = true);
+        server.Reply("ChangeRoleS2C", OfflineGame.Error(1003));
+        Assert.Equal(Localization.Get("ChangeRole_1003"), OfflineGame.Message());
+        Assert.False(changed);
+
+        CSMessageChooseAP.s_instance.OnMessageDisplay(null);
+        CSMessageChooseAP.s_instance.ClickBuy();
+        server.Reply("BuyAPS2C", OfflineGame.Error(1002));
+        Assert.Equal(Localization.Get("BuyAP_1002"), OfflineGame.Message());
+
+        CSDataCenter.s_instance.m_AccSignIn = 3;
+        CSUIsManager.s_LoadChildUI("InterfaceSignInReward");
+        Engine.Frames(20);
+        server.Reply("DoSigninS2C", OfflineGame.Error(1003));
+        Assert.Equal(Localization.Get("DoSignin_1003"), OfflineGame.Message());
+        Assert.Equal(3, CSDataCenter.s_instance.m_AccSignIn);
+        Assert.True(CSDataCenter.s_instance.m_SignInCanGet);
+
+        int pieces = OfflineGame.Owned("0505008");
+        CSInterfaceLottery.s_LotteryType = CSInterfaceLottery.LotteryType.Normal;
+        CSUIsManager.s_LoadMainUI("InterfaceLottery", "InterfaceLobby");
+        Engine.Frames(60);
+        System.Array.Find(Object.FindObjectsByType<CSInterfaceLotteryItem>(FindObjectsInactive.Exclude, FindObjectsSortMode.None), i => i.name == "One").ClickButton();
+        server.Reply("StartGachaS2C", OfflineGame.Error(1002));
+        Assert.Equal(Localization.Get("StartGacha_1002"), OfflineGame.Message());
+        Assert.Equal(pieces, OfflineGame.Owned("0505008"));
+
+        Assert.Equal(general, CSDataCenter.m_PKHallRoad.Coin_General);
+        Assert.Equal(diamonds, CSDataCenter.m_PKHallRoad.Coin_Virtual);
+        Assert.Equal(ap, CSDataCenter.m_PKHallRoad.AP);
+        Assert.Equal(potions, CSDatabase.instance.GetItemAmount("0201001"));
+        Assert.Equal("1100001", CSDataCenter.m_PKRoleInfo.RoleID);
+        Assert.Equal(5, server.m_Sent.FindAll(p => p.Key == "StoreShoppingC2S" || p.Key == "ChangeRoleC2S" || p.Key == "BuyAPC2S" || p.Key == "DoSigninC2S" || p.Key == "StartGachaC2S").Count);
+    }
+
+    [Fact]
+    public void ShortOfMoneyNothingIsAsked()
+    {
+        OfflineGame.Login();
+        Loopback server = OfflineGame.GoOnline();
+        CSInterfaceStore.s_StoreType = StoreType.Normal;
+        CSInterfaceStore store = OfflineGame.Open<CSInterfaceStore>("InterfaceStore");
+        store.Init();
+        server.Reply("GetStoreS2C", OfflineGame.Json("{ \"res\": 0, \"commodity_list\": [ [ 0, \"0201001\", 1, 100, 0 ] ], \"refresh_times\": 0 }"));
+        CSDataCenter.m_PKHallRoad.Coin_General = 99;
+        CSDataCenter.m_PKHallRoad.Coin_Virtual = 0;
+
+        store.GetComponentInChildren<CSInterfaceStoreItem>().OnClick();
+        store.m_InfoScript.Click_Buy();
+        Assert.Equal(Localization.Get("Not Enough Money"), OfflineGame.Message());
+        CSMessageChooseAP.s_instance.OnMessageDisplay(null);
+        CSMessageChooseAP.s_instance.ClickBuy();
+        Assert.Equal(Localization.Get("GoIAP"), OfflineGame.Message());
+
+        Assert.Null(server.Sent("StoreShoppingC2S"));
+        Assert.Null(server.Sent("BuyAPC2S"));
+    }
+}

@@ -1,0 +1,278 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class EquipmentTests
+{
+    [Fact]
+    public void LogisticsStaffIsWornAndTakenOff()
+    {
+        OfflineGame.Login();
+        CSUILogisticsPanel.OpenPanel();
+        Engine.Frames(10);
+        CSUILogisticsItem trainer = CSUILogisticsItemList.instance.GetComponentInChildren<CSUILogisticsItem>();
+        int trainerSlot = (int)CSDatabase.LogisticsType.Trainer - 1;
+
+        trainer.OnItemClick();
+
+        Assert.Equal("0401001", CSDataCenter.m_PKRoleInfo.Logistics[trainerSlot]);
+        Assert.Equal(CSDatabase.instance.CalculateLogisticsValue(trainer.itemInfo),
+            CSCharManager.instance.m_CSCharControl[1].m_RoleInfoAddition.m_AddPlayerExp);
+
+        CSUILogisticsEquiped.instance.GetComponentsInChildren<CSUILogisticsSlot>(true)[trainerSlot].OnSlotClick();
+
+        Assert.Equal(string.Empty, CSDataCenter.m_PKRoleInfo.Logistics[trainerSlot]);
+    }
+
+    [Fact]
+    public void StarUpOfAStaffSpendsFragmentsAndGold()
+    {
+        OfflineGame.Login();
+        CSUILogisticsPanel.OpenPanel();
+        Engine.Frames(10);
+        CSUILogisticsItem trainer = CSUILogisticsItemList.instance.GetComponentInChildren<CSUILogisticsItem>();
+        CSDatabase.LogisticsInfo info = trainer.itemInfo;
+        CSDatabase.FragmentInfo fragment = CSDatabase.instance.GetFragmentInfoById(info.m_CombineFrom);
+        int lv = info.m_lv;
+        int fragments = fragment.Amount;
+        int gold = CSDataCenter.m_PKHallRoad.Coin_General;
+
+        trainer.OnHintsClick();
+        CSUIItemInfoPanel.instance.OnUpgradeClick();
+        CSMessageChoose.s_instance.ClickOK();
+
+        Assert.Equal(lv + 1, info.m_lv);
+        Assert.Equal(fragments - fragment.m_condition[lv], fragment.Amount);
+        Assert.Equal(gold - fragment.m_combineCostPrice[lv], CSDataCenter.m_PKHallRoad.Coin_General);
+    }
+
+    [Fact]
+    public void MailIsReadAndItsAttachmentCollected()
+    {
+        OfflineGame.Login();
+        Loopback server = Loopback.Connect();
+        server.Reply("NoticeNewMailS2C", NewMail(901, string.Empty));
+        server.Reply("NoticeNewMailS2C", NewMail(902, "{ \"id\": \"0201001\", \"amount\": 3 }"));
+        int potions = CSDatabase.instance.GetItemAmount("0201001");
+        CSUIsManager.s_LoadChildUI("InterfaceMailbox");
+        Engine.Frames(2);
+
+        CSInterfaceMailboxInfo info = Object.FindObjectOfType<CSInterfaceMailbox>().GetComponentsInChildren<CSInterfaceMailboxInfo>(true)[0];
+
+        MailItem(901).ClickOpen();
+        info.ClickClose();
+        Engine.Frames(1);
+        MailItem(902).ClickOpen();
+        info.ClickGet();
+
+        Assert.Equal(CSDataCenter.MailState.Read, CSDataCenter.s_instance.GetAllMail()[901].m_State);
+        Assert.False(CSDataCenter.s_instance.GetAllMail().ContainsKey(902));
+        Assert.Equal(potions + 3, CSDatabase.instance.GetItemAmount("0201001"));
+    }
+
+    [Fact]
+    public void WearingGearChangesTheBoxersValues()
+    {
+        OfflineGame.Login();
+        CSUIEquipmentPanel.OpenPanel(CSUICategory.CategoryType.Bikini);
+        Engine.Frames(30);
+        int bikini = (int)CSDatabase.EquipOrder.Bikini;
+        string worn = CSDataCenter.m_PKRoleInfo.EquipIn[bikini];
+        CSPropertyValue before = CSDataCenter.GetRoleEquipPropertyValue(CSDataCenter.m_PKRoleInfo);
+        CSUIInventoryItemEquipment gear = System.Array.Find(Object.FindObjectsByType<CSUIInventoryItemEquipment>(FindObjectsInactive.Exclude, FindObjectsSortMode.None),
+            item => item.baseInfo.m_id == "0102006");
+
+        CSUIInventory.instance.ChangeEquipItem(gear);
+
+        Assert.Equal("0102006", CSDataCenter.m_PKRoleInfo.EquipIn[bikini]);
+        Assert.Equal(before.Vigor - CSDataCenter.GetEquipmentPropertyValue(worn).Vigor + CSDataCenter.GetEquipmentPropertyValue("0102006").Vigor,
+            CSDataCenter.GetRoleEquipPropertyValue(CSDataCenter.m_PKRoleInfo).Vigor);
+        Assert.NotEqual(before.Vigor, CSDataCenter.GetRoleEquipPropertyValue(CSDataCenter.m_PKRoleInfo).Vigor);
+    }
+
+    [Fact]
+    public void SellingAnItemPaysItsPrice()
+    {
+        OfflineGame.Login();
+        BoxingHall().OnItemClick();
+        Engine.Frames(30);
+        CSDatabase.ItemInfo item = CSUIItemList.instance.GetComponentInChildren<CSUIItemListEntry>().itemInfo;
+        int amount = item.Amount;
+        int gold = CSDataCenter.m_PKHallRoad.Coin_General;
+
+        CSUIItemInfo.instance.OnSellClick();
+        CSUISellItemPanel.instance.OnSellClick();
+
+        Assert.Equal(amount - 1, item.Amount);
+        Assert.Equal(gold + item.m_sellPrice, CSDataCenter.m_PKHallRoad.Coin_General);
+    }
+
+    [Fact]
+    public void TrainingAPointRaisesTheBoxersAttribute()
+    {
+        OfflineGame.Login();
+        BoxingHall().OnTrainingClick();
+        Engine.Frames(30);
+        int points = CSDataCenter.m_PKHallRoad.PT_Amount;
+        float trained = Trained(CSDataCenter.m_PKRoleInfo.PT);
+        int gold = CSDataCenter.m_PKHallRoad.Coin_General;
+
+        CSUITrainingContents.instance.GetComponentInChildren<CSUITrainingItem>().OnUpgradeClick();
+
+        Assert.Equal(points - 1, CSDataCenter.m_PKHallRoad.PT_Amount);
+        Assert.Equal(trained + 1, Trained(CSDataCenter.m_PKRoleInfo.PT));
+        Assert.True(CSDataCenter.m_PKHallRoad.Coin_General < gold);
+    }
+
+    [Fact]
+    public void SkillPurchaseAndChoiceAreSentForTheServerToApply()
+    {
+        OfflineGame.Login();
+        Loopback server = OfflineGame.GoOnline();
+        List<int> replies = new List<int>();
+        System.Action<int> onReply = replies.Add;
+        BuySkillS2C.onRespond += onReply;
+        EquipSkillS2C.onRespond += onReply;
+
+        BuySkillC2S.Send("0301003");
+        server.Reply("BuySkillS2C", OfflineGame.Error(0));
+        EquipSkillC2S.Send("0301003", 1);
+        server.Reply("EquipSkillS2C", OfflineGame.Error(0));
+        BuySkillS2C.onRespond -= onReply;
+        EquipSkillS2C.onRespond -= onReply;
+
+        Assert.Equal("0301003", server.Sent("BuySkillC2S")[CSSharedData.ID]);
+        Assert.Equal("0301003", server.Sent("EquipSkillC2S")[CSSharedData.ID]);
+        Assert.Equal(1, System.Convert.ToInt32(server.Sent("EquipSkillC2S")[CSSharedData.INDEX]));
+        Assert.Equal(new[] { 0, 0 }, replies);
+    }
+
+    [Fact]
+    public void FriendRequestIsSentAndOneReceivedIsAnswered()
+    {
+        OfflineGame.Login();
+        Loopback server = Loopback.Connect();
+        server.Reply("NoticeUpdateFriendS2C", Friend(1));             // Mia asks to be friends
+        CSUIsManager.s_LoadChildUI("InterfaceFriend");
+        Engine.Frames(2);
+        CSInterfaceFriend screen = CSInterfaceFriend.s_instance;
+
+        screen.ClickInvite();
+        CSFriendData invited = Shown().m_Data;
+        Shown().ClickInvite();
+        Assert.Equal(Localization.Get("Friend_GetAskOK"), OfflineGame.Message());
+        Assert.DoesNotContain(Object.FindObjectsByType<CSInterfaceFriendItem>(FindObjectsInactive.Exclude, FindObjectsSortMode.None), item => item.m_Data == invited);
+
+        screen.ClickRequest();
+        Shown().ClickAccepted();
+        Assert.Equal(Localization.Get("Friend_AcceptedOK"), OfflineGame.Message());
+        Assert.False(CSDataCenter.s_instance.GetFriendRequestData().ContainsKey("777"));
+        server.Reply("NoticeUpdateFriendS2C", Friend(0));             // the server makes her a friend
+        Assert.Equal("Mia", CSDataCenter.s_instance.GetFriendByID("777").m_Name);
+    }
+
+    [Fact]
+    public void InviteCodeIsSentAndInvitesAreCounted()
+    {
+        OfflineGame.Login();
+        Loopback server = OfflineGame.GoOnline();
+        int result = -1;
+        System.Action<int> onInvite = error => result = error;
+        EntertainIDS2C.onRespond += onInvite;
+
+        EntertainIDC2S.Send("1110910579");
+        server.Reply("EntertainIDS2C", OfflineGame.Json("{ \"res\": 0 }"));
+        server.Reply("NoticeUpdateEntertainS2C", OfflineGame.Json("{ \"entertain_times\": 3 }"));
+        EntertainIDS2C.onRespond -= onInvite;
+
+        Assert.Equal("1110910579", server.Sent("EntertainIDC2S")[CSSharedData.AUID]);
+        Assert.Equal(0, result);
+        Assert.Equal(3, CSDataCenter.s_instance.m_InviteCount);
+    }
+
+    [Fact]
+    public void RefusedRepliesChangeNothing()
+    {
+        OfflineGame.Login();
+        CSUILogisticsPanel.OpenPanel();
+        Engine.Frames(10);
+        Loopback server = OfflineGame.GoOnline();
+        CSUILogisticsItem trainer = CSUILogisticsItemList.instance.GetComponentInChildren<CSUILogisticsItem>();
+        CSDatabase.FragmentInfo fragment = CSDatabase.instance.GetFragmentInfoById(trainer.itemInfo.m_CombineFrom);
+        int lv = trainer.itemInfo.m_lv;
+        int fragments = fragment.Amount;
+        int gold = CSDataCenter.m_PKHallRoad.Coin_General;
+        int potions = CSDatabase.instance.GetItemAmount("0201001");
+
+        trainer.OnItemClick();
+        server.Reply("SetupEquipS2C", OfflineGame.Error(1015));
+        Assert.Equal(Localization.Get("SetupEquip_1015"), OfflineGame.Message());
+        Assert.Equal(string.Empty, CSDataCenter.m_PKRoleInfo.Logistics[(int)CSDatabase.LogisticsType.Trainer - 1] ?? string.Empty);
+
+        trainer.OnHintsClick();
+        CSUIItemInfoPanel.instance.OnUpgradeClick();
+        CSMessageChoose.s_instance.ClickOK();
+        server.Reply("LevelUpEquipS2C", OfflineGame.Error(1016));
+        Assert.Equal(Localization.Get("LevelUpEquip_1016"), OfflineGame.Message());
+
+        server.Reply("NoticeNewMailS2C", NewMail(903, "{ \"id\": \"0201001\", \"amount\": 3 }"));
+        CSUIsManager.s_LoadChildUI("InterfaceMailbox");
+        Engine.Frames(2);
+        MailItem(903).ClickOpen();
+        Object.FindObjectOfType<CSInterfaceMailbox>().GetComponentsInChildren<CSInterfaceMailboxInfo>(true)[0].ClickGet();
+        server.Reply("ReceiveMailAnnexS2C", OfflineGame.Error(1002));
+        Assert.Equal(Localization.Get("ReceiveMailAnnex_1002"), OfflineGame.Message());
+        Assert.True(CSDataCenter.s_instance.GetAllMail().ContainsKey(903));
+
+        Assert.Equal(lv, trainer.itemInfo.m_lv);
+        Assert.Equal(fragments, fragment.Amount);
+        Assert.Equal(gold, CSDataCenter.m_PKHallRoad.Coin_General);
+        Assert.Equal(potions, CSDatabase.instance.GetItemAmount("0201001"));
+    }
+
+    // The boxing hall, as the lobby's hall button opens it once the login has reached the lobby.
+    static CSUIBoxingHallMenu BoxingHall()
+    {
+        CSUIBoxingHallPanel.OpenPanel("InterfaceLobby");
+        Engine.Frames(30);
+        return CSUIBoxingHallMenu.instance;
+    }
+
+    static float Trained(CSPropertyValue pt)
+    {
+        return pt.Jab + pt.Hook + pt.Upper + pt.Spirit + pt.Vigor + pt.Defense_Jab + pt.Defense_Hook + pt.Defense_Upper;
+    }
+
+    // The server's push of a new unread mail.
+    static Hashtable NewMail(long serial, string annex)
+    {
+        return OfflineGame.Json("{ \"list\": [ { \"serial\": " + serial + ", \"sendTime\": 1700000000000, \"sender\": \"GM\", \"title\": \"Gift\", " +
+            "\"content\": \"For you\", \"annex\": [ " + annex + " ], \"read_flag\": 0, \"expiryTime\": 4102444800000, \"content_parm\": \"\" } ] }");
+    }
+
+    // The server's push about Mia: type 1 a friend request, type 0 a friend.
+    static Hashtable Friend(int type)
+    {
+        return OfflineGame.Json("{ \"type\": " + type + ", \"action\": 0, \"f_auid\": \"777\", \"f_name\": \"Mia\", \"f_lv\": 5, " +
+            "\"f_ltime\": 1700000000000, \"f_rid\": \"1100002\", \"give_flag\": 0 }");
+    }
+
+    static CSInterfaceFriendItem Shown()
+    {
+        return Object.FindObjectsByType<CSInterfaceFriendItem>(FindObjectsInactive.Exclude, FindObjectsSortMode.None)[0];
+    }
+
+    static CSInterfaceMailboxItem MailItem(long serial)
+    {
+        foreach (CSInterfaceMailboxItem item in Object.FindObjectsByType<CSInterfaceMailboxItem>(FindObjectsInactive.Exclude, FindObjectsSortMode.None))
+        {
+            if (item.m_MailData.m_ID == serial)
+            {
+                return item;
+            }
+        }
+        return null;
+    }
+}

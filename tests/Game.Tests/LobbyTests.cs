@@ -1,0 +1,107 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// The user's path from the program's start to the lobby: the login screen's buttons, the nickname panel of a new
+// player, the loading of the player's data (InterfaceLoadingPlayer), then InterfaceLobby; offline, and online against
+// the game-server stand-in (in-process on a free port).
+[Collection("Engine")]
+public class LobbyTests
+{
+    const int OnlineWorld = 1;
+    const int OfflineWorld = 2;
+
+    [Fact]
+    public void NewPlayerLogsInOfflinePicksANicknameAndReachesTheLobby()
+    {
+        StartToLoginScreen();
+        CSNetworkManager.s_instance.SetNetwork(OfflineWorld);
+
+        FastLogin();
+        Until(() => View("NickNamePanel").activeInHierarchy);
+        Engine.Frames(1);
+        View("NickNamePanel/InputNickname").GetComponent<UIInput>().value = "Rosa";
+        View("NickNamePanel/BtnOK").SendMessage("OnClick");
+        Until(() => CSInterfaceLobby.s_instance != null);
+
+        Assert.Equal("InterfaceLobby", CSUIsManager.s_MainPanel.name);
+        Assert.True(CSDataCenter.s_instance.LoginComplete);
+        Assert.Equal("Rosa", CSDataCenter.m_PKHallRoad.Name);
+        Assert.Equal("1100001", CSDataCenter.m_PKRoleInfo.RoleID);
+    }
+
+    // Online the loading after the login asks the server for each part of the player's data (GetGachaInfo, wish pool, ...).
+    [Fact]
+    public void NewPlayerLogsInOnlineAndReachesTheLobby()
+    {
+        Engine.Reset();
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        string root = Path.GetFullPath(Path.Combine(Application.dataPath, "..", ".."));
+        GameServer server = new GameServer(port, Path.Combine(root, "stubs/GameServer/replies.json"), Path.Combine(Application.dataPath, "BoxingAngel/Resources"));
+        server.Start();
+        try
+        {
+            StartToLoginScreen();
+            CSNetwork world = CSDatabase.instance.GetNetworkInfoDataByID(OnlineWorld).Copy();
+            world.m_IP = "127.0.0.1:" + port;
+            CSNetworkManager.s_instance.SetNetwork(world);
+
+            FastLogin();
+            Until(() => CSInterfaceLobby.s_instance != null);
+
+            Assert.Equal("InterfaceLobby", CSUIsManager.s_MainPanel.name);
+            Assert.True(CSDataCenter.s_instance.LoginComplete);
+            Assert.Equal(port, CSNetworkManager.port);
+            Assert.Equal("Believe", CSDataCenter.m_PKHallRoad.Name);
+            Assert.Equal(3, CSDataCenter.s_instance.GachaEventID.Count);
+        }
+        finally
+        {
+            server.Stop();
+        }
+    }
+
+    // The program's start up to the login screen, its title shown; the shipped settings show the new-player
+    // tutorial first, which is not this path.
+    static void StartToLoginScreen()
+    {
+        Engine.Reset();
+        CSDataCenter.m_PKHallRoad = null;
+        CSInterfaceLobby.s_instance = null;
+        Program.CreateFirstScene();
+        Until(() => CSInterfaceLogin.s_instance != null);
+        Engine.Frames(1);
+        CSSceneManager.s_instance.m_ShowTutorial = false;
+        Until(() => View("BtnLogin").activeSelf);
+    }
+
+    // The title's button, then the first panel's fast login.
+    static void FastLogin()
+    {
+        View("BtnLogin").SendMessage("OnClick");
+        View("LoginPanel/First/BtnFastLogin").SendMessage("OnClick");
+    }
+
+    static GameObject View(string path)
+    {
+        return CSInterfaceLogin.s_instance.transform.Find(path).gameObject;
+    }
+
+    // Steps frames until the condition holds, at most 300; HTTP is real, so each frame leaves it a moment.
+    static void Until(Func<bool> done)
+    {
+        for (int i = 0; i < 300 && !done(); i++)
+        {
+            Engine.Frames(1);
+            Thread.Sleep(5);
+        }
+        Assert.True(done());
+    }
+}

@@ -1,0 +1,161 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// The lobby's screens opened as the lobby's buttons open them, in the offline world after its login.
+[Collection("Engine")]
+public class ScreenTests
+{
+    [Theory]
+    [InlineData("Store")]
+    [InlineData("Lottery")]
+    [InlineData("LotteryChoice")]
+    [InlineData("SignIn")]
+    [InlineData("Mail")]
+    [InlineData("Friend")]
+    [InlineData("Activity")]
+    [InlineData("IAP")]
+    [InlineData("AP")]
+    public void LobbyScreenOpensWithItsData(string screen)
+    {
+        LogInToLobby();
+        CSDataCenter data = CSDataCenter.s_instance;
+        switch (screen)
+        {
+            case "Store":
+                Button(CSLobbyButton.LOBBYBUTTONTYPE.STORE).LoadChildUI();
+                Engine.Frames(30);
+                CSStoreData first = (CSStoreData)data.GetStoreDataByType(StoreType.Normal)[0];
+                Assert.Equal(data.GetStoreDataByType(StoreType.Normal).Count, Shown<CSInterfaceStoreItem>().Length);
+                Assert.Contains(Labels(Shown<CSInterfaceStoreItem>()[0]), text => text.Contains(CSDatabase.instance.GetItemInfoById(first.m_ItemID).m_name));
+                break;
+            case "Lottery":
+            case "LotteryChoice":
+                // The offline gacha's special pool is the cosplay one (its pseudo reply's type 2), shown by the choice panel's script.
+                CSInterfaceLottery.s_LotteryType = screen == "Lottery" ? CSInterfaceLottery.LotteryType.Normal : CSInterfaceLottery.LotteryType.Cosplay;
+                Button(CSLobbyButton.LOBBYBUTTONTYPE.GASHAPON).ChangeScene();
+                Engine.Frames(60);
+                Assert.Equal("InterfaceLottery", CSUIsManager.s_MainPanel.name);
+                if (screen == "Lottery")
+                {
+                    CSInterfaceLotteryNormal normal = Shown<CSInterfaceLotteryNormal>().Single();
+                    normal.OpenItemInfo();
+                    Assert.NotEmpty(data.m_LotteryItemArrayNormal.RewardOne);
+                    Assert.Equal(data.m_LotteryItemArrayNormal.RewardOne.Count, normal.GetComponentsInChildren<CSItemObject>(false).Length);
+                    int coins = CSDataCenter.m_PKHallRoad.Coin_General;
+                    normal.transform.Find("Ten").GetComponent<CSInterfaceLotteryItem>().ClickButton();     // a ten-draw, paid in gold
+                    Engine.Frames(150);
+                    Assert.Equal(coins - CSDatabase.instance.GetCostDataByIndex(CSDatabase.CostType.Lottery_Normal, 1, true).m_Cost, CSDataCenter.m_PKHallRoad.Coin_General);
+                    Assert.Equal(10, CSInterfaceLottery.s_instance.transform.Find("MessageItem/MultiItemPanel/Attach").GetComponentsInChildren<CSItemObject>(false).Length);
+                }
+                else
+                {
+                    CSInterfaceLotteryChoice choice = Shown<CSInterfaceLotteryChoice>().Single();
+                    Assert.Contains(Labels(choice), text => text.Contains(data.m_LotteryAccTimes_Cosplay.ToString()));
+                    choice.OpenItemInfo();
+                    Assert.NotEmpty(data.m_LotteryItemArrayCosplay.RewardOne);
+                    Assert.Equal(data.m_LotteryItemArrayCosplay.RewardOne.Count + data.m_LotteryItemArray.Count, choice.GetComponentsInChildren<CSItemObject>(false).Length);
+                }
+                break;
+            case "SignIn":
+                data.m_AccSignIn = 3;
+                Button(CSLobbyButton.LOBBYBUTTONTYPE.SIGNIN_REWARD).LoadChildUI();
+                Engine.Frames(30);
+                Assert.Equal(4, data.m_AccSignIn);
+                Assert.NotEmpty(Shown<CSInterfaceSignInReward>());
+                break;
+            case "Mail":
+                data.AddMail(901, "Gift", "For you", "GM", data.GetNowTime(), new System.Collections.Generic.List<CSRespondData.MailItemData>(), data.GetNowTime() + 86400 * 7, 0, 0);
+                Button(CSLobbyButton.LOBBYBUTTONTYPE.MAIL).LoadChildUI();
+                Engine.Frames(30);
+                Assert.Contains("Gift", Labels(Shown<CSInterfaceMailboxItem>().Single(item => item.m_MailData.m_ID == 901)));
+                break;
+            case "Friend":
+                data.GetFriendDataFromServer(null);
+                Button(CSLobbyButton.LOBBYBUTTONTYPE.FRIEND).LoadChildUI();
+                Engine.Frames(30);
+                Assert.Equal(data.GetFriendCount(), Shown<CSInterfaceFriendItem>().Length);
+                Assert.Contains(Shown<CSInterfaceFriendItem>(), item => Labels(item).Contains(data.GetFriendData().Values.First().m_Name));
+                break;
+            case "Activity":
+                // The lobby's activity banner shows the first running activity; a click on it opens the activity screen.
+                data.GetActivityDataFromServer(null);
+                CSActivity.s_NowActivityData = data.GetActivityData().First(a => a.GetOpenState() == CSActivityData.OpenState.Doing);
+                GameObject banner = new GameObject("ActivityItem");
+                banner.transform.parent = CSInterfaceLobby.s_instance.transform;
+                banner.AddComponent<CSActivityItem>().OnClick();
+                Engine.Frames(30);
+                CSInterfaceActivity activity = Shown<CSInterfaceActivity>().Single();
+                Assert.Equal(CSActivity.s_NowActivityData, activity.m_NowActivityData);
+                Assert.Contains(CSActivity.s_NowActivityData.m_Title, Labels(activity));
+                Assert.Equal(data.GetActivityData().Count, Shown<CSInterfaceActivityItem>().Length);
+                break;
+            case "IAP":
+                CSIAPManager.instance.m_IsUseIAP = true;
+                GoogleIAB.init(string.Empty);
+                data.GetIapDataFromServer(null);
+                // Google Play answers the product query with the game's products (the billing stand-in knows none by itself).
+                System.Collections.Generic.List<GoogleSkuInfo> skus = data.GetAllIAPData().ConvertAll(p => new GoogleSkuInfo { productId = p.m_ID, price = "$1" });
+                typeof(GoogleIABManager).GetMethod("RaiseQueryInventorySucceeded", BindingFlags.Static | BindingFlags.NonPublic)
+                    .Invoke(null, new object[] { new System.Collections.Generic.List<GooglePurchase>(), skus });
+                Button(CSLobbyButton.LOBBYBUTTONTYPE.STOREDVALUE).LoadChildUI();
+                Engine.Frames(30);
+                CSIAP product = data.GetAllIAPData().First(p => !p.m_IsHide);
+                Assert.Contains(Shown<CSInterfaceIAPItem>(), item => Labels(item).Contains(product.m_ItemName));
+                break;
+            case "AP":
+                CSTutorialManager.Instance.TutorialEndOther(TutorialType.BattleAI);     // the top bar's buttons open after the AI fight
+                GameObject plus = new GameObject("APButton");
+                plus.transform.parent = CSInterfaceBasicInfo.s_instance.transform;
+                plus.AddComponent<CSInterfaceBasicInfoButton>().ClickAddAP();
+                Assert.Equal(CSDatabase.instance.GetCostData(CSDatabase.CostType.BuyAP, true).m_Cost.ToString(), CSMessageChooseAP.s_instance.m_BuyCost.text);
+                Assert.True(CSMessageChooseAP.s_instance.gameObject.activeInHierarchy);
+                break;
+        }
+    }
+
+    static void LogInToLobby()
+    {
+        Engine.Reset();
+        CSDataCenter.m_PKHallRoad = null;
+        Program.CreateFirstScene();
+        Until(() => CSInterfaceLogin.s_instance != null);
+        Engine.Frames(1);
+        CSSceneManager.s_instance.m_ShowTutorial = false;      // the loading after the login then opens the lobby
+        CSNetworkManager.s_instance.SetNetwork(BAOffline.OfflineNetwork());
+        CSInterfaceLogin.s_instance.LoginGmaeServer();
+        Until(() => CSInterfaceLobby.s_instance != null && CSInterfaceBasicInfo.s_instance != null);
+        Engine.Frames(30);
+    }
+
+    // A lobby button of the given kind, on the lobby as its view holds them.
+    static CSLobbyButton Button(CSLobbyButton.LOBBYBUTTONTYPE type)
+    {
+        GameObject go = new GameObject(type.ToString());
+        go.transform.parent = CSInterfaceLobby.s_instance.transform;
+        CSLobbyButton button = go.AddComponent<CSLobbyButton>();
+        button.m_LobbyButtonType = type;
+        return button;
+    }
+
+    static T[] Shown<T>() where T : Component
+    {
+        return UnityEngine.Object.FindObjectsByType<T>(FindObjectsInactive.Exclude, FindObjectsSortMode.None);
+    }
+
+    static string[] Labels(Component root)
+    {
+        return root.GetComponentsInChildren<UILabel>(true).Select(label => label.text).ToArray();
+    }
+
+    static void Until(Func<bool> done, int maxFrames = 600)
+    {
+        for (int i = 0; i < maxFrames && !done(); i++)
+        {
+            Engine.Frames(1);
+        }
+        Assert.True(done());
+    }
+}

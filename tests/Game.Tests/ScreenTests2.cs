@@ -1,0 +1,190 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class ScreenTests2
+{
+    // Each screen opened from the lobby as its button opens it: it shows the player's data and nothing throws.
+    [Theory]
+    [InlineData("Equipment")]
+    [InlineData("EquipInfo")]
+    [InlineData("EquipDetail")]
+    [InlineData("Training")]
+    [InlineData("Character")]
+    [InlineData("Item")]
+    [InlineData("Setting")]
+    [InlineData("PVP")]
+    [InlineData("Rank")]
+    [InlineData("Assassin")]
+    [InlineData("Story")]
+    public void ScreenOpensFromTheLobbyWithItsData(string screen)
+    {
+        OfflineGame.Login();
+        Engine.Frames(30);
+        Assert.NotNull(CSInterfaceLobby.s_instance);
+        StringWriter errors = new StringWriter();
+        TextWriter console = System.Console.Error;
+        System.Console.SetError(errors);
+        try
+        {
+            Open(screen);
+            Engine.Frames(30);
+        }
+        finally
+        {
+            System.Console.SetError(console);
+        }
+        Assert.True(errors.ToString() == "", errors.ToString());
+        string expected = Expected(screen);
+        Assert.False(string.IsNullOrEmpty(expected));
+        Assert.Contains(expected, Shown(screen));
+    }
+
+    // What the screen must show, from the player's data.
+    static string Expected(string screen)
+    {
+        switch (screen)
+        {
+            case "Equipment":
+                return CSDatabase.instance.GetInventoryInfoById(CSDataCenter.m_PKRoleInfo.EquipIn[(int)CSDatabase.EquipOrder.Gloves]).m_name;
+            case "EquipInfo":
+                return Object.FindObjectOfType<CSUIInventory>().GetComponentInChildren<CSUIInventoryItemEquipment>().baseInfo.m_name;
+            case "EquipDetail":
+                return CSUIEquipInfoPanel.instance.inventoryInfo.m_description;
+            case "Training":
+                return "[39FFFF]" + CSDataCenter.m_PKHallRoad.PT_Amount + "[-]";
+            case "Character":
+                return CSDatabase.instance.GetRoleInfoById(CSDataCenter.m_PKHallRoad.Last_Use).m_name;
+            case "Item":
+                return CSDatabase.instance.GetItemInfoById(Object.FindObjectOfType<CSUIItemList>().GetComponentInChildren<CSUIItemListEntry>().itemInfo.m_id).m_name;
+            case "Setting":
+                return CSDataCenter.m_PKHallRoad.Name;
+            case "PVP":
+                return CSDataCenter.m_PKHallRoad.Coin_PVP.ToString();
+            case "Rank":
+                return CSInterfaceRank.s_instance.m_NowRankInfo.m_RankName;
+            case "Story":
+                return CSDatabase.instance.GetRoleInfoById("1100001").m_name;
+            default:
+                return CSDatabase.instance.GetNpcInfoById(CSDatabase.instance.GetChapterInfoById(CSDataCenter.s_instance.m_NowAsnChapter).m_NPCID).m_name;
+        }
+    }
+
+    static string Shown(string screen)
+    {
+        switch (screen)
+        {
+            case "Equipment":
+                string names = "";
+                foreach (CSUIInventoryItemEquipment item in Object.FindObjectOfType<CSUIInventory>().GetComponentsInChildren<CSUIInventoryItemEquipment>(false))
+                {
+                    names += item.transform.Find("Name").GetComponent<UILabel>().text + ";";
+                }
+                return names;
+            case "EquipInfo":
+                return Label<CSUIEquipInfoPanel>("Contents/Name");
+            case "EquipDetail":
+                return Label<CSUIEquipDetailPanel>("Contents/Scroll/Introduction");
+            case "Training":
+                return Label<CSUITrainingContents>("Contents/SkillPoints");
+            case "Character":
+                return Label<CSUISelectCharacter>("CharacterName");
+            case "Item":
+                return Label<CSUISellItemPanel>("Contents/Name");
+            case "Setting":
+                return Label<CSInterfaceSetting>("Panel/HallRoadName");
+            case "PVP":
+                return Label<CSInterfacePVP>("CoinPVP");
+            case "Rank":
+                return Label<CSInterfaceRankInfo>("Name");
+            case "Story":
+                return Label<CSInterfaceStory>("Object/Name/Text");
+            default:
+                return Label<CSInterfaceAsnInfo>("BossName");
+        }
+    }
+
+    static string Label<T>(string path) where T : Component
+    {
+        return Object.FindObjectOfType<T>().transform.Find(path).GetComponent<UILabel>().text;
+    }
+
+    static void Open(string screen)
+    {
+        switch (screen)
+        {
+            case "Equipment":
+                Hall().OnEquipmentClick();
+                Engine.Frames(30);
+                CSUICategory.instance.OnGloveClick();
+                break;
+            case "EquipInfo":
+                Open("Equipment");
+                Engine.Frames(30);
+                Object.FindObjectOfType<CSUIInventory>().GetComponentInChildren<CSUIInventoryItemEquipment>().OnHintsClick();
+                break;
+            case "EquipDetail":
+                Open("EquipInfo");
+                Engine.Frames(30);
+                CSUIEquipInfoPanel.instance.OnDetailClick();
+                break;
+            case "Training":
+                Hall().OnTrainingClick();
+                break;
+            case "Character":
+                Hall().OnCharacterClick();
+                break;
+            case "Item":
+                Hall().OnItemClick();
+                Engine.Frames(30);
+                CSUIItemInfo.instance.OnSellClick();
+                break;
+            case "Setting":
+                CSInterfaceBasicInfo.s_instance.gameObject.SendMessage("ClickName");
+                break;
+            case "PVP":
+                LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE.PVP).ChangeScene();
+                break;
+            case "Rank":
+                LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE.RANK).ChangeScene();
+                break;
+            case "Assassin":
+                // The boss event arrives in the activity list; the lobby's entry asks for the player's boss, then its button opens the screen.
+                Loopback.Connect().Reply("GetActivityS2C", OfflineGame.Json("{ \"res\": 0, \"list\": [ { \"id\": \"77\", \"title\": \"Boss\", \"stime\": 0, " +
+                    "\"etime\": 4102444800000, \"icon\": \"\", \"contents\": \"\", \"type\": 9 } ] }"));
+                CSDataCenter.s_instance.LoadAssassinInfo(LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE.ASSASSIN).ChangeScene);
+                break;
+            case "Story":
+                // The story map's first chapter, begun from its information panel: the chapter's story plays first
+                // (stories switched on, as the settings file Android_connect_info has it).
+                CSSceneManager.s_instance.m_IsStory = true;
+                LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE.FIGHTING).ChangeScene();
+                Engine.Frames(30);
+                CSInterfaceMapGeneral.s_instance.OnOpenInformation(CSDatabase.instance.GetChapterInfoById(1001010));
+                Engine.Frames(30);
+                Object.FindObjectOfType<CSInterfaceMapInfo>().OnBeginClick();
+                break;
+        }
+    }
+
+    static CSUIBoxingHallMenu Hall()
+    {
+        LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE.HALLROAD).ChangeScene();
+        Engine.Frames(30);
+        return CSUIBoxingHallMenu.instance;
+    }
+
+    static CSLobbyButton LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE type)
+    {
+        GameObject group = new GameObject(type.ToString());
+        group.transform.parent = CSInterfaceLobby.s_instance.transform;
+        GameObject go = new GameObject("Button");
+        go.SetActive(false);
+        CSLobbyButton button = go.AddComponent<CSLobbyButton>();
+        button.m_LobbyButtonType = type;
+        go.transform.parent = group.transform;
+        go.SetActive(true);
+        return button;
+    }
+}
