@@ -261,8 +261,12 @@ public class EconomyTests
         server.Reply("getWishPoolDataS2C", OfflineGame.Json("{ \"res\": 0, \"step\": 1, \"size\": 1, \"type\": \"31\", \"consume\": [ { \"0202001\": 5 } ] }"));
         server.Reply("getWishPoolDataS2C", OfflineGame.Json("{ \"res\": 0, \"step\": 0, \"size\": 0, \"data\": [ { \"id\": \"W1\", \"type\": \"31\", " +
             "\"title\": \"Wish\", \"interval\": { \"100\": [ \"0101001\" ], \"300\": [ \"0102006\", \"0103007\" ] } } ] }"));
+        CSInterfaceWish wish = OfflineGame.Open<CSInterfaceWish>("InterfaceWish");     // the lobby's WISH button
+        Engine.Frames(2);
 
         Assert.NotNull(server.Sent("getWishPoolDataC2S"));
+        Assert.Equal("0/300", wish.transform.Find("ExchangeValue").GetComponent<UILabel>().text);
+        Assert.Equal("+5", wish.GetComponentInChildren<CSItemCount>().transform.Find("Value").GetComponent<UILabel>().text);
         CSDataCenter.CSWishPoolData pool = CSDataCenter.s_instance.GetWishPoolDataList()[0];
         Assert.Equal(31, pool.m_Type);
         Assert.Equal(5, pool.m_Consumables["0202001"]);

@@ -136,9 +136,16 @@ public class EquipmentTests
         BuySkillS2C.onRespond += onReply;
         EquipSkillS2C.onRespond += onReply;
 
-        BuySkillC2S.Send("0301003");
+        CSUIEquipmentPanel.OpenPanel(CSUICategory.CategoryType.Skill2);     // the equipment screen's second skill tab
+        Engine.Frames(30);
+        CSUIInventoryItemSkill skill = System.Array.Find(Object.FindObjectsByType<CSUIInventoryItemSkill>(FindObjectsInactive.Exclude, FindObjectsSortMode.None),
+            item => item.baseInfo.m_id == "0301003");
+
+        skill.OnItemClick();
+        CSUIRoleAttribute.instance.BuySkill();
+        CSMessageChoose.s_instance.ClickOK();
         server.Reply("BuySkillS2C", OfflineGame.Error(0));
-        EquipSkillC2S.Send("0301003", 1);
+        skill.OnItemClick();
         server.Reply("EquipSkillS2C", OfflineGame.Error(0));
         BuySkillS2C.onRespond -= onReply;
         EquipSkillS2C.onRespond -= onReply;
@@ -182,7 +189,13 @@ public class EquipmentTests
         System.Action<int> onInvite = error => result = error;
         EntertainIDS2C.onRespond += onInvite;
 
-        EntertainIDC2S.Send("1110910579");
+        CSInterfaceSetting setting = OfflineGame.Open<CSInterfaceSetting>("InterfaceSetting");  // the lobby's name button
+        Engine.Frames(2);
+        setting.ClickInvite();
+        CSInterfaceSettingInvite invite = CSInterfaceSettingInvite.s_instance;
+        invite.GetComponentInChildren<UIInput>().value = "1110910579";
+
+        invite.ClickInvite();
         server.Reply("EntertainIDS2C", OfflineGame.Json("{ \"res\": 0 }"));
         server.Reply("NoticeUpdateEntertainS2C", OfflineGame.Json("{ \"entertain_times\": 3 }"));
         EntertainIDS2C.onRespond -= onInvite;

@@ -114,17 +114,34 @@ public class FightTests
         Assert.False(stun.m_IsUse);
     }
 
-    // The third knock-down wins the fight (the chapter's report answered offline), a time-out in the last round loses it;
-    // the HUD opens the game-over screen, whose button leaves the fight for the screen the fight was opened from.
+    // The third knock-down wins the fight (the mode's report answered offline), a time-out in the last round loses it;
+    // the HUD opens the mode's game-over screen, whose button leaves the fight for the screen the fight was opened from.
     [Theory]
-    [InlineData(true, "InterfaceGameOver_WinNormal")]
-    [InlineData(false, "InterfaceGameOver_Lose")]
-    public void TheFightEndsOnItsGameOverScreenAndLeaves(bool knockOut, string screen)
+    [InlineData(true, 1001010, "InterfaceGameOver_WinNormal", "InterfaceLobby")]
+    [InlineData(false, 1001010, "InterfaceGameOver_Lose", "InterfaceLobby")]
+    [InlineData(true, 1901010, "InterfaceGameOver_WinPVP", "InterfacePVP")]
+    [InlineData(true, 1801010, "InterfaceGameOver_WinNPC", "InterfaceLobby")]
+    [InlineData(true, 3101001, "InterfaceGameOver_WinElite", "InterfaceElite")]
+    [InlineData(true, 8001010, "InterfaceGameOver_WinAssassin", "InterfaceAssassin")]
+    [InlineData(false, 8001010, "InterfaceGameOver_LoseAssassin", "InterfaceAssassin")]
+    public void TheFightEndsOnItsGameOverScreenAndLeaves(bool knockOut, int chapter, string screen, string back)
     {
         StartRound();
         CSDatabase.instance.LoadNetworkInfoData();
         CSNetworkManager.s_instance.SetNetwork(OfflineWorld);
+        // The mode's chapter and what its screen set before opening the fight from the lobby (InterfaceFighting keeps that screen):
+        // the PvP opponent, the lobby's NPC, the elite opponent, the assassin event's chapter.
+        CSGameManager.s_ChapterData = CSDatabase.instance.GetChapterInfoById(chapter);
+        CSGameManager.s_PVP_Opponent = new CSPVP_PlayerData();
+        CSDataCenter.s_instance.m_NpcData = new CSDataCenter.CSNpcData();
+        CSGameManager.s_ChapterData.m_EliteNpcInfo = CSGameManager.s_FightingNpcInfo;
+        CSDataCenter.s_instance.ClearAssassin();
+        CSDataCenter.s_instance.m_NowAsnChapter = chapter;
         CSUIsManager.s_FrontList.Add("InterfaceLobby");
+        if (back != "InterfaceLobby")
+        {
+            CSUIsManager.s_FrontList.Add(back);
+        }
         CSGameManager game = CSGameManager.s_instance;
         if (knockOut)
         {
@@ -145,8 +162,73 @@ public class FightTests
         Assert.Null(CSInterfaceGame.s_Instance);
         CSUIsManager.s_MainPanel.transform.Find("Box/BtnNext").gameObject.SendMessage("OnClick");
         Engine.Frames(30);
-        Assert.Equal("InterfaceLobby", CSUIsManager.s_MainPanel.name);
+        Assert.Equal(back, CSUIsManager.s_MainPanel.name);
         Assert.Equal(GAMESTATE.GAMELEAVE, CSGameManager.s_GameState);
+    }
+
+    // The passive skill's buff (Fighting Spirit: full rage) is applied as the fight starts, which lets the HUD's first skill button
+    // play the given skill (Rapid Jabs): it costs its rage and its hit takes the skill table's damage from the opponent.
+    [Fact]
+    public void PassiveFullRageLetsTheSkillButtonHitTheOpponent()
+    {
+        StartRound("0302003");
+        CSRoleStateManager player = CSGameManager.s_instance.m_RolePlayer;
+        CSRoleStateManager enemy = CSGameManager.s_instance.m_RoleEnemy;
+        Assert.Equal(100f, player.m_RoleData.Rage);
+        Assert.Equal(0f, enemy.m_RoleData.Rage);
+        // A jab guard of 100 lets the skill's damage (divided by a hundredth of the guard) land as the table has it.
+        enemy.m_RoleData.Defense_Jab = 100f;
+        float blood = enemy.m_RoleData.Blood;
+        CSDatabase.SkillInfo skill = CSDatabase.instance.GetSkillInfoById("0301001");
+        float damage = skill.GetSkillAttribute(ROLE_TYPE.PLAYER, CSDatabase.SkillAttributeType.Damage).m_value;
+
+        CSInterfaceGame.s_Instance.transform.Find("GameSkill/Skill1/Button").gameObject.SendMessage("OnClick");
+        Assert.Equal((int)ROLE_STATE.SKILL, player.CurrentStateIndex);
+        Assert.Equal(100f - skill.GetSkillAttribute(ROLE_TYPE.PLAYER, CSDatabase.SkillAttributeType.Cost).m_value, player.m_RoleData.Rage);
+        AnimationEvent(player, "OnHit", Hit);
+
+        Assert.Equal(blood - damage, enemy.m_RoleData.Blood, 3);
+        AnimationEvent(player, "OnFinish", "");
+        Assert.Equal((int)ROLE_STATE.IDLE, player.CurrentStateIndex);
+    }
+
+    // The assassin boss beaten: the report goes to the server with the win, and its reply moves the event on to the next
+    // boss chapter, counts the progress and pays the rewards and gold before the event's win screen opens.
+    [Fact]
+    public void AssassinWinIsReportedAndTheReplyAdvancesTheEventAndPays()
+    {
+        StartRound();
+        CSDatabase.instance.LoadNetworkInfoData();
+        Loopback server = OfflineGame.GoOnline();
+        CSGameManager.s_ChapterData = CSDatabase.instance.GetChapterInfoById(8001010);
+        CSDataCenter.s_instance.ClearAssassin();
+        CSDataCenter.s_instance.m_NowAsnChapter = 8001010;
+        CSUIsManager.s_FrontList.Add("InterfaceLobby");
+        CSUIsManager.s_FrontList.Add("InterfaceAssassin");
+        PacketHallRoad player = CSDataCenter.m_PKHallRoad;
+        int diamonds = player.Coin_Virtual;
+        int gold = player.Coin_General;
+        int items = OfflineGame.Owned("0201001");
+        CSRoleStateManager enemy = CSGameManager.s_instance.m_RoleEnemy;
+        enemy.m_RoleData.IndexTKO = 2;
+        enemy.m_RoleData.Blood = 1f;
+        CSCommandManager.OnSendChangeState((int)ROLE_STATE.JAB, CSGlobalScript.s_LeftDefaultParameter);
+        AnimationEvent(CSGameManager.s_instance.m_RolePlayer, "OnHit", Hit);
+        Engine.Frames(30);
+
+        Assert.Equal(true, server.Sent("reportAssassinChapterC2S")["isWin"]);
+        server.Reply("reportAssassinChapterS2C", OfflineGame.Json("{ \"res\": 0, \"rs\": 0, \"progress\": \"8001011\", " +
+            "\"reward\": [ { \"0201001\": 1 }, { \"vcoin\": 5 } ], \"gold\": [ 500, 700 ], \"player_lv\": 2, \"player_exp\": 10, " +
+            "\"role_lv\": 1, \"role_exp\": 0, \"ap\": 20, \"ap_time\": 0 }"));
+        Engine.Frames(30);
+
+        Assert.Equal(8001011, CSDataCenter.s_instance.m_NowAsnChapter);
+        Assert.Equal(1, CSDataCenter.s_instance.m_NowAsnProgress);
+        Assert.Equal(diamonds + 5, player.Coin_Virtual);
+        Assert.Equal(gold + 1200, player.Coin_General);
+        Assert.Equal(items + 1, OfflineGame.Owned("0201001"));
+        Assert.Equal(2, player.LV);
+        Assert.Equal("InterfaceGameOver_WinAssassin", CSUIsManager.s_MainPanel.name);
     }
 
     // The opponent's AI (its AIBehavior row: a choice every 0.5 s of idle) punches, blocks and dodges on its own; the player's waits for input.
@@ -189,7 +271,7 @@ public class FightTests
 
     // The fight scene as the game reaches it: the first scene, the tables and the player's role, the fighters' rig,
     // the chapter and its NPC (CSInterfaceMapInfo.LoadBody), then the "Game" scene's CSGameManager; the round starts when both fighters stand ready.
-    static void StartRound()
+    static void StartRound(string passive = "0302001")
     {
         Engine.Reset();
         Application.dataPath = AssetsFolder();
@@ -218,7 +300,7 @@ public class FightTests
         login.role.rid = "1100001";
         login.role.lv = 1;
         login.role.skill = new string[] { "0301001", "0301002" };
-        login.role.passiveSkill = "0302001";
+        login.role.passiveSkill = passive;
         CSDataCenter.s_instance.SetDataWithLoginResult(login);
         CSUIsManager.s_Load_BasicInfo();
 

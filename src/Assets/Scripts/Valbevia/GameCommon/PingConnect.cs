@@ -1,8 +1,8 @@
 using UnityEngine;
 using System.Collections;
 
-// Added by CSNetworkManager: once the game host is known, pings it at the heartbeat interval and logs the result
-// (the way CSCheckInternet reads its Ping).
+// Added by CSNetworkManager: while the game server is connected, pings its host at the heartbeat interval and logs
+// the result (the way CSCheckInternet reads its Ping).
 public class PingConnect : MonoBehaviour
 {
 	private void Start()
@@ -14,7 +14,7 @@ public class PingConnect : MonoBehaviour
 	{
 		while (true)
 		{
-			if (!string.IsNullOrEmpty(CSNetworkManager.host))
+			if (CSCommunication.IsConnected())
 			{
 				string ip;
 				System.Net.Sockets.AddressFamily family;

@@ -125,7 +125,7 @@ public class reportAssassinChapterS2C : CSCommunication.Receiver
             Debug.LogWarning("packet key: " + key + " is not exist!");
         }
 
-        key = "apTime";
+        key = "ap_time";
         if (parseParam.ContainsKey(key))
         {
             parseData.ap_time = long.Parse(parseParam[key].ToString()) / 1000;

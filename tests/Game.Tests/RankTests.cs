@@ -1,0 +1,51 @@
+using System.Collections;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class RankTests
+{
+    // J25: the rank screen opened from the lobby asks its lists (offline replies), shows the top entries, and a tap on
+    // an entry opens that player's detail with the boxer's equipment from getRoleDetail.
+    [Fact]
+    public void RankScreenShowsTheTopEntriesAndAnEntryOpensThePlayersDetail()
+    {
+        OfflineGame.Login();
+        Engine.Frames(30);
+        RankButton().ChangeScene();
+        Engine.Frames(30);
+
+        CSInterfaceRankDataPanel panel = CSInterfaceRank.s_instance.m_RankDataPanel;
+        Assert.Equal(3, CSInterfaceRank.s_instance.m_RankTopArray.Count);
+        CSRank_PlayerData first = (CSRank_PlayerData)CSInterfaceRank.s_instance.m_RankTopArray[0];
+        Transform entry = panel.transform.Find("Top/Rank0");
+        Assert.Equal(first.m_RoleName, entry.Find("RoleName").GetComponent<UILabel>().text);
+        ArrayList front = CSInterfaceRank.s_instance.m_RankForntArray;
+        Assert.Equal(CSInterfaceRank.s_instance.m_SelfRankData.m_RoleRank - 1, ((CSRank_PlayerData)front[front.Count - 1]).m_RoleRank);
+
+        entry.gameObject.SendMessage("OnClick");
+        Engine.Frames(30);
+
+        Transform info = panel.transform.Find("RoleInfo");
+        Assert.True(info.gameObject.activeInHierarchy);
+        Assert.Equal(first.m_RoleName, info.Find("Name").GetComponent<UILabel>().text);
+        Assert.Equal("head_" + first.m_RoleID, info.Find("Icon").GetComponent<UISprite>().spriteName);
+        CSItemObject gloves = info.Find("Equip/2").GetComponentInChildren<CSItemObject>();
+        Assert.Equal(CSDatabase.instance.GetFrameName(1, CSDatabase.instance.GetInventoryInfoById("0103006")), gloves.m_Frame.spriteName);
+        Assert.Equal("0103006", CSGameManager.s_FightingNpcInfo.m_equipIn[2]);
+    }
+
+    // The lobby's rank button, as the lobby creates its buttons (same as ScreenTests2's private helper).
+    static CSLobbyButton RankButton()
+    {
+        GameObject group = new GameObject("RANK");
+        group.transform.parent = CSInterfaceLobby.s_instance.transform;
+        GameObject go = new GameObject("Button");
+        go.SetActive(false);
+        CSLobbyButton button = go.AddComponent<CSLobbyButton>();
+        button.m_LobbyButtonType = CSLobbyButton.LOBBYBUTTONTYPE.RANK;
+        go.transform.parent = group.transform;
+        go.SetActive(true);
+        return button;
+    }
+}
