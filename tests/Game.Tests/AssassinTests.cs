@@ -15,7 +15,7 @@ public class AssassinTests
         Loopback server = Loopback.Connect();
         server.Reply("GetActivityS2C", OfflineGame.Json("{ \"res\": 0, \"list\": [ { \"id\": \"77\", \"title\": \"Boss\", \"stime\": 0, " +
             "\"etime\": 4102444800000, \"icon\": \"\", \"contents\": \"\", \"type\": 9 } ] }"));
-        CSDataCenter.s_instance.LoadAssassinInfo(LobbyButton().ChangeScene);
+        CSDataCenter.s_instance.LoadAssassinInfo(OfflineGame.LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE.ASSASSIN).ChangeScene);
         Engine.Frames(30);
         CSNetworkManager.s_instance.SetNetwork(OfflineGame.OnlineWorld);
         CSDatabase.ChapterInfo chapter = CSDatabase.instance.GetChapterInfoById(8001010);
@@ -31,19 +31,5 @@ public class AssassinTests
         server.Reply("playAssassinS2C", OfflineGame.Json("{ \"res\": 0, \"rs\": 0 }"));
 
         Assert.Equal(ap - chapter.m_AP_Fail, CSDataCenter.m_PKHallRoad.AP);
-    }
-
-    // The lobby's assassin button (as ScreenTests2 makes it): on showing, it takes the event from the activity list.
-    static CSLobbyButton LobbyButton()
-    {
-        GameObject group = new GameObject("ASSASSIN");
-        group.transform.parent = CSInterfaceLobby.s_instance.transform;
-        GameObject go = new GameObject("Button");
-        go.SetActive(false);
-        CSLobbyButton button = go.AddComponent<CSLobbyButton>();
-        button.m_LobbyButtonType = CSLobbyButton.LOBBYBUTTONTYPE.ASSASSIN;
-        go.transform.parent = group.transform;
-        go.SetActive(true);
-        return button;
     }
 }

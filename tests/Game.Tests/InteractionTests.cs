@@ -11,7 +11,7 @@ public class InteractionTests
     {
         OfflineGame.Login();
         Engine.Frames(30);
-        LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE.ROLE_INTERACTIVE).ChangeScene();
+        OfflineGame.LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE.ROLE_INTERACTIVE).ChangeScene();
         Engine.Frames(30);
         CSInterfaceRoleInteractive screen = Object.FindObjectOfType<CSInterfaceRoleInteractive>();
         Animator boxer = CSCharManager.instance.m_CSCharControl[(int)ROLE_TYPE.PLAYER].m_BodyAnimator;
@@ -30,16 +30,5 @@ public class InteractionTests
         Engine.Frames(10);
         Assert.True(screen.transform.Find("Hide").gameObject.activeSelf);
         Assert.False(screen.transform.Find("Show").gameObject.activeSelf);
-    }
-
-    static CSLobbyButton LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE type)
-    {
-        GameObject go = new GameObject("Button");
-        go.SetActive(false);
-        CSLobbyButton button = go.AddComponent<CSLobbyButton>();
-        button.m_LobbyButtonType = type;
-        go.transform.parent = CSInterfaceLobby.s_instance.transform;
-        go.SetActive(true);
-        return button;
     }
 }

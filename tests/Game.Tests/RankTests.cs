@@ -12,7 +12,7 @@ public class RankTests
     {
         OfflineGame.Login();
         Engine.Frames(30);
-        RankButton().ChangeScene();
+        OfflineGame.LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE.RANK).ChangeScene();
         Engine.Frames(30);
 
         CSInterfaceRankDataPanel panel = CSInterfaceRank.s_instance.m_RankDataPanel;
@@ -33,19 +33,5 @@ public class RankTests
         CSItemObject gloves = info.Find("Equip/2").GetComponentInChildren<CSItemObject>();
         Assert.Equal(CSDatabase.instance.GetFrameName(1, CSDatabase.instance.GetInventoryInfoById("0103006")), gloves.m_Frame.spriteName);
         Assert.Equal("0103006", CSGameManager.s_FightingNpcInfo.m_equipIn[2]);
-    }
-
-    // The lobby's rank button, as the lobby creates its buttons (same as ScreenTests2's private helper).
-    static CSLobbyButton RankButton()
-    {
-        GameObject group = new GameObject("RANK");
-        group.transform.parent = CSInterfaceLobby.s_instance.transform;
-        GameObject go = new GameObject("Button");
-        go.SetActive(false);
-        CSLobbyButton button = go.AddComponent<CSLobbyButton>();
-        button.m_LobbyButtonType = CSLobbyButton.LOBBYBUTTONTYPE.RANK;
-        go.transform.parent = group.transform;
-        go.SetActive(true);
-        return button;
     }
 }

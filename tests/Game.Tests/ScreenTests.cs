@@ -25,7 +25,7 @@ public class ScreenTests
         switch (screen)
         {
             case "Store":
-                Button(CSLobbyButton.LOBBYBUTTONTYPE.STORE).LoadChildUI();
+                OfflineGame.LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE.STORE).LoadChildUI();
                 Engine.Frames(30);
                 CSStoreData first = (CSStoreData)data.GetStoreDataByType(StoreType.Normal)[0];
                 Assert.Equal(data.GetStoreDataByType(StoreType.Normal).Count, Shown<CSInterfaceStoreItem>().Length);
@@ -35,7 +35,7 @@ public class ScreenTests
             case "LotteryChoice":
                 // The offline gacha's special pool is the cosplay one (its pseudo reply's type 2), shown by the choice panel's script.
                 CSInterfaceLottery.s_LotteryType = screen == "Lottery" ? CSInterfaceLottery.LotteryType.Normal : CSInterfaceLottery.LotteryType.Cosplay;
-                Button(CSLobbyButton.LOBBYBUTTONTYPE.GASHAPON).ChangeScene();
+                OfflineGame.LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE.GASHAPON).ChangeScene();
                 Engine.Frames(60);
                 Assert.Equal("InterfaceLottery", CSUIsManager.s_MainPanel.name);
                 if (screen == "Lottery")
@@ -61,20 +61,20 @@ public class ScreenTests
                 break;
             case "SignIn":
                 data.m_AccSignIn = 3;
-                Button(CSLobbyButton.LOBBYBUTTONTYPE.SIGNIN_REWARD).LoadChildUI();
+                OfflineGame.LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE.SIGNIN_REWARD).LoadChildUI();
                 Engine.Frames(30);
                 Assert.Equal(4, data.m_AccSignIn);
                 Assert.NotEmpty(Shown<CSInterfaceSignInReward>());
                 break;
             case "Mail":
                 data.AddMail(901, "Gift", "For you", "GM", data.GetNowTime(), new System.Collections.Generic.List<CSRespondData.MailItemData>(), data.GetNowTime() + 86400 * 7, 0, 0);
-                Button(CSLobbyButton.LOBBYBUTTONTYPE.MAIL).LoadChildUI();
+                OfflineGame.LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE.MAIL).LoadChildUI();
                 Engine.Frames(30);
                 Assert.Contains("Gift", Labels(Shown<CSInterfaceMailboxItem>().Single(item => item.m_MailData.m_ID == 901)));
                 break;
             case "Friend":
                 data.GetFriendDataFromServer(null);
-                Button(CSLobbyButton.LOBBYBUTTONTYPE.FRIEND).LoadChildUI();
+                OfflineGame.LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE.FRIEND).LoadChildUI();
                 Engine.Frames(30);
                 Assert.Equal(data.GetFriendCount(), Shown<CSInterfaceFriendItem>().Length);
                 Assert.Contains(Shown<CSInterfaceFriendItem>(), item => Labels(item).Contains(data.GetFriendData().Values.First().m_Name));
@@ -100,7 +100,7 @@ public class ScreenTests
                 System.Collections.Generic.List<GoogleSkuInfo> skus = data.GetAllIAPData().ConvertAll(p => new GoogleSkuInfo { productId = p.m_ID, price = "$1" });
                 typeof(GoogleIABManager).GetMethod("RaiseQueryInventorySucceeded", BindingFlags.Static | BindingFlags.NonPublic)
                     .Invoke(null, new object[] { new System.Collections.Generic.List<GooglePurchase>(), skus });
-                Button(CSLobbyButton.LOBBYBUTTONTYPE.STOREDVALUE).LoadChildUI();
+                OfflineGame.LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE.STOREDVALUE).LoadChildUI();
                 Engine.Frames(30);
                 CSIAP product = data.GetAllIAPData().First(p => !p.m_IsHide);
                 Assert.Contains(Shown<CSInterfaceIAPItem>(), item => Labels(item).Contains(product.m_ItemName));
@@ -128,16 +128,6 @@ public class ScreenTests
         CSInterfaceLogin.s_instance.LoginGmaeServer();
         Until(() => CSInterfaceLobby.s_instance != null && CSInterfaceBasicInfo.s_instance != null);
         Engine.Frames(30);
-    }
-
-    // A lobby button of the given kind, on the lobby as its view holds them.
-    static CSLobbyButton Button(CSLobbyButton.LOBBYBUTTONTYPE type)
-    {
-        GameObject go = new GameObject(type.ToString());
-        go.transform.parent = CSInterfaceLobby.s_instance.transform;
-        CSLobbyButton button = go.AddComponent<CSLobbyButton>();
-        button.m_LobbyButtonType = type;
-        return button;
     }
 
     static T[] Shown<T>() where T : Component

@@ -144,22 +144,22 @@ public class ScreenTests2
                 CSInterfaceBasicInfo.s_instance.gameObject.SendMessage("ClickName");
                 break;
             case "PVP":
-                LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE.PVP).ChangeScene();
+                OfflineGame.LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE.PVP).ChangeScene();
                 break;
             case "Rank":
-                LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE.RANK).ChangeScene();
+                OfflineGame.LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE.RANK).ChangeScene();
                 break;
             case "Assassin":
                 // The boss event arrives in the activity list; the lobby's entry asks for the player's boss, then its button opens the screen.
                 Loopback.Connect().Reply("GetActivityS2C", OfflineGame.Json("{ \"res\": 0, \"list\": [ { \"id\": \"77\", \"title\": \"Boss\", \"stime\": 0, " +
                     "\"etime\": 4102444800000, \"icon\": \"\", \"contents\": \"\", \"type\": 9 } ] }"));
-                CSDataCenter.s_instance.LoadAssassinInfo(LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE.ASSASSIN).ChangeScene);
+                CSDataCenter.s_instance.LoadAssassinInfo(OfflineGame.LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE.ASSASSIN).ChangeScene);
                 break;
             case "Story":
                 // The story map's first chapter, begun from its information panel: the chapter's story plays first
                 // (stories switched on, as the settings file Android_connect_info has it).
                 CSSceneManager.s_instance.m_IsStory = true;
-                LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE.FIGHTING).ChangeScene();
+                OfflineGame.LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE.FIGHTING).ChangeScene();
                 Engine.Frames(30);
                 CSInterfaceMapGeneral.s_instance.OnOpenInformation(CSDatabase.instance.GetChapterInfoById(1001010));
                 Engine.Frames(30);
@@ -170,21 +170,8 @@ public class ScreenTests2
 
     static CSUIBoxingHallMenu Hall()
     {
-        LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE.HALLROAD).ChangeScene();
+        OfflineGame.LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE.HALLROAD).ChangeScene();
         Engine.Frames(30);
         return CSUIBoxingHallMenu.instance;
-    }
-
-    static CSLobbyButton LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE type)
-    {
-        GameObject group = new GameObject(type.ToString());
-        group.transform.parent = CSInterfaceLobby.s_instance.transform;
-        GameObject go = new GameObject("Button");
-        go.SetActive(false);
-        CSLobbyButton button = go.AddComponent<CSLobbyButton>();
-        button.m_LobbyButtonType = type;
-        go.transform.parent = group.transform;
-        go.SetActive(true);
-        return button;
     }
 }
