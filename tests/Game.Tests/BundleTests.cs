@@ -1,8 +1,4 @@
-using System;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -24,16 +20,16 @@ public class BundleTests
         byte[] bundle = { 1, 2, 3, 4 };
         File.WriteAllBytes(served, bundle);
         int port;
-        GameServer server = StartServer(folder, out port);
+        GameServer server = Engine.StartServer(out port, folder: folder);
         try
         {
             Launch(port);
-            Until(() => CSMessageAskLoading.s_instance != null && CSMessageAskLoading.s_instance.m_Content.text != "");
+            Engine.Until(() => CSMessageAskLoading.s_instance != null && CSMessageAskLoading.s_instance.m_Content.text != "");
             Assert.True(CSMessageAskLoading.s_instance.m_Panel.gameObject.activeSelf);
             Assert.Contains("1.50", CSMessageAskLoading.s_instance.m_Content.text);
 
             CSMessageAskLoading.s_instance.m_Panel.transform.Find("BtnOK").gameObject.SendMessage("OnClick");
-            Until(() => CSInterfaceLogin.s_instance != null);
+            Engine.Until(() => CSInterfaceLogin.s_instance != null);
 
             string cached = Path.Combine(Application.temporaryCachePath, "AssetBundles", "Prefab_Effect.ab");
             Assert.Equal(bundle, File.ReadAllBytes(cached));
@@ -44,7 +40,7 @@ public class BundleTests
             File.WriteAllBytes(served, new byte[] { 9 });
             Host.Reset();
             Launch(port);
-            Until(() => CSInterfaceLogin.s_instance != null);
+            Engine.Until(() => CSInterfaceLogin.s_instance != null);
 
             Assert.True(AssetLoader.instance.isReady);                          // the index was read again
             Assert.False(CSMessageAskLoading.s_instance.m_Panel.gameObject.activeSelf);
@@ -66,28 +62,5 @@ public class BundleTests
         Program.CreateFirstScene();
         CSSceneManager.s_instance.m_UseAssetBoundle = true;
         AssetLoader.instance.m_databaseListFile = "AssetBundleList.txt";
-    }
-
-    static GameServer StartServer(string folder, out int port)
-    {
-        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        string replies = Path.Combine(Application.dataPath, "..", "..", "stubs/GameServer/replies.json");
-        GameServer server = new GameServer(port, replies, folder);
-        server.Start();
-        return server;
-    }
-
-    // Steps frames until the condition holds, at most 300; HTTP is real, so each frame leaves it a moment.
-    static void Until(Func<bool> done)
-    {
-        for (int i = 0; i < 300 && !done(); i++)
-        {
-            Engine.Frames(1);
-            Thread.Sleep(10);
-        }
-        Assert.True(done());
     }
 }

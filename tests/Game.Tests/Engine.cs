@@ -1,5 +1,9 @@
+using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Runtime.CompilerServices;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -31,5 +35,30 @@ public static class Engine
     {
         for (int i = 0; i < count; i++)
             Host.Step(deltaTime);
+    }
+
+    // Steps frames until the condition holds, at most maxFrames; replies over real HTTP get a moment between frames.
+    public static void Until(Func<bool> done, int maxFrames = 600)
+    {
+        for (int i = 0; i < maxFrames && !done(); i++)
+        {
+            Frames(1);
+            Thread.Sleep(5);
+        }
+        Assert.True(done());
+    }
+
+    // The game-server stand-in in-process on a free port of this machine, with the repo's replies file unless
+    // another is given, serving the Resources folder unless another is given.
+    public static GameServer StartServer(out int port, string replies = null, string folder = null)
+    {
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        GameServer server = new GameServer(port, replies ?? Path.Combine(Application.dataPath, "..", "..", "stubs/GameServer/replies.json"),
+            folder ?? Path.Combine(Application.dataPath, "BoxingAngel/Resources"));
+        server.Start();
+        return server;
     }
 }

@@ -176,8 +176,7 @@ public class FightTests
         CSRoleStateManager enemy = CSGameManager.s_instance.m_RoleEnemy;
         Assert.Equal(100f, player.m_RoleData.Rage);
         Assert.Equal(0f, enemy.m_RoleData.Rage);
-        // A jab guard of 100 lets the skill's damage (divided by a hundredth of the guard) land as the table has it.
-        enemy.m_RoleData.Defense_Jab = 100f;
+        // The opponent's (Rookie Kate's) jab guard is the standard 100: the skill's damage (divided by a hundredth of the guard) lands as the table has it.
         float blood = enemy.m_RoleData.Blood;
         CSDatabase.SkillInfo skill = CSDatabase.instance.GetSkillInfoById("0301001");
         float damage = skill.GetSkillAttribute(ROLE_TYPE.PLAYER, CSDatabase.SkillAttributeType.Damage).m_value;

@@ -1,8 +1,5 @@
-using System;
 using System.IO;
-using System.Net;
 using System.Net.Sockets;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -22,11 +19,11 @@ public class LobbyTests
         CSNetworkManager.s_instance.SetNetwork(OfflineWorld);
 
         FastLogin();
-        Until(() => View("NickNamePanel").activeInHierarchy);
+        Engine.Until(() => View("NickNamePanel").activeInHierarchy);
         Engine.Frames(1);
         View("NickNamePanel/InputNickname").GetComponent<UIInput>().value = "Rosa";
         View("NickNamePanel/BtnOK").SendMessage("OnClick");
-        Until(() => CSInterfaceLobby.s_instance != null);
+        Engine.Until(() => CSInterfaceLobby.s_instance != null);
 
         Assert.Equal("InterfaceLobby", CSUIsManager.s_MainPanel.name);
         Assert.True(CSDataCenter.s_instance.LoginComplete);
@@ -39,13 +36,8 @@ public class LobbyTests
     public void NewPlayerLogsInOnlineAndReachesTheLobby()
     {
         Engine.Reset();
-        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        string root = Path.GetFullPath(Path.Combine(Application.dataPath, "..", ".."));
-        GameServer server = new GameServer(port, Path.Combine(root, "stubs/GameServer/replies.json"), Path.Combine(Application.dataPath, "BoxingAngel/Resources"));
-        server.Start();
+        int port;
+        GameServer server = Engine.StartServer(out port);
         try
         {
             StartToLoginScreen();
@@ -54,7 +46,7 @@ public class LobbyTests
             CSNetworkManager.s_instance.SetNetwork(world);
 
             FastLogin();
-            Until(() => CSInterfaceLobby.s_instance != null);
+            Engine.Until(() => CSInterfaceLobby.s_instance != null);
 
             Assert.Equal("InterfaceLobby", CSUIsManager.s_MainPanel.name);
             Assert.True(CSDataCenter.s_instance.LoginComplete);
@@ -76,10 +68,10 @@ public class LobbyTests
         CSDataCenter.m_PKHallRoad = null;
         CSInterfaceLobby.s_instance = null;
         Program.CreateFirstScene();
-        Until(() => CSInterfaceLogin.s_instance != null);
+        Engine.Until(() => CSInterfaceLogin.s_instance != null);
         Engine.Frames(1);
         CSSceneManager.s_instance.m_ShowTutorial = false;
-        Until(() => View("BtnLogin").activeSelf);
+        Engine.Until(() => View("BtnLogin").activeSelf);
     }
 
     // The title's button, then the first panel's fast login.
@@ -92,16 +84,5 @@ public class LobbyTests
     static GameObject View(string path)
     {
         return CSInterfaceLogin.s_instance.transform.Find(path).gameObject;
-    }
-
-    // Steps frames until the condition holds, at most 300; HTTP is real, so each frame leaves it a moment.
-    static void Until(Func<bool> done)
-    {
-        for (int i = 0; i < 300 && !done(); i++)
-        {
-            Engine.Frames(1);
-            Thread.Sleep(5);
-        }
-        Assert.True(done());
     }
 }

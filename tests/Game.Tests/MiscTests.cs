@@ -3,7 +3,6 @@ using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -71,7 +70,7 @@ public class MiscTests
             + "</town>");
         GameObject root = new GameObject("SceneManager");
         root.AddComponent<LoadConfig>().StartCoroutine("SetupTownFromServer", new Uri(config).AbsoluteUri);
-        Until(() => PlayerPrefs.HasKey("gamesms"));
+        Engine.Until(() => PlayerPrefs.HasKey("gamesms"));
 
         // Only the main server's entry is applied on "SceneManager"; the Android switch comes after the iOS one.
         Assert.Equal(0, PlayerPrefs.GetInt("sexysystem"));
@@ -88,7 +87,7 @@ public class MiscTests
     {
         Engine.Reset();
         Program.CreateFirstScene();
-        Until(() => CSMessageDisplay.s_instance != null);
+        Engine.Until(() => CSMessageDisplay.s_instance != null);
         // The login screen's nickname panel (its role widgets are not needed: no role table is loaded yet).
         GameObject panel = new GameObject("NickNamePanel");
         panel.SetActive(false);
@@ -121,7 +120,7 @@ public class MiscTests
         Engine.Reset();
         CSDataCenter.m_PKHallRoad = null;
         Program.CreateFirstScene();
-        Until(() => CSInterfaceLogin.s_instance != null);
+        Engine.Until(() => CSInterfaceLogin.s_instance != null);
         Engine.Frames(1);
         CSNetworkManager.s_instance.SetNetwork(OfflineWorld);
         CSDatabase.instance.PreInit();
@@ -133,7 +132,7 @@ public class MiscTests
     {
         StartOffline();
         CSInterfaceLogin.s_instance.SendLogin(false);
-        Until(() => CSDataCenter.m_PKHallRoad != null);
+        Engine.Until(() => CSDataCenter.m_PKHallRoad != null);
         Engine.Frames(30);
     }
 
@@ -169,16 +168,5 @@ public class MiscTests
         Transform list = screen.Find("List");
         return Enumerable.Range(0, list.childCount).Select(i => list.GetChild(i))
             .OrderByDescending(row => row.localPosition.y).Select(row => row.Find(label).GetComponent<UILabel>().text).ToArray();
-    }
-
-    // Steps frames until the condition holds (downloads run on background tasks: a short pause between frames), at most 300 frames.
-    static void Until(Func<bool> done)
-    {
-        for (int i = 0; i < 300 && !done(); i++)
-        {
-            Engine.Frames(1);
-            Thread.Sleep(10);
-        }
-        Assert.True(done());
     }
 }

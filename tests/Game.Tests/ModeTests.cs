@@ -3,11 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Runtime.CompilerServices;
 using System.Text.Json.Nodes;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -25,7 +21,7 @@ public class ModeTests
         CSDatabase.ChapterInfo chapter = CSDatabase.instance.GetChapterInfoById(1001020);
         chapter.m_IsPass = false;
         MapInfo(chapter).OnBeginClick();
-        Until(() => CSInterfaceFighting.s_instance != null && CSUIsManager.s_MainPanel == CSInterfaceFighting.s_instance.gameObject);
+        Engine.Until(() => CSInterfaceFighting.s_instance != null && CSUIsManager.s_MainPanel == CSInterfaceFighting.s_instance.gameObject);
         Engine.Frames(30);
         int ap = gym.AP;
 
@@ -33,7 +29,7 @@ public class ModeTests
 
         Assert.Equal(ap - chapter.m_AP_Fail, gym.AP);
         Assert.True(chapter.m_IsPass);
-        Until(() => Application.loadedLevelName == "Game");
+        Engine.Until(() => Application.loadedLevelName == "Game");
     }
 
     [Fact]
@@ -171,9 +167,9 @@ public class ModeTests
         PacketHallRoad gym = CSDataCenter.m_PKHallRoad;
         gym.ChapterLevel_EliteBattle = 0;
         CSUIsManager.s_LoadMainUI("InterfaceElite", "InterfaceLobby");
-        Until(() => CSUIsManager.s_MainPanel != null && CSUIsManager.s_MainPanel.name == "InterfaceElite");
+        Engine.Until(() => CSUIsManager.s_MainPanel != null && CSUIsManager.s_MainPanel.name == "InterfaceElite");
         CSInterfaceElite elite = CSUIsManager.s_MainPanel.GetComponent<CSInterfaceElite>();
-        Until(() => CSDatabase.instance.GetFirstEliteBattleChapterData().m_EliteNpcInfo != null);
+        Engine.Until(() => CSDatabase.instance.GetFirstEliteBattleChapterData().m_EliteNpcInfo != null);
         elite.ClickBattle();
         CSGameManager game = Fight();
         int coins = gym.Coin_General;
@@ -205,13 +201,13 @@ public class ModeTests
 
             CSInterfaceMapInfo info = MapInfo(chapter);
             info.OnStraightClick();
-            UntilReply(() => Shown("StraightAheadChapter_1002"));
+            Engine.Until(() => Shown("StraightAheadChapter_1002"));
             Assert.Equal(3, CSDatabase.instance.GetPassTicket().Amount);
 
             info.OnBeginClick();
-            Until(() => CSInterfaceFighting.s_instance != null && CSUIsManager.s_MainPanel == CSInterfaceFighting.s_instance.gameObject);
+            Engine.Until(() => CSInterfaceFighting.s_instance != null && CSUIsManager.s_MainPanel == CSInterfaceFighting.s_instance.gameObject);
             CSInterfaceFighting.s_instance.ClickFightManual();
-            UntilReply(() => Shown("PlayChapter_1002"));
+            Engine.Until(() => Shown("PlayChapter_1002"));
             Engine.Frames(30);
             Assert.NotEqual("Game", Application.loadedLevelName);
 
@@ -219,7 +215,7 @@ public class ModeTests
             CSInterfaceNPC panel = Lobby();
             CSInterfaceLobby.s_instance.ShowNpcMessage();
             panel.ClickOK();
-            UntilReply(() => Shown("ReportPassers_1002"));
+            Engine.Until(() => Shown("ReportPassers_1002"));
             Assert.NotNull(CSDataCenter.s_instance.m_NpcData);
 
             CSGameManager.s_ChapterData = chapter;
@@ -227,7 +223,7 @@ public class ModeTests
             CSGameManager game = Fight();
             game.m_RolePlayer.ChangeState((int)ROLE_STATE.WIN);
             game.gameObject.SendMessage("SendPacket");
-            UntilReply(() => Shown("Mes_ConnectBroken"));
+            Engine.Until(() => Shown("Mes_ConnectBroken"));
 
             Assert.Equal(ap, gym.AP);
             Assert.Equal(lv, gym.LV);
@@ -257,7 +253,7 @@ public class ModeTests
             server.Push("BulletinBattleFailS2C", "{ \"ctime\": 1735689600000, \"opponent_auid\": \"1110910579\", \"opponent_name\": \"Rival\", " +
                 "\"opponent_rid\": \"1100002\", \"opponent_lv\": 12, \"variation\": -5, \"fail\": 3 }");
             Engine.Frames(41, 1f);
-            UntilReply(() => data.m_PvpLogChange);
+            Engine.Until(() => data.m_PvpLogChange);
 
             Assert.Equal(45, data.m_PVP_Rank);
             Assert.Equal(3, data.m_PVP_Lose);
@@ -274,7 +270,6 @@ public class ModeTests
     static void LogIn(bool tutorial = false)
     {
         Engine.Reset();
-        Application.dataPath = AssetsFolder();
         StartAndLogIn(tutorial);
     }
 
@@ -283,28 +278,27 @@ public class ModeTests
         StartToLoginScreen(tutorial);
         CSNetworkManager.s_instance.SetNetwork(BAOffline.OfflineNetwork());
         CSInterfaceLogin.s_instance.LoginGmaeServer();
-        LoggedIn(tutorial, done => Until(done));
+        LoggedIn(tutorial, done => Engine.Until(done));
     }
 
     // The same through the online world pointed at the game-server stand-in: a new account registered and logged in.
     static void LogIn(int port)
     {
         Engine.Reset();
-        Application.dataPath = AssetsFolder();
         StartToLoginScreen(false);
         CSNetwork world = CSDatabase.instance.GetNetworkInfoDataByID(1).Copy();
         world.m_IP = "127.0.0.1:" + port;
         CSNetworkManager.s_instance.SetNetwork(world);
         CSInterfaceLogin.s_instance.Login("modes" + port, "secret01", 1, "secret01");
         // The loading after the login asks the server for the player's other data.
-        LoggedIn(false, done => UntilReply(done));
+        LoggedIn(false, done => Engine.Until(done));
     }
 
     static void StartToLoginScreen(bool tutorial)
     {
         CSDataCenter.m_PKHallRoad = null;
         Program.CreateFirstScene();
-        Until(() => CSInterfaceLogin.s_instance != null);
+        Engine.Until(() => CSInterfaceLogin.s_instance != null);
         Engine.Frames(1);
         CSSceneManager.s_instance.m_ShowTutorial = tutorial;
     }
@@ -340,7 +334,7 @@ public class ModeTests
         if (CSInterfaceLobby.s_instance == null)
         {
             CSUIsManager.s_LoadMainUI("InterfaceLobby");
-            Until(() => CSInterfaceLobby.s_instance != null);
+            Engine.Until(() => CSInterfaceLobby.s_instance != null);
         }
         CSInterfaceLobby.s_instance.ShowNPC();
         Engine.Frames(30);
@@ -352,7 +346,7 @@ public class ModeTests
     {
         CSInterfaceMapInfo info = null;
         CSUIsManager.s_LoadChildUI("InterfaceMapInfo", go => info = go.GetComponentInChildren<CSInterfaceMapInfo>());
-        Until(() => info != null);
+        Engine.Until(() => info != null);
         info.OnOpenInformation(CSInterfaceMapInfo.InfoType.Normal, chapter);
         Engine.Frames(30);
         return info;
@@ -406,50 +400,18 @@ public class ModeTests
     // The game-server stand-in on a free port with the shipped replies, the named packets refused with res 1002.
     static GameServer Serve(out int port, params string[] refused)
     {
-        JsonObject replies = JsonNode.Parse(File.ReadAllText(Path.Combine(AssetsFolder(), "..", "..", "stubs/GameServer/replies.json"))).AsObject();
+        JsonObject replies = JsonNode.Parse(File.ReadAllText(Path.Combine(Application.dataPath, "..", "..", "stubs/GameServer/replies.json"))).AsObject();
         foreach (string packet in refused)
         {
             replies[packet] = new JsonObject { ["res"] = 1002 };
         }
         string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
         File.WriteAllText(file, replies.ToJsonString());
-        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        GameServer server = new GameServer(port, file, Path.Combine(AssetsFolder(), "BoxingAngel/Resources"));
-        server.Start();
-        return server;
+        return Engine.StartServer(out port, file);
     }
 
     static bool Shown(string key)
     {
         return CSMessageDisplay.s_instance.m_Message.text == Localization.Get(key);
-    }
-
-    // Frames until the condition holds; the replies come over real HTTP, so each frame leaves them a moment.
-    static void UntilReply(Func<bool> done)
-    {
-        for (int i = 0; i < 300 && !done(); i++)
-        {
-            Engine.Frames(1);
-            Thread.Sleep(10);
-        }
-        Assert.True(done());
-    }
-
-    static void Until(Func<bool> done, int maxFrames = 600)
-    {
-        for (int i = 0; i < maxFrames && !done(); i++)
-        {
-            Engine.Frames(1);
-        }
-        Assert.True(done());
-    }
-
-    // The repo's src/Assets (the build may sit outside the repo).
-    static string AssetsFolder([CallerFilePath] string source = "")
-    {
-        return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(source), "..", "..", "src", "Assets"));
     }
 }

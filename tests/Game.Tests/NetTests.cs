@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
 using System.Net.Sockets;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -20,7 +18,7 @@ public class NetTests
     {
         Engine.Reset();
         int port;
-        GameServer server = StartServer(Path.Combine(Root(), "stubs/GameServer/replies.json"), out port);
+        GameServer server = Engine.StartServer(out port);
         bool loggedIn = false;
         int beats = 0;
         Action<int, List<CSRespondData.Role>> onRoles = (res, roles) => loggedIn = res == 0;    // the login's last reply
@@ -32,7 +30,7 @@ public class NetTests
             FirstScene();
             CSInterfaceLogin.s_instance = null;
             CSUIsManager.s_LoadMainUI("InterfaceLogin");
-            Until(() => CSInterfaceLogin.s_instance != null);
+            Engine.Until(() => CSInterfaceLogin.s_instance != null);
             Engine.Frames(1);
             UseWorldAt(port);
             CSDataCenter.m_PKHallRoad = null;
@@ -40,7 +38,7 @@ public class NetTests
 
             // the register panel's call: create, verify, connect, load the tables, log in
             CSInterfaceLogin.s_instance.Login(account, "secret01", 1, "secret01");
-            Until(() => loggedIn);
+            Engine.Until(() => loggedIn);
 
             Assert.Equal(account, CSDataManager.s_instance.GetCurrentAccount());
             Assert.Equal(port, CSNetworkManager.port);
@@ -51,7 +49,7 @@ public class NetTests
             // the heartbeat, due every 40 s once logged in, goes and its reply comes back
             beats = 0;
             CSSceneManager.s_instance.GetComponent<CSCommunication>().m_RegularSocketTimer = 0f;
-            Until(() => beats > 0);
+            Engine.Until(() => beats > 0);
         }
         finally
         {
@@ -66,14 +64,14 @@ public class NetTests
     {
         Engine.Reset();
         int port;
-        GameServer server = StartServer(Path.Combine(Root(), "stubs/GameServer/replies.json"), out port);
+        GameServer server = Engine.StartServer(out port);
         try
         {
             Connect(port);
             bool done = false;
 
             CSDataCenter.s_instance.GetMailFromServer(() => done = true);
-            Until(() => done);
+            Engine.Until(() => done);
 
             Assert.Equal("Welcome", CSDataCenter.s_instance.GetMail(1).m_Title);
         }
@@ -90,14 +88,14 @@ public class NetTests
         string replies = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
         File.WriteAllText(replies, "{ \"GetMailC2S\": { \"res\": 1002 } }");
         int port;
-        GameServer server = StartServer(replies, out port);
+        GameServer server = Engine.StartServer(out port, replies);
         try
         {
             Connect(port);
             bool done = false;
 
             CSDataCenter.s_instance.GetMailFromServer(() => done = true);
-            Until(() => CSMessageDisplay.s_instance.m_Message.text == Localization.Get("GetMail_1002"));
+            Engine.Until(() => CSMessageDisplay.s_instance.m_Message.text == Localization.Get("GetMail_1002"));
 
             Assert.False(done);
             Assert.Empty(CSDataCenter.s_instance.GetAllMail());
@@ -150,36 +148,8 @@ public class NetTests
         CSNetworkManager.port = port;
         bool connected = false;
         CSNetworkManager.s_instance.OnConnectBegin(() => connected = true);
-        Until(() => connected);
+        Engine.Until(() => connected);
         CSDatabase.instance.PreInit();
         CSDatabase.instance.LoadData();
-    }
-
-    // The repo's root, above Application.dataPath (= <repo>/src/Assets).
-    static string Root()
-    {
-        return Path.GetFullPath(Path.Combine(Application.dataPath, "..", ".."));
-    }
-
-    static GameServer StartServer(string replies, out int port)
-    {
-        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        GameServer server = new GameServer(port, replies, Path.Combine(Application.dataPath, "BoxingAngel/Resources"));
-        server.Start();
-        return server;
-    }
-
-    // Steps frames until the condition holds, at most 300; HTTP is real, so each frame leaves it a moment.
-    static void Until(Func<bool> done)
-    {
-        for (int i = 0; i < 300 && !done(); i++)
-        {
-            Engine.Frames(1);
-            Thread.Sleep(10);
-        }
-        Assert.True(done());
     }
 }

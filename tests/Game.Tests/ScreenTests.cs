@@ -121,12 +121,12 @@ public class ScreenTests
         Engine.Reset();
         CSDataCenter.m_PKHallRoad = null;
         Program.CreateFirstScene();
-        Until(() => CSInterfaceLogin.s_instance != null);
+        Engine.Until(() => CSInterfaceLogin.s_instance != null);
         Engine.Frames(1);
         CSSceneManager.s_instance.m_ShowTutorial = false;      // the loading after the login then opens the lobby
         CSNetworkManager.s_instance.SetNetwork(BAOffline.OfflineNetwork());
         CSInterfaceLogin.s_instance.LoginGmaeServer();
-        Until(() => CSInterfaceLobby.s_instance != null && CSInterfaceBasicInfo.s_instance != null);
+        Engine.Until(() => CSInterfaceLobby.s_instance != null && CSInterfaceBasicInfo.s_instance != null);
         Engine.Frames(30);
     }
 
@@ -138,14 +138,5 @@ public class ScreenTests
     static string[] Labels(Component root)
     {
         return root.GetComponentsInChildren<UILabel>(true).Select(label => label.text).ToArray();
-    }
-
-    static void Until(Func<bool> done, int maxFrames = 600)
-    {
-        for (int i = 0; i < maxFrames && !done(); i++)
-        {
-            Engine.Frames(1);
-        }
-        Assert.True(done());
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -14,31 +13,31 @@ public class TutorialTests
         Engine.Reset();
         CSDataCenter.m_PKHallRoad = null;
         Program.CreateFirstScene();
-        Until(() => CSInterfaceLogin.s_instance != null);
+        Engine.Until(() => CSInterfaceLogin.s_instance != null);
         Engine.Frames(1);
-        Until(() => View("BtnLogin").activeSelf);
+        Engine.Until(() => View("BtnLogin").activeSelf);
         Assert.True(CSSceneManager.s_instance.m_ShowTutorial);
         CSNetworkManager.s_instance.SetNetwork(OfflineGame.OfflineWorld);
         View("BtnLogin").SendMessage("OnClick");
         View("LoginPanel/First/BtnFastLogin").SendMessage("OnClick");
-        Until(() => View("NickNamePanel").activeInHierarchy);
+        Engine.Until(() => View("NickNamePanel").activeInHierarchy);
         Engine.Frames(1);
         View("NickNamePanel/InputNickname").GetComponent<UIInput>().value = "Rosa";
         View("NickNamePanel/BtnOK").SendMessage("OnClick");
 
-        Until(() => Screen() == "Tutorial_Introductionl" && CSTutorialManager.Instance.IsInTutorial());
+        Engine.Until(() => Screen() == "Tutorial_Introductionl" && CSTutorialManager.Instance.IsInTutorial());
         Assert.Equal(TutorialType.BattleButton, CSTutorialManager.Instance.GetNowTutorialType());
         Assert.Equal(1, CSDataCenter.m_PKHallRoad.LV);
         Assert.Equal(0, CSDataCenter.m_PKHallRoad.Coin_General);
 
         // Lily's line: the first tap shows it whole, the second ends the introduction.
         Transform talk = CSUIsManager.s_MainPanel.transform.Find("Talk");
-        Until(() => talk.Find("Name").GetComponent<UILabel>().text == "Lily:");
+        Engine.Until(() => talk.Find("Name").GetComponent<UILabel>().text == "Lily:");
         talk.gameObject.SendMessage("OnClick");
         Assert.Equal(Localization.Get("Tutorial_Introduction_1"), talk.Find("Text").GetComponent<UILabel>().text);
         talk.gameObject.SendMessage("OnClick");
 
-        Until(() => Screen() == "InterfaceFighting" && CSTutorialScript.s_instance.m_TutorialText[0].gameObject.activeSelf);
+        Engine.Until(() => Screen() == "InterfaceFighting" && CSTutorialScript.s_instance.m_TutorialText[0].gameObject.activeSelf);
         Engine.Frames(1);
         Assert.Equal(3201010, CSGameManager.s_ChapterData.m_ID);
         Assert.Equal("FightButton", CSTutorialManager.Instance.GetNowTutorial().name);
@@ -51,7 +50,7 @@ public class TutorialTests
         Assert.False(CSTutorialManager.Instance.IsInTutorial());
         Assert.True(CSTutorialManager.Instance.CheckIsFinish((int)TutorialType.BattleButton));
         Assert.Equal(1L << 15, CSDataCenter.s_instance.GetTutorial());
-        Until(() => Application.loadedLevelName == "Game");
+        Engine.Until(() => Application.loadedLevelName == "Game");
     }
 
     static string Screen()
@@ -62,16 +61,5 @@ public class TutorialTests
     static GameObject View(string path)
     {
         return CSInterfaceLogin.s_instance.transform.Find(path).gameObject;
-    }
-
-    // Steps frames until the condition holds, at most 300.
-    static void Until(Func<bool> done)
-    {
-        for (int i = 0; i < 300 && !done(); i++)
-        {
-            Engine.Frames(1);
-            Thread.Sleep(5);
-        }
-        Assert.True(done());
     }
 }
