@@ -270,7 +270,7 @@ public class FightTests
 
     // The fight scene as the game reaches it: the first scene, the tables and the player's role, the fighters' rig,
     // the chapter and its NPC (CSInterfaceMapInfo.LoadBody), then the "Game" scene's CSGameManager; the round starts when both fighters stand ready.
-    static void StartRound(string passive = "0302001")
+    internal static void StartRound(string passive = "0302001")
     {
         Engine.Reset();
         Application.dataPath = AssetsFolder();

@@ -592,6 +592,12 @@ public class CSRoleStateManager : MonoBehaviour
         m_RoleData.Durable -= durable;
         m_RoleData.Blood -= blood;
         m_RoleData.BloodAdd += blood;
+        // The hit that takes the blood under the break share (m_BrokenMoldeHP) breaks the clothes: the attacker's break show.
+        float breakBlood = m_RoleData.m_BloodLimit * CSDataCenter.s_instance.m_BrokenMoldeHP;
+        if (CSExploderAllObjects.s_instance != null && m_RoleData.Blood < breakBlood && m_RoleData.Blood + blood >= breakBlood)
+        {
+            CSExploderAllObjects.s_instance.ExplodeObject(attacker.m_RoleType);
+        }
         if (blood > m_RoleData.BloodMax)
         {
             m_RoleData.BloodMax = blood;
