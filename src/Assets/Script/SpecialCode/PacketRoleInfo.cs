@@ -30,36 +30,12 @@ public class PacketRoleInfo
         LV = role.lv;
         Exp = role.exp;
 
+        Dictionary<string, float> points = new Dictionary<string, float>();
         foreach (KeyValuePair<string, int> pair in role.pt)
         {
-            switch ((CSDatabase.PropertyCode)int.Parse(pair.Key))
-            {
-                case CSDatabase.PropertyCode.Jab:
-                    PT.Jab = pair.Value;
-                    break;
-                case CSDatabase.PropertyCode.Hook:
-                    PT.Hook = pair.Value;
-                    break;
-                case CSDatabase.PropertyCode.Upper:
-                    PT.Upper = pair.Value;
-                    break;
-                case CSDatabase.PropertyCode.Spirit:
-                    PT.Spirit = pair.Value;
-                    break;
-                case CSDatabase.PropertyCode.Vigor:
-                    PT.Vigor = pair.Value;
-                    break;
-                case CSDatabase.PropertyCode.Defense_Jab:
-                    PT.Defense_Jab = pair.Value;
-                    break;
-                case CSDatabase.PropertyCode.Defense_Hook:
-                    PT.Defense_Hook = pair.Value;
-                    break;
-                case CSDatabase.PropertyCode.Defense_Upper:
-                    PT.Defense_Upper = pair.Value;
-                    break;
-            }
+            points.Add(pair.Key, pair.Value);
         }
+        PT.AddAttribute(points);
 
         EquipIn = Slots(role.equip_in, EquipIn.Length);
         Logistics = Slots(role.logistics, Logistics.Length);

@@ -9,6 +9,12 @@ public class FindPlayerS2C : CSCommunication.Receiver
 
     public override void Parse(Hashtable param)
     {
+        ParsePlayers(param, onRespond);
+    }
+
+    // The list of players of a FindPlayer or RandomPlayer reply, handed to the packet's handler.
+    public void ParsePlayers(Hashtable param, Action<int, List<CSRespondData.FriendData>> onRespond)
+    {
         string key = CSSharedData.RES;
         if (!param.ContainsKey(key))
         {
@@ -25,7 +31,6 @@ public class FindPlayerS2C : CSCommunication.Receiver
             return;
         }
 
-        // 找到的玩家
         List<CSRespondData.FriendData> list = new List<CSRespondData.FriendData>();
         key = CSSharedData.LIST;
         if (param.ContainsKey(key))

@@ -1,55 +1,14 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using UnityEngine;
 
 public class RandomPlayerS2C : CSCommunication.Receiver
 {
     public static event Action<int, List<CSRespondData.FriendData>> onRespond;
 
+    // 隨機推薦的玩家: the same list as FindPlayerS2C's
     public override void Parse(Hashtable param)
     {
-        string key = CSSharedData.RES;
-        if (!param.ContainsKey(key))
-        {
-            Debug.LogWarning("packet key: " + key + " is not exist!");
-            if (onRespond != null)
-                onRespond(-1, null);
-            return;
-        }
-        int res = int.Parse(param[key].ToString());
-        if (res != (int)CSCommunication.Result.SUCCESS)
-        {
-            if (onRespond != null)
-                onRespond(res, null);
-            return;
-        }
-
-        // 隨機推薦的玩家
-        List<CSRespondData.FriendData> list = new List<CSRespondData.FriendData>();
-        key = CSSharedData.LIST;
-        if (param.ContainsKey(key))
-        {
-            foreach (Hashtable info in param[key] as ArrayList)
-            {
-                if (info.Count == 0)
-                    continue;
-
-                CSRespondData.FriendData data = new CSRespondData.FriendData();
-                data.uid = ParseString(info, CSSharedData.F_AUID);
-                data.name = ParseString(info, CSSharedData.F_NAME);
-                data.lv = ParseInt(info, CSSharedData.F_LV);
-                data.ltime = ParseLong(info, CSSharedData.F_LTIME) / 1000;
-                data.rid = ParseString(info, CSSharedData.F_RID);
-                data.give_flag = ParseInt(info, CSSharedData.GIVE_FLAG);
-                data.receive_flag = ParseInt(info, CSSharedData.RECEIVE_FLAG);
-                list.Add(data);
-            }
-        }
-        else
-            Debug.LogWarning("packet key: " + key + " is not exist!");
-
-        if (onRespond != null)
-            onRespond(res, list);
+        new FindPlayerS2C().ParsePlayers(param, onRespond);
     }
 }
