@@ -1,0 +1,91 @@
+using System.Net.Http;
+using UnityEngine;
+using Xunit;
+
+// The login screen's accounts and worlds: binding a guest account to a name and password, and choosing a world.
+[Collection("Engine")]
+public class AccountTests
+{
+    const int OnlineWorld = 1;
+    const int OfflineWorld = 2;
+
+    [Fact]
+    public void GuestBindsToANameAndLogsInWithIt()
+    {
+        Engine.Reset();
+        int port;
+        GameServer server = Engine.StartServer(out port);
+        try
+        {
+            // a returning guest: known to the login server and saved on the device
+            using (HttpClient client = new HttpClient())
+                client.Send(new HttpRequestMessage(HttpMethod.Get, "http://127.0.0.1:" + port + "/BALoginServer/Login/Create?acc=guest123&pwd=guestpw"));
+            PlayerPrefs.SetString("Account_0", "guest123,guestpw,0,1,");
+            PlayerPrefs.SetString("LoginAccountRecord", "guest123");
+            StartToLoginScreen();
+            CSNetwork world = CSDatabase.instance.GetNetworkInfoDataByID(OnlineWorld).Copy();
+            world.m_IP = "127.0.0.1:" + port;
+            CSNetworkManager.s_instance.SetNetwork(world);
+
+            View("BtnLogin").SendMessage("OnClick");
+            View("LoginPanel/Second_Binding/btn_Binding").SendMessage("OnClick");
+            View("LoginPanel/Binding/Account").GetComponent<UIInput>().value = "boxer01";
+            View("LoginPanel/Binding/Password").GetComponent<UIInput>().value = "secret01";
+            View("LoginPanel/Binding/Password_R").GetComponent<UIInput>().value = "secret01";
+            View("LoginPanel/Binding/BtnBinding").SendMessage("OnClick");
+            Engine.Until(() => View("LoginPanel/Second_NoBinding").activeSelf);
+
+            Assert.Equal("boxer01", CSDataManager.s_instance.GetCurrentAccount());
+            Assert.Equal(1, CSDataManager.s_instance.GetCurrentType());
+            Assert.Equal("boxer01,secret01,1,1,", PlayerPrefs.GetString("Account_0"));
+            Assert.Equal("boxer01", PlayerPrefs.GetString("LoginAccountRecord"));
+
+            // the bound account logs in: the login server accepts the name and password
+            View("LoginPanel/Second_NoBinding/btn_Login").SendMessage("OnClick");
+            Engine.Until(() => !View("LoginPanel").activeSelf);
+            Assert.False(string.IsNullOrEmpty(CSInterfaceLogin.s_instance.m_TokenRecord));
+        }
+        finally
+        {
+            server.Stop();
+        }
+    }
+
+    [Fact]
+    public void WorldChosenFromTheListBecomesTheCurrentWorld()
+    {
+        Engine.Reset();
+        StartToLoginScreen();
+        Assert.Equal(OnlineWorld, CSNetworkManager.s_NowNetwork.m_ID);
+
+        View("BtnNowNetwork").SendMessage("OnClick");
+        Transform list = View("ServerPanel/List").transform;
+        Assert.Equal(2, list.childCount);
+        foreach (Transform element in list)
+        {
+            if (element.Find("Name").GetComponent<UILabel>().text == "Offline")
+                element.gameObject.SendMessage("OnClick");
+        }
+
+        Assert.Equal(OfflineWorld, CSNetworkManager.s_NowNetwork.m_ID);
+        Assert.Equal("Offline", View("BtnNowNetwork/Name").GetComponent<UILabel>().text);
+        Assert.Equal(OfflineWorld, PlayerPrefs.GetInt("BA_NetworkId"));
+        Assert.False(View("ServerPanel").activeSelf);
+    }
+
+    // The program's start up to the login screen's title (without the tutorial the shipped settings show first).
+    static void StartToLoginScreen()
+    {
+        CSInterfaceLogin.s_instance = null;
+        Program.CreateFirstScene();
+        Engine.Until(() => CSInterfaceLogin.s_instance != null);
+        Engine.Frames(1);
+        CSSceneManager.s_instance.m_ShowTutorial = false;
+        Engine.Until(() => View("BtnLogin").activeSelf);
+    }
+
+    static GameObject View(string path)
+    {
+        return CSInterfaceLogin.s_instance.transform.Find(path).gameObject;
+    }
+}
