@@ -5,7 +5,7 @@ using UnityEngine;
 
 // Serializable as in NGUI: a copied object keeps a target and method name (mapped to the copy), not a callback.
 [System.Serializable]
-public class EventDelegate
+public class EventDelegate : ISerializationCallbackReceiver
 {
     public delegate void Callback();
 
@@ -48,15 +48,43 @@ public class EventDelegate
         {
             return;
         }
-        for (System.Type t = mTarget.GetType(); t != null; t = t.BaseType)
+        MethodInfo method = Method(mTarget.GetType());
+        if (method != null)
+        {
+            method.Invoke(mTarget, null);
+        }
+    }
+
+    MethodInfo Method(System.Type type)
+    {
+        for (System.Type t = type; t != null; t = t.BaseType)
         {
             MethodInfo method = t.GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, System.Type.EmptyTypes, null);
             if (method != null)
             {
-                method.Invoke(mTarget, null);
-                return;
+                return method;
             }
         }
+        return null;
+    }
+
+    public void OnBeforeSerialize()
+    {
+    }
+
+    // A view names the target's object: the target is the script on it that has the method, as the editor picks it.
+    public void OnAfterDeserialize()
+    {
+        if (mTarget == null || string.IsNullOrEmpty(mMethodName) || Method(mTarget.GetType()) != null)
+        {
+            return;
+        }
+        MonoBehaviour script = System.Array.Find(mTarget.gameObject.GetComponents<MonoBehaviour>(), b => Method(b.GetType()) != null);
+        if (script == null)
+        {
+            Debug.LogWarning("View: no script on " + mTarget.name + " has the method " + mMethodName);
+        }
+        mTarget = script ?? mTarget;
     }
 
     public void Clear()

@@ -27,6 +27,7 @@ namespace UnityEngine
 
         public static void LogException(Exception exception)
         {
+            Host.Exceptions.Add(exception);
             Console.Error.WriteLine("Exception: " + exception);
         }
 

@@ -36,6 +36,9 @@ namespace UnityEngine
         internal static int s_Tick;
         internal static bool s_Quit;
 
+        // What the scripts threw since the last Reset, as Debug.LogException logged it.
+        public static readonly List<Exception> Exceptions = new List<Exception>();
+
         // One frame: pending Starts, FixedUpdate, Update, due invokes and coroutines, LateUpdate, end-of-frame coroutines, then this frame's destroys.
         public static void Step(float deltaTime)
         {
@@ -121,6 +124,7 @@ namespace UnityEngine
             s_Invokes.Clear();
             s_Destroys.Clear();
             s_Quit = false;
+            Exceptions.Clear();
             Time.Reset();
             Application.ResetLevel();
             Resources.ClearCache();

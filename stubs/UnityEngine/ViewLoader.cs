@@ -76,9 +76,8 @@ namespace UnityEngine
             {
                 return found;
             }
-            Assembly[] loaded = AppDomain.CurrentDomain.GetAssemblies();
-            IEnumerable<Assembly> ordered = s_Assemblies.Select(n => loaded.FirstOrDefault(a => a.GetName().Name == n)).Where(a => a != null)
-                .Concat(loaded);
+            // The game's assemblies by name, loaded if no type of theirs was used yet.
+            IEnumerable<Assembly> ordered = s_Assemblies.Select(LoadAssembly).Where(a => a != null).Concat(AppDomain.CurrentDomain.GetAssemblies());
             foreach (Assembly a in ordered)
             {
                 Type t = a.GetType(name) ?? a.GetType("UnityEngine." + name) ?? a.GetType("UnityEngine.UI." + name);
@@ -90,6 +89,18 @@ namespace UnityEngine
             }
             s_Types[name] = found;
             return found;
+        }
+
+        static Assembly LoadAssembly(string name)
+        {
+            try
+            {
+                return Assembly.Load(name);
+            }
+            catch (System.IO.IOException)
+            {
+                return null;
+            }
         }
 
         // Sets each named field (any access level, base classes too), or else a public settable property.
@@ -194,6 +205,11 @@ namespace UnityEngine
                 return value;
             }
             SetMembers(value, v, root);
+            ISerializationCallbackReceiver receiver = value as ISerializationCallbackReceiver;
+            if (receiver != null)
+            {
+                receiver.OnAfterDeserialize();
+            }
             return value;
         }
 

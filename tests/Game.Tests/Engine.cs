@@ -24,6 +24,7 @@ public static class Engine
         Directory.CreateDirectory(Application.temporaryCachePath);
         CSDatabase.s_IsDataError = false;
         CSDatabase.ResetData();
+        CSDataCenter.m_PKHallRoad = null;                       // the player of the test before
     }
 
     static string SourceFolder([CallerFilePath] string path = "")
@@ -48,6 +49,14 @@ public static class Engine
         Assert.True(done());
     }
 
+    // A user's click on the object at the path under a screen, as the input sends it.
+    public static void Click(Component screen, string path)
+    {
+        Transform button = screen.transform.Find(path);
+        Assert.True(button != null, "no " + path + " under " + screen.name);
+        button.gameObject.SendMessage("OnClick");
+    }
+
     // The game-server stand-in in-process on a free port of this machine, with the repo's replies file unless
     // another is given, serving the Resources folder unless another is given.
     public static GameServer StartServer(out int port, string replies = null, string folder = null)
@@ -60,5 +69,15 @@ public static class Engine
             folder ?? Path.Combine(Application.dataPath, "BoxingAngel/Resources"));
         server.Start();
         return server;
+    }
+}
+
+// Each test fails when a script threw while it ran, as the engine stand-in logged it.
+[System.AttributeUsage(System.AttributeTargets.Assembly | System.AttributeTargets.Class)]
+public sealed class NoScriptExceptionAttribute : Xunit.Sdk.BeforeAfterTestAttribute
+{
+    public override void After(System.Reflection.MethodInfo methodUnderTest)
+    {
+        Assert.True(Host.Exceptions.Count == 0, string.Join("\n", Host.Exceptions));
     }
 }

@@ -30,9 +30,7 @@ public class ItemTests
         OfflineGame.Login();
         CSTutorialManager.Instance.TutorialEndOther(TutorialType.BattleAI);     // the top bar's buttons open after the AI fight
         Engine.Until(() => CSInterfaceBasicInfo.s_instance != null);
-        GameObject plus = new GameObject("CoinButton");
-        plus.transform.parent = CSInterfaceBasicInfo.s_instance.transform;
-        plus.AddComponent<CSInterfaceBasicInfoButton>().ClickAddCoinGeneral();
+        Engine.Click(CSInterfaceBasicInfo.s_instance, "All/BasicAll/CoinGeneral/Plus");
         Engine.Frames(5);
         CSDatabase.CSCostData cost = CSDatabase.instance.GetCostData(CSDatabase.CostType.ChangeCoin, true);
         int times = CSDatabase.instance.GetCost(CSDatabase.CostType.ChangeCoin).m_Times;
