@@ -9,9 +9,32 @@ public class EventDelegate : ISerializationCallbackReceiver
 {
     public delegate void Callback();
 
+    // An argument of the handler: the object, or the value of its named field or property.
+    [System.Serializable]
+    public class Parameter
+    {
+        public Object obj;
+        public string field;
+
+        public object value
+        {
+            get
+            {
+                string name = this.field;
+                if (obj == null || string.IsNullOrEmpty(name))
+                {
+                    return obj;
+                }
+                FieldInfo f = obj.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                return f != null ? f.GetValue(obj) : obj.GetType().GetProperty(name).GetValue(obj);
+            }
+        }
+    }
+
     [System.NonSerialized] Callback mCallback;
     MonoBehaviour mTarget;
     string mMethodName;
+    Parameter[] mParameters;
 
     // For a view, which sets mTarget and mMethodName.
     EventDelegate()
@@ -51,18 +74,22 @@ public class EventDelegate : ISerializationCallbackReceiver
         MethodInfo method = Method(mTarget.GetType());
         if (method != null)
         {
-            method.Invoke(mTarget, null);
+            method.Invoke(mTarget, mParameters == null ? null : System.Array.ConvertAll(mParameters, p => p.value));
         }
     }
 
+    // The target's method of that name taking as many arguments as the delegate has parameters.
     MethodInfo Method(System.Type type)
     {
+        int count = mParameters == null ? 0 : mParameters.Length;
         for (System.Type t = type; t != null; t = t.BaseType)
         {
-            MethodInfo method = t.GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, System.Type.EmptyTypes, null);
-            if (method != null)
+            foreach (MethodInfo method in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                return method;
+                if (method.Name == mMethodName && method.GetParameters().Length == count)
+                {
+                    return method;
+                }
             }
         }
         return null;

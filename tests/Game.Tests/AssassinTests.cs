@@ -9,27 +9,27 @@ public class AssassinTests
     [Fact]
     public void BattleButtonEntersTheBossFightThroughPlayAssassin()
     {
-        OfflineGame.Login();
-        Engine.Frames(30);
-        // The boss event arrives in the activity list; the lobby's entry asks for the player's boss (the offline reply), then opens the event's screen.
-        Loopback server = Loopback.Connect();
-        server.Reply("GetActivityS2C", OfflineGame.Json("{ \"res\": 0, \"list\": [ { \"id\": \"77\", \"title\": \"Boss\", \"stime\": 0, " +
-            "\"etime\": 4102444800000, \"icon\": \"\", \"contents\": \"\", \"type\": 9 } ] }"));
-        CSDataCenter.s_instance.LoadAssassinInfo(OfflineGame.LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE.ASSASSIN).ChangeScene);
-        Engine.Frames(30);
-        CSNetworkManager.s_instance.SetNetwork(OfflineGame.OnlineWorld);
-        CSDatabase.ChapterInfo chapter = CSDatabase.instance.GetChapterInfoById(8001010);
-        Assert.Equal(chapter.m_ID, CSDataCenter.s_instance.m_NowAsnChapter);
-        int ap = CSDataCenter.m_PKHallRoad.AP;
+        GameServer server = OfflineGame.LoginOnline();
+        try
+        {
+            // The boss event is in the server's activity list; the lobby's entry asks for the player's boss, then opens the event's screen.
+            Engine.Click(CSInterfaceLobby.s_instance, "ASSASSIN/Button");
+            Engine.Until(() => Object.FindObjectOfType<CSInterfaceAssassin>() != null);
+            CSDatabase.ChapterInfo chapter = CSDatabase.instance.GetChapterInfoById(8001010);
+            Assert.Equal(chapter.m_ID, CSDataCenter.s_instance.m_NowAsnChapter);
+            UILabel boss = Object.FindObjectOfType<CSInterfaceAsnInfo>().transform.Find("BossName").GetComponent<UILabel>();
+            Engine.Until(() => boss.text == CSDatabase.instance.GetNpcInfoById(chapter.m_NPCID).m_name);
+            int ap = CSDataCenter.m_PKHallRoad.AP;
 
-        Object.FindObjectOfType<CSInterfaceAssassin>().m_BattleBtn.transform.Find("Button").gameObject.SendMessage("OnClick");
-        Engine.Frames(30);
-        Assert.Equal("InterfaceFighting", CSUIsManager.s_MainPanel.name);
-        Assert.Equal(chapter.m_NPCID, CSGameManager.s_FightingNpcInfo.m_id);
-        CSUIsManager.s_MainPanel.transform.Find("BtnFightManual").gameObject.SendMessage("OnClick");
-        Assert.Equal(chapter.m_ID.ToString(), server.Sent("playAssassinC2S")["chapterId"]);
-        server.Reply("playAssassinS2C", OfflineGame.Json("{ \"res\": 0, \"rs\": 0 }"));
-
-        Assert.Equal(ap - chapter.m_AP_Fail, CSDataCenter.m_PKHallRoad.AP);
+            Engine.Click(Object.FindObjectOfType<CSInterfaceAssassin>().m_BattleBtn, "Button");
+            Engine.Until(() => CSUIsManager.s_MainPanel.name == "InterfaceFighting");
+            Assert.Equal(chapter.m_NPCID, CSGameManager.s_FightingNpcInfo.m_id);
+            Engine.Click(CSUIsManager.s_MainPanel, "BtnFightManual");
+            Engine.Until(() => CSDataCenter.m_PKHallRoad.AP == ap - chapter.m_AP_Fail);
+        }
+        finally
+        {
+            server.Stop();
+        }
     }
 }

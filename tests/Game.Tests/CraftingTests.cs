@@ -99,7 +99,7 @@ public class CraftingTests
     static CSDatabase.InventoryInfo EquipInfo(bool owned)
     {
         OfflineGame.Login();
-        OfflineGame.LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE.HALLROAD).ChangeScene();
+        Engine.Click(CSInterfaceLobby.s_instance, "HALLROAD/Button");
         Engine.Frames(30);
         CSUIBoxingHallMenu.instance.OnEquipmentClick();
         Engine.Frames(30);

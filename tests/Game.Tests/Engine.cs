@@ -52,8 +52,13 @@ public static class Engine
     // A user's click on the object at the path under a screen, as the input sends it.
     public static void Click(Component screen, string path)
     {
+        Click(screen.gameObject, path);
+    }
+
+    public static void Click(GameObject screen, string path)
+    {
         Transform button = screen.transform.Find(path);
-        Assert.True(button != null, "no " + path + " under " + screen.name);
+        Assert.True(button != null && button.gameObject.activeInHierarchy, "no " + path + " shown under " + screen.name);
         button.gameObject.SendMessage("OnClick");
     }
 

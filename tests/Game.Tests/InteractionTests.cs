@@ -11,7 +11,7 @@ public class InteractionTests
     {
         OfflineGame.Login();
         Engine.Frames(30);
-        OfflineGame.LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE.ROLE_INTERACTIVE).ChangeScene();
+        Engine.Click(CSInterfaceLobby.s_instance, "ROLE_INTERACTIVE/Button");
         Engine.Frames(30);
         CSInterfaceRoleInteractive screen = Object.FindObjectOfType<CSInterfaceRoleInteractive>();
         Animator boxer = CSCharManager.instance.m_CSCharControl[(int)ROLE_TYPE.PLAYER].m_BodyAnimator;

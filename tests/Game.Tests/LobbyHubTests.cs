@@ -10,31 +10,25 @@ public class LobbyHubTests
     [Fact]
     public void LobbyButtonLockedBelowItsLevelOpensOnceThePlayerReachesIt()
     {
-        OfflineGame.Login();
-        CSSceneManager.s_instance.m_LockSystem = true;          // as the settings file's lock column switches it on
+        OfflineGame.Login();                                    // the settings file's lock column switches the locks on
         CSDataCenter.m_PKHallRoad.LV = 7;
-        GameObject group = new GameObject("PVP");
-        group.transform.parent = CSInterfaceLobby.s_instance.transform;
-        GameObject go = new GameObject("Button");
-        go.SetActive(false);
-        go.transform.parent = group.transform;
-        UISprite back = go.AddComponent<UISprite>();
-        CSLobbyButton button = go.AddComponent<CSLobbyButton>();
-        button.m_LobbyButtonType = CSLobbyButton.LOBBYBUTTONTYPE.PVP;
-        button.m_LockType = CSDatabase.LockType.PVP;
-        go.SetActive(true);
+        // the lobby shown again: the ranking screen, then the top bar's return
+        Engine.Click(CSInterfaceLobby.s_instance, "RANK/Button");
+        Engine.Until(() => CSInterfaceBasicInfo.s_instance.m_Return.activeInHierarchy);
+        Engine.Click(CSInterfaceBasicInfo.s_instance, "All/Return");
+        Engine.Until(() => CSInterfaceLobby.s_instance != null);
+        UISprite back = CSInterfaceLobby.s_instance.transform.Find("PVP/Button").GetComponent<UISprite>();
 
         Assert.Equal(Color.black, back.color);
-        button.ChangeScene();
+        Engine.Click(CSInterfaceLobby.s_instance, "PVP/Button");
         Engine.Frames(30);
         Assert.Null(Object.FindObjectOfType<CSInterfacePVP>());
         Assert.Contains("8", CSMessageDisplay.s_instance.m_Message.text);
 
         CSDataCenter.m_PKHallRoad.LV = 8;
-        go.SetActive(false);
-        go.SetActive(true);                                     // the lobby shown again
+        Engine.Frames(1);
         Assert.Equal(Color.white, back.color);
-        button.ChangeScene();
+        Engine.Click(CSInterfaceLobby.s_instance, "PVP/Button");
         Engine.Frames(30);
         Assert.NotNull(Object.FindObjectOfType<CSInterfacePVP>());
     }
@@ -65,18 +59,15 @@ public class LobbyHubTests
     public void NewsButtonShowsTheServersNewsAsText()
     {
         OfflineGame.Login();
-        string folder = Path.Combine(Path.GetDirectoryName(Application.temporaryCachePath), "server");
-        Directory.CreateDirectory(folder);
-        File.WriteAllText(Path.Combine(folder, "news.html"), "<html><body><h1>Update</h1><p>New boxers &amp; suits</p></body></html>");
         int port;
-        GameServer server = Engine.StartServer(out port, folder: folder);
+        GameServer server = Engine.StartServer(out port);
         try
         {
-            CSSceneManager.s_instance.m_NewsURL = "http://127.0.0.1:" + port + "/news.html";   // as the settings file gives it
-            OfflineGame.LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE.NEWS).LoadChildUI();
+            CSSceneManager.s_instance.m_NewsURL = "http://127.0.0.1:" + port + "/news";   // the settings file's page, at this test's port
+            Engine.Click(CSInterfaceLobby.s_instance, "NEWS/Button");
             Engine.Until(() => GameObject.Find("BANewsText") != null);
 
-            Assert.Equal("Update\nNew boxers & suits", GameObject.Find("BANewsText").GetComponent<UILabel>().text);
+            Assert.Equal("Boxing Angel\nWelcome to the ring! New boxers and suits arrive with each update.", GameObject.Find("BANewsText").GetComponent<UILabel>().text);
         }
         finally
         {

@@ -5,9 +5,9 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// The offline world after its login, as the program reaches it: the first scene, the login screen, the
-// offline world of network_info, the built-in tables, the login screen's own offline replies, then the lobby.
-// Shared by the test files that start from a logged-in player.
+// The offline world after a new player's login, as a user reaches it from the program's start: the download
+// screen and the settings it reads, the login screen's fast login in the offline world of network_info, the
+// nickname panel, then the lobby. Shared by the test files that start from a logged-in player.
 internal static class OfflineGame
 {
     internal const int OfflineWorld = 2;
@@ -17,23 +17,45 @@ internal static class OfflineGame
     {
         Engine.Reset();
         Random.InitState(1);                                    // the offline world's random goods, mails and rewards
-        CSDataCenter.m_PKHallRoad = null;                       // the player another test left
-        Program.CreateFirstScene();
-        CSSceneManager.s_instance.m_IsSelectLanguage = true;    // the logo waits on the language panel
-        Engine.Frames(1);
-        CSDataCenter.ResetData();                               // the rest of the game's statics another test left
-        CSMessage.s_instance.InitOtherPanel();                  // as the download screen does when the login screen takes over
-        CSUIsManager.s_LoadMainUI("InterfaceLogin");
-        Engine.Frames(10);
+        ToLoginScreen();
         CSNetworkManager.s_instance.SetNetwork(OfflineWorld);
-        CSDatabase.instance.PreInit();
-        CSDatabase.instance.LoadData();
-        CSInterfaceLogin.s_instance.SendLogin(false);
-        // the login screen hands on to InterfaceLoadingPlayer, which loads the player's data and then the lobby
-        for (int i = 0; i < 100 && CSInterfaceLobby.s_instance == null; i++)
-        {
-            Engine.Frames(1);
-        }
+        Engine.Click(CSInterfaceLogin.s_instance, "BtnLogin");
+        Engine.Click(CSInterfaceLogin.s_instance, "LoginPanel/First/BtnFastLogin");
+        Engine.Until(() => CSInterfaceLogin.s_instance.transform.Find("NickNamePanel").gameObject.activeInHierarchy);
+        Engine.Frames(1);
+        CSInterfaceLogin.s_instance.transform.Find("NickNamePanel/InputNickname").GetComponent<UIInput>().value = "Rosa";
+        Engine.Click(CSInterfaceLogin.s_instance, "NickNamePanel/BtnOK");
+        Engine.Until(() => CSInterfaceLobby.s_instance != null);
+        Engine.Frames(30);
+    }
+
+    // The program's start up to the login screen's title; the shipped settings show the new-player tutorial first,
+    // which is not the path of these tests.
+    internal static void ToLoginScreen()
+    {
+        Program.CreateFirstScene();
+        Engine.Until(() => CSInterfaceLogin.s_instance != null);
+        Engine.Frames(1);
+        CSSceneManager.s_instance.m_ShowTutorial = false;
+        Engine.Until(() => CSInterfaceLogin.s_instance.transform.Find("BtnLogin").gameObject.activeSelf);
+    }
+
+    // The online world after a new account's login on the login screen, against the game-server stand-in
+    // (in-process on a free port, which the test stops), then the lobby.
+    internal static GameServer LoginOnline()
+    {
+        Engine.Reset();
+        int port;
+        GameServer server = Engine.StartServer(out port);
+        ToLoginScreen();
+        CSNetwork world = CSDatabase.instance.GetNetworkInfoDataByID(OnlineWorld).Copy();
+        world.m_IP = "127.0.0.1:" + port;
+        CSNetworkManager.s_instance.SetNetwork(world);
+        Engine.Click(CSInterfaceLogin.s_instance, "BtnLogin");
+        Engine.Click(CSInterfaceLogin.s_instance, "LoginPanel/First/BtnFastLogin");
+        Engine.Until(() => CSInterfaceLobby.s_instance != null);
+        Engine.Frames(30);
+        return server;
     }
 
     // A screen or panel view loaded as the program loads a child screen.
@@ -49,20 +71,6 @@ internal static class OfflineGame
     {
         CSNetworkManager.s_instance.SetNetwork(OnlineWorld);
         return Loopback.Connect();
-    }
-
-    // A lobby button of the given kind, under a group named after it, as the lobby's view holds its buttons.
-    internal static CSLobbyButton LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE type)
-    {
-        GameObject group = new GameObject(type.ToString());
-        group.transform.parent = CSInterfaceLobby.s_instance.transform;
-        GameObject go = new GameObject("Button");
-        go.SetActive(false);
-        CSLobbyButton button = go.AddComponent<CSLobbyButton>();
-        button.m_LobbyButtonType = type;
-        go.transform.parent = group.transform;
-        go.SetActive(true);
-        return button;
     }
 
     internal static Hashtable Json(string json)

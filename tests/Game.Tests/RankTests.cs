@@ -12,7 +12,7 @@ public class RankTests
     {
         OfflineGame.Login();
         Engine.Frames(30);
-        OfflineGame.LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE.RANK).ChangeScene();
+        Engine.Click(CSInterfaceLobby.s_instance, "RANK/Button");
         Engine.Frames(30);
 
         CSInterfaceRankDataPanel panel = CSInterfaceRank.s_instance.m_RankDataPanel;

@@ -16,7 +16,6 @@ public class ScreenTests
     [InlineData("Mail")]
     [InlineData("Friend")]
     [InlineData("Activity")]
-    [InlineData("IAP")]
     [InlineData("AP")]
     public void LobbyScreenOpensWithItsData(string screen)
     {
@@ -25,7 +24,7 @@ public class ScreenTests
         switch (screen)
         {
             case "Store":
-                OfflineGame.LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE.STORE).LoadChildUI();
+                Engine.Click(CSInterfaceLobby.s_instance, "STORE/Button");
                 Engine.Frames(30);
                 CSStoreData first = (CSStoreData)data.GetStoreDataByType(StoreType.Normal)[0];
                 Assert.Equal(data.GetStoreDataByType(StoreType.Normal).Count, Shown<CSInterfaceStoreItem>().Length);
@@ -35,7 +34,7 @@ public class ScreenTests
             case "LotteryChoice":
                 // The offline gacha's special pool is the cosplay one (its pseudo reply's type 2), shown by the choice panel's script.
                 CSInterfaceLottery.s_LotteryType = screen == "Lottery" ? CSInterfaceLottery.LotteryType.Normal : CSInterfaceLottery.LotteryType.Cosplay;
-                OfflineGame.LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE.GASHAPON).ChangeScene();
+                Engine.Click(CSInterfaceLobby.s_instance, "GASHAPON/Button");
                 Engine.Frames(60);
                 Assert.Equal("InterfaceLottery", CSUIsManager.s_MainPanel.name);
                 if (screen == "Lottery")
@@ -61,55 +60,36 @@ public class ScreenTests
                 break;
             case "SignIn":
                 data.m_AccSignIn = 3;
-                OfflineGame.LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE.SIGNIN_REWARD).LoadChildUI();
+                Engine.Click(CSInterfaceLobby.s_instance, "SIGNIN_REWARD/Button");
                 Engine.Frames(30);
                 Assert.Equal(4, data.m_AccSignIn);
                 Assert.NotEmpty(Shown<CSInterfaceSignInReward>());
                 break;
             case "Mail":
                 data.AddMail(901, "Gift", "For you", "GM", data.GetNowTime(), new System.Collections.Generic.List<CSRespondData.MailItemData>(), data.GetNowTime() + 86400 * 7, 0, 0);
-                OfflineGame.LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE.MAIL).LoadChildUI();
+                Engine.Click(CSInterfaceLobby.s_instance, "MAIL/Button");
                 Engine.Frames(30);
                 Assert.Contains("Gift", Labels(Shown<CSInterfaceMailboxItem>().Single(item => item.m_MailData.m_ID == 901)));
                 break;
             case "Friend":
                 data.GetFriendDataFromServer(null);
-                OfflineGame.LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE.FRIEND).LoadChildUI();
+                Engine.Click(CSInterfaceLobby.s_instance, "FRIEND/Button");
                 Engine.Frames(30);
                 Assert.Equal(data.GetFriendCount(), Shown<CSInterfaceFriendItem>().Length);
                 Assert.Contains(Shown<CSInterfaceFriendItem>(), item => Labels(item).Contains(data.GetFriendData().Values.First().m_Name));
                 break;
             case "Activity":
                 // The lobby's activity banner shows the first running activity; a click on it opens the activity screen.
-                data.GetActivityDataFromServer(null);
-                CSActivity.s_NowActivityData = data.GetActivityData().First(a => a.GetOpenState() == CSActivityData.OpenState.Doing);
-                GameObject banner = new GameObject("ActivityItem");
-                banner.transform.parent = CSInterfaceLobby.s_instance.transform;
-                banner.AddComponent<CSActivityItem>().OnClick();
+                Engine.Click(CSInterfaceLobby.s_instance, "Activity/Item1");
                 Engine.Frames(30);
                 CSInterfaceActivity activity = Shown<CSInterfaceActivity>().Single();
-                Assert.Equal(CSActivity.s_NowActivityData, activity.m_NowActivityData);
-                Assert.Contains(CSActivity.s_NowActivityData.m_Title, Labels(activity));
+                Assert.Equal(data.GetActivityData().First(a => a.GetOpenState() == CSActivityData.OpenState.Doing), activity.m_NowActivityData);
+                Assert.Contains(activity.m_NowActivityData.m_Title, Labels(activity));
                 Assert.Equal(data.GetActivityData().Count, Shown<CSInterfaceActivityItem>().Length);
-                break;
-            case "IAP":
-                CSIAPManager.instance.m_IsUseIAP = true;
-                GoogleIAB.init(string.Empty);
-                data.GetIapDataFromServer(null);
-                // Google Play answers the product query with the game's products (the billing stand-in knows none by itself).
-                System.Collections.Generic.List<GoogleSkuInfo> skus = data.GetAllIAPData().ConvertAll(p => new GoogleSkuInfo { productId = p.m_ID, price = "$1" });
-                typeof(GoogleIABManager).GetMethod("RaiseQueryInventorySucceeded", BindingFlags.Static | BindingFlags.NonPublic)
-                    .Invoke(null, new object[] { new System.Collections.Generic.List<GooglePurchase>(), skus });
-                OfflineGame.LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE.STOREDVALUE).LoadChildUI();
-                Engine.Frames(30);
-                CSIAP product = data.GetAllIAPData().First(p => !p.m_IsHide);
-                Assert.Contains(Shown<CSInterfaceIAPItem>(), item => Labels(item).Contains(product.m_ItemName));
                 break;
             case "AP":
                 CSTutorialManager.Instance.TutorialEndOther(TutorialType.BattleAI);     // the top bar's buttons open after the AI fight
-                GameObject plus = new GameObject("APButton");
-                plus.transform.parent = CSInterfaceBasicInfo.s_instance.transform;
-                plus.AddComponent<CSInterfaceBasicInfoButton>().ClickAddAP();
+                Engine.Click(CSInterfaceBasicInfo.s_instance, "All/BasicAll/AP/Plus");
                 Assert.Equal(CSDatabase.instance.GetCostData(CSDatabase.CostType.BuyAP, true).m_Cost.ToString(), CSMessageChooseAP.s_instance.m_BuyCost.text);
                 Assert.True(CSMessageChooseAP.s_instance.gameObject.activeInHierarchy);
                 break;

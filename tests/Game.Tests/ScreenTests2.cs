@@ -16,7 +16,6 @@ public class ScreenTests2
     [InlineData("Setting")]
     [InlineData("PVP")]
     [InlineData("Rank")]
-    [InlineData("Assassin")]
     [InlineData("Story")]
     public void ScreenOpensFromTheLobbyWithItsData(string screen)
     {
@@ -64,10 +63,8 @@ public class ScreenTests2
                 return CSDataCenter.m_PKHallRoad.Coin_PVP.ToString();
             case "Rank":
                 return CSInterfaceRank.s_instance.m_NowRankInfo.m_RankName;
-            case "Story":
-                return CSDatabase.instance.GetRoleInfoById("1100001").m_name;
             default:
-                return CSDatabase.instance.GetNpcInfoById(CSDatabase.instance.GetChapterInfoById(CSDataCenter.s_instance.m_NowAsnChapter).m_NPCID).m_name;
+                return CSDatabase.instance.GetRoleInfoById("1100001").m_name;
         }
     }
 
@@ -98,10 +95,8 @@ public class ScreenTests2
                 return Label<CSInterfacePVP>("CoinPVP");
             case "Rank":
                 return Label<CSInterfaceRankInfo>("Name");
-            case "Story":
-                return Label<CSInterfaceStory>("Object/Name/Text");
             default:
-                return Label<CSInterfaceAsnInfo>("BossName");
+                return Label<CSInterfaceStory>("Object/Name/Text");
         }
     }
 
@@ -144,22 +139,16 @@ public class ScreenTests2
                 CSInterfaceBasicInfo.s_instance.gameObject.SendMessage("ClickName");
                 break;
             case "PVP":
-                OfflineGame.LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE.PVP).ChangeScene();
+                Engine.Click(CSInterfaceLobby.s_instance, "PVP/Button");
                 break;
             case "Rank":
-                OfflineGame.LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE.RANK).ChangeScene();
-                break;
-            case "Assassin":
-                // The boss event arrives in the activity list; the lobby's entry asks for the player's boss, then its button opens the screen.
-                Loopback.Connect().Reply("GetActivityS2C", OfflineGame.Json("{ \"res\": 0, \"list\": [ { \"id\": \"77\", \"title\": \"Boss\", \"stime\": 0, " +
-                    "\"etime\": 4102444800000, \"icon\": \"\", \"contents\": \"\", \"type\": 9 } ] }"));
-                CSDataCenter.s_instance.LoadAssassinInfo(OfflineGame.LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE.ASSASSIN).ChangeScene);
+                Engine.Click(CSInterfaceLobby.s_instance, "RANK/Button");
                 break;
             case "Story":
                 // The story map's first chapter, begun from its information panel: the chapter's story plays first
                 // (stories switched on, as the settings file Android_connect_info has it).
                 CSSceneManager.s_instance.m_IsStory = true;
-                OfflineGame.LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE.FIGHTING).ChangeScene();
+                Engine.Click(CSInterfaceLobby.s_instance, "FIGHTING/Button");
                 Engine.Frames(30);
                 CSInterfaceMapGeneral.s_instance.OnOpenInformation(CSDatabase.instance.GetChapterInfoById(1001010));
                 Engine.Frames(30);
@@ -170,7 +159,7 @@ public class ScreenTests2
 
     static CSUIBoxingHallMenu Hall()
     {
-        OfflineGame.LobbyButton(CSLobbyButton.LOBBYBUTTONTYPE.HALLROAD).ChangeScene();
+        Engine.Click(CSInterfaceLobby.s_instance, "HALLROAD/Button");
         Engine.Frames(30);
         return CSUIBoxingHallMenu.instance;
     }
