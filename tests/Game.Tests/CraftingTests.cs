@@ -15,10 +15,12 @@ public class CraftingTests
 
         CSUIEquipInfoPanel.instance.OnLevelUpClick();
         CSMessageChoose.s_instance.ClickOK();
+        Engine.Frames(60);
 
         Assert.Equal(lv + 1, glove.m_lv);
         Assert.Equal(0, fragment.Amount);
         Assert.Equal(gold - fragment.m_combineCostPrice[lv], CSDataCenter.m_PKHallRoad.Coin_General);
+        Assert.True(CSMessageStarUp.s_instance.m_Panel.gameObject.activeInHierarchy);   // the star-up message after the effect
     }
 
     [Fact]
@@ -75,6 +77,7 @@ public class CraftingTests
 
         Assert.Equal(quality + 1, glove.Quality);
         Assert.Equal(gold - cost, CSDataCenter.m_PKHallRoad.Coin_General);
+        Assert.True(CSMessageQualityUp.s_instance.m_Panel.gameObject.activeInHierarchy);
     }
 
     [Fact]

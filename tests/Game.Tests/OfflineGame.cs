@@ -13,7 +13,7 @@ internal static class OfflineGame
     internal const int OfflineWorld = 2;
     internal const int OnlineWorld = 1;
 
-    internal static void Login()
+    internal static void Login(System.Action settings = null)
     {
         Engine.Reset();
         Random.InitState(1);                                    // the offline world's random goods, mails and rewards
@@ -21,6 +21,10 @@ internal static class OfflineGame
         Program.CreateFirstScene();
         CSSceneManager.s_instance.m_IsSelectLanguage = true;    // the logo waits on the language panel
         Engine.Frames(1);
+        if (settings != null)
+        {
+            settings();                                         // what the settings files give before the login
+        }
         CSDataCenter.ResetData();                               // the rest of the game's statics another test left
         CSMessage.s_instance.InitOtherPanel();                  // as the download screen does when the login screen takes over
         CSUIsManager.s_LoadMainUI("InterfaceLogin");
