@@ -13,7 +13,7 @@ internal static class OfflineGame
     internal const int OfflineWorld = 2;
     internal const int OnlineWorld = 1;
 
-    internal static void Login()
+    internal static void Login(System.Action settings = null)
     {
         Engine.Reset();
         Random.InitState(1);                                    // the offline world's random goods, mails and rewards
@@ -23,6 +23,10 @@ internal static class OfflineGame
         Engine.Click(CSInterfaceLogin.s_instance, "LoginPanel/First/BtnFastLogin");
         Engine.Until(() => CSInterfaceLogin.s_instance.transform.Find("NickNamePanel").gameObject.activeInHierarchy);
         Engine.Frames(1);
+        if (settings != null)
+        {
+            settings();                                         // what other settings and the device's saved state give the new account
+        }
         CSInterfaceLogin.s_instance.transform.Find("NickNamePanel/InputNickname").GetComponent<UIInput>().value = "Rosa";
         Engine.Click(CSInterfaceLogin.s_instance, "NickNamePanel/BtnOK");
         Engine.Until(() => CSInterfaceLobby.s_instance != null);
