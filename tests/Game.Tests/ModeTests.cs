@@ -135,18 +135,26 @@ public class ModeTests
         Assert.False(CSTutorialManager.Instance.CheckIsFinish((int)TutorialType.BattleFree1));
     }
 
+    // The arena's opponents (the offline world's, ranks 1, 50 and 100) shown for the player's team; the second one's battle
+    // button opens the fight's preparation screen, whose fight button starts the fight; a win takes her rank and is logged.
     [Fact]
     public void WonArenaFightReportTakesTheOpponentsRankAndLogsTheFight()
     {
-        LogIn();
-        CSDataCenter data = CSDataCenter.s_instance;
-        data.m_PVP_Rank = 120;
-        data.m_PVP_Win = 3;
-        data.m_IsGetPvpRecord = true;
-        CSPVP_PlayerData opponent = ArenaOpponent(50);
-        CSGameManager.s_ChapterData = CSDatabase.instance.GetChapterInfoByNpcId(opponent.m_RoleID, CSDatabase.CSChapterType.PVP);
-        CSGameManager.s_PVP_Opponent = opponent;
-        CSGameManager.s_FightingNpcInfo = CSPVP_NPC.ParseNpcData(opponent);
+        CSDataCenter data = null;
+        CSInterfacePVP arena = PvpTests.OpenArena(() =>
+        {
+            data = CSDataCenter.s_instance;
+            data.m_PVP_Role = CSDataCenter.m_PKRoleInfo.RoleID;
+            data.m_PVP_Rank = 120;
+            data.m_PVP_Win = 3;
+            data.m_IsGetPvpRecord = true;
+        });
+        string name = arena.transform.Find("Opponents/Opponent1/Object/RoleName").GetComponent<UILabel>().text;
+        Engine.Click(arena, "Opponents/Opponent1/Object/Battle");
+        Engine.Until(() => CSUIsManager.s_MainPanel.name == "InterfaceFighting");
+        Engine.Click(CSUIsManager.s_MainPanel, "BtnFightManual");
+        Engine.Until(() => Application.loadedLevelName == "Game");
+        Assert.Equal(CSDataCenter.s_PVP_TimesMax - 1, data.m_PVP_Times);
         CSGameManager game = Fight();
         game.m_RolePlayer.ChangeState((int)ROLE_STATE.WIN);
 
@@ -156,7 +164,7 @@ public class ModeTests
         Assert.Equal(4, data.m_PVP_Win);
         Assert.Equal(70, game.m_RankChange);
         CSPVP_PlayerData record = (CSPVP_PlayerData)data.m_PVP_RecordData[data.m_PVP_RecordData.Count - 1];
-        Assert.Equal(opponent.m_RoleName, record.m_RoleName);
+        Assert.Equal(name, record.m_RoleName);
         Assert.Equal(70, record.m_Change);
     }
 
@@ -379,22 +387,6 @@ public class ModeTests
         GameObject go = new GameObject(name);
         go.transform.parent = parent.transform;
         return go;
-    }
-
-    // An arena opponent (role Mia) of the given rank as the arena screen gets it offline (GetPvPOpponentS2C of CSPVP_NPC.NewOpponent).
-    static CSPVP_PlayerData ArenaOpponent(int rank)
-    {
-        ArrayList opponent = CSPVP_NPC.NewOpponent(rank);
-        opponent[6] = "1100002";
-        List<CSRespondData.PvpOpponent> list = null;
-        Action<int, List<CSRespondData.PvpOpponent>> onList = (res, opponents) => list = opponents;
-        GetPvPOpponentS2C.onRespond += onList;
-        Hashtable reply = new Hashtable();
-        reply.Add("res", "0");
-        reply.Add("list", new ArrayList { opponent });
-        GetPvPOpponentC2S.Send(reply);
-        GetPvPOpponentS2C.onRespond -= onList;
-        return CSPVP_NPC.ParseOpponentData(0, list[0]);
     }
 
     // The game-server stand-in on a free port with the shipped replies, the named packets refused with res 1002.

@@ -40,9 +40,13 @@ public class StoreTests
     [Fact]
     public void BuyingInThePvpStoreSpendsPvpCoins()
     {
-        OfflineGame.Login();
-        CSDataCenter.m_PKHallRoad.Coin_PVP = 100000;
-        CSInterfaceStore store = OpenStore(StoreType.PVP);
+        // The arena's exchange button opens its store.
+        CSInterfacePVP arena = PvpTests.OpenArena(() => CSDataCenter.m_PKHallRoad.Coin_PVP = 100000);
+        Engine.Click(arena, "ExchangeButton");
+        Engine.Until(() => CSInterfaceStore.s_instance != null);
+        Engine.Frames(30);
+        CSInterfaceStore store = CSInterfaceStore.s_instance;
+        Assert.Equal(StoreType.PVP, CSInterfaceStore.s_StoreType);
         ArrayList goods = CSDataCenter.s_instance.GetStoreDataByType(StoreType.PVP);
         int index = goods.IndexOf(goods.Cast<CSStoreData>().First(g => !g.m_IsSoldOut));
         CSStoreData data = (CSStoreData)goods[index];
