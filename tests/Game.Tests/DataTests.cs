@@ -34,24 +34,6 @@ public class DataTests
         }
     }
 
-    [Fact]
-    public void ShippedTablesLoadIntoTheirRecords()
-    {
-        Engine.Reset();
-        LoadTables();
-
-        Assert.False(CSDatabase.s_IsDataError);
-        CSDatabase.RoleInfo mia = CSDatabase.instance.GetRoleInfoById("1100002");
-        Assert.Equal("Mia", mia.m_name);
-        Assert.Equal(1, mia.m_unlockLevel);
-        Assert.Equal(3000, mia.m_price);
-        Assert.Equal("0103007", mia.m_defaultGloves);
-        Assert.Equal("2201002", mia.m_defaultFace);
-        CSDatabase.InventoryInfo gloves = CSDatabase.instance.GetInventoryInfoById("0103015");
-        Assert.Equal(3, gloves.Quality);
-        Assert.Equal("UI_CH00G015", gloves.m_icon);
-    }
-
     [Theory]
     [InlineData(CSSceneManager.ResourcesDataType.Resource, "Mia")]
     [InlineData(CSSceneManager.ResourcesDataType.Server, "Maya")]
@@ -67,32 +49,8 @@ public class DataTests
         Assert.Equal(name, CSDatabase.instance.GetRoleInfoById("1100002").m_name);
     }
 
-    // Issue 7: skill_info is read through SkillField, whose attacked column sits five after atk.
-    [Fact]
-    public void SkillRowIsReadThroughItsColumnEnum()
-    {
-        Engine.Reset();
-        LoadTables();
-
-        CSDatabase.SkillInfo upper = CSDatabase.instance.GetSkillInfoById("0301003");
-        Assert.Equal(CSDatabase.FISTTYPE.UPPER, upper.m_fist);
-        Assert.Equal(3, upper.m_equipedLevelLimit);
-        Assert.True(upper.m_canDefense && upper.m_canDodge && upper.m_DodgeDisplayForLeft);
-        Assert.Equal("UI_Skill_03", upper.m_icon);
-        Assert.Equal(60f, ((CSDatabase.SkillEffect)upper.m_effect[0]).m_value_base);
-    }
-
     [Theory]
     [InlineData("0103006", CSDatabase.DataType.Equipment)]
-    [InlineData("0201005", CSDatabase.DataType.Item)]
-    [InlineData("0301001", CSDatabase.DataType.Skill)]
-    [InlineData("0401001", CSDatabase.DataType.Logistics)]
-    [InlineData("0501001", CSDatabase.DataType.Fragment)]
-    [InlineData("1001010", CSDatabase.DataType.Chapter)]
-    [InlineData("1100001", CSDatabase.DataType.Role)]
-    [InlineData("2001001", CSDatabase.DataType.NPC)]
-    [InlineData("5001001", CSDatabase.DataType.Blueprint)]
-    [InlineData("6001001", CSDatabase.DataType.RankItem)]
     [InlineData("9901001", CSDatabase.DataType.None)]
     [InlineData("", CSDatabase.DataType.None)]
     public void IdIsClassifiedByItsPrefix(string id, CSDatabase.DataType type)

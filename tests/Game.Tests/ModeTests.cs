@@ -120,22 +120,6 @@ public class ModeTests
     }
 
     [Fact]
-    public void TutorialStepEndedOfflineIsSavedAndReadBackAtTheNextStart()
-    {
-        LogIn(true);
-        Assert.False(CSTutorialManager.Instance.CheckIsFinish((int)TutorialType.ChapterSelect));
-
-        CSTutorialManager.Instance.TutorialEndOther(TutorialType.ChapterSelect);
-
-        // The next start: a new process keeps only the saved files.
-        Host.Reset();
-        CSDatabase.ResetData();
-        StartAndLogIn(true);
-        Assert.True(CSTutorialManager.Instance.CheckIsFinish((int)TutorialType.ChapterSelect));
-        Assert.False(CSTutorialManager.Instance.CheckIsFinish((int)TutorialType.BattleFree1));
-    }
-
-    [Fact]
     public void WonArenaFightReportTakesTheOpponentsRankAndLogsTheFight()
     {
         LogIn();

@@ -1,6 +1,8 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
@@ -151,5 +153,35 @@ public class NetTests
         Engine.Until(() => connected);
         CSDatabase.instance.PreInit();
         CSDatabase.instance.LoadData();
+    }
+
+    // The game server answers a mission list in pages; only the last (size 0) is handed on, with every page's missions.
+    [Fact]
+    public void PagedMissionReplyIsParsedFromJson()
+    {
+        Engine.Reset();
+        GetMissionS2C.s_MissionData.Clear();
+        List<CSRespondData.MissionData> missions = null;
+        int calls = 0;
+        System.Action<int, List<CSRespondData.MissionData>> handler = (res, list) =>
+        {
+            calls++;
+            missions = new List<CSRespondData.MissionData>(list);
+        };
+        GetMissionS2C.onRespond += handler;
+        try
+        {
+            // The reply comes in pages; only the last (size 0) is answered, with every page's missions.
+            new GetMissionS2C().Parse((Hashtable)MiniJSON.jsonDecode("{\"res\":0,\"size\":1,\"list\":[{\"id\":\"3001001\",\"status\":1,\"progress\":2}]}"));
+            Assert.Equal(0, calls);
+            new GetMissionS2C().Parse((Hashtable)MiniJSON.jsonDecode("{\"res\":0,\"size\":0,\"list\":[{\"id\":\"3001002\",\"status\":0,\"progress\":15}],\"whatTime\":\"1700000000\"}"));
+        }
+        finally
+        {
+            GetMissionS2C.onRespond -= handler;
+        }
+
+        Assert.Equal(1, calls);
+        Assert.Equal(new[] { "3001001:1:2", "3001002:0:15" }, missions.Select(m => m.id + ":" + m.status + ":" + m.progress));
     }
 }

@@ -65,4 +65,29 @@ public class SettingsZipTests
         using (StreamWriter writer = new StreamWriter(zip.CreateEntry(name + ".txt").Open()))
             writer.Write("header\n" + row + "\n");
     }
+
+    // The settings zip leaves cover texts in the cache; the download screen reads them over the language table.
+    [Fact]
+    public void DownloadScreenRewritesTextsFromTheCoverLocalization()
+    {
+        Engine.Reset();
+        const string key = "Audio_BoxingAngel";
+        Program.CreateFirstScene();
+        Engine.Frames(1, 0.25f); // the logo sets the language and opens the download screen
+        string text = Localization.Get(key);
+        // What the settings zip leaves in the cache folder.
+        File.WriteAllText(Path.Combine(Application.temporaryCachePath, "cover_localization.txt"), "key\ttext\n" + key + "\tBoxing Angel II\n");
+        try
+        {
+            // The screen's Start, then its invoke a second later that reads the cover texts.
+            Engine.Frames(5, 0.25f);
+
+            Assert.NotNull(CSDownload.s_instance);
+            Assert.Equal("Boxing Angel II", Localization.Get(key));
+        }
+        finally
+        {
+            Localization.SetKeyValue(key, text);
+        }
+    }
 }
