@@ -125,12 +125,12 @@ public class CSGestureCommand : MonoBehaviour
 				if (m_PosEnded.x < (Screen.width * 0.5f))
 				{
 					m_TouchCountO = false;
-					CSCommandManager.OnSendChangeState((int)ROLE_STATE.HIT, CSGlobalScript.s_LeftDefaultParameter);
+					CSCommandManager.OnSendChangeState((int)ROLE_STATE.JAB, CSGlobalScript.s_LeftDefaultParameter);
 				}
 				else
 				{
 					m_TouchCountO = false;
-                    CSCommandManager.OnSendChangeState((int)ROLE_STATE.HIT, CSGlobalScript.s_RightDefaultParameter);
+                    CSCommandManager.OnSendChangeState((int)ROLE_STATE.JAB, CSGlobalScript.s_RightDefaultParameter);
 				}
 				//讓roleState發出訊號給roleAction，管他要到什麼狀態
 			}

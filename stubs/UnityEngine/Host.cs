@@ -70,6 +70,29 @@ namespace UnityEngine
             s_Behaviours.RemoveAll(Dropped);
             s_Coroutines.RemoveAll(c => c.m_Done);
             s_Invokes.RemoveAll(e => e.Cancelled || e.Owner.m_Destroyed);
+            Input.EndFrame();
+        }
+
+        // The device, as the user works it: a key or mouse button held down or let go, and the fingers on the screen now
+        // (none: all lifted). Input reads them in the next frame.
+        public static void Press(KeyCode key)
+        {
+            Input.s_Held.Add(key);
+        }
+
+        public static void Release(KeyCode key)
+        {
+            Input.s_Held.Remove(key);
+        }
+
+        public static void Touch(params Vector2[] fingers)
+        {
+            Input.s_Fingers.Clear();
+            Input.s_Fingers.AddRange(fingers);
+            if (fingers.Length > 0)
+            {
+                Input.s_MousePosition = fingers[0];
+            }
         }
 
         // Runs frames in real time, one every 1/30 s, until Application.Quit or maxFrames frames (when maxFrames > 0). Returns the frames run.
@@ -108,7 +131,7 @@ namespace UnityEngine
             return frames;
         }
 
-        // For tests: destroys everything and clears the clock, the quit flag, the loaded level and cached resources.
+        // For tests: destroys everything and clears the clock, the input, the quit flag, the loaded level and cached resources.
         public static void Reset()
         {
             foreach (GameObject go in s_Objects.ToArray())
@@ -126,6 +149,7 @@ namespace UnityEngine
             s_Quit = false;
             Exceptions.Clear();
             Time.Reset();
+            Input.Reset();
             Application.ResetLevel();
             Resources.ClearCache();
         }

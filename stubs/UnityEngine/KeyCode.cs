@@ -3,6 +3,7 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
+        Escape = 27,
         Alpha1 = 49,
         Alpha2 = 50,
         A = 97,
@@ -15,6 +16,8 @@ namespace UnityEngine
         W = 119,
         X = 120,
         F1 = 282,
-        F5 = 286
+        F5 = 286,
+        Mouse0 = 323,
+        Mouse1 = 324
     }
 }

@@ -3,6 +3,12 @@ namespace UnityEngine
 {
     public struct Touch
     {
+        internal Touch(Vector2 position, TouchPhase phase)
+        {
+            this.position = position;
+            this.phase = phase;
+        }
+
         public Vector2 position { get; }
 
         public TouchPhase phase { get; }

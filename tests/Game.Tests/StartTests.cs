@@ -44,4 +44,23 @@ public class StartTests
         Assert.Equal("srt_cht", Localization.language);
         Assert.NotNull(CSDownload.s_instance);
     }
+
+    // Escape (the phone's back key) asks before quitting; the dialog's OK ends the program.
+    [Fact]
+    public void EscapeAsksBeforeQuitting()
+    {
+        OfflineGame.Login();
+
+        Host.Press(KeyCode.Escape);
+        Engine.Frames(1);
+        Host.Release(KeyCode.Escape);
+        Engine.Frames(1);
+
+        CSMessageChoose dialog = CSMessageChoose.s_instance;
+        Assert.True(dialog.m_Panel.gameObject.activeInHierarchy);
+        Assert.Equal(Localization.Get("Message_ExitGame"), dialog.m_Message.text);
+        Engine.Click(dialog, "BtnOK");
+        Assert.Equal(0, Host.Run(1));
+        CSGameApplication.isQuitting = false;
+    }
 }
