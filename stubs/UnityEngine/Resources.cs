@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -81,6 +82,16 @@ namespace UnityEngine
             else if (ext == ".prefab")
             {
                 asset = ViewLoader.Load(File.ReadAllText(file), name, file);
+            }
+            else if (ext == ".mat")
+            {
+                // A material: JSON naming its shader, { "shader": "<name>" }.
+                Material material = new Material();
+                using (JsonDocument json = JsonDocument.Parse(File.ReadAllText(file)))
+                {
+                    material.shader = Shader.Find(json.RootElement.GetProperty("shader").GetString());
+                }
+                asset = material;
             }
             if (asset != null)
             {

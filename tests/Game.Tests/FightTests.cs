@@ -262,6 +262,217 @@ public class FightTests
         Assert.Equal((int)ROLE_STATE.IDLE, player.CurrentStateIndex);
     }
 
+    // A fighter down for ten seconds is counted out and the other wins: an opponent counted out ends on the win screen with
+    // the chapter's gold, the player counted out (no taps to get up) on the lose screen, paid nothing.
+    [Theory]
+    [InlineData(ROLE_TYPE.ENEMY, "InterfaceGameOver_WinNormal")]
+    [InlineData(ROLE_TYPE.PLAYER, "InterfaceGameOver_Lose")]
+    public void CountOutEndsTheFightForTheOtherFighter(ROLE_TYPE down, string screen)
+    {
+        StartRound();
+        CSDatabase.instance.LoadNetworkInfoData();
+        CSNetworkManager.s_instance.SetNetwork(OfflineWorld);
+        CSUIsManager.s_FrontList.Add("InterfaceLobby");
+        int gold = CSDataCenter.m_PKHallRoad.Coin_General;
+
+        KnockDown(down);
+        Engine.Frames(30 * 12);
+
+        Assert.Equal(screen, CSUIsManager.s_MainPanel.name);
+        Assert.Equal(down == ROLE_TYPE.ENEMY, CSInterfaceGame.s_IsWin);
+        Assert.Equal(down == ROLE_TYPE.ENEMY, CSDataCenter.m_PKHallRoad.Coin_General > gold);
+    }
+
+    // The win screen grades the fight: a star for each S or A grade, and a grade pressed explains itself until its note is closed.
+    [Fact]
+    public void WinScreenStarsTheGoodGradesAndExplainsAGrade()
+    {
+        StartRound();
+        CSDatabase.instance.LoadNetworkInfoData();
+        CSNetworkManager.s_instance.SetNetwork(OfflineWorld);
+        CSUIsManager.s_FrontList.Add("InterfaceLobby");
+        CSGameManager.s_instance.m_RoleEnemy.m_RoleData.IndexTKO = 2;
+        KnockDown(ROLE_TYPE.ENEMY);
+        Engine.Frames(30);
+
+        Transform screen = CSUIsManager.s_MainPanel.transform;
+        Assert.Equal("InterfaceGameOver_WinNormal", screen.name);
+        for (int i = 0; i < 3; i++)
+        {
+            int grade = CSGameManager.s_instance.m_GameEvaluate[i];
+            Assert.Equal("UI_Rank" + CSInterfaceGameOver_Base.s_EvaluateScore[grade], screen.Find("Rank/Word" + (i + 1)).GetComponent<UISprite>().spriteName);
+            Assert.Equal(grade == 1 || grade == 2, screen.Find("Rank/Star" + (i + 1)).gameObject.activeSelf);
+        }
+        Engine.Click(screen, "Rank/Word2");
+        Assert.True(screen.Find("Evaluate").gameObject.activeSelf);
+        Assert.Contains(Localization.Get("Evaluate2D"), screen.Find("Evaluate/Text").GetComponent<UILabel>().text);
+        Engine.Click(screen, "Evaluate");
+        Assert.False(screen.Find("Evaluate").gameObject.activeSelf);
+    }
+
+    // The HUD's pause stops the fight's clock; its Continue goes on with the round, its Leave reports the fight as left and goes back to the lobby.
+    [Fact]
+    public void FightIsPausedContinuedAndLeftByTheHUDsButtons()
+    {
+        StartRound();
+        CSDatabase.instance.LoadNetworkInfoData();
+        Loopback server = OfflineGame.GoOnline();
+        CSUIsManager.s_FrontList.Add("InterfaceLobby");
+        CSGameManager game = CSGameManager.s_instance;
+        CSInterfaceGame hud = CSInterfaceGame.s_Instance;
+
+        Engine.Click(hud, "Main/Anchor_TopRight/Btn_Pause");
+        float roundTime = game.m_RoundTime;
+        Engine.Frames(30);
+        Assert.Equal(GAMESTATE.GAMEPAUSE, CSGameManager.s_GameState);
+        Assert.Equal(roundTime, game.m_RoundTime);
+        Engine.Click(hud, "GamePause/BtnContinue");
+        Engine.Frames(30);
+        Assert.Equal(GAMESTATE.GAMEING, CSGameManager.s_GameState);
+        Assert.True(game.m_RoundTime < roundTime);
+        Assert.False(hud.transform.Find("GamePause").gameObject.activeSelf);
+
+        Engine.Click(hud, "Main/Anchor_TopRight/Btn_Pause");
+        Engine.Click(hud, "GamePause/BtnLeave");
+        Engine.Frames(30);
+        Assert.Equal(GAMESTATE.GAMELEAVE, CSGameManager.s_GameState);
+        Assert.Equal((int)PV_TYPE.LEAVE, Convert.ToInt32(server.Sent("ReportPvEResultC2S")["result"]));
+        Assert.Equal("InterfaceLobby", CSUIsManager.s_MainPanel.name);
+    }
+
+    // The pause's command settings put the HUD's button pads in place of the gestures: a tap no longer punches.
+    [Fact]
+    public void PauseSwitchesTheControlsToTheButtonPads()
+    {
+        StartRound();
+        CSInterfaceGame hud = CSInterfaceGame.s_Instance;
+
+        Engine.Click(hud, "Main/Anchor_TopRight/Btn_Pause");
+        Engine.Click(hud, "GamePause/BtnChangeCommand");
+        Engine.Click(hud, "GamePause/ChangeCommand/BgUseButton");
+        Engine.Click(hud, "GamePause/BtnContinue");
+        Engine.Frames(1);
+
+        Assert.Equal(COMMAND_STATE.Button, CSCommandManager.s_CommandState);
+        Assert.True(hud.transform.Find("ModeCommand/Button").gameObject.activeSelf);
+        Assert.False(hud.transform.Find("ModeCommand/Gesture").gameObject.activeSelf);
+        Swipe(new Vector2(400, 360), new Vector2(400, 360));
+        Assert.Equal((int)ROLE_STATE.IDLE, CSGameManager.s_instance.m_RolePlayer.CurrentStateIndex);
+    }
+
+    // Between rounds a worn-down player buys back blood with diamonds (Spend, confirmed) and ends the intermission: the next round starts.
+    [Fact]
+    public void IntermissionBuysBloodAndEndsByTheHUDsButtons()
+    {
+        StartRound();
+        CSDatabase.instance.LoadNetworkInfoData();
+        CSNetworkManager.s_instance.SetNetwork(OfflineWorld);
+        CSGameManager game = CSGameManager.s_instance;
+        CSInterfaceGame hud = CSInterfaceGame.s_Instance;
+        CSRoleFightInfo player = game.m_RoleFightInfo[ROLE_TYPE.PLAYER];
+        CSDataCenter.m_PKHallRoad.Coin_Virtual = 100;
+        player.Durable = player.m_DurableLimit * 0.5f;
+        game.m_RoundTime = 0.1f;
+        // The round's end, and the intermission's curtain closing and opening.
+        Engine.Frames(60);
+        Assert.True(hud.transform.Find("GameInterMission/Other").gameObject.activeSelf);
+        int price = int.Parse(hud.transform.Find("GameInterMission/Other/Spend/Price").GetComponent<UILabel>().text);
+
+        Engine.Click(hud, "GameInterMission/Other/Spend");
+        Engine.Click(CSMessageChoose.s_instance, "BtnOK");
+        Assert.Equal(100 - price, CSDataCenter.m_PKHallRoad.Coin_Virtual);
+        Assert.Equal(player.m_DurableLimit * 0.8f, player.Durable, 3);
+        Assert.Equal(1, CSDatabase.instance.GetCost(CSDatabase.CostType.BuyBlood).m_Times);
+
+        Engine.Click(hud, "GameInterMission/Other/BtnLeave");
+        Engine.Until(() => CSGameManager.s_GameState == GAMESTATE.GAMEING, 300);
+        Assert.Equal(2, game.m_RoundIndex);
+        Assert.Equal(player.Durable, player.Blood);
+    }
+
+    // Knocked down, the player gets up by tapping the screen before the count of ten (the climbing clip then ends): the round goes on.
+    [Fact]
+    public void PlayerGetsUpFromAKnockDownByTapping()
+    {
+        StartRound();
+        CSRoleStateManager player = CSGameManager.s_instance.m_RolePlayer;
+        KnockDown(ROLE_TYPE.PLAYER);
+
+        for (int i = 0; i < 150 && CSGameManager.s_GameState == GAMESTATE.GAME_KO; i++)
+        {
+            Swipe(new Vector2(640, 360), new Vector2(640, 360));
+        }
+        Assert.Equal(GAMESTATE.GAME_KOCLIMB, CSGameManager.s_GameState);
+        Assert.True(CSGameManager.s_instance.m_KOTimer < 10f);
+        AnimationEvent(player, "OnFinish", "");
+        Engine.Until(() => CSGameManager.s_GameState == GAMESTATE.GAMEING, 300);
+
+        Assert.Equal((int)ROLE_STATE.IDLE, player.CurrentStateIndex);
+        Assert.Equal(player.m_RoleData.Durable, player.m_RoleData.Blood);
+    }
+
+    // Holding the block key keeps the player's guard up; letting go of it drops the guard.
+    [Fact]
+    public void PlayerBlocksWhileTheKeyIsHeld()
+    {
+        StartRound();
+        CSRoleStateManager player = CSGameManager.s_instance.m_RolePlayer;
+
+        Host.Press(KeyCode.X);
+        Engine.Frames(10);
+        Assert.Equal((int)ROLE_STATE.BLOCK, player.CurrentStateIndex);
+        Assert.True(player.m_IsInBlock);
+        Host.Release(KeyCode.X);
+        Engine.Frames(10);
+
+        Assert.False(player.m_IsInBlock);
+        Assert.Equal((int)ROLE_STATE.IDLE, player.CurrentStateIndex);
+    }
+
+    // The gestures: a tap on the left of the screen is a left jab, a swipe sideways a dodge, a swipe up an uppercut.
+    [Theory]
+    [InlineData(400, 360, 400, 360, ROLE_STATE.JAB)]
+    [InlineData(400, 360, 800, 380, ROLE_STATE.DODGE)]
+    [InlineData(640, 200, 700, 600, ROLE_STATE.UPPER)]
+    public void GesturesPunchAndDodge(float fromX, float fromY, float toX, float toY, ROLE_STATE state)
+    {
+        StartRound();
+
+        Swipe(new Vector2(fromX, fromY), new Vector2(toX, toY));
+
+        Assert.Equal((int)state, CSGameManager.s_instance.m_RolePlayer.CurrentStateIndex);
+    }
+
+    // A finger put on the screen, moved to another point (or not: a tap) and lifted, a frame each, as the device reports it.
+    static void Swipe(Vector2 from, Vector2 to)
+    {
+        Host.Touch(from);
+        Engine.Frames(1);
+        Host.Touch(to);
+        Engine.Frames(1);
+        Host.Touch();
+        Engine.Frames(1);
+    }
+
+    // The fighter's last point of blood taken by the other's jab: down for the count.
+    static void KnockDown(ROLE_TYPE side)
+    {
+        CSRoleStateManager player = CSGameManager.s_instance.m_RolePlayer;
+        CSRoleStateManager enemy = CSGameManager.s_instance.m_RoleEnemy;
+        if (side == ROLE_TYPE.ENEMY)
+        {
+            enemy.m_RoleData.Blood = 1f;
+            CSCommandManager.OnSendChangeState((int)ROLE_STATE.JAB, CSGlobalScript.s_LeftDefaultParameter);
+            AnimationEvent(player, "OnHit", Hit);
+        }
+        else
+        {
+            player.m_RoleData.Blood = 1f;
+            enemy.ChangeState((int)ROLE_STATE.JAB, CSGlobalScript.s_RightDefaultParameter);
+            AnimationEvent(enemy, "OnHit", Hit);
+        }
+    }
+
     // An event of the fighter's animation clip, sent to the fighter's scripts as Unity sends it.
     static void AnimationEvent(CSRoleStateManager role, string name, string parameter)
     {

@@ -541,11 +541,11 @@ public class CSGameManager : MonoBehaviour {
 
 	void OnGameOverChangeState () {
 		if ((int)m_KOLoser == (int)ROLE_TYPE.ENEMY) {
-			m_RoleEnemy.ChangeState (CSStateData.STATE.WIN);
-			m_RolePlayer.ChangeState (CSStateData.STATE.LOSE);
-		} else if ((int)m_KOLoser == (int)ROLE_TYPE.PLAYER) {
-			m_RolePlayer.ChangeState (CSStateData.STATE.WIN);
 			m_RoleEnemy.ChangeState (CSStateData.STATE.LOSE);
+			m_RolePlayer.ChangeState (CSStateData.STATE.WIN);
+		} else if ((int)m_KOLoser == (int)ROLE_TYPE.PLAYER) {
+			m_RolePlayer.ChangeState (CSStateData.STATE.LOSE);
+			m_RoleEnemy.ChangeState (CSStateData.STATE.WIN);
 		}
 	}
 

@@ -223,8 +223,8 @@ public class CSInterfaceGameInterMission : MonoBehaviour
 
         if (!CSNetworkManager.s_NowNetwork.m_Connection)
         {
-            CSDatabase.CSCostData NeedCostData = CSDatabase.instance.GetCostDataByIndex(CSDatabase.CostType.BuyBlood, CSDatabase.instance.GetCost(CSDatabase.CostType.BuyBlood).m_Times + 1, false);
-            CSDatabase.CSCostData NextCostData = CSDatabase.instance.GetCostDataByIndex(CSDatabase.CostType.BuyBlood, CSDatabase.instance.GetCost(CSDatabase.CostType.BuyBlood).m_Times + 2, false);
+            CSDatabase.CSCostData NeedCostData = CSDatabase.instance.GetCostDataByIndex(CSDatabase.CostType.BuyBlood, CSDatabase.instance.GetCost(CSDatabase.CostType.BuyBlood).m_Times, false);
+            CSDatabase.CSCostData NextCostData = CSDatabase.instance.GetCostDataByIndex(CSDatabase.CostType.BuyBlood, CSDatabase.instance.GetCost(CSDatabase.CostType.BuyBlood).m_Times + 1, false);
 
             Mock = new Hashtable();
             Mock.Add("res", "0");
