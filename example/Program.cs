@@ -17,12 +17,13 @@ public static class Program
         server.Stop();
     }
 
-    // The persistent root "SceneManager" with the managers, its UI root, and the logo with its language panel.
+    // The persistent root "SceneManager" with the managers, its UI root, and the logo with its language panel's buttons.
     public static void CreateFirstScene()
     {
         GameObject root = new GameObject("SceneManager");
         root.SetActive(false);
         CSSceneManager sceneManager = root.AddComponent<CSSceneManager>();
+        sceneManager.m_IsSelectLanguage = true;
         root.AddComponent<CSDontDestroyOnLoad>();
         root.AddComponent<CSGameApplication>();
         root.AddComponent<CSCommunication>();
@@ -33,8 +34,12 @@ public static class Program
         dataCenter.m_SpecialTimes.AddRange(new[] { 5, 5, 5, 5, 5 });
         root.AddComponent<CSDataManager>();
         root.AddComponent<CSIAPManager>().m_IsUseIAP = false;
-        root.AddComponent<AssetLoader>();
-        root.AddComponent<CSAudioManager>().m_RoleSoundName = new string[0];
+        root.AddComponent<AssetLoader>().m_databaseListFile = "AssetBundleList.txt";
+        CSAudioManager audio = root.AddComponent<CSAudioManager>();
+        audio.m_RoleSoundName = new string[0];                  // no role voices or sounds are shipped
+        audio.m_SoundList = new AudioClip[0];
+        root.AddComponent<CSTalkingData>();
+        root.AddComponent<LoadConfigDB>().m_ConfigURL = "http://127.0.0.1:8080/reward/game-config/api_config.php";
         root.AddComponent<CSTutorialManager>();
         root.AddComponent<CSTutorialUnlock>();
         root.AddComponent<CSReadNickname>();
@@ -50,7 +55,14 @@ public static class Program
         logo.transform.parent = ui.transform;
         GameObject languagePanel = new GameObject("LanguagePanel");
         languagePanel.transform.parent = logo.transform;
-        logo.AddComponent<CSShowLogo>().m_LanguagePanel = languagePanel.AddComponent<UIPanel>();
+        CSShowLogo showLogo = logo.AddComponent<CSShowLogo>();
+        showLogo.m_LanguagePanel = languagePanel.AddComponent<UIPanel>();
+        foreach (string select in new[] { "SelectEn", "SelectCht", "SelectChs" })
+        {
+            GameObject button = new GameObject(select);
+            button.transform.parent = languagePanel.transform;
+            button.AddComponent<UIButton>().onClick.Add(new EventDelegate(showLogo, select));
+        }
 
         root.SetActive(true);
     }

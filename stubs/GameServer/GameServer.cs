@@ -1,5 +1,6 @@
-// Stand-in for the game's login server (HTTP, CSLoginHttps/CSDataManager) and game server (the packet channel of
-// BAHttpSocket), on 127.0.0.1. Usage: GameServer <port> <replies file> <downloads folder>
+// Stand-in for the game's login server (HTTP, CSLoginHttps/CSDataManager), game server (the packet channel of
+// BAHttpSocket) and the publisher's config (LoadConfigDB: api_config.json beside the replies file), on 127.0.0.1.
+// Usage: GameServer <port> <replies file> <downloads folder>
 // Replies file: { "XxxC2S": { reply body } or [ { body }, ... ] } -- a list answers with several packets in order;
 // a body's "methodName" names the reply class when it is not XxxS2C. The server adds res (0 unless given), size
 // (the packets still to come) and whatTime, and echoes the request's S_id.
@@ -20,6 +21,7 @@ public class GameServer
     readonly HttpListener m_Listener = new HttpListener();
     readonly JsonObject m_Replies;
     readonly string m_Folder;
+    readonly string m_ConfigFile;
     readonly Dictionary<string, string> m_Accounts = new Dictionary<string, string>();
     readonly ConcurrentQueue<JsonObject> m_Pushes = new ConcurrentQueue<JsonObject>();
 
@@ -39,6 +41,7 @@ public class GameServer
     {
         m_Replies = JsonNode.Parse(File.ReadAllText(repliesFile)).AsObject();
         m_Folder = folder;
+        m_ConfigFile = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(repliesFile)), "api_config.json");
         m_Listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
     }
 
@@ -103,6 +106,9 @@ public class GameServer
                 break;
             case "/BAGameServer/Packet":
                 Answer(context, request.HttpMethod == "POST" ? Packet(JsonNode.Parse(ReadBody(request)).AsObject()) : new JsonArray());
+                break;
+            case "/reward/game-config/api_config.php":
+                Answer(context, 200, File.ReadAllBytes(m_ConfigFile), "application/json");
                 break;
             case "/BAGameServer/Push":
                 JsonObject push = JsonNode.Parse(ReadBody(request)).AsObject();

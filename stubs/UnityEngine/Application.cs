@@ -68,10 +68,8 @@ namespace UnityEngine
             }
         }
 
-        public static NetworkReachability internetReachability
-        {
-            get { return NetworkReachability.ReachableViaLocalAreaNetwork; }
-        }
+        // Settable (tests: a start without internet); Host.Reset sets it back.
+        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
         public static string loadedLevelName
         {
@@ -137,6 +135,7 @@ namespace UnityEngine
         {
             s_LevelName = LevelName(0);
             s_PendingLevel = null;
+            internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         }
 
         static string FindDataPath(string start)

@@ -78,6 +78,7 @@ public class AccountTests
     {
         CSInterfaceLogin.s_instance = null;
         Program.CreateFirstScene();
+        Engine.ChooseLanguage();
         Engine.Until(() => CSInterfaceLogin.s_instance != null);
         Engine.Frames(1);
         CSSceneManager.s_instance.m_ShowTutorial = false;

@@ -24,6 +24,7 @@ public class BundleTests
         try
         {
             Launch(port);
+            Engine.ChooseLanguage();
             Engine.Until(() => CSMessageAskLoading.s_instance != null && CSMessageAskLoading.s_instance.m_Content.text != "");
             Assert.True(CSMessageAskLoading.s_instance.m_Panel.gameObject.activeSelf);
             Assert.Contains("1.50", CSMessageAskLoading.s_instance.m_Content.text);
@@ -52,8 +53,8 @@ public class BundleTests
         }
     }
 
-    // The program's start with bundles on and the bundle index named, as a scene sets them; the settings (as the settings
-    // zip leaves them in the cache folder) name the test's server as the download host.
+    // The program's start with bundles on, as a scene sets them; the settings (as the settings zip leaves them in the
+    // cache folder) name the test's server as the download host.
     static void Launch(int port)
     {
         string settings = File.ReadAllText(Path.Combine(Application.dataPath, "BoxingAngel/Resources/Data/Setting/Android_connect_info.txt"));
@@ -61,6 +62,5 @@ public class BundleTests
         CSInterfaceLogin.s_instance = null;
         Program.CreateFirstScene();
         CSSceneManager.s_instance.m_UseAssetBoundle = true;
-        AssetLoader.instance.m_databaseListFile = "AssetBundleList.txt";
     }
 }

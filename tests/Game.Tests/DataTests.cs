@@ -21,6 +21,7 @@ public class DataTests
         CSInterfaceLogin.s_instance = null;
         CSDataCenter.m_PKHallRoad = null;
         Program.CreateFirstScene();
+        Engine.ChooseLanguage();
         for (int i = 0; i < 300 && CSInterfaceLogin.s_instance == null; i++)
         {
             Engine.Frames(1);

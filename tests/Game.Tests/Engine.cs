@@ -57,6 +57,16 @@ public static class Engine
         button.gameObject.SendMessage("OnClick");
     }
 
+    // The logo's first frame; on a first run its language panel waits, and English is clicked, as a user picks it
+    // (a later start goes on in the language chosen before).
+    public static void ChooseLanguage()
+    {
+        Frames(1);
+        CSShowLogo logo = UnityEngine.Object.FindObjectOfType<CSShowLogo>();
+        if (logo != null && logo.m_LanguagePanel.gameObject.activeSelf)
+            Click(logo, "LanguagePanel/SelectEn");
+    }
+
     // The game-server stand-in in-process on a free port of this machine, with the repo's replies file unless
     // another is given, serving the Resources folder unless another is given.
     public static GameServer StartServer(out int port, string replies = null, string folder = null)

@@ -115,7 +115,8 @@ public class FightTests
     }
 
     // The third knock-down wins the fight (the mode's report answered offline), a time-out in the last round loses it;
-    // the HUD opens the mode's game-over screen, whose button leaves the fight for the screen the fight was opened from.
+    // the HUD opens the mode's game-over screen (its sound played), whose button leaves the fight for the screen the
+    // fight was opened from.
     [Theory]
     [InlineData(true, 1001010, "InterfaceGameOver_WinNormal", "InterfaceLobby")]
     [InlineData(false, 1001010, "InterfaceGameOver_Lose", "InterfaceLobby")]
@@ -158,6 +159,7 @@ public class FightTests
 
         Engine.Frames(30);
         Assert.Equal(screen, CSUIsManager.s_MainPanel.name);
+        Assert.Empty(Host.Exceptions);                          // the game-over sound looked up in the start's sound list
         Assert.Equal(knockOut, CSInterfaceGame.s_IsWin);
         Assert.Null(CSInterfaceGame.s_Instance);
         CSUIsManager.s_MainPanel.transform.Find("Box/BtnNext").gameObject.SendMessage("OnClick");
@@ -280,9 +282,6 @@ public class FightTests
         CSGameManager.s_ResetData();
         // No player before the login (another test's is left in the statics).
         CSDataCenter.m_PKHallRoad = null;
-        // The scene's serialized lists of role voices and sounds (empty: no sounds are shipped).
-        CSAudioManager.m_AudioManager.m_RoleSoundName = new string[0];
-        CSAudioManager.m_AudioManager.m_SoundList = new AudioClip[0];
         Engine.Frames(1);
         // The message popups, as the download screen loads them before the login.
         CSMessage.s_instance.InitOtherPanel();

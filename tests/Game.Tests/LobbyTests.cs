@@ -52,6 +52,7 @@ public class LobbyTests
             Assert.True(CSDataCenter.s_instance.LoginComplete);
             Assert.Equal(port, CSNetworkManager.port);
             Assert.Equal("Believe", CSDataCenter.m_PKHallRoad.Name);
+            Assert.Same(CSSceneManager.s_instance.gameObject, CSTalkingData.s_instance.gameObject);   // the login's account call
             Assert.Equal(3, CSDataCenter.s_instance.GachaEventID.Count);
         }
         finally
@@ -68,6 +69,7 @@ public class LobbyTests
         CSDataCenter.m_PKHallRoad = null;
         CSInterfaceLobby.s_instance = null;
         Program.CreateFirstScene();
+        Engine.ChooseLanguage();
         Engine.Until(() => CSInterfaceLogin.s_instance != null);
         Engine.Frames(1);
         CSSceneManager.s_instance.m_ShowTutorial = false;

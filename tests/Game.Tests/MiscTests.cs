@@ -120,6 +120,7 @@ public class MiscTests
         Engine.Reset();
         CSDataCenter.m_PKHallRoad = null;
         Program.CreateFirstScene();
+        Engine.ChooseLanguage();
         Engine.Until(() => CSInterfaceLogin.s_instance != null);
         Engine.Frames(1);
         CSNetworkManager.s_instance.SetNetwork(OfflineWorld);

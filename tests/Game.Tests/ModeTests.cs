@@ -298,6 +298,7 @@ public class ModeTests
     {
         CSDataCenter.m_PKHallRoad = null;
         Program.CreateFirstScene();
+        Engine.ChooseLanguage();
         Engine.Until(() => CSInterfaceLogin.s_instance != null);
         Engine.Frames(1);
         CSSceneManager.s_instance.m_ShowTutorial = tutorial;
@@ -355,8 +356,6 @@ public class ModeTests
     // The "Game" scene's manager (scenes are not written), started on the chapter and opponent the screens have set.
     static CSGameManager Fight()
     {
-        // The first scene's serialized list of role voices (empty: no role sounds are shipped).
-        CSAudioManager.m_AudioManager.m_RoleSoundName = new string[0];
         GameObject scene = new GameObject("GameManager");
         scene.SetActive(false);
         CSGameManager game = scene.AddComponent<CSGameManager>();

@@ -9,6 +9,7 @@ public class ModelTests
     {
         CSInterfaceLogin.s_instance = null;
         Program.CreateFirstScene();
+        Engine.ChooseLanguage();
         for (int i = 0; i < 300 && CSInterfaceLogin.s_instance == null; i++)
         {
             Engine.Frames(1);

@@ -26,17 +26,11 @@ public class PluginTests
         try
         {
             Program.CreateFirstScene();
-            CSSceneManager.s_instance.m_IsSelectLanguage = true;
             Engine.Frames(1);
             Transform logo = CSSceneManager.s_instance.m_UIRoot.transform.Find("Logo");
-            GameObject panel = logo.GetComponent<CSShowLogo>().m_LanguagePanel.gameObject;
-            Assert.True(panel.activeSelf);
+            Assert.True(logo.GetComponent<CSShowLogo>().m_LanguagePanel.gameObject.activeSelf);
 
-            // The panel's button as the logo scene holds it: its onClick calls the logo's SelectCht.
-            GameObject cht = new GameObject("Cht");
-            cht.transform.parent = panel.transform;
-            cht.AddComponent<UIButton>().onClick.Add(new EventDelegate(logo.GetComponent<CSShowLogo>(), "SelectCht"));
-            cht.SendMessage("OnClick");
+            Engine.Click(logo, "LanguagePanel/SelectCht");
 
             Assert.Equal(1, PlayerPrefs.GetInt("GameLanguage"));
             Assert.Equal(CSSceneManager.CSLanguage.TraditionalChinese, CSSceneManager.s_instance.m_Language);
@@ -55,7 +49,7 @@ public class PluginTests
         Engine.Reset();
         const string key = "Audio_BoxingAngel";
         Program.CreateFirstScene();
-        Engine.Frames(1, 0.25f); // the logo sets the language and opens the download screen
+        Engine.ChooseLanguage(); // the logo sets the language and opens the download screen
         string text = Localization.Get(key);
         // What the settings zip leaves in the cache folder.
         File.WriteAllText(Path.Combine(Application.temporaryCachePath, "cover_localization.txt"), "key\ttext\n" + key + "\tBoxing Angel II\n");

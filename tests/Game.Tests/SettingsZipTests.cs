@@ -33,6 +33,7 @@ public class SettingsZipTests
             CSSceneManager.s_instance.m_UseSettingZipData = true;
             CSSceneManager.s_instance.m_ZipDataURL = host.TrimEnd('/');
             CSSceneManager.s_instance.m_CheckChannelVersion = true;
+            Engine.ChooseLanguage();
 
             Engine.Until(() => CSInterfaceLogin.s_instance != null
                 || (CSMessageAskLoading.s_instance != null && CSMessageAskLoading.s_instance.m_Content.text != ""));

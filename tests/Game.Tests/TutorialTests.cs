@@ -13,6 +13,7 @@ public class TutorialTests
         Engine.Reset();
         CSDataCenter.m_PKHallRoad = null;
         Program.CreateFirstScene();
+        Engine.ChooseLanguage();
         Engine.Until(() => CSInterfaceLogin.s_instance != null);
         Engine.Frames(1);
         Engine.Until(() => View("BtnLogin").activeSelf);

@@ -9,6 +9,7 @@ using System.Security.Cryptography;
 public class LoadConfigDB : MonoBehaviour {
 
     public double TMR;
+    public string m_ConfigURL = "http://game-config.example/reward/game-config/api_config.php";
     // Use this for initialization
     void Start () {
         StartCoroutine(test());
@@ -35,7 +36,7 @@ public class LoadConfigDB : MonoBehaviour {
 
         byte[] rawData = form.data;
 
-        string Url = "http://game-config.example/reward/game-config/api_config.php";
+        string Url = m_ConfigURL;
         WWW wwwDetail = new WWW(Url, rawData, headers);
         yield return wwwDetail;
         if (wwwDetail.error != null)
