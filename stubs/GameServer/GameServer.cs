@@ -3,7 +3,8 @@
 // Usage: GameServer <port> <replies file> <downloads folder>
 // Replies file: { "XxxC2S": { reply body } or [ { body }, ... ] } -- a list answers with several packets in order;
 // a body's "methodName" names the reply class when it is not XxxS2C. The server adds res (0 unless given), size
-// (the packets still to come) and whatTime, and echoes the request's S_id.
+// (the packets still to come) and whatTime, and echoes the request's S_id. Each account's player is kept: LoginC2S
+// answers 1005 (no player yet) until CreatePlayerC2S names one, then the replies with its name and boxer.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -23,6 +24,8 @@ public class GameServer
     readonly string m_Folder;
     readonly string m_ConfigFile;
     readonly Dictionary<string, string> m_Accounts = new Dictionary<string, string>();
+    readonly Dictionary<string, string[]> m_Players = new Dictionary<string, string[]>();  // account: name, boxer
+    string m_Account;                                                                      // of the last game login
     readonly ConcurrentQueue<JsonObject> m_Pushes = new ConcurrentQueue<JsonObject>();
 
     public static void Main(string[] args)
@@ -168,8 +171,8 @@ public class GameServer
         JsonObject request = param is JsonValue ? JsonNode.Parse((string)param).AsObject() : param.AsObject();
 
         JsonArray answer = new JsonArray();
-        JsonNode entry;
-        if (m_Replies.TryGetPropertyValue(method, out entry))
+        JsonNode entry = method == "LoginC2S" || method == "CreatePlayerC2S" ? Player(method, request) : null;
+        if (entry != null || m_Replies.TryGetPropertyValue(method, out entry))
         {
             List<JsonNode> bodies = new List<JsonNode>();
             if (entry is JsonArray)
@@ -200,6 +203,31 @@ public class GameServer
             answer.Add(push);
         }
         return answer;
+    }
+
+    // A game login answers for the account's player; CreatePlayerC2S makes the player of the account last logged in.
+    JsonNode Player(string method, JsonObject request)
+    {
+        string[] player;
+        if (method == "CreatePlayerC2S")
+        {
+            m_Players[m_Account] = new[] { (string)request["player_name"], (string)request["rid"] };
+            return m_Replies["CreatePlayerC2S"];
+        }
+        m_Account = (string)request["acc"];
+        if (!m_Players.TryGetValue(m_Account, out player))
+            return Result(1005);
+        JsonArray login = m_Replies["LoginC2S"].DeepClone().AsArray();
+        foreach (JsonNode body in login)
+        {
+            if (body["player"] != null)
+            {
+                body["player"]["name"] = player[0];
+                body["player"]["last_use"] = player[1];
+                body["role"]["rid"] = player[1];
+            }
+        }
+        return login;
     }
 
     static void Complete(JsonObject body, int size)

@@ -43,6 +43,7 @@ public class DataDownloadTests
             CSDataCenter.m_PKHallRoad = null;
 
             CSInterfaceLogin.s_instance.Login("loader" + port, "secret01", 1, "secret01");
+            Engine.CreatePlayer();
             Engine.Until(() => loggedIn);
 
             Assert.True(File.Exists(Path.Combine(Application.temporaryCachePath, "FileIndex.txt")));

@@ -44,6 +44,45 @@ public class EconomyTests
         Assert.False(CSMessageWaitServer.s_instance.m_Panel.gameObject.activeSelf);
     }
 
+    // Online: the top bar's diamond button opens the top-up screen with the game server's product; a purchase the store
+    // reports paid is sent to the server for its check, which refuses the receipt, and no diamonds are granted.
+    [Fact]
+    public void TopUpScreenListsTheServersProductAndARefusedReceiptGrantsNothing()
+    {
+        Engine.Reset();
+        int port;
+        GameServer server = Engine.StartServer(out port);
+        try
+        {
+            ModeTests.LogIn(port, () =>
+            {
+                CSIAPManager.instance.m_IsUseIAP = true;       // as the settings turn top-up on
+                GoogleIAB.init(string.Empty);                   // the billing service binds, as CSIAPManager.Start does then
+            });
+            // Google Play answers the product query with the server's product (the billing stand-in knows none by itself).
+            typeof(GoogleIABManager).GetMethod("RaiseQueryInventorySucceeded", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[]
+                { new List<GooglePurchase>(), new List<GoogleSkuInfo> { new GoogleSkuInfo { productId = "1", price = "$0.99" } } });
+            CSTutorialManager.Instance.TutorialEndOther(TutorialType.BattleAI);     // the top bar's buttons open after the AI fight
+            Engine.Click(CSInterfaceBasicInfo.s_instance, "All/BasicAll/CoinVirtual/Plus");
+            Engine.Frames(5);
+            CSInterfaceIAPItem item = CSInterfaceIAP.s_instance.GetComponentInChildren<CSInterfaceIAPItem>();
+            Assert.Equal("60 Diamonds", item.transform.Find("Title").GetComponent<UILabel>().text);
+            Assert.Equal("$0.99", item.transform.Find("Value").GetComponent<UILabel>().text);
+            int diamonds = CSDataCenter.m_PKHallRoad.Coin_Virtual;
+
+            CSIAPManager.onPayResult("1", "GPA.0001");         // the store reports the purchase paid
+            Engine.Until(() => OfflineGame.Message() == Localization.Get("IAPB_1002"));
+
+            Assert.Equal(diamonds, CSDataCenter.m_PKHallRoad.Coin_Virtual);
+            Assert.False(CSMessageWaitServer.s_instance.m_Panel.gameObject.activeSelf);
+            Assert.NotNull(CSInterfaceIAP.s_instance);
+        }
+        finally
+        {
+            server.Stop();
+        }
+    }
+
     [Fact]
     public void BuyingInTheStoreTakesTheCoinsAndAddsTheItem()
     {

@@ -67,6 +67,18 @@ public static class Engine
             Click(logo, "LanguagePanel/SelectEn");
     }
 
+    // A new account's first login on the game-server stand-in: the login screen's nickname panel asks for the player's
+    // name, and the one it offers is taken. Returns that name.
+    public static string CreatePlayer()
+    {
+        Transform panel = CSInterfaceLogin.s_instance.transform.Find("NickNamePanel");
+        Until(() => panel.gameObject.activeInHierarchy);
+        Frames(1);
+        string name = panel.Find("InputNickname").GetComponent<UIInput>().value;
+        Click(panel, "BtnOK");
+        return name;
+    }
+
     // The game-server stand-in in-process on a free port of this machine, with the repo's replies file unless
     // another is given, serving the Resources folder unless another is given.
     public static GameServer StartServer(out int port, string replies = null, string folder = null)

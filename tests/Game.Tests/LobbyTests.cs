@@ -31,9 +31,11 @@ public class LobbyTests
         Assert.Equal("1100001", CSDataCenter.m_PKRoleInfo.RoleID);
     }
 
-    // Online the loading after the login asks the server for each part of the player's data (GetGachaInfo, wish pool, ...).
+    // Online: an account registered on the login screen has no player on the server yet, so the nickname panel asks
+    // for one (CreatePlayerC2S); the login after it answers with that player, and the loading asks the server for each
+    // part of the player's data (GetGachaInfo, wish pool, ...). The login's account reaches the telemetry on the root.
     [Fact]
-    public void NewPlayerLogsInOnlineAndReachesTheLobby()
+    public void NewAccountRegisteredOnlinePicksANicknameAndReachesTheLobby()
     {
         Engine.Reset();
         int port;
@@ -45,14 +47,25 @@ public class LobbyTests
             world.m_IP = "127.0.0.1:" + port;
             CSNetworkManager.s_instance.SetNetwork(world);
 
-            FastLogin();
+            View("BtnLogin").SendMessage("OnClick");
+            View("LoginPanel/First/BtnRegister").SendMessage("OnClick");
+            View("LoginPanel/Register/Account").GetComponent<UIInput>().value = "rosa" + port;
+            View("LoginPanel/Register/Password").GetComponent<UIInput>().value = "secret01";
+            View("LoginPanel/Register/Password_R").GetComponent<UIInput>().value = "secret01";
+            View("LoginPanel/Register/BtnEnter").SendMessage("OnClick");
+            Engine.Until(() => View("NickNamePanel").activeInHierarchy);
+            Engine.Frames(1);
+            View("NickNamePanel/InputNickname").GetComponent<UIInput>().value = "Rosa";
+            View("NickNamePanel/BtnOK").SendMessage("OnClick");
             Engine.Until(() => CSInterfaceLobby.s_instance != null);
 
             Assert.Equal("InterfaceLobby", CSUIsManager.s_MainPanel.name);
             Assert.True(CSDataCenter.s_instance.LoginComplete);
             Assert.Equal(port, CSNetworkManager.port);
-            Assert.Equal("Believe", CSDataCenter.m_PKHallRoad.Name);
-            Assert.Same(CSSceneManager.s_instance.gameObject, CSTalkingData.s_instance.gameObject);   // the login's account call
+            Assert.Equal("rosa" + port, CSDataManager.s_instance.GetCurrentAccount());
+            Assert.Equal("Rosa", CSDataCenter.m_PKHallRoad.Name);
+            Assert.Equal("1100001", CSDataCenter.m_PKRoleInfo.RoleID);
+            Assert.Same(CSSceneManager.s_instance.gameObject, CSTalkingData.s_instance.gameObject);
             Assert.Equal(3, CSDataCenter.s_instance.GachaEventID.Count);
         }
         finally

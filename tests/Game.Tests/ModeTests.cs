@@ -281,15 +281,18 @@ public class ModeTests
         LoggedIn(tutorial, done => Engine.Until(done));
     }
 
-    // The same through the online world pointed at the game-server stand-in: a new account registered and logged in.
-    static void LogIn(int port)
+    // The same through the online world pointed at the game-server stand-in: a new account registered and logged in;
+    // atLoginScreen sets what the settings would have before the login.
+    internal static void LogIn(int port, Action atLoginScreen = null)
     {
         Engine.Reset();
         StartToLoginScreen(false);
+        atLoginScreen?.Invoke();
         CSNetwork world = CSDatabase.instance.GetNetworkInfoDataByID(1).Copy();
         world.m_IP = "127.0.0.1:" + port;
         CSNetworkManager.s_instance.SetNetwork(world);
         CSInterfaceLogin.s_instance.Login("modes" + port, "secret01", 1, "secret01");
+        Engine.CreatePlayer();
         // The loading after the login asks the server for the player's other data.
         LoggedIn(false, done => Engine.Until(done));
     }

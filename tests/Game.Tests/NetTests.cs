@@ -38,12 +38,13 @@ public class NetTests
 
             // the register panel's call: create, verify, connect, load the tables, log in
             CSInterfaceLogin.s_instance.Login(account, "secret01", 1, "secret01");
+            string name = Engine.CreatePlayer();
             Engine.Until(() => loggedIn);
 
             Assert.Equal(account, CSDataManager.s_instance.GetCurrentAccount());
             Assert.Equal(port, CSNetworkManager.port);
             Assert.Equal("session-1110910578", CSDataCenter.s_instance.m_sessionKey);
-            Assert.Equal("Believe", CSDataCenter.m_PKHallRoad.Name);
+            Assert.Equal(name, CSDataCenter.m_PKHallRoad.Name);
             Assert.Equal("1100001", CSDataCenter.m_PKRoleInfo.RoleID);
 
             // the heartbeat, due every 40 s once logged in, goes and its reply comes back

@@ -40,6 +40,7 @@ public class ReconnectTests
             world.m_IP = "127.0.0.1:" + port;
             CSNetworkManager.s_instance.SetNetwork(world);
             CSInterfaceLogin.s_instance.Login("docker" + port, "secret01", 1, "secret01");
+            Engine.CreatePlayer();
             Engine.Until(() => loggedIn);
             Assert.False(string.IsNullOrEmpty(CSDataCenter.s_instance.m_sessionKey));
             CSCommunication communication = CSSceneManager.s_instance.GetComponent<CSCommunication>();
