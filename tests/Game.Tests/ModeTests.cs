@@ -265,15 +265,18 @@ public class ModeTests
         LoggedIn(tutorial, done => Engine.Until(done));
     }
 
-    // The same through the online world pointed at the game-server stand-in: a new account registered and logged in.
-    static void LogIn(int port)
+    // The same through the online world pointed at the game-server stand-in: a new account registered and logged in;
+    // atLoginScreen sets what the settings would have before the login.
+    internal static void LogIn(int port, Action atLoginScreen = null)
     {
         Engine.Reset();
         StartToLoginScreen(false);
+        atLoginScreen?.Invoke();
         CSNetwork world = CSDatabase.instance.GetNetworkInfoDataByID(1).Copy();
         world.m_IP = "127.0.0.1:" + port;
         CSNetworkManager.s_instance.SetNetwork(world);
         CSInterfaceLogin.s_instance.Login("modes" + port, "secret01", 1, "secret01");
+        Engine.CreatePlayer();
         // The loading after the login asks the server for the player's other data.
         LoggedIn(false, done => Engine.Until(done));
     }
@@ -282,6 +285,7 @@ public class ModeTests
     {
         CSDataCenter.m_PKHallRoad = null;
         Program.CreateFirstScene();
+        Engine.ChooseLanguage();
         Engine.Until(() => CSInterfaceLogin.s_instance != null);
         Engine.Frames(1);
         CSSceneManager.s_instance.m_ShowTutorial = tutorial;
@@ -339,8 +343,6 @@ public class ModeTests
     // The "Game" scene's manager (scenes are not written), started on the chapter and opponent the screens have set.
     static CSGameManager Fight()
     {
-        // The first scene's serialized list of role voices (empty: no role sounds are shipped).
-        CSAudioManager.m_AudioManager.m_RoleSoundName = new string[0];
         GameObject scene = new GameObject("GameManager");
         scene.SetActive(false);
         CSGameManager game = scene.AddComponent<CSGameManager>();

@@ -38,6 +38,7 @@ internal static class OfflineGame
     internal static void ToLoginScreen()
     {
         Program.CreateFirstScene();
+        Engine.ChooseLanguage();
         Engine.Until(() => CSInterfaceLogin.s_instance != null);
         Engine.Frames(1);
         CSSceneManager.s_instance.m_ShowTutorial = false;
@@ -57,6 +58,7 @@ internal static class OfflineGame
         CSNetworkManager.s_instance.SetNetwork(world);
         Engine.Click(CSInterfaceLogin.s_instance, "BtnLogin");
         Engine.Click(CSInterfaceLogin.s_instance, "LoginPanel/First/BtnFastLogin");
+        Engine.CreatePlayer();
         Engine.Until(() => CSInterfaceLobby.s_instance != null);
         Engine.Frames(30);
         return server;

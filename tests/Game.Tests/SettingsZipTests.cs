@@ -33,6 +33,7 @@ public class SettingsZipTests
             CSSceneManager.s_instance.m_UseSettingZipData = true;
             CSSceneManager.s_instance.m_ZipDataURL = host.TrimEnd('/');
             CSSceneManager.s_instance.m_CheckChannelVersion = true;
+            Engine.ChooseLanguage();
 
             Engine.Until(() => CSInterfaceLogin.s_instance != null
                 || (CSMessageAskLoading.s_instance != null && CSMessageAskLoading.s_instance.m_Content.text != ""));
@@ -73,7 +74,7 @@ public class SettingsZipTests
         Engine.Reset();
         const string key = "Audio_BoxingAngel";
         Program.CreateFirstScene();
-        Engine.Frames(1, 0.25f); // the logo sets the language and opens the download screen
+        Engine.ChooseLanguage(); // the logo sets the language and opens the download screen
         string text = Localization.Get(key);
         // What the settings zip leaves in the cache folder.
         File.WriteAllText(Path.Combine(Application.temporaryCachePath, "cover_localization.txt"), "key\ttext\n" + key + "\tBoxing Angel II\n");
