@@ -17,7 +17,7 @@ public static class Program
         server.Stop();
     }
 
-    // The persistent root "SceneManager" with the managers, its UI root, and the logo with its language panel's buttons.
+    // The persistent root "SceneManager" with the managers, its UI root and camera, and the logo with its language panel's buttons.
     public static void CreateFirstScene()
     {
         GameObject root = new GameObject("SceneManager");
@@ -50,6 +50,10 @@ public static class Program
         sceneManager.m_UIRoot = ui.AddComponent<UIRoot>();
         ui.AddComponent<CSUIsManager>();
         ui.AddComponent<CSMessage>();
+        GameObject camera = new GameObject("Camera");           // the UI's event camera
+        camera.transform.parent = ui.transform;
+        camera.AddComponent<Camera>();
+        camera.AddComponent<UICamera>();
 
         GameObject logo = new GameObject("Logo");
         logo.transform.parent = ui.transform;

@@ -21,6 +21,12 @@ public class UICamera : MonoBehaviour
         sList.Add(this);
     }
 
+    // The camera that takes this frame's input.
+    void Update()
+    {
+        currentCamera = GetComponent<Camera>();
+    }
+
     void OnDisable()
     {
         sList.Remove(this);

@@ -342,7 +342,7 @@ public class FightTests
         Assert.Equal("InterfaceLobby", CSUIsManager.s_MainPanel.name);
     }
 
-    // The pause's command settings put the HUD's button pads in place of the gestures: a tap no longer punches.
+    // The pause's command settings put the HUD's button pads in place of the gestures: a tap no longer punches, a press on a pad does.
     [Fact]
     public void PauseSwitchesTheControlsToTheButtonPads()
     {
@@ -360,6 +360,12 @@ public class FightTests
         Assert.False(hud.transform.Find("ModeCommand/Gesture").gameObject.activeSelf);
         Swipe(new Vector2(400, 360), new Vector2(400, 360));
         Assert.Equal((int)ROLE_STATE.IDLE, CSGameManager.s_instance.m_RolePlayer.CurrentStateIndex);
+
+        // A press on the centre of the left pad (NGUI's press message to the pad under the finger) is a left jab.
+        GameObject pad = hud.transform.Find("ModeCommand/Button/Left").gameObject;
+        pad.SendMessage("OnPress", true, SendMessageOptions.RequireReceiver);
+        pad.SendMessage("OnPress", false, SendMessageOptions.RequireReceiver);
+        Assert.Equal((int)ROLE_STATE.JAB, CSGameManager.s_instance.m_RolePlayer.CurrentStateIndex);
     }
 
     // Between rounds a worn-down player buys back blood with diamonds (Spend, confirmed) and ends the intermission: the next round starts.
