@@ -221,7 +221,7 @@ public class CSMapGeneralButton : MonoBehaviour
 		Debug.Log("cccccccccccccccccccccChapter" + this.m_ChapterInfoData.m_Section);
 		if (this.m_ChapterInfoData.m_Section == 18)
 		{
-			PlayerPrefs.SetFloat("superboss", (float)PlayerPrefs.GetInt("bossdifficult"));
+			PlayerPrefs.SetFloat("superboss", PlayerPrefs.GetFloat("bossdifficult"));
 		}
 		else
 		{

@@ -27,7 +27,6 @@ public class DataDownloadTests
         try
         {
             Program.CreateFirstScene();
-            CSSceneManager.s_instance.m_IsSelectLanguage = true;
             Engine.Frames(1);
             CSDatabase.instance.LoadNetworkInfoData();
             CSInterfaceLogin.s_instance = null;

@@ -129,7 +129,6 @@ public class NetTests
     static void FirstScene()
     {
         Program.CreateFirstScene();
-        CSSceneManager.s_instance.m_IsSelectLanguage = true;
         Engine.Frames(1);
         CSDatabase.instance.LoadNetworkInfoData();
     }
