@@ -181,31 +181,6 @@ public class EquipmentTests
     }
 
     [Fact]
-    public void InviteCodeIsSentAndInvitesAreCounted()
-    {
-        OfflineGame.Login();
-        Loopback server = OfflineGame.GoOnline();
-        int result = -1;
-        System.Action<int> onInvite = error => result = error;
-        EntertainIDS2C.onRespond += onInvite;
-
-        CSInterfaceSetting setting = OfflineGame.Open<CSInterfaceSetting>("InterfaceSetting");  // the lobby's name button
-        Engine.Frames(2);
-        setting.ClickInvite();
-        CSInterfaceSettingInvite invite = CSInterfaceSettingInvite.s_instance;
-        invite.GetComponentInChildren<UIInput>().value = "1110910579";
-
-        invite.ClickInvite();
-        server.Reply("EntertainIDS2C", OfflineGame.Json("{ \"res\": 0 }"));
-        server.Reply("NoticeUpdateEntertainS2C", OfflineGame.Json("{ \"entertain_times\": 3 }"));
-        EntertainIDS2C.onRespond -= onInvite;
-
-        Assert.Equal("1110910579", server.Sent("EntertainIDC2S")[CSSharedData.AUID]);
-        Assert.Equal(0, result);
-        Assert.Equal(3, CSDataCenter.s_instance.m_InviteCount);
-    }
-
-    [Fact]
     public void RefusedRepliesChangeNothing()
     {
         OfflineGame.Login();

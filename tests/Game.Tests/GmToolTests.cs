@@ -12,17 +12,16 @@ public class GmToolTests
         OfflineGame.Login();
         Engine.Frames(30);
         CSFavoriteManager.s_CheckShow = true;
-        CSInterfaceBasicInfo.s_instance.gameObject.SendMessage("ClickName");
-        Engine.Frames(30);
+        CSInterfaceSetting setting = SettingsTests.Open();
         int coins = CSDataCenter.m_PKHallRoad.Coin_General;
 
-        Object.FindObjectOfType<CSInterfaceSetting>().transform.Find("Panel/Favorite").gameObject.SendMessage("OnClick");
+        Engine.Click(setting, "Panel/Favorite");
         Engine.Frames(5);
         Transform panel = CSFavoriteManager.s_instance.transform.Find("Panel");
-        panel.Find("Types/Coin").gameObject.SendMessage("OnClick");
+        Engine.Click(panel, "Types/Coin");
         panel.Find("CodeTypes").GetChild(0).gameObject.SendMessage("OnClick");
         panel.Find("Count").GetComponent<UILabel>().text = "5000";
-        panel.Find("BtnSend").gameObject.SendMessage("OnClick");
+        Engine.Click(panel, "BtnSend");
         Engine.Frames(5);
         CSFavoriteManager.s_CheckShow = false;
 

@@ -50,17 +50,14 @@ public class ItemTests
     public void AGiftCodeFromTheSettingsGivesItsRewards()
     {
         OfflineGame.Login();
-        Engine.Until(() => CSInterfaceBasicInfo.s_instance != null);
-        CSInterfaceBasicInfo.s_instance.gameObject.SendMessage("ClickName");
-        Engine.Frames(30);
-        CSInterfaceSetting setting = Object.FindObjectOfType<CSInterfaceSetting>();
-        setting.transform.Find("Panel/Exchange").gameObject.SendMessage("OnClick");
+        CSInterfaceSetting setting = SettingsTests.Open();
+        Engine.Click(setting, "Panel/Exchange");
         Loopback server = OfflineGame.GoOnline();
         setting.transform.Find("ExchangePanel/Input").GetComponent<UIInput>().value = "GIFT123456";
         int gold = CSDataCenter.m_PKHallRoad.Coin_General;
         int drinks = CSDatabase.instance.GetItemAmount("0201005");
 
-        setting.transform.Find("ExchangePanel/OK").gameObject.SendMessage("OnClick");
+        Engine.Click(setting, "ExchangePanel/OK");
         server.Reply("CodeRedemptionS2C", OfflineGame.Json("{\"res\":0,\"lv\":" + CSDataCenter.m_PKHallRoad.LV + ",\"exp\":0,\"ap\":" + CSDataCenter.m_PKHallRoad.AP
             + ",\"ap_time\":0,\"give_exp\":0,\"give_ap\":0,\"vcoin\":[500,0,0,0],\"reward\":[{\"id\":\"0201005\",\"amount\":2}]}"));
 
