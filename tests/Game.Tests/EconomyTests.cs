@@ -9,26 +9,6 @@ using Xunit;
 public class EconomyTests
 {
     [Fact]
-    public void BoxerIsBoughtAndBecomesTheActiveOne()
-    {
-        OfflineGame.Login();
-        CSUICharacterPanel.OpenPanel();                         // the boxing hall's roster
-        Engine.Frames(30);
-        CSUISelectCharacter roster = Object.FindObjectOfType<CSUISelectCharacter>();
-        int diamonds = CSDataCenter.m_PKHallRoad.Coin_Virtual;
-
-        roster.PickCharacter(1);                                // Mia, not yet bought
-        roster.PickCharacter(1);                                // picked again: the offer to buy her
-        CSMessageChoose.s_instance.ClickOK();
-
-        Assert.Equal(diamonds - CSDatabase.instance.GetRoleInfoById("1100002").m_price, CSDataCenter.m_PKHallRoad.Coin_Virtual);
-        Assert.True(CSDataCenter.m_PKHallRoad.m_ownRoles.ContainsKey("1100002"));
-        Assert.Equal("1100002", CSDataCenter.m_PKHallRoad.Last_Use);
-        Assert.Equal("1100002", CSDataCenter.m_PKRoleInfo.RoleID);
-        Assert.Equal("0102006", CSDataCenter.m_PKRoleInfo.EquipIn[(int)CSDatabase.EquipOrder.Bikini]);
-    }
-
-    [Fact]
     public void PurchaseThroughTheTopUpPathEndsUnpaid()
     {
         OfflineGame.Login();

@@ -128,7 +128,7 @@ public class ScreenTests2
                 Hall().OnTrainingClick();
                 break;
             case "Character":
-                Hall().OnCharacterClick();
+                Engine.Click(Hall(), "Contents/Character");
                 break;
             case "Item":
                 Hall().OnItemClick();
@@ -136,7 +136,7 @@ public class ScreenTests2
                 CSUIItemInfo.instance.OnSellClick();
                 break;
             case "Setting":
-                CSInterfaceBasicInfo.s_instance.gameObject.SendMessage("ClickName");
+                Engine.Click(CSInterfaceBasicInfo.s_instance, "All/HallroaInfo/Name");
                 break;
             case "PVP":
                 Engine.Click(CSInterfaceLobby.s_instance, "PVP/Button");
