@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -5,30 +6,43 @@ using Xunit;
 public class InteractionTests
 {
     // The role-interaction screen opened with the lobby's button: an action animates the boxer, touching her brings
-    // her reaction from role_interactive_info, and the photo prompt the device cancels gives the screen back.
+    // her reaction from role_interactive_info, a screenshot is saved as a picture, the camera and album prompts the
+    // device cancels give the screen back, and Close returns to the lobby.
     [Fact]
-    public void BoxerActsReactsToTouchAndTheCancelledPhotoGivesTheScreenBack()
+    public void BoxerActsReactsToTouchAndIsPhotographed()
     {
         OfflineGame.Login();
-        Engine.Frames(30);
         Engine.Click(CSInterfaceLobby.s_instance, "ROLE_INTERACTIVE/Button");
         Engine.Frames(30);
         CSInterfaceRoleInteractive screen = Object.FindObjectOfType<CSInterfaceRoleInteractive>();
+        GameObject hide = screen.transform.Find("Hide").gameObject;
+        GameObject show = screen.transform.Find("Show").gameObject;
         Animator boxer = CSCharManager.instance.m_CSCharControl[(int)ROLE_TYPE.PLAYER].m_BodyAnimator;
 
-        screen.gameObject.SendMessage("ClickAction_Happy");
+        Engine.Click(screen, "Hide/Actions/Happy");
         Assert.Equal(21, boxer.GetInteger("state"));
 
-        // what a touch on her chest calls
+        // what a touch on her chest calls (the touch itself is a ray on her body, which has no physics here)
         CSDataCenter.s_instance.AddRoleInteractiveData(CSRoleInteractiveType.TouchRole, (int)Touch_RoleType.TOUCH_BREAST, CSRoleInteractiveLoc.Lobby);
         CSDatabase.CSRoleInteractive touch = CSDatabase.instance.GetRoleInteractiveDataByType(CSRoleInteractiveType.TouchRole, (int)Touch_RoleType.TOUCH_BREAST, 1)[0];
         Assert.Contains(touch.m_TalkData[CSDataCenter.m_PKRoleInfo.RoleID], screen.transform.Find("Role/Dialog/Text").GetComponent<UILabel>().text);
         Assert.Equal(touch.m_Animation[CSDataCenter.m_PKRoleInfo.RoleID], boxer.GetInteger("state"));
 
-        screen.gameObject.SendMessage("ClickTakePicture");
-        Assert.False(screen.transform.Find("Hide").gameObject.activeSelf);
-        Engine.Frames(10);
-        Assert.True(screen.transform.Find("Hide").gameObject.activeSelf);
-        Assert.False(screen.transform.Find("Show").gameObject.activeSelf);
+        Engine.Click(screen, "Hide/Screenshot");
+        Assert.False(hide.activeSelf);
+        Engine.Until(() => hide.activeSelf && !show.activeSelf);
+        Assert.Single(Directory.GetFiles(Application.persistentDataPath, "boxingangel_*.jpg"));
+
+        foreach (string prompt in new[] { "Hide/TakePicture", "Hide/FromAlbum" })
+        {
+            Engine.Click(screen, prompt);
+            Assert.False(hide.activeSelf);
+            Engine.Frames(10);
+            Assert.True(hide.activeSelf);
+            Assert.False(show.activeSelf);
+        }
+
+        Engine.Click(screen, "Hide/Close");
+        Engine.Until(() => CSInterfaceLobby.s_instance != null && Object.FindObjectOfType<CSInterfaceRoleInteractive>() == null);
     }
 }
