@@ -27,7 +27,6 @@ public class DataDownloadTests
         try
         {
             Program.CreateFirstScene();
-            CSSceneManager.s_instance.m_IsSelectLanguage = true;
             Engine.Frames(1);
             CSDatabase.instance.LoadNetworkInfoData();
             CSInterfaceLogin.s_instance = null;
@@ -43,6 +42,7 @@ public class DataDownloadTests
             CSDataCenter.m_PKHallRoad = null;
 
             CSInterfaceLogin.s_instance.Login("loader" + port, "secret01", 1, "secret01");
+            Engine.CreatePlayer();
             Engine.Until(() => loggedIn);
 
             Assert.True(File.Exists(Path.Combine(Application.temporaryCachePath, "FileIndex.txt")));

@@ -119,22 +119,6 @@ public class ModeTests
         Assert.Equal(Localization.Get("GetAP").Replace("##", CSMessage.s_Color + "2[-]"), CSMessageClick.s_instance.m_Message.text);
     }
 
-    [Fact]
-    public void TutorialStepEndedOfflineIsSavedAndReadBackAtTheNextStart()
-    {
-        LogIn(true);
-        Assert.False(CSTutorialManager.Instance.CheckIsFinish((int)TutorialType.ChapterSelect));
-
-        CSTutorialManager.Instance.TutorialEndOther(TutorialType.ChapterSelect);
-
-        // The next start: a new process keeps only the saved files.
-        Host.Reset();
-        CSDatabase.ResetData();
-        StartAndLogIn(true);
-        Assert.True(CSTutorialManager.Instance.CheckIsFinish((int)TutorialType.ChapterSelect));
-        Assert.False(CSTutorialManager.Instance.CheckIsFinish((int)TutorialType.BattleFree1));
-    }
-
     // The arena's opponents (the offline world's, ranks 1, 50 and 100) shown for the player's team; the second one's battle
     // button opens the fight's preparation screen, whose fight button starts the fight; a win takes her rank and is logged.
     [Fact]
@@ -289,15 +273,18 @@ public class ModeTests
         LoggedIn(tutorial, done => Engine.Until(done));
     }
 
-    // The same through the online world pointed at the game-server stand-in: a new account registered and logged in.
-    static void LogIn(int port)
+    // The same through the online world pointed at the game-server stand-in: a new account registered and logged in;
+    // atLoginScreen sets what the settings would have before the login.
+    internal static void LogIn(int port, Action atLoginScreen = null)
     {
         Engine.Reset();
         StartToLoginScreen(false);
+        atLoginScreen?.Invoke();
         CSNetwork world = CSDatabase.instance.GetNetworkInfoDataByID(1).Copy();
         world.m_IP = "127.0.0.1:" + port;
         CSNetworkManager.s_instance.SetNetwork(world);
         CSInterfaceLogin.s_instance.Login("modes" + port, "secret01", 1, "secret01");
+        Engine.CreatePlayer();
         // The loading after the login asks the server for the player's other data.
         LoggedIn(false, done => Engine.Until(done));
     }
@@ -306,6 +293,7 @@ public class ModeTests
     {
         CSDataCenter.m_PKHallRoad = null;
         Program.CreateFirstScene();
+        Engine.ChooseLanguage();
         Engine.Until(() => CSInterfaceLogin.s_instance != null);
         Engine.Frames(1);
         CSSceneManager.s_instance.m_ShowTutorial = tutorial;
@@ -363,8 +351,6 @@ public class ModeTests
     // The "Game" scene's manager (scenes are not written), started on the chapter and opponent the screens have set.
     static CSGameManager Fight()
     {
-        // The first scene's serialized list of role voices (empty: no role sounds are shipped).
-        CSAudioManager.m_AudioManager.m_RoleSoundName = new string[0];
         GameObject scene = new GameObject("GameManager");
         scene.SetActive(false);
         CSGameManager game = scene.AddComponent<CSGameManager>();

@@ -29,7 +29,6 @@ public class ReconnectTests
         try
         {
             Program.CreateFirstScene();
-            CSSceneManager.s_instance.m_IsSelectLanguage = true;
             Engine.Frames(1);
             CSDatabase.instance.LoadNetworkInfoData();
             CSInterfaceLogin.s_instance = null;
@@ -40,6 +39,7 @@ public class ReconnectTests
             world.m_IP = "127.0.0.1:" + port;
             CSNetworkManager.s_instance.SetNetwork(world);
             CSInterfaceLogin.s_instance.Login("docker" + port, "secret01", 1, "secret01");
+            Engine.CreatePlayer();
             Engine.Until(() => loggedIn);
             Assert.False(string.IsNullOrEmpty(CSDataCenter.s_instance.m_sessionKey));
             CSCommunication communication = CSSceneManager.s_instance.GetComponent<CSCommunication>();
