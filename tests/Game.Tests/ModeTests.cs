@@ -119,8 +119,9 @@ public class ModeTests
         Assert.Equal(Localization.Get("GetAP").Replace("##", CSMessage.s_Color + "2[-]"), CSMessageClick.s_instance.m_Message.text);
     }
 
-    // The arena's opponents (the offline world's, ranks 1, 50 and 100) shown for the player's team; the second one's battle
-    // button opens the fight's preparation screen, whose fight button starts the fight; a win takes her rank and is logged.
+    // The arena's opponents (the offline world's, ranks 1, 50 and 100) shown for the player's team; the second one's portrait
+    // held shows her, her battle button opens the fight's preparation screen, whose fight button starts the fight; a win
+    // takes her rank and is logged.
     [Fact]
     public void WonArenaFightReportTakesTheOpponentsRankAndLogsTheFight()
     {
@@ -134,6 +135,10 @@ public class ModeTests
             data.m_IsGetPvpRecord = true;
         });
         string name = arena.transform.Find("Opponents/Opponent1/Object/RoleName").GetComponent<UILabel>().text;
+        PvpTests.Press(arena.gameObject, "Opponents/Opponent1/Object/RoleIcon", true);
+        Assert.Equal(name, CSMessageRolePVP.s_instance.m_PlayerName.text);
+        Assert.Equal("50", CSMessageRolePVP.s_instance.m_Rank.text);
+        PvpTests.Press(arena.gameObject, "Opponents/Opponent1/Object/RoleIcon", false);
         Engine.Click(arena, "Opponents/Opponent1/Object/Battle");
         Engine.Until(() => CSUIsManager.s_MainPanel.name == "InterfaceFighting");
         Engine.Click(CSUIsManager.s_MainPanel, "BtnFightManual");

@@ -7,7 +7,7 @@ using Xunit;
 public class PvpTests
 {
     // The team screen lists the player's boxers; picking one registers her with the server, which answers her rank; her
-    // portrait opens the tactics screen, whose mode and punch go to the server when it closes.
+    // portrait held shows her values, clicked opens the tactics screen, whose mode and punch go to the server when it closes.
     [Fact]
     public void TeamScreenRegistersThePickedBoxerAndHerTactics()
     {
@@ -28,6 +28,11 @@ public class PvpTests
         Assert.True(item.transform.Find("Select/Icon").gameObject.activeSelf);
         Assert.Equal(Localization.Get("LvText") + boxer.LV, arena.transform.Find("Role/Lv").GetComponent<UILabel>().text);
 
+        // Held, her portrait shows her values by the pointer.
+        Press(item, "Role", true);
+        Assert.Equal(CSDatabase.instance.GetRoleInfoById(boxer.RoleID).m_name, CSMessageRolePVP.s_instance.m_PlayerName.text);
+        Press(item, "Role", false);
+        Assert.False(CSMessageRolePVP.s_instance.m_Panel.gameObject.activeSelf);
         Engine.Click(item, "Role");
         Engine.Frames(30);
         CSInterfacePVP_RoleAI tactics = Object.FindObjectOfType<CSInterfacePVP_RoleAI>();
@@ -132,6 +137,14 @@ public class PvpTests
         Engine.Until(() => CSInterfacePVP.s_instance != null);
         Engine.Frames(30);
         return CSInterfacePVP.s_instance;
+    }
+
+    // A press on the control at the path, or its release, as the input sends it.
+    internal static void Press(GameObject screen, string path, bool pressed)
+    {
+        GameObject control = screen.transform.Find(path).gameObject;
+        Assert.True(control.activeInHierarchy, "no " + path + " shown");
+        control.SendMessage("OnPress", pressed, SendMessageOptions.RequireReceiver);
     }
 
     static string[] Names(Transform list)
