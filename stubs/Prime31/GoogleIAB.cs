@@ -1,4 +1,4 @@
-// Stand-in for Prime31's Google In-App Billing plug-in (GoogleIAB): a store that sells nothing; no purchase is ever paid.
+// Stand-in for Prime31's Google In-App Billing plug-in (GoogleIAB): a store that lists the game's products and sells nothing; no purchase is ever paid.
 using System.Collections.Generic;
 
 public class GoogleIAB
@@ -15,10 +15,16 @@ public class GoogleIAB
     {
     }
 
-    // The store knows none of the products and the player owns none.
+    // The store lists the products asked for (the game's own, as registered with the store), with no price it could
+    // charge; the player owns none.
     public static void queryInventory(string[] skus)
     {
-        GoogleIABManager.RaiseQueryInventorySucceeded(new List<GooglePurchase>(), new List<GoogleSkuInfo>());
+        List<GoogleSkuInfo> listed = new List<GoogleSkuInfo>();
+        foreach (string sku in skus)
+        {
+            listed.Add(new GoogleSkuInfo { productId = sku });
+        }
+        GoogleIABManager.RaiseQueryInventorySucceeded(new List<GooglePurchase>(), listed);
     }
 
     public static void purchaseProduct(string sku, string developerPayload)

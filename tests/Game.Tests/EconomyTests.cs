@@ -8,16 +8,23 @@ using Xunit;
 [Collection("Engine")]
 public class EconomyTests
 {
+    // The top bar's diamond button opens the top-up screen (top-up switched on by the settings); a product's purchase
+    // goes to the store, which never charges: nothing is granted.
     [Fact]
-    public void PurchaseThroughTheTopUpPathEndsUnpaid()
+    public void PurchaseThroughTheTopUpScreenEndsUnpaid()
     {
-        OfflineGame.Login();
-        CSIAPManager.instance.m_IsUseIAP = true;               // as the settings turn top-up on
-        GoogleIAB.init(string.Empty);                           // the billing service binds, as CSIAPManager.Start does then
-        CSDataCenter.s_instance.GetIapDataFromServer(null);
+        OfflineGame.Login(() =>
+        {
+            CSIAPManager.instance.m_IsUseIAP = true;           // as the settings turn top-up on
+            GoogleIAB.init(string.Empty);                       // the billing service binds, as CSIAPManager.Start does then
+            CSTutorialManager.Instance.TutorialEndOther(TutorialType.BattleAI);     // the top bar's buttons open after the AI fight
+        });
         int diamonds = CSDataCenter.m_PKHallRoad.Coin_Virtual;
+        Engine.Click(CSInterfaceBasicInfo.s_instance, "All/BasicAll/CoinVirtual/Plus");
+        Engine.Until(() => CSInterfaceIAP.s_instance != null);
+        Engine.Frames(5);
 
-        CSDataCenter.s_instance.PurchaseProduct(CSDataCenter.s_instance.GetAllIAPData()[0]);
+        Engine.Click(CSInterfaceIAP.s_instance.GetComponentInChildren<CSInterfaceIAPItem>(), "");
 
         Assert.Equal(diamonds, CSDataCenter.m_PKHallRoad.Coin_Virtual);
         Assert.Equal(Localization.Get("PurchaseFailed"), OfflineGame.Message());
@@ -39,15 +46,11 @@ public class EconomyTests
                 CSIAPManager.instance.m_IsUseIAP = true;       // as the settings turn top-up on
                 GoogleIAB.init(string.Empty);                   // the billing service binds, as CSIAPManager.Start does then
             });
-            // Google Play answers the product query with the server's product (the billing stand-in knows none by itself).
-            typeof(GoogleIABManager).GetMethod("RaiseQueryInventorySucceeded", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[]
-                { new List<GooglePurchase>(), new List<GoogleSkuInfo> { new GoogleSkuInfo { productId = "1", price = "$0.99" } } });
             CSTutorialManager.Instance.TutorialEndOther(TutorialType.BattleAI);     // the top bar's buttons open after the AI fight
             Engine.Click(CSInterfaceBasicInfo.s_instance, "All/BasicAll/CoinVirtual/Plus");
             Engine.Frames(5);
             CSInterfaceIAPItem item = CSInterfaceIAP.s_instance.GetComponentInChildren<CSInterfaceIAPItem>();
             Assert.Equal("60 Diamonds", item.transform.Find("Title").GetComponent<UILabel>().text);
-            Assert.Equal("$0.99", item.transform.Find("Value").GetComponent<UILabel>().text);
             int diamonds = CSDataCenter.m_PKHallRoad.Coin_Virtual;
 
             CSIAPManager.onPayResult("1", "GPA.0001");         // the store reports the purchase paid
@@ -61,31 +64,6 @@ public class EconomyTests
         {
             server.Stop();
         }
-    }
-
-    [Fact]
-    public void BuyingInTheStoreTakesTheCoinsAndAddsTheItem()
-    {
-        OfflineGame.Login();
-        CSInterfaceStore.s_StoreType = StoreType.Normal;
-        CSInterfaceStore store = OfflineGame.Open<CSInterfaceStore>("InterfaceStore");
-        store.Init();
-        ArrayList goods = CSDataCenter.s_instance.GetStoreDataByType(StoreType.Normal);
-        int index = goods.IndexOf(goods.Cast<CSStoreData>().First(g => !g.m_IsSoldOut));
-        CSStoreData data = (CSStoreData)goods[index];
-        CSInterfaceStoreItem item = store.GetComponentsInChildren<CSInterfaceStoreItem>(true)[index];
-        int general = CSDataCenter.m_PKHallRoad.Coin_General;
-        int diamonds = CSDataCenter.m_PKHallRoad.Coin_Virtual;
-        int owned = OfflineGame.Owned(data.m_ItemID);
-
-        item.OnClick();
-        store.m_InfoScript.Click_Buy();
-
-        Assert.Equal(general - (data.m_CostType == 0 ? data.m_Cost : 0), CSDataCenter.m_PKHallRoad.Coin_General);
-        Assert.Equal(diamonds - (data.m_CostType == 1 ? data.m_Cost : 0), CSDataCenter.m_PKHallRoad.Coin_Virtual);
-        Assert.Equal(owned + data.m_ItemAmount, OfflineGame.Owned(data.m_ItemID));
-        Assert.True(item.m_SoldOut.activeSelf);
-        Assert.True(data.m_IsSoldOut);
     }
 
     [Fact]

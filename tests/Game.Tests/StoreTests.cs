@@ -8,25 +8,55 @@ using Xunit;
 [Collection("Engine")]
 public class StoreTests
 {
-    static CSInterfaceStore OpenStore(StoreType type)
+    // The lobby's store button.
+    static CSInterfaceStore OpenStore()
     {
-        CSInterfaceStore.s_StoreType = type;
-        CSInterfaceStore store = OfflineGame.Open<CSInterfaceStore>("InterfaceStore");
-        store.Init();
-        return store;
+        OfflineGame.Login();
+        Engine.Click(CSInterfaceLobby.s_instance, "STORE/Button");
+        Engine.Until(() => CSInterfaceStore.s_instance != null);
+        Engine.Frames(30);
+        return CSInterfaceStore.s_instance;
+    }
+
+    // An item of the store's list bought from its information panel, which then closes, and the store closed.
+    [Fact]
+    public void BuyingInTheStoreTakesTheCoinsAndAddsTheItem()
+    {
+        CSInterfaceStore store = OpenStore();
+        ArrayList goods = CSDataCenter.s_instance.GetStoreDataByType(StoreType.Normal);
+        int index = goods.IndexOf(goods.Cast<CSStoreData>().First(g => !g.m_IsSoldOut));
+        CSStoreData data = (CSStoreData)goods[index];
+        CSInterfaceStoreItem item = store.GetComponentsInChildren<CSInterfaceStoreItem>(true)[index];
+        int general = CSDataCenter.m_PKHallRoad.Coin_General;
+        int diamonds = CSDataCenter.m_PKHallRoad.Coin_Virtual;
+        int owned = OfflineGame.Owned(data.m_ItemID);
+
+        Engine.Click(item, "");
+        Engine.Click(store, "Info/Object/BtnBuy");
+
+        Assert.Equal(general - (data.m_CostType == 0 ? data.m_Cost : 0), CSDataCenter.m_PKHallRoad.Coin_General);
+        Assert.Equal(diamonds - (data.m_CostType == 1 ? data.m_Cost : 0), CSDataCenter.m_PKHallRoad.Coin_Virtual);
+        Assert.Equal(owned + data.m_ItemAmount, OfflineGame.Owned(data.m_ItemID));
+        Assert.True(item.m_SoldOut.activeSelf);
+        Assert.True(data.m_IsSoldOut);
+        Engine.Click(store, "Info/BtnClose");
+        Engine.Frames(30);
+        Assert.False(store.m_InfoScript.gameObject.activeSelf);
+        Engine.Click(store, "BtnClose");
+        Engine.Frames(30);
+        Assert.Null(CSInterfaceStore.s_instance);
     }
 
     [Fact]
     public void RefreshPaysItsCostAndListsNewGoods()
     {
-        OfflineGame.Login();
-        CSInterfaceStore store = OpenStore(StoreType.Normal);
+        CSInterfaceStore store = OpenStore();
         ArrayList before = CSDataCenter.s_instance.GetStoreDataByType(StoreType.Normal);
         int cost = CSDatabase.instance.GetCostData(CSDatabase.CostType.StoreRefresh_Normal, true).m_Cost;
         int diamonds = CSDataCenter.m_PKHallRoad.Coin_Virtual;
 
-        store.Click_Refresh();
-        CSMessageChoose.s_instance.ClickOK();
+        Engine.Click(store, "BtnRefresh");
+        Engine.Click(CSMessageChoose.s_instance, "BtnOK");
         Engine.Frames(1);
 
         ArrayList after = CSDataCenter.s_instance.GetStoreDataByType(StoreType.Normal);
@@ -54,8 +84,8 @@ public class StoreTests
         int diamonds = CSDataCenter.m_PKHallRoad.Coin_Virtual;
         int owned = OfflineGame.Owned(data.m_ItemID);
 
-        store.GetComponentsInChildren<CSInterfaceStoreItem>(true)[index].OnClick();
-        store.m_InfoScript.Click_Buy();
+        Engine.Click(store.GetComponentsInChildren<CSInterfaceStoreItem>(true)[index], "");
+        Engine.Click(store, "Info/Object/BtnBuy");
 
         Assert.Equal(100000 - data.m_Cost, CSDataCenter.m_PKHallRoad.Coin_PVP);
         Assert.Equal((100000 - data.m_Cost).ToString(), store.m_CoinValue_PVP.text);
@@ -67,15 +97,14 @@ public class StoreTests
     [Fact]
     public void TryingOnAStoreOutfitDressesThePreviewAndBuysNothing()
     {
-        OfflineGame.Login();
-        CSInterfaceStore store = OpenStore(StoreType.Normal);
+        CSInterfaceStore store = OpenStore();
         ArrayList goods = CSDataCenter.s_instance.GetStoreDataByType(StoreType.Normal);
         int index = goods.IndexOf(goods.Cast<CSStoreData>().First(g => g.m_ItemID == "0503061"));     // the Blue Bikini's fragments
         int general = CSDataCenter.m_PKHallRoad.Coin_General;
         int diamonds = CSDataCenter.m_PKHallRoad.Coin_Virtual;
         int owned = OfflineGame.Owned("0503061");
 
-        store.GetComponentsInChildren<CSInterfaceStoreItem>(true)[index].OnClick();
+        Engine.Click(store.GetComponentsInChildren<CSInterfaceStoreItem>(true)[index], "");
 
         Assert.True(store.m_InfoScript.GetComponentsInChildren<CSTryWearing>(true)[0].gameObject.activeSelf);
         Assert.Equal("0102006", CSGameManager.s_FightingNpcInfo.m_equipIn[(int)CSDatabase.EquipOrder.Bikini]);
@@ -88,23 +117,25 @@ public class StoreTests
     [Fact]
     public void TopUpScreenShowsTheMonthCardFromThePlayersData()
     {
-        OfflineGame.Login();
+        OfflineGame.Login(() =>
+        {
+            CSIAPManager.instance.m_IsUseIAP = true;           // as the settings turn top-up on
+            GoogleIAB.init(string.Empty);                       // the billing service binds, as CSIAPManager.Start does then
+            CSTutorialManager.Instance.TutorialEndOther(TutorialType.BattleAI);     // the top bar's buttons open after the AI fight
+        });
         Loopback server = OfflineGame.GoOnline();
-        CSIAPManager.instance.m_IsUseIAP = true;
-        GoogleIAB.init(string.Empty);
         CSDataCenter.s_instance.GetIapDataFromServer(null);
         server.Reply("GetIapbInfoS2C", OfflineGame.Json("{ \"res\": 0, \"list\": [ { \"id\": \"mono.gp_month\", \"name\": \"9098008\", \"note\": \"300\", \"coin\": 300, \"first_coin\": 300,"
             + " \"first_percentage\": 0, \"icon\": \"UI_Money_08\", \"vip\": 30, \"hiden\": 0, \"preferential\": 0, \"activity_coin\": 0, \"price\": 300 } ] }"));
-        // Google Play answers the product query with the game's products (the billing stand-in knows none by itself).
-        typeof(GoogleIABManager).GetMethod("RaiseQueryInventorySucceeded", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[]
-            { new System.Collections.Generic.List<GooglePurchase>(), new System.Collections.Generic.List<GoogleSkuInfo> { new GoogleSkuInfo { productId = "mono.gp_month", price = "$1" } } });
         CSDataCenter.s_instance.Month = 2;                      // what the login's vip_times sets (SetVipData)
 
-        CSInterfaceIAP screen = OfflineGame.Open<CSInterfaceIAP>("InterfaceIAP");
+        Engine.Click(CSInterfaceBasicInfo.s_instance, "All/BasicAll/CoinVirtual/Plus");
+        Engine.Until(() => CSInterfaceIAP.s_instance != null);
         Engine.Frames(2);
+        CSInterfaceIAP screen = CSInterfaceIAP.s_instance;
         CSInterfaceIAP_VIP vip = screen.GetComponentsInChildren<CSInterfaceIAP_VIP>(true)[0];
         Assert.False(vip.gameObject.activeSelf);
-        screen.ClickVIP();
+        Engine.Click(screen, "BtnVIP");
 
         UILabel day = screen.GetComponentInChildren<CSInterfaceIAPItem>().transform.Find("Day").GetComponent<UILabel>();
         Assert.Equal(Localization.Get("IAP_MonthLast").Replace("##", CSMessage.s_Color + "2[-]"), day.text);
