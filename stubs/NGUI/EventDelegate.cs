@@ -25,8 +25,12 @@ public class EventDelegate : ISerializationCallbackReceiver
                 {
                     return obj;
                 }
-                FieldInfo f = obj.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                return f != null ? f.GetValue(obj) : obj.GetType().GetProperty(name).GetValue(obj);
+                // A view names an object: the field is the one of the script on it that has it.
+                BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+                GameObject go = obj as GameObject;
+                object owner = go == null ? obj : (object)System.Array.Find(go.GetComponents<Component>(), c => c.GetType().GetField(name, flags) != null) ?? go;
+                FieldInfo f = owner.GetType().GetField(name, flags);
+                return f != null ? f.GetValue(owner) : owner.GetType().GetProperty(name).GetValue(owner);
             }
         }
     }

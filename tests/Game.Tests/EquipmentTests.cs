@@ -10,18 +10,17 @@ public class EquipmentTests
     public void LogisticsStaffIsWornAndTakenOff()
     {
         OfflineGame.Login();
-        CSUILogisticsPanel.OpenPanel();
-        Engine.Frames(10);
-        CSUILogisticsItem trainer = CSUILogisticsItemList.instance.GetComponentInChildren<CSUILogisticsItem>();
+        CSUILogisticsItem trainer = Logistics();
         int trainerSlot = (int)CSDatabase.LogisticsType.Trainer - 1;
 
-        trainer.OnItemClick();
+        Engine.Click(trainer.transform.parent, trainer.name);
 
         Assert.Equal("0401001", CSDataCenter.m_PKRoleInfo.Logistics[trainerSlot]);
         Assert.Equal(CSDatabase.instance.CalculateLogisticsValue(trainer.itemInfo),
             CSCharManager.instance.m_CSCharControl[1].m_RoleInfoAddition.m_AddPlayerExp);
 
-        CSUILogisticsEquiped.instance.GetComponentsInChildren<CSUILogisticsSlot>(true)[trainerSlot].OnSlotClick();
+        CSUILogisticsSlot slot = CSUILogisticsEquiped.instance.GetComponentsInChildren<CSUILogisticsSlot>(true)[trainerSlot];
+        Engine.Click(CSUILogisticsEquiped.instance, slot.name);
 
         Assert.Equal(string.Empty, CSDataCenter.m_PKRoleInfo.Logistics[trainerSlot]);
     }
@@ -30,22 +29,39 @@ public class EquipmentTests
     public void StarUpOfAStaffSpendsFragmentsAndGold()
     {
         OfflineGame.Login();
-        CSUILogisticsPanel.OpenPanel();
-        Engine.Frames(10);
-        CSUILogisticsItem trainer = CSUILogisticsItemList.instance.GetComponentInChildren<CSUILogisticsItem>();
+        CSUILogisticsItem trainer = Logistics();
         CSDatabase.LogisticsInfo info = trainer.itemInfo;
         CSDatabase.FragmentInfo fragment = CSDatabase.instance.GetFragmentInfoById(info.m_CombineFrom);
         int lv = info.m_lv;
         int fragments = fragment.Amount;
         int gold = CSDataCenter.m_PKHallRoad.Coin_General;
 
-        trainer.OnHintsClick();
-        CSUIItemInfoPanel.instance.OnUpgradeClick();
-        CSMessageChoose.s_instance.ClickOK();
+        Upgrade(trainer);
 
         Assert.Equal(lv + 1, info.m_lv);
         Assert.Equal(fragments - fragment.m_condition[lv], fragment.Amount);
         Assert.Equal(gold - fragment.m_combineCostPrice[lv], CSDataCenter.m_PKHallRoad.Coin_General);
+    }
+
+    // The protection staff tab lists the bodyguard (equip_info 0402001), whose fragments (fragment_info 0504002) are
+    // enough for her next star, and wears her in her slot.
+    [Fact]
+    public void TheBodyguardIsWornFromTheProtectionStaffTab()
+    {
+        OfflineGame.Login();
+        Logistics();
+        Engine.Click(CSUILogisticsMenu.instance, "Contents/ProtectionStaff");
+        Engine.Frames(10);
+        CSUILogisticsItem guard = CSUILogisticsItemList.instance.GetComponentInChildren<CSUILogisticsItem>();
+        CSDatabase.FragmentInfo fragment = CSDatabase.instance.GetFragmentInfoById(guard.itemInfo.m_CombineFrom);
+
+        Engine.Click(guard.transform.parent, guard.name);
+
+        Assert.Equal("0402001", guard.itemInfo.m_id);
+        Assert.Equal("0504002", fragment.m_id);
+        Assert.True(fragment.Amount >= fragment.m_condition[guard.itemInfo.m_lv]);
+        Assert.Equal("Exclmark", guard.transform.Find("Hints/Icon").GetComponent<UISprite>().spriteName);
+        Assert.Equal("0402001", CSDataCenter.m_PKRoleInfo.Logistics[(int)CSDatabase.LogisticsType.ProtectionStaff - 1]);
     }
 
     [Fact]
@@ -96,14 +112,15 @@ public class EquipmentTests
     public void SellingAnItemPaysItsPrice()
     {
         OfflineGame.Login();
-        BoxingHall().OnItemClick();
+        Engine.Click(OfflineGame.Hall(), "Contents/Item");
         Engine.Frames(30);
         CSDatabase.ItemInfo item = CSUIItemList.instance.GetComponentInChildren<CSUIItemListEntry>().itemInfo;
         int amount = item.Amount;
         int gold = CSDataCenter.m_PKHallRoad.Coin_General;
 
-        CSUIItemInfo.instance.OnSellClick();
-        CSUISellItemPanel.instance.OnSellClick();
+        Engine.Click(CSUIItemInfo.instance, "Contents/SellAndCombine/Sell");
+        Engine.Frames(2);
+        Engine.Click(CSUISellItemPanel.instance, "Contents/Sell");
 
         Assert.Equal(amount - 1, item.Amount);
         Assert.Equal(gold + item.m_sellPrice, CSDataCenter.m_PKHallRoad.Coin_General);
@@ -113,13 +130,13 @@ public class EquipmentTests
     public void TrainingAPointRaisesTheBoxersAttribute()
     {
         OfflineGame.Login();
-        BoxingHall().OnTrainingClick();
+        Engine.Click(OfflineGame.Hall(), "Contents/Training");
         Engine.Frames(30);
         int points = CSDataCenter.m_PKHallRoad.PT_Amount;
         float trained = Trained(CSDataCenter.m_PKRoleInfo.PT);
         int gold = CSDataCenter.m_PKHallRoad.Coin_General;
 
-        CSUITrainingContents.instance.GetComponentInChildren<CSUITrainingItem>().OnUpgradeClick();
+        Engine.Click(CSUITrainingContents.instance.GetComponentInChildren<CSUITrainingItem>(), "Train");
 
         Assert.Equal(points - 1, CSDataCenter.m_PKHallRoad.PT_Amount);
         Assert.Equal(trained + 1, Trained(CSDataCenter.m_PKRoleInfo.PT));
@@ -209,24 +226,20 @@ public class EquipmentTests
     public void RefusedRepliesChangeNothing()
     {
         OfflineGame.Login();
-        CSUILogisticsPanel.OpenPanel();
-        Engine.Frames(10);
+        CSUILogisticsItem trainer = Logistics();
         Loopback server = OfflineGame.GoOnline();
-        CSUILogisticsItem trainer = CSUILogisticsItemList.instance.GetComponentInChildren<CSUILogisticsItem>();
         CSDatabase.FragmentInfo fragment = CSDatabase.instance.GetFragmentInfoById(trainer.itemInfo.m_CombineFrom);
         int lv = trainer.itemInfo.m_lv;
         int fragments = fragment.Amount;
         int gold = CSDataCenter.m_PKHallRoad.Coin_General;
         int potions = CSDatabase.instance.GetItemAmount("0201001");
 
-        trainer.OnItemClick();
+        Engine.Click(trainer.transform.parent, trainer.name);
         server.Reply("SetupEquipS2C", OfflineGame.Error(1015));
         Assert.Equal(Localization.Get("SetupEquip_1015"), OfflineGame.Message());
         Assert.Equal(string.Empty, CSDataCenter.m_PKRoleInfo.Logistics[(int)CSDatabase.LogisticsType.Trainer - 1] ?? string.Empty);
 
-        trainer.OnHintsClick();
-        CSUIItemInfoPanel.instance.OnUpgradeClick();
-        CSMessageChoose.s_instance.ClickOK();
+        Upgrade(trainer);
         server.Reply("LevelUpEquipS2C", OfflineGame.Error(1016));
         Assert.Equal(Localization.Get("LevelUpEquip_1016"), OfflineGame.Message());
 
@@ -245,12 +258,21 @@ public class EquipmentTests
         Assert.Equal(potions, CSDatabase.instance.GetItemAmount("0201001"));
     }
 
-    // The boxing hall, as the lobby's hall button opens it once the login has reached the lobby.
-    static CSUIBoxingHallMenu BoxingHall()
+    // The hall's logistics screen, on its first tab (the coach): its first staff member.
+    static CSUILogisticsItem Logistics()
     {
-        CSUIBoxingHallPanel.OpenPanel("InterfaceLobby");
-        Engine.Frames(30);
-        return CSUIBoxingHallMenu.instance;
+        Engine.Click(OfflineGame.Hall(), "Contents/Logistics");
+        Engine.Frames(10);
+        return CSUILogisticsItemList.instance.GetComponentInChildren<CSUILogisticsItem>();
+    }
+
+    // A staff member made or starred up from her information's upgrade button, the question answered yes.
+    static void Upgrade(CSUILogisticsItem staff)
+    {
+        Engine.Click(staff, "Hints");
+        Engine.Frames(2);
+        Engine.Click(CSUIItemInfoPanel.instance, "Contents/BtnUpgrade");
+        Engine.Click(CSMessageChoose.s_instance, "BtnOK");
     }
 
     static float Trained(CSPropertyValue pt)

@@ -1,27 +1,111 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 [Collection("Engine")]
 public class ItemTests
 {
+    // The energy drink (item_info 0201005: 10 stamina) picked on the item screen and used by its Use button.
     [Fact]
     public void UsingAnEnergyDrinkFromTheItemScreenGivesStamina()
     {
         OfflineGame.Login();
-        CSUIBoxingHallPanel.OpenPanel("InterfaceLobby");
-        Engine.Frames(30);
-        CSUIBoxingHallMenu.instance.OnItemClick();
-        Engine.Frames(30);
-        CSUIItemListEntry drink = System.Array.Find(CSUIItemList.instance.GetComponentsInChildren<CSUIItemListEntry>(true),
-            entry => entry.itemInfo != null && entry.itemInfo.m_id == "0201005");
-        drink.OnEntryClick();
+        Pick(Items(), "0201005");
         int ap = CSDataCenter.m_PKHallRoad.AP;
-        int drinks = drink.itemInfo.Amount;
+        int drinks = CSDatabase.instance.GetItemAmount("0201005");
 
-        CSUIItemInfo.instance.OnUseClick();
+        Engine.Click(CSUIItemInfo.instance, "Contents/SellAndCombine/CombineOrDetail");
 
         Assert.Equal(drinks - 1, CSDatabase.instance.GetItemAmount("0201005"));
         Assert.Equal(ap + 10, CSDataCenter.m_PKHallRoad.AP);
+    }
+
+    // Where the energy drink comes from (item_info's from_where: the store) is listed under its information and leads there.
+    [Fact]
+    public void AnItemsSourceLeadsToTheStore()
+    {
+        OfflineGame.Login();
+        Pick(Items(), "0201005");
+
+        Engine.Click(CSUIItemInfo.instance, "Contents/Where");
+        CSUIStoreHouseFromWhereItem store = System.Array.Find(CSUIItemInfo.instance.GetComponentsInChildren<CSUIStoreHouseFromWhereItem>(false),
+            source => source.m_ChapterName.text == Localization.Get("Store_Normal"));
+        Engine.Click(store.transform.parent, store.name);
+        Engine.Frames(30);
+
+        Assert.Equal(StoreType.Normal, CSInterfaceStore.s_StoreType);
+        Assert.NotNull(Object.FindObjectOfType<CSInterfaceStore>());
+    }
+
+    // A fragment's Info button shows what it makes: the Training Gloves fragment (0501001) the gloves' detail, the coach's
+    // fragment (0504001, on the supply tab) the coach's.
+    [Fact]
+    public void AFragmentsInfoShowsWhatItMakes()
+    {
+        OfflineGame.Login();
+        CSUIItemList list = Items();
+        Engine.Click(CSUIItemMenu.instance, "Contents/EquipDebris");
+        Pick(list, "0501001");
+
+        Engine.Click(CSUIItemInfo.instance, "Contents/SellAndCombine/CombineOrDetail");
+        Engine.Frames(30);
+        Assert.EndsWith(CSDatabase.instance.GetInventoryInfoById("0103006").m_description, Label(CSUIStoreHouseEquipDetailPanel.instance, "Contents/Scroll/Introduction"));
+        Engine.Click(CSUIStoreHouseEquipDetailPanel.instance, "Contents/Close");
+        Engine.Frames(30);
+        Assert.Null(CSUIStoreHouseEquipDetailPanel.instance);
+
+        Engine.Click(CSUIItemMenu.instance, "Contents/SupplyDebris");
+        Pick(list, "0504001");
+        Engine.Click(CSUIItemInfo.instance, "Contents/SellAndCombine/CombineOrDetail");
+        Engine.Frames(30);
+        Assert.Equal(CSDatabase.instance.GetLogisticsInfoById("0401001").m_description, Label(CSUIStoreHouseSupplyDetailPanel.instance, "Contents/Scroll/Introduction"));
+    }
+
+    // Five fragments of the Iron Gloves blueprint and 500 gold (fragment_info 0550001) make the blueprint (5001001), from
+    // the blueprint tab's fragment page.
+    [Fact]
+    public void BlueprintFragmentsAreCombinedIntoTheBlueprint()
+    {
+        OfflineGame.Login();
+        CSUIItemList list = Items();
+        Engine.Click(CSUIItemMenu.instance, "Contents/Blueprint");
+        Engine.Click(list, "Contents/Page1");
+        Pick(list, "0550001");
+        CSDatabase.FragmentInfo fragment = CSDatabase.instance.GetFragmentInfoById("0550001");
+        int fragments = fragment.Amount;
+        int blueprints = CSDatabase.instance.GetItemAmount("5001001");
+        int gold = CSDataCenter.m_PKHallRoad.Coin_General;
+
+        Engine.Click(CSUIItemInfo.instance, "Contents/SellAndCombine/CombineOrDetail");
+        Engine.Frames(30);
+        Engine.Click(CSUIEquipAccessoryCombinePanel2.instance, "Contents/Make");
+        Engine.Frames(30);
+
+        Assert.Equal(fragments - 5, fragment.Amount);
+        Assert.Equal(blueprints + 1, CSDatabase.instance.GetItemAmount("5001001"));
+        Assert.Equal(gold - 500, CSDataCenter.m_PKHallRoad.Coin_General);
+        Assert.Null(CSUIEquipAccessoryCombinePanel2.instance);
+    }
+
+    // The hall's debris screen lists the player's fragments of each kind: the equipment ones first, the accessory ones
+    // on their tab; a fragment picked there shows its information, and cannot be used.
+    [Fact]
+    public void TheDebrisScreenListsTheFragmentsOfEachKind()
+    {
+        OfflineGame.Login();
+        Engine.Click(OfflineGame.Hall(), "Contents/Debris");
+        Engine.Frames(30);
+        Assert.Equal(Owned(CSDatabase.FragmentType.Equipment), Shown());
+
+        Engine.Click(CSUIDebrisMenu.instance, "Contents/AccessoryDebris");
+        Engine.Frames(30);
+        Assert.Equal(Owned(CSDatabase.FragmentType.Accessory), Shown());
+        CSUIDebrisListEntry chip = CSUIDebrisList.instance.GetComponentsInChildren<CSUIDebrisListEntry>(false)[0];
+        Engine.Click(chip.transform.parent, chip.name);
+        Assert.Equal(chip.fragmentInfo.m_name, Label(CSUIDebrisInfo.instance, "Contents/Name"));
+
+        Engine.Click(CSUIDebrisInfo.instance, "Contents/Use");
+        Assert.Contains(Localization.Get("UseNotOwner"), CSMessageClick.s_instance.m_Message.text);
     }
 
     [Fact]
@@ -67,5 +151,36 @@ public class ItemTests
         Assert.Equal("GIFT123456", server.Sent("CodeRedemptionC2S")["code"]);
         Assert.Equal(gold + 500, CSDataCenter.m_PKHallRoad.Coin_General);
         Assert.Equal(drinks + 2, CSDatabase.instance.GetItemAmount("0201005"));
+    }
+
+    // The hall's item screen, on its item tab.
+    static CSUIItemList Items()
+    {
+        Engine.Click(OfflineGame.Hall(), "Contents/Item");
+        Engine.Frames(30);
+        return CSUIItemList.instance;
+    }
+
+    // A click on the list's entry of that item or fragment.
+    static void Pick(CSUIItemList list, string id)
+    {
+        CSUIItemListEntry entry = System.Array.Find(list.GetComponentsInChildren<CSUIItemListEntry>(false),
+            e => (e.itemInfo != null ? e.itemInfo.m_id : e.fragmentInfo.m_id) == id);
+        Engine.Click(entry.transform.parent, entry.name);
+    }
+
+    static string Label(Component screen, string path)
+    {
+        return screen.transform.Find(path).GetComponent<UILabel>().text;
+    }
+
+    static string[] Owned(CSDatabase.FragmentType type)
+    {
+        return CSDatabase.instance.GetFragmentTable().Values.Where(f => f.m_fragmentType == type && f.Amount > 0).Select(f => f.m_id).OrderBy(id => id).ToArray();
+    }
+
+    static string[] Shown()
+    {
+        return CSUIDebrisList.instance.GetComponentsInChildren<CSUIDebrisListEntry>(false).Select(e => e.fragmentInfo.m_id).OrderBy(id => id).ToArray();
     }
 }

@@ -62,6 +62,14 @@ internal static class OfflineGame
         return server;
     }
 
+    // The boxing hall, by the lobby's hall button: its menu.
+    internal static CSUIBoxingHallMenu Hall()
+    {
+        Engine.Click(CSInterfaceLobby.s_instance, "HALLROAD/Button");
+        Engine.Frames(30);
+        return CSUIBoxingHallMenu.instance;
+    }
+
     // A screen or panel view loaded as the program loads a child screen.
     internal static T Open<T>(string view) where T : Component
     {

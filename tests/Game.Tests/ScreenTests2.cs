@@ -125,15 +125,15 @@ public class ScreenTests2
                 CSUIEquipInfoPanel.instance.OnDetailClick();
                 break;
             case "Training":
-                Hall().OnTrainingClick();
+                Engine.Click(Hall(), "Contents/Training");
                 break;
             case "Character":
                 Hall().OnCharacterClick();
                 break;
             case "Item":
-                Hall().OnItemClick();
+                Engine.Click(Hall(), "Contents/Item");
                 Engine.Frames(30);
-                CSUIItemInfo.instance.OnSellClick();
+                Engine.Click(CSUIItemInfo.instance, "Contents/SellAndCombine/Sell");
                 break;
             case "Setting":
                 CSInterfaceBasicInfo.s_instance.gameObject.SendMessage("ClickName");

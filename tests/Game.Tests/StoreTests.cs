@@ -64,6 +64,7 @@ public class StoreTests
     public void TryingOnAStoreOutfitDressesThePreviewAndBuysNothing()
     {
         OfflineGame.Login();
+        Random.InitState(1);                                    // the offline store's random goods, whatever the login drew
         CSInterfaceStore store = OpenStore(StoreType.Normal);
         ArrayList goods = CSDataCenter.s_instance.GetStoreDataByType(StoreType.Normal);
         int index = goods.IndexOf(goods.Cast<CSStoreData>().First(g => g.m_ItemID == "0503061"));     // the Blue Bikini's fragments
