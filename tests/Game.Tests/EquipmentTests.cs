@@ -64,6 +64,24 @@ public class EquipmentTests
         Assert.Equal("0402001", CSDataCenter.m_PKRoleInfo.Logistics[(int)CSDatabase.LogisticsType.ProtectionStaff - 1]);
     }
 
+    // The other staff tabs list their member too (the cheer team, the mouthguard and the campstool, equip_info 0403001 to
+    // 0405001), each with her fragments (fragment_info 0504003 to 0504005).
+    [Fact]
+    public void EachStaffTabListsItsMember()
+    {
+        OfflineGame.Login();
+        Logistics();
+        foreach (string[] tab in new[] { new[] { "Cheerleading", "0403001" }, new[] { "Mouthguard", "0404001" }, new[] { "FoldingStool", "0405001" } })
+        {
+            Engine.Click(CSUILogisticsMenu.instance, "Contents/" + tab[0]);
+            Engine.Frames(10);
+            CSUILogisticsItem staff = CSUILogisticsItemList.instance.GetComponentInChildren<CSUILogisticsItem>();
+
+            Assert.Equal(tab[1], staff.itemInfo.m_id);
+            Assert.Equal(tab[1], CSDatabase.instance.GetFragmentInfoById(staff.itemInfo.m_CombineFrom).m_correspondingEquipment);
+        }
+    }
+
     [Fact]
     public void MailIsReadAndItsAttachmentCollected()
     {
