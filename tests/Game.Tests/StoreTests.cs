@@ -12,6 +12,7 @@ public class StoreTests
     static CSInterfaceStore OpenStore()
     {
         OfflineGame.Login();
+        Random.InitState(1);                                    // the offline store's random goods, whatever the login drew
         Engine.Click(CSInterfaceLobby.s_instance, "STORE/Button");
         Engine.Until(() => CSInterfaceStore.s_instance != null);
         Engine.Frames(30);
