@@ -93,7 +93,7 @@ public class EconomyTests
         CSRespondData.SignInData day = (CSRespondData.SignInData)CSDataCenter.s_instance.GetSignInData()[3];
         int owned = OfflineGame.Owned(day.id);
 
-        CSUIsManager.s_LoadChildUI("InterfaceSignInReward");
+        Engine.Click(CSInterfaceLobby.s_instance, "SIGNIN_REWARD/Button");
         Engine.Frames(30);                                  // the screen claims today's reward by itself, then plays the stamp
 
         Assert.Equal(4, CSDataCenter.s_instance.m_AccSignIn);
@@ -104,14 +104,14 @@ public class EconomyTests
     [Fact]
     public void BuyingStaminaSpendsDiamonds()
     {
-        OfflineGame.Login();
+        OfflineGame.Login(() => CSTutorialManager.Instance.TutorialEndOther(TutorialType.BattleAI));     // the top bar's buttons open after the AI fight
         CSDatabase.CSCostData cost = CSDatabase.instance.GetCostData(CSDatabase.CostType.BuyAP, true);
         int ap = CSDataCenter.m_PKHallRoad.AP;
         int diamonds = CSDataCenter.m_PKHallRoad.Coin_Virtual;
         int times = CSDatabase.instance.GetCost(CSDatabase.CostType.BuyAP).m_Times;
 
-        CSMessageChooseAP.s_instance.OnMessageDisplay(null);
-        CSMessageChooseAP.s_instance.ClickBuy();
+        Engine.Click(CSInterfaceBasicInfo.s_instance, "All/BasicAll/AP/Plus");
+        Engine.Click(CSMessageChooseAP.s_instance, "BtnBuy");
 
         Assert.Equal(ap + cost.m_Value, CSDataCenter.m_PKHallRoad.AP);
         Assert.Equal(diamonds - cost.m_Cost, CSDataCenter.m_PKHallRoad.Coin_Virtual);
@@ -123,14 +123,12 @@ public class EconomyTests
     {
         OfflineGame.Login();
         CSInterfaceLottery.s_LotteryType = CSInterfaceLottery.LotteryType.Normal;
-        CSUIsManager.s_LoadMainUI("InterfaceLottery", "InterfaceLobby");     // the lobby's gacha button
+        Engine.Click(CSInterfaceLobby.s_instance, "GASHAPON/Button");
         Engine.Frames(60);
-        CSInterfaceLotteryItem one = System.Array.Find(Object.FindObjectsByType<CSInterfaceLotteryItem>(FindObjectsInactive.Exclude, FindObjectsSortMode.None),
-            item => item.name == "One");
         int gold = CSDataCenter.m_PKHallRoad.Coin_General;
         int pieces = OfflineGame.Owned("0505008");
 
-        one.ClickButton();
+        Engine.Click(CSInterfaceLottery.s_instance, "Normal/One");
 
         Assert.Equal(gold - CSDatabase.instance.GetCostDataByIndex(CSDatabase.CostType.Lottery_Normal, 0, true).m_Cost, CSDataCenter.m_PKHallRoad.Coin_General);
         Assert.Equal(pieces + CSDatabase.instance.GetInventoryInfoById("0105008").m_ToFragmentAmount, OfflineGame.Owned("0505008"));
@@ -146,8 +144,9 @@ public class EconomyTests
         server.Reply("getWishPoolDataS2C", OfflineGame.Json("{ \"res\": 0, \"step\": 1, \"size\": 1, \"type\": \"31\", \"consume\": [ { \"0202001\": 5 } ] }"));
         server.Reply("getWishPoolDataS2C", OfflineGame.Json("{ \"res\": 0, \"step\": 0, \"size\": 0, \"data\": [ { \"id\": \"W1\", \"type\": \"31\", " +
             "\"title\": \"Wish\", \"interval\": { \"100\": [ \"0101001\" ], \"300\": [ \"0102006\", \"0103007\" ] } } ] }"));
-        CSInterfaceWish wish = OfflineGame.Open<CSInterfaceWish>("InterfaceWish");     // the lobby's WISH button
+        Engine.Click(CSInterfaceLobby.s_instance, "WISH/Button");
         Engine.Frames(2);
+        CSInterfaceWish wish = Object.FindObjectOfType<CSInterfaceWish>();
 
         Assert.NotNull(server.Sent("getWishPoolDataC2S"));
         Assert.Equal("0/300", wish.transform.Find("ExchangeValue").GetComponent<UILabel>().text);
@@ -161,20 +160,20 @@ public class EconomyTests
     [Fact]
     public void RefusedRepliesChangeNothing()
     {
-        OfflineGame.Login();
+        OfflineGame.Login(() => CSTutorialManager.Instance.TutorialEndOther(TutorialType.BattleAI));     // the top bar's buttons open after the AI fight
         Loopback server = OfflineGame.GoOnline();
         int general = CSDataCenter.m_PKHallRoad.Coin_General;
         int diamonds = CSDataCenter.m_PKHallRoad.Coin_Virtual;
         int ap = CSDataCenter.m_PKHallRoad.AP;
         int potions = CSDatabase.instance.GetItemAmount("0201001");
 
-        CSInterfaceStore.s_StoreType = StoreType.Normal;
-        CSInterfaceStore store = OfflineGame.Open<CSInterfaceStore>("InterfaceStore");
-        store.Init();
+        Engine.Click(CSInterfaceLobby.s_instance, "STORE/Button");
+        Engine.Until(() => server.Sent("GetStoreC2S") != null);
         server.Reply("GetStoreS2C", OfflineGame.Json("{ \"res\": 0, \"commodity_list\": [ [ 0, \"0201001\", 1, 100, 0 ] ], \"refresh_times\": 0 }"));
+        CSInterfaceStore store = CSInterfaceStore.s_instance;
         CSInterfaceStoreItem item = store.GetComponentInChildren<CSInterfaceStoreItem>();
-        item.OnClick();
-        store.m_InfoScript.Click_Buy();
+        Engine.Click(item, "");
+        Engine.Click(store, "Info/Object/BtnBuy");
         server.Reply("StoreShoppingS2C", OfflineGame.Error(1002));
         Assert.Equal(Localization.Get("StoreShopping_1002"), OfflineGame.Message());
         Assert.False(item.m_SoldOut.activeSelf);
@@ -185,13 +184,13 @@ public class EconomyTests
         Assert.Equal(Localization.Get("ChangeRole_1003"), OfflineGame.Message());
         Assert.False(changed);
 
-        CSMessageChooseAP.s_instance.OnMessageDisplay(null);
-        CSMessageChooseAP.s_instance.ClickBuy();
+        Engine.Click(CSInterfaceBasicInfo.s_instance, "All/BasicAll/AP/Plus");
+        Engine.Click(CSMessageChooseAP.s_instance, "BtnBuy");
         server.Reply("BuyAPS2C", OfflineGame.Error(1002));
         Assert.Equal(Localization.Get("BuyAP_1002"), OfflineGame.Message());
 
         CSDataCenter.s_instance.m_AccSignIn = 3;
-        CSUIsManager.s_LoadChildUI("InterfaceSignInReward");
+        Engine.Click(CSInterfaceLobby.s_instance, "SIGNIN_REWARD/Button");
         Engine.Frames(20);
         server.Reply("DoSigninS2C", OfflineGame.Error(1003));
         Assert.Equal(Localization.Get("DoSignin_1003"), OfflineGame.Message());
@@ -200,9 +199,9 @@ public class EconomyTests
 
         int pieces = OfflineGame.Owned("0505008");
         CSInterfaceLottery.s_LotteryType = CSInterfaceLottery.LotteryType.Normal;
-        CSUIsManager.s_LoadMainUI("InterfaceLottery", "InterfaceLobby");
+        Engine.Click(CSInterfaceLobby.s_instance, "GASHAPON/Button");
         Engine.Frames(60);
-        System.Array.Find(Object.FindObjectsByType<CSInterfaceLotteryItem>(FindObjectsInactive.Exclude, FindObjectsSortMode.None), i => i.name == "One").ClickButton();
+        Engine.Click(CSInterfaceLottery.s_instance, "Normal/One");
         server.Reply("StartGachaS2C", OfflineGame.Error(1002));
         Assert.Equal(Localization.Get("StartGacha_1002"), OfflineGame.Message());
         Assert.Equal(pieces, OfflineGame.Owned("0505008"));
@@ -218,20 +217,20 @@ public class EconomyTests
     [Fact]
     public void ShortOfMoneyNothingIsAsked()
     {
-        OfflineGame.Login();
+        OfflineGame.Login(() => CSTutorialManager.Instance.TutorialEndOther(TutorialType.BattleAI));     // the top bar's buttons open after the AI fight
         Loopback server = OfflineGame.GoOnline();
-        CSInterfaceStore.s_StoreType = StoreType.Normal;
-        CSInterfaceStore store = OfflineGame.Open<CSInterfaceStore>("InterfaceStore");
-        store.Init();
+        Engine.Click(CSInterfaceLobby.s_instance, "STORE/Button");
+        Engine.Until(() => server.Sent("GetStoreC2S") != null);
         server.Reply("GetStoreS2C", OfflineGame.Json("{ \"res\": 0, \"commodity_list\": [ [ 0, \"0201001\", 1, 100, 0 ] ], \"refresh_times\": 0 }"));
+        CSInterfaceStore store = CSInterfaceStore.s_instance;
         CSDataCenter.m_PKHallRoad.Coin_General = 99;
         CSDataCenter.m_PKHallRoad.Coin_Virtual = 0;
 
-        store.GetComponentInChildren<CSInterfaceStoreItem>().OnClick();
-        store.m_InfoScript.Click_Buy();
+        Engine.Click(store.GetComponentInChildren<CSInterfaceStoreItem>(), "");
+        Engine.Click(store, "Info/Object/BtnBuy");
         Assert.Equal(Localization.Get("Not Enough Money"), OfflineGame.Message());
-        CSMessageChooseAP.s_instance.OnMessageDisplay(null);
-        CSMessageChooseAP.s_instance.ClickBuy();
+        Engine.Click(CSInterfaceBasicInfo.s_instance, "All/BasicAll/AP/Plus");
+        Engine.Click(CSMessageChooseAP.s_instance, "BtnBuy");
         Assert.Equal(Localization.Get("GoIAP"), OfflineGame.Message());
 
         Assert.Null(server.Sent("StoreShoppingC2S"));

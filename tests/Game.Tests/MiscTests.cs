@@ -14,11 +14,11 @@ public class MiscTests
     [Fact]
     public void MissionsScreenListsTheMissionsOfTheReplyAndCollectsAFinishedOne()
     {
-        StartOffline();
+        OfflineGame.Login();
         ArrayList list = new ArrayList { Mission("1001", CSDatabase.MissionState.Finish, 1), Mission("1002", CSDatabase.MissionState.Doing, 1) };
         Receive("GetMissionS2C", Reply("list", list));
 
-        CSUIsManager.s_LoadMainUI("InterfaceMission", "InterfaceLobby");
+        Engine.Click(CSInterfaceLobby.s_instance, "ACTIVITY_CENTER/Button");
         Engine.Frames(30);
         Transform screen = CSInterfaceMission.s_instance.transform;
         // 1002 waits until 1001, its previous mission, is collected.
@@ -40,8 +40,8 @@ public class MiscTests
     [Fact]
     public void EliteScreenAsksItsRivalAndStartsTheFight()
     {
-        Login();
-        CSUIsManager.s_LoadMainUI("InterfaceElite", "InterfaceLobby");
+        OfflineGame.Login();
+        Engine.Click(CSInterfaceLobby.s_instance, "ELITE/Button");
         Engine.Frames(30);
         Transform screen = CSUIsManager.s_MainPanel.transform;
 
@@ -86,18 +86,15 @@ public class MiscTests
     public void NicknamePanelStripsBannedWordsAndRefusesABannedName()
     {
         Engine.Reset();
-        Program.CreateFirstScene();
-        Engine.Until(() => CSMessageDisplay.s_instance != null);
-        // The login screen's nickname panel (its role widgets are not needed: no role table is loaded yet).
-        GameObject panel = new GameObject("NickNamePanel");
-        panel.SetActive(false);
-        CSLoginNickname nickname = panel.AddComponent<CSLoginNickname>();
-        UIInput input = panel.AddComponent<UIInput>();
-        typeof(CSLoginNickname).GetField("m_InputNickname", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(nickname, input);
-        nickname.NickNameSMS = new GameObject("NickNameSMS");
-        nickname.NickNameSMS.SetActive(false);
-        panel.SetActive(true);
+        OfflineGame.ToLoginScreen();
+        CSNetworkManager.s_instance.SetNetwork(OfflineWorld);
+        Engine.Click(CSInterfaceLogin.s_instance, "BtnLogin");
+        Engine.Click(CSInterfaceLogin.s_instance, "LoginPanel/First/BtnFastLogin");
+        Transform panel = CSInterfaceLogin.s_instance.transform.Find("NickNamePanel");
+        Engine.Until(() => panel.gameObject.activeInHierarchy);
         Engine.Frames(1);
+        CSLoginNickname nickname = panel.GetComponent<CSLoginNickname>();
+        UIInput input = panel.Find("InputNickname").GetComponent<UIInput>();
         Assert.NotEqual("", input.value);
 
         // Typed: the banned word ("gm", shipped filter table) is taken out and the warning shown.
@@ -109,32 +106,9 @@ public class MiscTests
         // Sent as it is: refused, no player is created.
         CSInterfaceLogin.s_PlayerName = null;
         input.value = "admin";
-        nickname.OnTakeNameComplete();
+        Engine.Click(panel, "BtnOK");
         Assert.Equal(Localization.Get("Error_FilterPlayerName2"), CSMessageDisplay.s_instance.m_Message.text);
         Assert.Null(CSInterfaceLogin.s_PlayerName);
-    }
-
-    // The program's own start up to the login screen, then the offline world and its tables, as the login loads them.
-    static void StartOffline()
-    {
-        Engine.Reset();
-        CSDataCenter.m_PKHallRoad = null;
-        Program.CreateFirstScene();
-        Engine.ChooseLanguage();
-        Engine.Until(() => CSInterfaceLogin.s_instance != null);
-        Engine.Frames(1);
-        CSNetworkManager.s_instance.SetNetwork(OfflineWorld);
-        CSDatabase.instance.PreInit();
-        CSDatabase.instance.LoadData();
-    }
-
-    // Then the login into the offline world.
-    static void Login()
-    {
-        StartOffline();
-        CSInterfaceLogin.s_instance.SendLogin(false);
-        Engine.Until(() => CSDataCenter.m_PKHallRoad != null);
-        Engine.Frames(30);
     }
 
     // A server reply arriving through CSCommunication's receive path.
