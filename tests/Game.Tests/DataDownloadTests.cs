@@ -26,13 +26,7 @@ public class DataDownloadTests
         GetOtherRolesS2C.onRespond += onRoles;
         try
         {
-            Program.CreateFirstScene();
-            Engine.Frames(1);
-            CSDatabase.instance.LoadNetworkInfoData();
-            CSInterfaceLogin.s_instance = null;
-            CSUIsManager.s_LoadMainUI("InterfaceLogin");
-            Engine.Until(() => CSInterfaceLogin.s_instance != null);
-            Engine.Frames(1);
+            OfflineGame.ToLoginScreen();
             // the shipped online world, pointed at the test's server, its data coming from there
             CSNetwork world = CSDatabase.instance.GetNetworkInfoDataByID(1).Copy();
             world.m_IP = "127.0.0.1:" + port;
@@ -41,7 +35,7 @@ public class DataDownloadTests
             CSNetworkManager.s_instance.SetNetwork(world);
             CSDataCenter.m_PKHallRoad = null;
 
-            CSInterfaceLogin.s_instance.Login("loader" + port, "secret01", 1, "secret01");
+            OfflineGame.Register("loader" + port);
             Engine.CreatePlayer();
             Engine.Until(() => loggedIn);
 

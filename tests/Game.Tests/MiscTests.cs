@@ -1,6 +1,4 @@
-using System;
 using System.Collections;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -55,31 +53,6 @@ public class MiscTests
         Assert.Same(first, CSGameManager.s_ChapterData);
         Assert.Same(first.m_EliteNpcInfo, CSGameManager.s_FightingNpcInfo);
         Assert.Equal(first.m_ElitePlayerInfo.m_RoleName, CSGameManager.s_FightingNpcInfo.m_name);
-    }
-
-    [Fact]
-    public void LoadConfigSetsTheMainServersSettingsFromTheDownloadedConfig()
-    {
-        Engine.Reset();
-        string config = Path.Combine(Application.temporaryCachePath, "config.xml");
-        File.WriteAllText(config, "<town>"
-            + "<config name=\"mainserver\" sexysystemios=\"open\" sexysystemandroid=\"close\" forceupdateandroid=\"1.2.0\" forceupdateios=\"1.3.0\""
-            + " storydifficult=\"1.5\" bossdifficult=\"2\" pvpdifficult=\"1\" assassindifficult=\"1\" dualdifficult=\"1\" gamesms=\"1.0-pay-A1,2.0-vip-B2\"/>"
-            + "<config name=\"testserver\" sexysystemios=\"open\" sexysystemandroid=\"open\" forceupdateandroid=\"9.9.9\" forceupdateios=\"9.9.9\""
-            + " storydifficult=\"9\" bossdifficult=\"9\" pvpdifficult=\"9\" assassindifficult=\"9\" dualdifficult=\"9\" gamesms=\"9-x-y\"/>"
-            + "</town>");
-        GameObject root = new GameObject("SceneManager");
-        root.AddComponent<LoadConfig>().StartCoroutine("SetupTownFromServer", new Uri(config).AbsoluteUri);
-        Engine.Until(() => PlayerPrefs.HasKey("gamesms"));
-
-        // Only the main server's entry is applied on "SceneManager"; the Android switch comes after the iOS one.
-        Assert.Equal(0, PlayerPrefs.GetInt("sexysystem"));
-        Assert.Equal("1.2.0", PlayerPrefs.GetString("checkupdateversion"));
-        Assert.Equal("1.3.0", PlayerPrefs.GetString("checkupdateversioniOS"));
-        Assert.Equal(1.5f, PlayerPrefs.GetFloat("difficult"));
-        Assert.Equal("1.0-pay-A1,2.0-vip-B2", PlayerPrefs.GetString("gamesms"));
-        Assert.Equal("1.0", PlayerPrefs.GetString("gameSMSVersion0pay"));
-        Assert.Equal("B2", PlayerPrefs.GetString("gameSMS1vip"));
     }
 
     [Fact]

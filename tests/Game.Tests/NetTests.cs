@@ -29,17 +29,13 @@ public class NetTests
         regularSocketS2C.onRespond += onBeat;
         try
         {
-            FirstScene();
-            CSInterfaceLogin.s_instance = null;
-            CSUIsManager.s_LoadMainUI("InterfaceLogin");
-            Engine.Until(() => CSInterfaceLogin.s_instance != null);
-            Engine.Frames(1);
+            OfflineGame.ToLoginScreen();
             UseWorldAt(port);
             CSDataCenter.m_PKHallRoad = null;
             string account = "tester" + port;
 
-            // the register panel's call: create, verify, connect, load the tables, log in
-            CSInterfaceLogin.s_instance.Login(account, "secret01", 1, "secret01");
+            // the register panel: create, verify, connect, load the tables, log in
+            OfflineGame.Register(account);
             string name = Engine.CreatePlayer();
             Engine.Until(() => loggedIn);
 

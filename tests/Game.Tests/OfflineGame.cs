@@ -45,6 +45,18 @@ internal static class OfflineGame
         Engine.Until(() => CSInterfaceLogin.s_instance.transform.Find("BtnLogin").gameObject.activeSelf);
     }
 
+    // The login screen's register panel: a new account with that name and the password "secret01".
+    internal static void Register(string account)
+    {
+        Engine.Click(CSInterfaceLogin.s_instance, "BtnLogin");
+        Engine.Click(CSInterfaceLogin.s_instance, "LoginPanel/First/BtnRegister");
+        Transform panel = CSInterfaceLogin.s_instance.transform.Find("LoginPanel/Register");
+        panel.Find("Account").GetComponent<UIInput>().value = account;
+        panel.Find("Password").GetComponent<UIInput>().value = "secret01";
+        panel.Find("Password_R").GetComponent<UIInput>().value = "secret01";
+        Engine.Click(panel, "BtnEnter");
+    }
+
     // The online world after a new account's login on the login screen, against the game-server stand-in
     // (in-process on a free port, which the test stops), then the lobby.
     internal static GameServer LoginOnline()

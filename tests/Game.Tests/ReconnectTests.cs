@@ -28,17 +28,11 @@ public class ReconnectTests
         regularSocketS2C.onRespond += onBeat;
         try
         {
-            Program.CreateFirstScene();
-            Engine.Frames(1);
-            CSDatabase.instance.LoadNetworkInfoData();
-            CSInterfaceLogin.s_instance = null;
-            CSUIsManager.s_LoadMainUI("InterfaceLogin");
-            Engine.Until(() => CSInterfaceLogin.s_instance != null);
-            Engine.Frames(1);
+            OfflineGame.ToLoginScreen();
             CSNetwork world = CSDatabase.instance.GetNetworkInfoDataByID(OnlineWorld).Copy();
             world.m_IP = "127.0.0.1:" + port;
             CSNetworkManager.s_instance.SetNetwork(world);
-            CSInterfaceLogin.s_instance.Login("docker" + port, "secret01", 1, "secret01");
+            OfflineGame.Register("docker" + port);
             Engine.CreatePlayer();
             Engine.Until(() => loggedIn);
             Assert.False(string.IsNullOrEmpty(CSDataCenter.s_instance.m_sessionKey));
