@@ -25,9 +25,22 @@ public class EventDelegate : ISerializationCallbackReceiver
                 {
                     return obj;
                 }
-                FieldInfo f = obj.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                return f != null ? f.GetValue(obj) : obj.GetType().GetProperty(name).GetValue(obj);
+                // A view names an object: the member is that of the object, else of the component on it that has it.
+                object holder = obj;
+                GameObject go = obj as GameObject;
+                if (go != null && !Has(go, name))
+                {
+                    holder = System.Array.Find(go.GetComponents<Component>(), c => Has(c, name));
+                }
+                FieldInfo f = holder.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                return f != null ? f.GetValue(holder) : holder.GetType().GetProperty(name).GetValue(holder);
             }
+        }
+
+        static bool Has(object holder, string name)
+        {
+            return holder.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null
+                || holder.GetType().GetProperty(name) != null;
         }
     }
 

@@ -72,24 +72,52 @@ public class EquipmentTests
         Assert.Equal(potions + 3, CSDatabase.instance.GetItemAmount("0201001"));
     }
 
+    // A gear picked in the equipment screen's list shows how it changes the boxer's values; its change button wears it.
     [Fact]
-    public void WearingGearChangesTheBoxersValues()
+    public void GearIsWornFromTheList()
     {
         OfflineGame.Login();
-        CSUIEquipmentPanel.OpenPanel(CSUICategory.CategoryType.Bikini);
-        Engine.Frames(30);
+        EquipmentScreen.Open("Bikini");
         int bikini = (int)CSDatabase.EquipOrder.Bikini;
         string worn = CSDataCenter.m_PKRoleInfo.EquipIn[bikini];
         CSPropertyValue before = CSDataCenter.GetRoleEquipPropertyValue(CSDataCenter.m_PKRoleInfo);
-        CSUIInventoryItemEquipment gear = System.Array.Find(Object.FindObjectsByType<CSUIInventoryItemEquipment>(FindObjectsInactive.Exclude, FindObjectsSortMode.None),
-            item => item.baseInfo.m_id == "0102006");
+        int change = (int)CSDataCenter.GetEquipmentPropertyValue("0102006").Vigor - (int)CSDataCenter.GetEquipmentPropertyValue(worn).Vigor;
 
-        CSUIInventory.instance.ChangeEquipItem(gear);
+        EquipmentScreen.Click("0102006");
+        Assert.Equal(Mathf.Abs(change).ToString(), CSUIRoleAttribute.instance.transform.Find("Contents/Vigor/Change/Value").GetComponent<UILabel>().text);
+        EquipmentScreen.Click("0102006", "ChangePanel");
 
         Assert.Equal("0102006", CSDataCenter.m_PKRoleInfo.EquipIn[bikini]);
         Assert.Equal(before.Vigor - CSDataCenter.GetEquipmentPropertyValue(worn).Vigor + CSDataCenter.GetEquipmentPropertyValue("0102006").Vigor,
             CSDataCenter.GetRoleEquipPropertyValue(CSDataCenter.m_PKRoleInfo).Vigor);
         Assert.NotEqual(before.Vigor, CSDataCenter.GetRoleEquipPropertyValue(CSDataCenter.m_PKRoleInfo).Vigor);
+    }
+
+    // A gear's detail, opened from its information screen, wears every owned piece of its suit: the starter set's
+    // gloves and belt replace the iron gloves and the bare waist, and the suit's bonus (+5 jab defence) applies. The
+    // belts' take-off item then takes the belt off again.
+    [Fact]
+    public void SuitIsWornFromTheDetailAndTheBeltTakenOffFromTheList()
+    {
+        OfflineGame.Login();
+        EquipmentScreen.Open("Gloves");
+        EquipmentScreen.Wear("0103007");
+        Engine.Click(EquipmentScreen.Info("0103006"), "Contents/Detail");
+        Engine.Frames(30);
+
+        Engine.Click(CSUIEquipDetailPanel.instance, "Contents/Scroll/Suits/WearSuit");
+        Engine.Frames(30);
+
+        Assert.Equal(new[] { "0101006", "0102020", "0103006", "0104001", "0105006" }, CSDataCenter.m_PKRoleInfo.EquipIn[..5]);
+        Assert.Equal(5f, CSDataCenter.GetEquipAddition(CSDataCenter.m_PKRoleInfo.EquipIn).Defense_Jab);
+        Assert.Equal(Localization.Get("WearOwnSuit"), OfflineGame.Message());
+
+        float defense = CSDataCenter.GetRoleEquipPropertyValue(CSDataCenter.m_PKRoleInfo).Defense_Hook;
+        EquipmentScreen.Tab("Waist");
+        EquipmentScreen.Click(null);
+
+        Assert.Equal(string.Empty, CSDataCenter.m_PKRoleInfo.EquipIn[(int)CSDatabase.EquipOrder.Waist]);
+        Assert.Equal(defense - CSDataCenter.GetEquipmentPropertyValue("0104001").Defense_Hook, CSDataCenter.GetRoleEquipPropertyValue(CSDataCenter.m_PKRoleInfo).Defense_Hook);
     }
 
     [Fact]
@@ -126,34 +154,32 @@ public class EquipmentTests
         Assert.True(CSDataCenter.m_PKHallRoad.Coin_General < gold);
     }
 
+    // The equipment screen's second skill tab: a boxer's own skill (Mia's uppercut) is not for sale there, it names
+    // her instead of a buy button; once learned with her, picking it sends the choice for the server to apply.
     [Fact]
-    public void SkillPurchaseAndChoiceAreSentForTheServerToApply()
+    public void SkillChoiceIsSentForTheServerToApply()
     {
         OfflineGame.Login();
         Loopback server = OfflineGame.GoOnline();
         List<int> replies = new List<int>();
         System.Action<int> onReply = replies.Add;
-        BuySkillS2C.onRespond += onReply;
         EquipSkillS2C.onRespond += onReply;
+        EquipmentScreen.Open("Skill2");
 
-        CSUIEquipmentPanel.OpenPanel(CSUICategory.CategoryType.Skill2);     // the equipment screen's second skill tab
-        Engine.Frames(30);
-        CSUIInventoryItemSkill skill = System.Array.Find(Object.FindObjectsByType<CSUIInventoryItemSkill>(FindObjectsInactive.Exclude, FindObjectsSortMode.None),
-            item => item.baseInfo.m_id == "0301003");
+        EquipmentScreen.Click("0301003");
+        Assert.False(CSUIRoleAttribute.instance.transform.Find("ContentsSkill/BuyPanel").gameObject.activeSelf);
+        Assert.Contains("Mia", CSUIRoleAttribute.instance.transform.Find("ContentsSkill/LimitLevel").GetComponent<UILabel>().text);
+        Assert.Null(server.Sent("EquipSkillC2S"));
 
-        skill.OnItemClick();
-        CSUIRoleAttribute.instance.BuySkill();
-        CSMessageChoose.s_instance.ClickOK();
-        server.Reply("BuySkillS2C", OfflineGame.Error(0));
-        skill.OnItemClick();
+        CSDatabase.instance.GetSkillInfoById("0301003").skilllv = 1;                // learned with Mia
+        EquipmentScreen.Click("0301003");
         server.Reply("EquipSkillS2C", OfflineGame.Error(0));
-        BuySkillS2C.onRespond -= onReply;
         EquipSkillS2C.onRespond -= onReply;
 
-        Assert.Equal("0301003", server.Sent("BuySkillC2S")[CSSharedData.ID]);
         Assert.Equal("0301003", server.Sent("EquipSkillC2S")[CSSharedData.ID]);
         Assert.Equal(1, System.Convert.ToInt32(server.Sent("EquipSkillC2S")[CSSharedData.INDEX]));
-        Assert.Equal(new[] { 0, 0 }, replies);
+        Assert.Equal(new[] { 0 }, replies);
+        Assert.Equal("0301003", CSDataCenter.m_PKRoleInfo.Nirvana_Use[1]);
     }
 
     [Fact]

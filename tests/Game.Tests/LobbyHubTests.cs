@@ -40,14 +40,13 @@ public class LobbyHubTests
     {
         OfflineGame.Login();
         string[] equipIn = CSDataCenter.m_PKRoleInfo.EquipIn;
-        equipIn[(int)CSDatabase.EquipOrder.Gloves] = "0103007"; // iron gloves instead of the starter's: its hair and shoes left
-        CSUIEquipmentPanel.OpenPanel(CSUICategory.CategoryType.Bikini);
-        Engine.Frames(30);
-        CSUIInventoryItemEquipment[] items = Object.FindObjectsByType<CSUIInventoryItemEquipment>(FindObjectsInactive.Exclude, FindObjectsSortMode.None);
-        CSUIInventory.instance.ChangeEquipItem(System.Array.Find(items, item => item.baseInfo.m_id == "0102006"));
+        EquipmentScreen.Open("Gloves");
+        EquipmentScreen.Wear("0103007");                       // iron gloves instead of the starter's: its hair and shoes left
+        EquipmentScreen.Tab("Bikini");
+        EquipmentScreen.Wear("0102006");
         Assert.Equal(0f, CSDataCenter.GetEquipAddition(equipIn).Defense_Jab);
 
-        CSUIInventory.instance.ChangeEquipItem(System.Array.Find(items, item => item.baseInfo.m_id == "0102020"));
+        EquipmentScreen.Wear("0102020");
 
         Assert.Equal("0102020", equipIn[(int)CSDatabase.EquipOrder.Bikini]);
         Assert.Equal(5f, CSDataCenter.GetEquipAddition(CSDataCenter.m_PKRoleInfo.EquipIn).Defense_Jab);

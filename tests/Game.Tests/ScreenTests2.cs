@@ -110,19 +110,15 @@ public class ScreenTests2
         switch (screen)
         {
             case "Equipment":
-                Hall().OnEquipmentClick();
-                Engine.Frames(30);
-                CSUICategory.instance.OnGloveClick();
+                EquipmentScreen.Open("Gloves");
                 break;
             case "EquipInfo":
                 Open("Equipment");
-                Engine.Frames(30);
-                Object.FindObjectOfType<CSUIInventory>().GetComponentInChildren<CSUIInventoryItemEquipment>().OnHintsClick();
+                EquipmentScreen.Info(Object.FindObjectOfType<CSUIInventory>().GetComponentInChildren<CSUIInventoryItemEquipment>().baseInfo.m_id);
                 break;
             case "EquipDetail":
                 Open("EquipInfo");
-                Engine.Frames(30);
-                CSUIEquipInfoPanel.instance.OnDetailClick();
+                Engine.Click(CSUIEquipInfoPanel.instance, "Contents/Detail");
                 break;
             case "Training":
                 Hall().OnTrainingClick();
