@@ -25,22 +25,13 @@ public class EventDelegate : ISerializationCallbackReceiver
                 {
                     return obj;
                 }
-                // A view names an object: the member is that of the object, else of the component on it that has it.
-                object holder = obj;
+                // A view names an object: the field is the one of the script on it that has it.
+                BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
                 GameObject go = obj as GameObject;
-                if (go != null && !Has(go, name))
-                {
-                    holder = System.Array.Find(go.GetComponents<Component>(), c => Has(c, name));
-                }
-                FieldInfo f = holder.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                return f != null ? f.GetValue(holder) : holder.GetType().GetProperty(name).GetValue(holder);
+                object owner = go == null ? obj : (object)System.Array.Find(go.GetComponents<Component>(), c => c.GetType().GetField(name, flags) != null) ?? go;
+                FieldInfo f = owner.GetType().GetField(name, flags);
+                return f != null ? f.GetValue(owner) : owner.GetType().GetProperty(name).GetValue(owner);
             }
-        }
-
-        static bool Has(object holder, string name)
-        {
-            return holder.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null
-                || holder.GetType().GetProperty(name) != null;
         }
     }
 
