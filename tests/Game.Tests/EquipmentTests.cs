@@ -90,16 +90,15 @@ public class EquipmentTests
         server.Reply("NoticeNewMailS2C", NewMail(901, string.Empty));
         server.Reply("NoticeNewMailS2C", NewMail(902, "{ \"id\": \"0201001\", \"amount\": 3 }"));
         int potions = CSDatabase.instance.GetItemAmount("0201001");
-        CSUIsManager.s_LoadChildUI("InterfaceMailbox");
+        Engine.Click(CSInterfaceLobby.s_instance, "MAIL/Button");
         Engine.Frames(2);
+        CSInterfaceMailbox mailbox = Object.FindObjectOfType<CSInterfaceMailbox>();
 
-        CSInterfaceMailboxInfo info = Object.FindObjectOfType<CSInterfaceMailbox>().GetComponentsInChildren<CSInterfaceMailboxInfo>(true)[0];
-
-        MailItem(901).ClickOpen();
-        info.ClickClose();
+        Engine.Click(MailItem(901), "");
+        Engine.Click(mailbox, "Info/BtnClose");
         Engine.Frames(1);
-        MailItem(902).ClickOpen();
-        info.ClickGet();
+        Engine.Click(MailItem(902), "");
+        Engine.Click(mailbox, "Info/BtnGet");
 
         Assert.Equal(CSDataCenter.MailState.Read, CSDataCenter.s_instance.GetAllMail()[901].m_State);
         Assert.False(CSDataCenter.s_instance.GetAllMail().ContainsKey(902));
@@ -223,18 +222,18 @@ public class EquipmentTests
         OfflineGame.Login();
         Loopback server = Loopback.Connect();
         server.Reply("NoticeUpdateFriendS2C", Friend(1));             // Mia asks to be friends
-        CSUIsManager.s_LoadChildUI("InterfaceFriend");
+        Engine.Click(CSInterfaceLobby.s_instance, "FRIEND/Button");
         Engine.Frames(2);
         CSInterfaceFriend screen = CSInterfaceFriend.s_instance;
 
-        screen.ClickInvite();
+        Engine.Click(screen, "Types/Invite");
         CSFriendData invited = Shown().m_Data;
-        Shown().ClickInvite();
+        Engine.Click(Shown(), "BtnInvite");
         Assert.Equal(Localization.Get("Friend_GetAskOK"), OfflineGame.Message());
         Assert.DoesNotContain(Object.FindObjectsByType<CSInterfaceFriendItem>(FindObjectsInactive.Exclude, FindObjectsSortMode.None), item => item.m_Data == invited);
 
-        screen.ClickRequest();
-        Shown().ClickAccepted();
+        Engine.Click(screen, "Types/Request");
+        Engine.Click(Shown(), "BtnAccepted");
         Assert.Equal(Localization.Get("Friend_AcceptedOK"), OfflineGame.Message());
         Assert.False(CSDataCenter.s_instance.GetFriendRequestData().ContainsKey("777"));
         server.Reply("NoticeUpdateFriendS2C", Friend(0));             // the server makes her a friend
@@ -245,13 +244,23 @@ public class EquipmentTests
     public void RefusedRepliesChangeNothing()
     {
         OfflineGame.Login();
-        CSUILogisticsItem trainer = Logistics();
         Loopback server = OfflineGame.GoOnline();
+        int potions = CSDatabase.instance.GetItemAmount("0201001");
+        server.Reply("NoticeNewMailS2C", NewMail(903, "{ \"id\": \"0201001\", \"amount\": 3 }"));
+        Engine.Click(CSInterfaceLobby.s_instance, "MAIL/Button");
+        Engine.Frames(2);
+        CSInterfaceMailbox mailbox = Object.FindObjectOfType<CSInterfaceMailbox>();
+        Engine.Click(MailItem(903), "");
+        Engine.Click(mailbox, "Info/BtnGet");
+        server.Reply("ReceiveMailAnnexS2C", OfflineGame.Error(1002));
+        Assert.Equal(Localization.Get("ReceiveMailAnnex_1002"), OfflineGame.Message());
+        Assert.True(CSDataCenter.s_instance.GetAllMail().ContainsKey(903));
+
+        CSUILogisticsItem trainer = Logistics();
         CSDatabase.FragmentInfo fragment = CSDatabase.instance.GetFragmentInfoById(trainer.itemInfo.m_CombineFrom);
         int lv = trainer.itemInfo.m_lv;
         int fragments = fragment.Amount;
         int gold = CSDataCenter.m_PKHallRoad.Coin_General;
-        int potions = CSDatabase.instance.GetItemAmount("0201001");
 
         Engine.Click(trainer.transform.parent, trainer.name);
         server.Reply("SetupEquipS2C", OfflineGame.Error(1015));
@@ -261,15 +270,6 @@ public class EquipmentTests
         Upgrade(trainer);
         server.Reply("LevelUpEquipS2C", OfflineGame.Error(1016));
         Assert.Equal(Localization.Get("LevelUpEquip_1016"), OfflineGame.Message());
-
-        server.Reply("NoticeNewMailS2C", NewMail(903, "{ \"id\": \"0201001\", \"amount\": 3 }"));
-        CSUIsManager.s_LoadChildUI("InterfaceMailbox");
-        Engine.Frames(2);
-        MailItem(903).ClickOpen();
-        Object.FindObjectOfType<CSInterfaceMailbox>().GetComponentsInChildren<CSInterfaceMailboxInfo>(true)[0].ClickGet();
-        server.Reply("ReceiveMailAnnexS2C", OfflineGame.Error(1002));
-        Assert.Equal(Localization.Get("ReceiveMailAnnex_1002"), OfflineGame.Message());
-        Assert.True(CSDataCenter.s_instance.GetAllMail().ContainsKey(903));
 
         Assert.Equal(lv, trainer.itemInfo.m_lv);
         Assert.Equal(fragments, fragment.Amount);
