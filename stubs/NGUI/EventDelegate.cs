@@ -35,6 +35,9 @@ public class EventDelegate : ISerializationCallbackReceiver
     MonoBehaviour mTarget;
     string mMethodName;
     Parameter[] mParameters;
+    // A target outside the view, by its path among the objects shown, looked up when the click comes: a tutorial's stage
+    // lies over the screen it guides, and a click on a step's box reaches the object under it, as the input finds it.
+    string mTargetPath;
 
     // For a view, which sets mTarget and mMethodName.
     EventDelegate()
@@ -67,15 +70,23 @@ public class EventDelegate : ISerializationCallbackReceiver
             mCallback();
             return;
         }
-        if (mTarget == null || string.IsNullOrEmpty(mMethodName))
+        MonoBehaviour target = mTarget != null ? mTarget : Shown();
+        if (target == null || string.IsNullOrEmpty(mMethodName))
         {
             return;
         }
-        MethodInfo method = Method(mTarget.GetType());
+        MethodInfo method = Method(target.GetType());
         if (method != null)
         {
-            method.Invoke(mTarget, mParameters == null ? null : System.Array.ConvertAll(mParameters, p => p.value));
+            method.Invoke(target, mParameters == null ? null : System.Array.ConvertAll(mParameters, p => p.value));
         }
+    }
+
+    // The script with the method on the shown object at mTargetPath.
+    MonoBehaviour Shown()
+    {
+        GameObject go = string.IsNullOrEmpty(mTargetPath) ? null : GameObject.Find(mTargetPath);
+        return go == null ? null : System.Array.Find(go.GetComponents<MonoBehaviour>(), b => Method(b.GetType()) != null);
     }
 
     // The target's method of that name taking as many arguments as the delegate has parameters.

@@ -49,7 +49,7 @@ public static class Engine
         Assert.True(done());
     }
 
-    // A user's click on the object at the path under a screen, as the input sends it.
+    // A user's click on the object at the path under a screen ("": the object itself), as the input sends it.
     public static void Click(Component screen, string path)
     {
         Click(screen.gameObject, path);
@@ -57,7 +57,7 @@ public static class Engine
 
     public static void Click(GameObject screen, string path)
     {
-        Transform button = screen.transform.Find(path);
+        Transform button = path == "" ? screen.transform : screen.transform.Find(path);
         Assert.True(button != null && button.gameObject.activeInHierarchy, "no " + path + " shown under " + screen.name);
         button.gameObject.SendMessage("OnClick");
     }

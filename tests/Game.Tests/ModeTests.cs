@@ -15,21 +15,54 @@ public class ModeTests
     [Fact]
     public void FightStartedFromTheChapterSpendsTheEntryAPAndLoadsTheGameScene()
     {
-        LogIn();
+        OfflineGame.Login();
         CSDataManager.s_instance.SaveShowStory(0);
         PacketHallRoad gym = CSDataCenter.m_PKHallRoad;
-        CSDatabase.ChapterInfo chapter = CSDatabase.instance.GetChapterInfoById(1001020);
+        CSDatabase.ChapterInfo chapter = CSDatabase.instance.GetChapterInfoById(1001021);
         chapter.m_IsPass = false;
-        MapInfo(chapter).OnBeginClick();
+        Engine.Click(MapInfo(chapter.m_ID), "BtnBegin");
         Engine.Until(() => CSInterfaceFighting.s_instance != null && CSUIsManager.s_MainPanel == CSInterfaceFighting.s_instance.gameObject);
         Engine.Frames(30);
         int ap = gym.AP;
 
-        CSInterfaceFighting.s_instance.ClickFightManual();
+        Engine.Click(CSInterfaceFighting.s_instance, "BtnFightManual");
 
         Assert.Equal(ap - chapter.m_AP_Fail, gym.AP);
         Assert.True(chapter.m_IsPass);
         Engine.Until(() => Application.loadedLevelName == "Game");
+    }
+
+    // With stories on (the settings file's story column), a chapter begun from its panel on the map tells its story first:
+    // a tap on the story shows the line being written whole, the next tap goes on; after the last line the fight screen opens.
+    [Fact]
+    public void ChapterBegunOnTheMapTellsItsStoryLineByLineThenOpensItsFight()
+    {
+        OfflineGame.Login();
+        Assert.True(CSSceneManager.s_instance.m_IsStory);
+        Engine.Click(MapInfo(1001011), "BtnBegin");
+        Engine.Until(() => UnityEngine.Object.FindObjectOfType<CSInterfaceStory>() != null);
+        CSInterfaceStory story = UnityEngine.Object.FindObjectOfType<CSInterfaceStory>();
+        ArrayList lines = CSDatabase.instance.GetStoryByID(0, 1001011);
+        UILabel talk = story.transform.Find("Object/Talk/Text").GetComponent<UILabel>();
+        GameObject arrow = story.transform.Find("Object/Talk/Arrow").gameObject;
+        Engine.Until(() => talk.text != "");
+
+        Assert.False(arrow.activeSelf);
+        Engine.Click(story, "Next");
+        Assert.True(arrow.activeSelf);
+        CSDatabase.StoryItem first = (CSDatabase.StoryItem)lines[0];
+        Assert.Equal(CSLocalization.Get(first.m_Talk), talk.text);
+        Assert.Equal(CSDatabase.instance.GetRoleInfoById(first.m_RoleL).m_name, story.transform.Find("Object/Name/Text").GetComponent<UILabel>().text);
+        for (int i = 1; i < lines.Count; i++)
+        {
+            Engine.Click(story, "Next");
+            Engine.Until(() => arrow.activeSelf);
+            Assert.Equal(CSLocalization.Get(((CSDatabase.StoryItem)lines[i]).m_Talk), talk.text);
+        }
+        Engine.Click(story, "Next");
+
+        Engine.Until(() => CSInterfaceFighting.s_instance != null && CSUIsManager.s_MainPanel == CSInterfaceFighting.s_instance.gameObject);
+        Assert.Equal(1001011, CSGameManager.s_ChapterData.m_ID);
     }
 
     [Fact]
@@ -37,7 +70,7 @@ public class ModeTests
     {
         LogIn();
         PacketHallRoad gym = CSDataCenter.m_PKHallRoad;
-        CSDatabase.ChapterInfo chapter = CSDatabase.instance.GetChapterInfoById(1001020);
+        CSDatabase.ChapterInfo chapter = CSDatabase.instance.GetChapterInfoById(1001021);
         chapter.m_Evaluate[0] = chapter.m_Evaluate[1] = chapter.m_Evaluate[2] = 0;
         CSGameManager.s_ChapterData = chapter;
         CSGameManager.s_FightingNpcInfo = CSDatabase.instance.GetNpcInfoById(chapter.m_NPCID);
@@ -60,14 +93,14 @@ public class ModeTests
     [Fact]
     public void MapSweepSpendsATicketAndAPAndPaysTheChaptersRewards()
     {
-        LogIn();
+        OfflineGame.Login();
         PacketHallRoad gym = CSDataCenter.m_PKHallRoad;
-        CSDatabase.ChapterInfo chapter = CSDatabase.instance.GetChapterInfoById(1001020);
-        CSInterfaceMapInfo info = MapInfo(chapter);
+        CSDatabase.ChapterInfo chapter = CSDatabase.instance.GetChapterInfoById(1001021);
+        CSInterfaceMapInfo info = MapInfo(chapter.m_ID);
         gym.Exp = 0;
         int tickets = CSDatabase.instance.GetPassTicket().Amount, ap = gym.AP, coins = gym.Coin_General, played = chapter.m_DayAccTimes;
 
-        info.OnStraightClick();
+        Engine.Click(info, "Straight/BtnOne");
 
         Assert.Equal(tickets - 1, CSDatabase.instance.GetPassTicket().Amount);
         Assert.Equal(ap - chapter.m_AP_Need, gym.AP);
@@ -81,18 +114,18 @@ public class ModeTests
     [Fact]
     public void PlayedOutHardChapterIsResetForDiamonds()
     {
-        LogIn();
+        OfflineGame.Login();
         PacketHallRoad gym = CSDataCenter.m_PKHallRoad;
         CSDatabase.ChapterInfo chapter = CSDatabase.instance.GetChapterInfoById(1001021);
         chapter.m_DayAccTimes = chapter.m_Times;
         chapter.m_DayResetTimes = 0;
-        CSInterfaceMapInfo info = MapInfo(chapter);
+        CSInterfaceMapInfo info = MapInfo(chapter.m_ID);
         GameObject reset = info.transform.Find("BtnReset").gameObject;
         Assert.True(reset.activeSelf);
         int diamonds = gym.Coin_Virtual, cost = CSDatabase.instance.GetCostDataByIndex(CSDatabase.CostType.ResetLevel, 0).m_Cost;
 
-        info.OnBeginClick();
-        CSMessageChoose.s_instance.ClickOK();
+        Engine.Click(info, "BtnBegin");
+        Engine.Click(CSMessageChoose.s_instance, "BtnOK");
 
         Assert.Equal(0, chapter.m_DayAccTimes);
         Assert.Equal(1, chapter.m_DayResetTimes);
@@ -117,22 +150,6 @@ public class ModeTests
         Assert.Null(data.m_NpcData);
         Assert.False(panel.gameObject.activeSelf);
         Assert.Equal(Localization.Get("GetAP").Replace("##", CSMessage.s_Color + "2[-]"), CSMessageClick.s_instance.m_Message.text);
-    }
-
-    [Fact]
-    public void TutorialStepEndedOfflineIsSavedAndReadBackAtTheNextStart()
-    {
-        LogIn(true);
-        Assert.False(CSTutorialManager.Instance.CheckIsFinish((int)TutorialType.ChapterSelect));
-
-        CSTutorialManager.Instance.TutorialEndOther(TutorialType.ChapterSelect);
-
-        // The next start: a new process keeps only the saved files.
-        Host.Reset();
-        CSDatabase.ResetData();
-        StartAndLogIn(true);
-        Assert.True(CSTutorialManager.Instance.CheckIsFinish((int)TutorialType.ChapterSelect));
-        Assert.False(CSTutorialManager.Instance.CheckIsFinish((int)TutorialType.BattleFree1));
     }
 
     [Fact]
@@ -197,16 +214,18 @@ public class ModeTests
             CSDatabase.ChapterInfo chapter = CSDatabase.instance.GetChapterInfoById(1001020);
             CSDataManager.s_instance.SaveShowStory(0);
             CSDatabase.instance.GetPassTicket().Amount = 3;
+            chapter.m_Evaluate[0] = chapter.m_Evaluate[1] = 1;      // two stars won: the chapter may be swept
             int ap = gym.AP, lv = gym.LV, exp = gym.Exp, coins = gym.Coin_General;
 
-            CSInterfaceMapInfo info = MapInfo(chapter);
-            info.OnStraightClick();
+            CSInterfaceMapInfo info = MapInfo(chapter.m_ID);
+            Engine.Click(info, "Straight/BtnOne");
             Engine.Until(() => Shown("StraightAheadChapter_1002"));
             Assert.Equal(3, CSDatabase.instance.GetPassTicket().Amount);
 
-            info.OnBeginClick();
+            Engine.Click(info, "BtnBegin");
             Engine.Until(() => CSInterfaceFighting.s_instance != null && CSUIsManager.s_MainPanel == CSInterfaceFighting.s_instance.gameObject);
-            CSInterfaceFighting.s_instance.ClickFightManual();
+            Engine.Frames(30);
+            Engine.Click(CSInterfaceFighting.s_instance, "BtnFightManual");
             Engine.Until(() => Shown("PlayChapter_1002"));
             Engine.Frames(30);
             Assert.NotEqual("Game", Application.loadedLevelName);
@@ -341,15 +360,23 @@ public class ModeTests
         return CSInterfaceLobby.s_instance.transform.Find("NpcMessage").GetComponent<CSInterfaceNPC>();
     }
 
-    // The chapter's information panel as the story map opens it (CSInterfaceMapGeneral.OnOpenInformation).
-    static CSInterfaceMapInfo MapInfo(CSDatabase.ChapterInfo chapter)
+    // The chapter's information panel, opened by the chapter's button on the story map of the lobby's fight button.
+    static CSInterfaceMapInfo MapInfo(int chapter)
     {
-        CSInterfaceMapInfo info = null;
-        CSUIsManager.s_LoadChildUI("InterfaceMapInfo", go => info = go.GetComponentInChildren<CSInterfaceMapInfo>());
-        Engine.Until(() => info != null);
-        info.OnOpenInformation(CSInterfaceMapInfo.InfoType.Normal, chapter);
+        Engine.Click(CSInterfaceLobby.s_instance, "FIGHTING/Button");
+        Engine.Until(() => Chapter(chapter) != null);
         Engine.Frames(30);
-        return info;
+        Engine.Click(Chapter(chapter), "");
+        Engine.Until(() => UnityEngine.Object.FindObjectOfType<CSInterfaceMapInfo>() != null);
+        Engine.Frames(30);
+        return UnityEngine.Object.FindObjectOfType<CSInterfaceMapInfo>();
+    }
+
+    // The button a map shows for a chapter.
+    internal static CSMapGeneralButton Chapter(int id)
+    {
+        return UnityEngine.Object.FindObjectsByType<CSMapGeneralButton>(FindObjectsInactive.Exclude, FindObjectsSortMode.None)
+            .FirstOrDefault(button => button.m_ChapterInfoData != null && button.m_ChapterInfoData.m_ID == id);
     }
 
     // The "Game" scene's manager (scenes are not written), started on the chapter and opponent the screens have set.

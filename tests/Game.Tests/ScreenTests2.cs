@@ -16,7 +16,6 @@ public class ScreenTests2
     [InlineData("Setting")]
     [InlineData("PVP")]
     [InlineData("Rank")]
-    [InlineData("Story")]
     public void ScreenOpensFromTheLobbyWithItsData(string screen)
     {
         OfflineGame.Login();
@@ -93,10 +92,8 @@ public class ScreenTests2
                 return Label<CSInterfaceSetting>("Panel/HallRoadName");
             case "PVP":
                 return Label<CSInterfacePVP>("CoinPVP");
-            case "Rank":
-                return Label<CSInterfaceRankInfo>("Name");
             default:
-                return Label<CSInterfaceStory>("Object/Name/Text");
+                return Label<CSInterfaceRankInfo>("Name");
         }
     }
 
@@ -143,16 +140,6 @@ public class ScreenTests2
                 break;
             case "Rank":
                 Engine.Click(CSInterfaceLobby.s_instance, "RANK/Button");
-                break;
-            case "Story":
-                // The story map's first chapter, begun from its information panel: the chapter's story plays first
-                // (stories switched on, as the settings file Android_connect_info has it).
-                CSSceneManager.s_instance.m_IsStory = true;
-                Engine.Click(CSInterfaceLobby.s_instance, "FIGHTING/Button");
-                Engine.Frames(30);
-                CSInterfaceMapGeneral.s_instance.OnOpenInformation(CSDatabase.instance.GetChapterInfoById(1001010));
-                Engine.Frames(30);
-                Object.FindObjectOfType<CSInterfaceMapInfo>().OnBeginClick();
                 break;
         }
     }
