@@ -1,10 +1,11 @@
 using System;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The new player's tutorial, switched on by the shipped settings: after the login the loading shows its introduction
-// (Tutorial_Introductionl) and starts the first tutorial (BattleButton), whose next step waits on the dream fight's screen.
+// The tutorials, switched on by the shipped settings: after the login the loading shows the new player's introduction
+// (Tutorial_Introductionl) and starts the first tutorial (BattleButton), whose next step waits on the dream fight's screen;
+// the dream chapters' map follows, then the lobby shows each feature its level unlocks, whose button starts its tutorial.
+// Each step is passed as the user passes it: by a click on its box, which reaches the object under it.
 [Collection("Engine")]
 public class TutorialTests
 {
@@ -70,23 +71,130 @@ public class TutorialTests
         Engine.Until(() => Screen() == "InterfaceMapGeneral" && ModeTests.Chapter(3201030) != null);
         Engine.Frames(60);
         Engine.Click(ModeTests.Chapter(3201030), "");
-        Engine.Until(() => Screen() == "InterfaceFighting" && CSTutorialManager.Instance.GetNowTutorial() != null);
-        Engine.Frames(60);
+        Step("FightMode");
         Assert.Equal(TutorialType.BattleAI, CSTutorialManager.Instance.GetNowTutorialType());
 
         foreach (string step in new[] { "FightMode", "ModeAttack", "FightFist", "FistUpper" })
         {
-            Assert.Equal(step, CSTutorialManager.Instance.GetNowTutorial().name);
+            Step(step);
             ClickBox();
-            Engine.Frames(5);
         }
         Assert.Equal(CSDatabase.FIGHTMODE.ATTACK, CSDataCenter.s_FightMode);
         Assert.Equal(CSDatabase.FISTTYPE.UPPER, CSDataCenter.s_FightFist);
+        Step("FightAuto");
         ClickBox();
 
         Assert.True(CSGameManager.s_InAutoFight);
         Assert.True(CSTutorialManager.Instance.CheckIsFinish((int)TutorialType.BattleAI));
         Engine.Until(() => Application.loadedLevelName == "Game");
+    }
+
+    // The gacha's tutorial, unlocked at level 1 after the gloves' and shoes': its steps open the gacha from the lobby and
+    // draw once; the draw's result closed, the tutorial is over and saved.
+    [Fact]
+    public void GachaTutorialOpensTheGachaAndDrawsOnce()
+    {
+        Unlocked(1, TutorialType.EquipGloves, TutorialType.EquipShoes);
+        Assert.Equal(TutorialType.Lottery, CSTutorialManager.Instance.GetNowTutorialType());
+        int coins = CSDataCenter.m_PKHallRoad.Coin_General;
+
+        ClickBox();
+        Step("One");
+        Assert.True(CSTutorialManager.Instance.CheckIsFinish((int)TutorialType.Lottery));
+        ClickBox();
+        Engine.Frames(60);
+        Assert.True(CSDataCenter.m_PKHallRoad.Coin_General < coins);
+        Engine.Click(CSUIsManager.s_MainPanel, "MessageItem/ItemPanel/BtnClose");
+
+        Assert.False(CSTutorialManager.Instance.IsInTutorial());
+    }
+
+    // The gold exchange's tutorial, unlocked at level 3: its steps open the exchange from the top bar's gold, exchange
+    // diamonds for gold once and close it.
+    [Fact]
+    public void GoldExchangeTutorialExchangesOnceFromTheTopBar()
+    {
+        Unlocked(3, TutorialType.EquipGloves, TutorialType.EquipSuit, TutorialType.EquipShoes, TutorialType.Lottery, TutorialType.TrainBaseAttribute,
+            TutorialType.TrainSkill, TutorialType.EquipStarUp, TutorialType.ChangeRole, TutorialType.BoxingCombo);
+        Assert.Equal(TutorialType.ExchangeCoin, CSTutorialManager.Instance.GetNowTutorialType());
+        int diamonds = CSDataCenter.m_PKHallRoad.Coin_Virtual, coins = CSDataCenter.m_PKHallRoad.Coin_General;
+
+        ClickBox();
+        Step("Change");
+        ClickBox();
+        Step("Close");
+        Assert.True(CSDataCenter.m_PKHallRoad.Coin_Virtual < diamonds);
+        Assert.True(CSDataCenter.m_PKHallRoad.Coin_General > coins);
+        ClickBox();
+        Engine.Frames(30);
+
+        Assert.Null(UnityEngine.Object.FindObjectOfType<CSInterfaceChangeCoin>());
+        Assert.False(CSTutorialManager.Instance.IsInTutorial());
+        Assert.True(CSTutorialManager.Instance.CheckIsFinish((int)TutorialType.ExchangeCoin));
+    }
+
+    // The combo's tutorial, unlocked at level 2: from the lobby's fight button to the story map, whose chapter 1-3 it points
+    // out; the chapter's panel starts it without its story, and the fight screen's hidden fight button is reached by the
+    // step's box. The tutorial goes on into the fight.
+    [Fact]
+    public void ComboTutorialLeadsToChapterThreeAndStartsItsFight()
+    {
+        Unlocked(2, TutorialType.EquipGloves, TutorialType.EquipSuit, TutorialType.EquipShoes, TutorialType.Lottery, TutorialType.TrainBaseAttribute,
+            TutorialType.ChangeRole);
+        Assert.Equal(TutorialType.BoxingCombo, CSTutorialManager.Instance.GetNowTutorialType());
+        ClickBox();
+        Step("Chapter");
+        Engine.Until(() => ModeTests.Chapter(1001031) != null);
+
+        CSMapGeneralButton chapter = ModeTests.Chapter(1001031);    // section 3 as the player's progress shows it
+        Assert.True(chapter.m_Target.activeSelf);
+        Engine.Click(chapter, "");
+        Step("Begin");
+        ClickBox();
+        Step("FightButton");
+        Assert.Equal("InterfaceFighting", Screen());
+        Assert.Null(UnityEngine.Object.FindObjectOfType<CSInterfaceStory>());
+        Assert.False(CSInterfaceFighting.s_instance.transform.Find("BtnFightManual").gameObject.activeSelf);
+        ClickBox();
+
+        Engine.Until(() => Application.loadedLevelName == "Game");
+        Assert.Equal(1001031, CSGameManager.s_ChapterData.m_ID);
+        Assert.Equal("Round", CSTutorialManager.Instance.GetNowTutorial().name);
+    }
+
+    // The gloves' tutorial, the first unlock at level 1: its first step takes the player from the lobby into the boxing hall,
+    // where its next step points at the gloves.
+    [Fact]
+    public void GlovesTutorialLeadsIntoTheBoxingHall()
+    {
+        Unlocked(1);
+        Assert.Equal(TutorialType.EquipGloves, CSTutorialManager.Instance.GetNowTutorialType());
+        Assert.Equal("Hall", CSTutorialManager.Instance.GetNowTutorial().name);
+
+        ClickBox();
+
+        Step("Gloves");
+        Assert.NotNull(CSUIBoxingHallMenu.instance);
+        Assert.False(CSTutorialManager.Instance.CheckIsFinish((int)TutorialType.EquipGloves));
+    }
+
+    // A player past the first fights, at the level given, with the tutorials given done: the lobby shows the next unlock,
+    // whose button starts its tutorial.
+    static void Unlocked(int level, params TutorialType[] done)
+    {
+        long bits = Bit(TutorialType.BattleButton) | Bit(TutorialType.BattleFree1) | Bit(TutorialType.BattleAI);
+        foreach (TutorialType type in done)
+        {
+            bits |= Bit(type);
+        }
+        NewPlayer(() => CSDataCenter.s_instance.SaveTutorial(bits));
+        Engine.Until(() => CSDataCenter.m_PKHallRoad != null);
+        Assert.False(CSDataCenter.s_instance.LoginComplete);
+        CSDataCenter.m_PKHallRoad.LV = level;
+        Engine.Until(() => CSMessageUnlock.s_instance != null && CSMessageUnlock.s_instance.gameObject.activeInHierarchy);
+        Engine.Click(CSMessageUnlock.s_instance, "BtnOK");
+        Engine.Until(() => CSTutorialManager.Instance.GetNowTutorial() != null && CSTutorialManager.Instance.GetNowTutorial().gameObject.activeInHierarchy);
+        Engine.Frames(30);
     }
 
     // The program's start with the shipped settings (the tutorial on) to the new account's nickname; settings runs once
@@ -109,6 +217,14 @@ public class TutorialTests
         }
         CSInterfaceLogin.s_instance.transform.Find("NickNamePanel/InputNickname").GetComponent<UIInput>().value = "Rosa";
         Engine.Click(CSInterfaceLogin.s_instance, "NickNamePanel/BtnOK");
+    }
+
+    // Frames until the tutorial's step of that name is shown over its screen, and a moment for the user to see it.
+    static void Step(string name)
+    {
+        Engine.Until(() => CSTutorialManager.Instance.GetNowTutorial() != null && CSTutorialManager.Instance.GetNowTutorial().name == name
+            && CSTutorialManager.Instance.GetNowTutorial().gameObject.activeInHierarchy);
+        Engine.Frames(30);
     }
 
     // The user's click on the box of the tutorial's step shown.
