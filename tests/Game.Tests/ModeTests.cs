@@ -32,39 +32,6 @@ public class ModeTests
         Engine.Until(() => Application.loadedLevelName == "Game");
     }
 
-    // With stories on (the settings file's story column), a chapter begun from its panel on the map tells its story first:
-    // a tap on the story shows the line being written whole, the next tap goes on; after the last line the fight screen opens.
-    [Fact]
-    public void ChapterBegunOnTheMapTellsItsStoryLineByLineThenOpensItsFight()
-    {
-        OfflineGame.Login();
-        Assert.True(CSSceneManager.s_instance.m_IsStory);
-        Engine.Click(MapInfo(1001011), "BtnBegin");
-        Engine.Until(() => UnityEngine.Object.FindObjectOfType<CSInterfaceStory>() != null);
-        CSInterfaceStory story = UnityEngine.Object.FindObjectOfType<CSInterfaceStory>();
-        ArrayList lines = CSDatabase.instance.GetStoryByID(0, 1001011);
-        UILabel talk = story.transform.Find("Object/Talk/Text").GetComponent<UILabel>();
-        GameObject arrow = story.transform.Find("Object/Talk/Arrow").gameObject;
-        Engine.Until(() => talk.text != "");
-
-        Assert.False(arrow.activeSelf);
-        Engine.Click(story, "Next");
-        Assert.True(arrow.activeSelf);
-        CSDatabase.StoryItem first = (CSDatabase.StoryItem)lines[0];
-        Assert.Equal(CSLocalization.Get(first.m_Talk), talk.text);
-        Assert.Equal(CSDatabase.instance.GetRoleInfoById(first.m_RoleL).m_name, story.transform.Find("Object/Name/Text").GetComponent<UILabel>().text);
-        for (int i = 1; i < lines.Count; i++)
-        {
-            Engine.Click(story, "Next");
-            Engine.Until(() => arrow.activeSelf);
-            Assert.Equal(CSLocalization.Get(((CSDatabase.StoryItem)lines[i]).m_Talk), talk.text);
-        }
-        Engine.Click(story, "Next");
-
-        Engine.Until(() => CSInterfaceFighting.s_instance != null && CSUIsManager.s_MainPanel == CSInterfaceFighting.s_instance.gameObject);
-        Assert.Equal(1001011, CSGameManager.s_ChapterData.m_ID);
-    }
-
     [Fact]
     public void WonChapterReportRaisesLevelPaysCoinsKeepsStarsAndChargesAP()
     {
@@ -183,11 +150,11 @@ public class ModeTests
         LogIn();
         PacketHallRoad gym = CSDataCenter.m_PKHallRoad;
         gym.ChapterLevel_EliteBattle = 0;
-        CSUIsManager.s_LoadMainUI("InterfaceElite", "InterfaceLobby");
+        Engine.Click(CSInterfaceLobby.s_instance, "ELITE/Button");
         Engine.Until(() => CSUIsManager.s_MainPanel != null && CSUIsManager.s_MainPanel.name == "InterfaceElite");
         CSInterfaceElite elite = CSUIsManager.s_MainPanel.GetComponent<CSInterfaceElite>();
         Engine.Until(() => CSDatabase.instance.GetFirstEliteBattleChapterData().m_EliteNpcInfo != null);
-        elite.ClickBattle();
+        Engine.Click(elite, "BtnBattle");
         CSGameManager game = Fight();
         int coins = gym.Coin_General;
         game.m_RolePlayer.m_RoleData.Durable = game.m_RolePlayer.m_RoleData.m_DurableLimit * 0.4f;
@@ -361,7 +328,7 @@ public class ModeTests
     }
 
     // The chapter's information panel, opened by the chapter's button on the story map of the lobby's fight button.
-    static CSInterfaceMapInfo MapInfo(int chapter)
+    internal static CSInterfaceMapInfo MapInfo(int chapter)
     {
         Engine.Click(CSInterfaceLobby.s_instance, "FIGHTING/Button");
         Engine.Until(() => Chapter(chapter) != null);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using UnityEngine;
 using Xunit;
 
@@ -176,6 +177,43 @@ public class TutorialTests
         Step("Gloves");
         Assert.NotNull(CSUIBoxingHallMenu.instance);
         Assert.False(CSTutorialManager.Instance.CheckIsFinish((int)TutorialType.EquipGloves));
+    }
+
+    // A player past the first fights and the tutorials of level 1 picks a chapter on the story map. With stories on (the
+    // settings file's story column) the chapter begun from its panel tells its story first: a tap on the story shows the
+    // line being written whole, the next tap goes on; after the last line the fight screen opens.
+    [Fact]
+    public void PlayerPicksAChapterOnTheMapAndReadsItsStoryBeforeItsFight()
+    {
+        NewPlayer(() => CSDataCenter.s_instance.SaveTutorial(Bit(TutorialType.BattleButton) | Bit(TutorialType.BattleFree1) | Bit(TutorialType.BattleAI)
+            | Bit(TutorialType.EquipGloves) | Bit(TutorialType.EquipShoes) | Bit(TutorialType.Lottery)));
+        Engine.Until(() => Screen() == "InterfaceLobby");
+        Engine.Frames(30);
+        Assert.True(CSSceneManager.s_instance.m_IsStory);
+        Engine.Click(ModeTests.MapInfo(1001011), "BtnBegin");         // chapter 1-1 as the player's progress shows it (hard)
+        Engine.Until(() => UnityEngine.Object.FindObjectOfType<CSInterfaceStory>() != null);
+        CSInterfaceStory story = UnityEngine.Object.FindObjectOfType<CSInterfaceStory>();
+        ArrayList lines = CSDatabase.instance.GetStoryByID(0, 1001011);
+        UILabel talk = story.transform.Find("Object/Talk/Text").GetComponent<UILabel>();
+        GameObject arrow = story.transform.Find("Object/Talk/Arrow").gameObject;
+        Engine.Until(() => talk.text != "");
+
+        Assert.False(arrow.activeSelf);
+        Engine.Click(story, "Next");
+        Assert.True(arrow.activeSelf);
+        CSDatabase.StoryItem first = (CSDatabase.StoryItem)lines[0];
+        Assert.Equal(CSLocalization.Get(first.m_Talk), talk.text);
+        Assert.Equal(CSDatabase.instance.GetRoleInfoById(first.m_RoleL).m_name, story.transform.Find("Object/Name/Text").GetComponent<UILabel>().text);
+        for (int i = 1; i < lines.Count; i++)
+        {
+            Engine.Click(story, "Next");
+            Engine.Until(() => arrow.activeSelf);
+            Assert.Equal(CSLocalization.Get(((CSDatabase.StoryItem)lines[i]).m_Talk), talk.text);
+        }
+        Engine.Click(story, "Next");
+
+        Engine.Until(() => CSInterfaceFighting.s_instance != null && CSUIsManager.s_MainPanel == CSInterfaceFighting.s_instance.gameObject);
+        Assert.Equal(1001011, CSGameManager.s_ChapterData.m_ID);
     }
 
     // A player past the first fights, at the level given, with the tutorials given done: the lobby shows the next unlock,
