@@ -15,17 +15,17 @@ public class ModeTests
     [Fact]
     public void FightStartedFromTheChapterSpendsTheEntryAPAndLoadsTheGameScene()
     {
-        LogIn();
+        OfflineGame.Login();
         CSDataManager.s_instance.SaveShowStory(0);
         PacketHallRoad gym = CSDataCenter.m_PKHallRoad;
-        CSDatabase.ChapterInfo chapter = CSDatabase.instance.GetChapterInfoById(1001020);
+        CSDatabase.ChapterInfo chapter = CSDatabase.instance.GetChapterInfoById(1001021);
         chapter.m_IsPass = false;
-        MapInfo(chapter).OnBeginClick();
+        Engine.Click(MapInfo(chapter.m_ID), "BtnBegin");
         Engine.Until(() => CSInterfaceFighting.s_instance != null && CSUIsManager.s_MainPanel == CSInterfaceFighting.s_instance.gameObject);
         Engine.Frames(30);
         int ap = gym.AP;
 
-        CSInterfaceFighting.s_instance.ClickFightManual();
+        Engine.Click(CSInterfaceFighting.s_instance, "BtnFightManual");
 
         Assert.Equal(ap - chapter.m_AP_Fail, gym.AP);
         Assert.True(chapter.m_IsPass);
@@ -37,7 +37,7 @@ public class ModeTests
     {
         LogIn();
         PacketHallRoad gym = CSDataCenter.m_PKHallRoad;
-        CSDatabase.ChapterInfo chapter = CSDatabase.instance.GetChapterInfoById(1001020);
+        CSDatabase.ChapterInfo chapter = CSDatabase.instance.GetChapterInfoById(1001021);
         chapter.m_Evaluate[0] = chapter.m_Evaluate[1] = chapter.m_Evaluate[2] = 0;
         CSGameManager.s_ChapterData = chapter;
         CSGameManager.s_FightingNpcInfo = CSDatabase.instance.GetNpcInfoById(chapter.m_NPCID);
@@ -60,14 +60,14 @@ public class ModeTests
     [Fact]
     public void MapSweepSpendsATicketAndAPAndPaysTheChaptersRewards()
     {
-        LogIn();
+        OfflineGame.Login();
         PacketHallRoad gym = CSDataCenter.m_PKHallRoad;
-        CSDatabase.ChapterInfo chapter = CSDatabase.instance.GetChapterInfoById(1001020);
-        CSInterfaceMapInfo info = MapInfo(chapter);
+        CSDatabase.ChapterInfo chapter = CSDatabase.instance.GetChapterInfoById(1001021);
+        CSInterfaceMapInfo info = MapInfo(chapter.m_ID);
         gym.Exp = 0;
         int tickets = CSDatabase.instance.GetPassTicket().Amount, ap = gym.AP, coins = gym.Coin_General, played = chapter.m_DayAccTimes;
 
-        info.OnStraightClick();
+        Engine.Click(info, "Straight/BtnOne");
 
         Assert.Equal(tickets - 1, CSDatabase.instance.GetPassTicket().Amount);
         Assert.Equal(ap - chapter.m_AP_Need, gym.AP);
@@ -81,18 +81,18 @@ public class ModeTests
     [Fact]
     public void PlayedOutHardChapterIsResetForDiamonds()
     {
-        LogIn();
+        OfflineGame.Login();
         PacketHallRoad gym = CSDataCenter.m_PKHallRoad;
         CSDatabase.ChapterInfo chapter = CSDatabase.instance.GetChapterInfoById(1001021);
         chapter.m_DayAccTimes = chapter.m_Times;
         chapter.m_DayResetTimes = 0;
-        CSInterfaceMapInfo info = MapInfo(chapter);
+        CSInterfaceMapInfo info = MapInfo(chapter.m_ID);
         GameObject reset = info.transform.Find("BtnReset").gameObject;
         Assert.True(reset.activeSelf);
         int diamonds = gym.Coin_Virtual, cost = CSDatabase.instance.GetCostDataByIndex(CSDatabase.CostType.ResetLevel, 0).m_Cost;
 
-        info.OnBeginClick();
-        CSMessageChoose.s_instance.ClickOK();
+        Engine.Click(info, "BtnBegin");
+        Engine.Click(CSMessageChoose.s_instance, "BtnOK");
 
         Assert.Equal(0, chapter.m_DayAccTimes);
         Assert.Equal(1, chapter.m_DayResetTimes);
@@ -163,11 +163,11 @@ public class ModeTests
         LogIn();
         PacketHallRoad gym = CSDataCenter.m_PKHallRoad;
         gym.ChapterLevel_EliteBattle = 0;
-        CSUIsManager.s_LoadMainUI("InterfaceElite", "InterfaceLobby");
+        Engine.Click(CSInterfaceLobby.s_instance, "ELITE/Button");
         Engine.Until(() => CSUIsManager.s_MainPanel != null && CSUIsManager.s_MainPanel.name == "InterfaceElite");
         CSInterfaceElite elite = CSUIsManager.s_MainPanel.GetComponent<CSInterfaceElite>();
         Engine.Until(() => CSDatabase.instance.GetFirstEliteBattleChapterData().m_EliteNpcInfo != null);
-        elite.ClickBattle();
+        Engine.Click(elite, "BtnBattle");
         CSGameManager game = Fight();
         int coins = gym.Coin_General;
         game.m_RolePlayer.m_RoleData.Durable = game.m_RolePlayer.m_RoleData.m_DurableLimit * 0.4f;
@@ -194,16 +194,18 @@ public class ModeTests
             CSDatabase.ChapterInfo chapter = CSDatabase.instance.GetChapterInfoById(1001020);
             CSDataManager.s_instance.SaveShowStory(0);
             CSDatabase.instance.GetPassTicket().Amount = 3;
+            chapter.m_Evaluate[0] = chapter.m_Evaluate[1] = 1;      // two stars won: the chapter may be swept
             int ap = gym.AP, lv = gym.LV, exp = gym.Exp, coins = gym.Coin_General;
 
-            CSInterfaceMapInfo info = MapInfo(chapter);
-            info.OnStraightClick();
+            CSInterfaceMapInfo info = MapInfo(chapter.m_ID);
+            Engine.Click(info, "Straight/BtnOne");
             Engine.Until(() => Shown("StraightAheadChapter_1002"));
             Assert.Equal(3, CSDatabase.instance.GetPassTicket().Amount);
 
-            info.OnBeginClick();
+            Engine.Click(info, "BtnBegin");
             Engine.Until(() => CSInterfaceFighting.s_instance != null && CSUIsManager.s_MainPanel == CSInterfaceFighting.s_instance.gameObject);
-            CSInterfaceFighting.s_instance.ClickFightManual();
+            Engine.Frames(30);
+            Engine.Click(CSInterfaceFighting.s_instance, "BtnFightManual");
             Engine.Until(() => Shown("PlayChapter_1002"));
             Engine.Frames(30);
             Assert.NotEqual("Game", Application.loadedLevelName);
@@ -342,15 +344,23 @@ public class ModeTests
         return CSInterfaceLobby.s_instance.transform.Find("NpcMessage").GetComponent<CSInterfaceNPC>();
     }
 
-    // The chapter's information panel as the story map opens it (CSInterfaceMapGeneral.OnOpenInformation).
-    static CSInterfaceMapInfo MapInfo(CSDatabase.ChapterInfo chapter)
+    // The chapter's information panel, opened by the chapter's button on the story map of the lobby's fight button.
+    internal static CSInterfaceMapInfo MapInfo(int chapter)
     {
-        CSInterfaceMapInfo info = null;
-        CSUIsManager.s_LoadChildUI("InterfaceMapInfo", go => info = go.GetComponentInChildren<CSInterfaceMapInfo>());
-        Engine.Until(() => info != null);
-        info.OnOpenInformation(CSInterfaceMapInfo.InfoType.Normal, chapter);
+        Engine.Click(CSInterfaceLobby.s_instance, "FIGHTING/Button");
+        Engine.Until(() => Chapter(chapter) != null);
         Engine.Frames(30);
-        return info;
+        Engine.Click(Chapter(chapter), "");
+        Engine.Until(() => UnityEngine.Object.FindObjectOfType<CSInterfaceMapInfo>() != null);
+        Engine.Frames(30);
+        return UnityEngine.Object.FindObjectOfType<CSInterfaceMapInfo>();
+    }
+
+    // The button a map shows for a chapter.
+    internal static CSMapGeneralButton Chapter(int id)
+    {
+        return UnityEngine.Object.FindObjectsByType<CSMapGeneralButton>(FindObjectsInactive.Exclude, FindObjectsSortMode.None)
+            .FirstOrDefault(button => button.m_ChapterInfoData != null && button.m_ChapterInfoData.m_ID == id);
     }
 
     // The "Game" scene's manager (scenes are not written), started on the chapter and opponent the screens have set.

@@ -1,30 +1,19 @@
 using System;
+using System.Collections;
 using UnityEngine;
 using Xunit;
 
-// The new player's tutorial, switched on by the shipped settings: after the login the loading shows its introduction
-// (Tutorial_Introductionl) and starts the first tutorial (BattleButton), whose next step waits on the dream fight's screen.
+// The tutorials, switched on by the shipped settings: after the login the loading shows the new player's introduction
+// (Tutorial_Introductionl) and starts the first tutorial (BattleButton), whose next step waits on the dream fight's screen;
+// the dream chapters' map follows, then the lobby shows each feature its level unlocks, whose button starts its tutorial.
+// Each step is passed as the user passes it: by a click on its box, which reaches the object under it.
 [Collection("Engine")]
 public class TutorialTests
 {
     [Fact]
     public void NewPlayerIsTakenIntoTheTutorialAndItsIntroductionLeadsToTheDreamFight()
     {
-        Engine.Reset();
-        CSDataCenter.m_PKHallRoad = null;
-        Program.CreateFirstScene();
-        Engine.ChooseLanguage();
-        Engine.Until(() => CSInterfaceLogin.s_instance != null);
-        Engine.Frames(1);
-        Engine.Until(() => View("BtnLogin").activeSelf);
-        Assert.True(CSSceneManager.s_instance.m_ShowTutorial);
-        CSNetworkManager.s_instance.SetNetwork(OfflineGame.OfflineWorld);
-        View("BtnLogin").SendMessage("OnClick");
-        View("LoginPanel/First/BtnFastLogin").SendMessage("OnClick");
-        Engine.Until(() => View("NickNamePanel").activeInHierarchy);
-        Engine.Frames(1);
-        View("NickNamePanel/InputNickname").GetComponent<UIInput>().value = "Rosa";
-        View("NickNamePanel/BtnOK").SendMessage("OnClick");
+        NewPlayer(() => Assert.True(CSSceneManager.s_instance.m_ShowTutorial));
 
         Engine.Until(() => Screen() == "Tutorial_Introductionl" && CSTutorialManager.Instance.IsInTutorial());
         Assert.Equal(TutorialType.BattleButton, CSTutorialManager.Instance.GetNowTutorialType());
@@ -34,9 +23,9 @@ public class TutorialTests
         // Lily's line: the first tap shows it whole, the second ends the introduction.
         Transform talk = CSUIsManager.s_MainPanel.transform.Find("Talk");
         Engine.Until(() => talk.Find("Name").GetComponent<UILabel>().text == "Lily:");
-        talk.gameObject.SendMessage("OnClick");
+        Engine.Click(talk, "");
         Assert.Equal(Localization.Get("Tutorial_Introduction_1"), talk.Find("Text").GetComponent<UILabel>().text);
-        talk.gameObject.SendMessage("OnClick");
+        Engine.Click(talk, "");
 
         Engine.Until(() => Screen() == "InterfaceFighting" && CSTutorialScript.s_instance.m_TutorialText[0].gameObject.activeSelf);
         Engine.Frames(1);
@@ -45,22 +34,251 @@ public class TutorialTests
         Assert.Equal(Localization.Get("Tutorial_BattleButton_1"), CSTutorialScript.s_instance.m_TutorialText[0].m_Label.GetComponent<UILabel>().text);
         Assert.Equal(0L, CSDataCenter.s_instance.GetTutorial());   // the tutorial is saved only at its end
 
-        // The dream fight's start ends the tutorial's steps and saves its bit. The fight buttons stay hidden in a tutorial
-        // (CSGlobalScript.s_FightModeDisplay) and nothing shown calls them, so the test calls the button's handler.
-        CSInterfaceFighting.s_instance.ClickFightManual();
+        // The fight buttons stay hidden in a tutorial (CSGlobalScript.s_FightModeDisplay): the step's box hands its click to
+        // the fight screen. The dream fight's start ends the tutorial's steps and saves its bit.
+        Assert.False(CSInterfaceFighting.s_instance.transform.Find("BtnFightManual").gameObject.activeSelf);
+        ClickBox();
         Assert.False(CSTutorialManager.Instance.IsInTutorial());
         Assert.True(CSTutorialManager.Instance.CheckIsFinish((int)TutorialType.BattleButton));
         Assert.Equal(1L << 15, CSDataCenter.s_instance.GetTutorial());
         Engine.Until(() => Application.loadedLevelName == "Game");
     }
 
+    // A player whose first fight is done comes back to the dream chapter's map (the loading sends her there), where the
+    // next dream chapter's button opens its fight screen; no tutorial holds its fight buttons back.
+    [Fact]
+    public void ReturningPlayerPicksTheNextDreamChapterOnItsMapAndStartsItsFight()
+    {
+        NewPlayer(() => CSDataCenter.s_instance.SaveTutorial(Bit(TutorialType.BattleButton)));
+        Engine.Until(() => Screen() == "InterfaceMapGeneral" && ModeTests.Chapter(3201020) != null);
+        Assert.Equal(3, UnityEngine.Object.FindObjectsByType<CSMapGeneralButton>(FindObjectsInactive.Exclude, FindObjectsSortMode.None).Length);
+        Engine.Frames(60);
+
+        Engine.Click(ModeTests.Chapter(3201020), "");
+        Engine.Until(() => Screen() == "InterfaceFighting");
+        Engine.Frames(60);
+        Assert.Equal(3201020, CSGameManager.s_ChapterData.m_ID);
+        Assert.False(CSTutorialManager.Instance.IsInTutorial());
+        Engine.Click(CSInterfaceFighting.s_instance, "BtnFightManual");
+        Engine.Until(() => Application.loadedLevelName == "Game");
+    }
+
+    // After the free fight the AI fight's tutorial shows on its fight screen: its steps choose the AI's mode and fist and
+    // start the automatic fight, which saves the tutorial's bit.
+    [Fact]
+    public void AIFightTutorialChoosesTheModeAndFistAndStartsTheAutomaticFight()
+    {
+        NewPlayer(() => CSDataCenter.s_instance.SaveTutorial(Bit(TutorialType.BattleButton) | Bit(TutorialType.BattleFree1)));
+        Engine.Until(() => Screen() == "InterfaceMapGeneral" && ModeTests.Chapter(3201030) != null);
+        Engine.Frames(60);
+        Engine.Click(ModeTests.Chapter(3201030), "");
+        Step("FightMode");
+        Assert.Equal(TutorialType.BattleAI, CSTutorialManager.Instance.GetNowTutorialType());
+
+        foreach (string step in new[] { "FightMode", "ModeAttack", "FightFist", "FistUpper" })
+        {
+            Step(step);
+            ClickBox();
+        }
+        Assert.Equal(CSDatabase.FIGHTMODE.ATTACK, CSDataCenter.s_FightMode);
+        Assert.Equal(CSDatabase.FISTTYPE.UPPER, CSDataCenter.s_FightFist);
+        Step("FightAuto");
+        ClickBox();
+
+        Assert.True(CSGameManager.s_InAutoFight);
+        Assert.True(CSTutorialManager.Instance.CheckIsFinish((int)TutorialType.BattleAI));
+        Engine.Until(() => Application.loadedLevelName == "Game");
+    }
+
+    // The gacha's tutorial, unlocked at level 1 after the gloves' and shoes': its steps open the gacha from the lobby and
+    // draw once; the draw's result closed, the tutorial is over and saved.
+    [Fact]
+    public void GachaTutorialOpensTheGachaAndDrawsOnce()
+    {
+        Unlocked(1, TutorialType.EquipGloves, TutorialType.EquipShoes);
+        Assert.Equal(TutorialType.Lottery, CSTutorialManager.Instance.GetNowTutorialType());
+        int coins = CSDataCenter.m_PKHallRoad.Coin_General;
+
+        ClickBox();
+        Step("One");
+        Assert.True(CSTutorialManager.Instance.CheckIsFinish((int)TutorialType.Lottery));
+        ClickBox();
+        Engine.Frames(60);
+        Assert.True(CSDataCenter.m_PKHallRoad.Coin_General < coins);
+        Engine.Click(CSUIsManager.s_MainPanel, "MessageItem/ItemPanel/BtnClose");
+
+        Assert.False(CSTutorialManager.Instance.IsInTutorial());
+    }
+
+    // The gold exchange's tutorial, unlocked at level 3: its steps open the exchange from the top bar's gold, exchange
+    // diamonds for gold once and close it.
+    [Fact]
+    public void GoldExchangeTutorialExchangesOnceFromTheTopBar()
+    {
+        Unlocked(3, TutorialType.EquipGloves, TutorialType.EquipSuit, TutorialType.EquipShoes, TutorialType.Lottery, TutorialType.TrainBaseAttribute,
+            TutorialType.TrainSkill, TutorialType.EquipStarUp, TutorialType.ChangeRole, TutorialType.BoxingCombo);
+        Assert.Equal(TutorialType.ExchangeCoin, CSTutorialManager.Instance.GetNowTutorialType());
+        int diamonds = CSDataCenter.m_PKHallRoad.Coin_Virtual, coins = CSDataCenter.m_PKHallRoad.Coin_General;
+
+        ClickBox();
+        Step("Change");
+        ClickBox();
+        Step("Close");
+        Assert.True(CSDataCenter.m_PKHallRoad.Coin_Virtual < diamonds);
+        Assert.True(CSDataCenter.m_PKHallRoad.Coin_General > coins);
+        ClickBox();
+        Engine.Frames(30);
+
+        Assert.Null(UnityEngine.Object.FindObjectOfType<CSInterfaceChangeCoin>());
+        Assert.False(CSTutorialManager.Instance.IsInTutorial());
+        Assert.True(CSTutorialManager.Instance.CheckIsFinish((int)TutorialType.ExchangeCoin));
+    }
+
+    // The combo's tutorial, unlocked at level 2: from the lobby's fight button to the story map, whose chapter 1-3 it points
+    // out; the chapter's panel starts it without its story, and the fight screen's hidden fight button is reached by the
+    // step's box. The tutorial goes on into the fight.
+    [Fact]
+    public void ComboTutorialLeadsToChapterThreeAndStartsItsFight()
+    {
+        Unlocked(2, TutorialType.EquipGloves, TutorialType.EquipSuit, TutorialType.EquipShoes, TutorialType.Lottery, TutorialType.TrainBaseAttribute,
+            TutorialType.ChangeRole);
+        Assert.Equal(TutorialType.BoxingCombo, CSTutorialManager.Instance.GetNowTutorialType());
+        ClickBox();
+        Step("Chapter");
+        Engine.Until(() => ModeTests.Chapter(1001031) != null);
+
+        CSMapGeneralButton chapter = ModeTests.Chapter(1001031);    // section 3 as the player's progress shows it
+        Assert.True(chapter.m_Target.activeSelf);
+        Engine.Click(chapter, "");
+        Step("Begin");
+        ClickBox();
+        Step("FightButton");
+        Assert.Equal("InterfaceFighting", Screen());
+        Assert.Null(UnityEngine.Object.FindObjectOfType<CSInterfaceStory>());
+        Assert.False(CSInterfaceFighting.s_instance.transform.Find("BtnFightManual").gameObject.activeSelf);
+        ClickBox();
+
+        Engine.Until(() => Application.loadedLevelName == "Game");
+        Assert.Equal(1001031, CSGameManager.s_ChapterData.m_ID);
+        Assert.Equal("Round", CSTutorialManager.Instance.GetNowTutorial().name);
+    }
+
+    // The gloves' tutorial, the first unlock at level 1: its first step takes the player from the lobby into the boxing hall,
+    // where its next step points at the gloves.
+    [Fact]
+    public void GlovesTutorialLeadsIntoTheBoxingHall()
+    {
+        Unlocked(1);
+        Assert.Equal(TutorialType.EquipGloves, CSTutorialManager.Instance.GetNowTutorialType());
+        Assert.Equal("Hall", CSTutorialManager.Instance.GetNowTutorial().name);
+
+        ClickBox();
+
+        Step("Gloves");
+        Assert.NotNull(CSUIBoxingHallMenu.instance);
+        Assert.False(CSTutorialManager.Instance.CheckIsFinish((int)TutorialType.EquipGloves));
+    }
+
+    // A player past the first fights and the tutorials of level 1 picks a chapter on the story map. With stories on (the
+    // settings file's story column) the chapter begun from its panel tells its story first: a tap on the story shows the
+    // line being written whole, the next tap goes on; after the last line the fight screen opens.
+    [Fact]
+    public void PlayerPicksAChapterOnTheMapAndReadsItsStoryBeforeItsFight()
+    {
+        NewPlayer(() => CSDataCenter.s_instance.SaveTutorial(Bit(TutorialType.BattleButton) | Bit(TutorialType.BattleFree1) | Bit(TutorialType.BattleAI)
+            | Bit(TutorialType.EquipGloves) | Bit(TutorialType.EquipShoes) | Bit(TutorialType.Lottery)));
+        Engine.Until(() => Screen() == "InterfaceLobby");
+        Engine.Frames(30);
+        Assert.True(CSSceneManager.s_instance.m_IsStory);
+        Engine.Click(ModeTests.MapInfo(1001011), "BtnBegin");         // chapter 1-1 as the player's progress shows it (hard)
+        Engine.Until(() => UnityEngine.Object.FindObjectOfType<CSInterfaceStory>() != null);
+        CSInterfaceStory story = UnityEngine.Object.FindObjectOfType<CSInterfaceStory>();
+        ArrayList lines = CSDatabase.instance.GetStoryByID(0, 1001011);
+        UILabel talk = story.transform.Find("Object/Talk/Text").GetComponent<UILabel>();
+        GameObject arrow = story.transform.Find("Object/Talk/Arrow").gameObject;
+        Engine.Until(() => talk.text != "");
+
+        Assert.False(arrow.activeSelf);
+        Engine.Click(story, "Next");
+        Assert.True(arrow.activeSelf);
+        CSDatabase.StoryItem first = (CSDatabase.StoryItem)lines[0];
+        Assert.Equal(CSLocalization.Get(first.m_Talk), talk.text);
+        Assert.Equal(CSDatabase.instance.GetRoleInfoById(first.m_RoleL).m_name, story.transform.Find("Object/Name/Text").GetComponent<UILabel>().text);
+        for (int i = 1; i < lines.Count; i++)
+        {
+            Engine.Click(story, "Next");
+            Engine.Until(() => arrow.activeSelf);
+            Assert.Equal(CSLocalization.Get(((CSDatabase.StoryItem)lines[i]).m_Talk), talk.text);
+        }
+        Engine.Click(story, "Next");
+
+        Engine.Until(() => CSInterfaceFighting.s_instance != null && CSUIsManager.s_MainPanel == CSInterfaceFighting.s_instance.gameObject);
+        Assert.Equal(1001011, CSGameManager.s_ChapterData.m_ID);
+    }
+
+    // A player past the first fights, at the level given, with the tutorials given done: the lobby shows the next unlock,
+    // whose button starts its tutorial.
+    static void Unlocked(int level, params TutorialType[] done)
+    {
+        long bits = Bit(TutorialType.BattleButton) | Bit(TutorialType.BattleFree1) | Bit(TutorialType.BattleAI);
+        foreach (TutorialType type in done)
+        {
+            bits |= Bit(type);
+        }
+        NewPlayer(() => CSDataCenter.s_instance.SaveTutorial(bits));
+        Engine.Until(() => CSDataCenter.m_PKHallRoad != null);
+        Assert.False(CSDataCenter.s_instance.LoginComplete);
+        CSDataCenter.m_PKHallRoad.LV = level;
+        Engine.Until(() => CSMessageUnlock.s_instance != null && CSMessageUnlock.s_instance.gameObject.activeInHierarchy);
+        Engine.Click(CSMessageUnlock.s_instance, "BtnOK");
+        Engine.Until(() => CSTutorialManager.Instance.GetNowTutorial() != null && CSTutorialManager.Instance.GetNowTutorial().gameObject.activeInHierarchy);
+        Engine.Frames(30);
+    }
+
+    // The program's start with the shipped settings (the tutorial on) to the new account's nickname; settings runs once
+    // the account exists, for the device's saved state the test needs.
+    static void NewPlayer(Action settings = null)
+    {
+        Engine.Reset();
+        Program.CreateFirstScene();
+        Engine.ChooseLanguage();
+        Engine.Until(() => CSInterfaceLogin.s_instance != null);
+        Engine.Frames(1);
+        Engine.Until(() => CSInterfaceLogin.s_instance.transform.Find("BtnLogin").gameObject.activeSelf);
+        CSNetworkManager.s_instance.SetNetwork(OfflineGame.OfflineWorld);
+        Engine.Click(CSInterfaceLogin.s_instance, "BtnLogin");
+        Engine.Click(CSInterfaceLogin.s_instance, "LoginPanel/First/BtnFastLogin");
+        Engine.Until(() => CSInterfaceLogin.s_instance.transform.Find("NickNamePanel").gameObject.activeInHierarchy);
+        Engine.Frames(1);
+        if (settings != null)
+        {
+            settings();
+        }
+        CSInterfaceLogin.s_instance.transform.Find("NickNamePanel/InputNickname").GetComponent<UIInput>().value = "Rosa";
+        Engine.Click(CSInterfaceLogin.s_instance, "NickNamePanel/BtnOK");
+    }
+
+    // Frames until the tutorial's step of that name is shown over its screen, and a moment for the user to see it.
+    static void Step(string name)
+    {
+        Engine.Until(() => CSTutorialManager.Instance.GetNowTutorial() != null && CSTutorialManager.Instance.GetNowTutorial().name == name
+            && CSTutorialManager.Instance.GetNowTutorial().gameObject.activeInHierarchy);
+        Engine.Frames(30);
+    }
+
+    // The user's click on the box of the tutorial's step shown.
+    static void ClickBox()
+    {
+        Engine.Click(CSTutorialManager.Instance.GetNowTutorial(), "Anchor/Box");
+    }
+
+    static long Bit(TutorialType type)
+    {
+        return 1L << ((int)type - 1);
+    }
+
     static string Screen()
     {
         return CSUIsManager.s_MainPanel == null ? null : CSUIsManager.s_MainPanel.name;
-    }
-
-    static GameObject View(string path)
-    {
-        return CSInterfaceLogin.s_instance.transform.Find(path).gameObject;
     }
 }
