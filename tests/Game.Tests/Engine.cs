@@ -8,6 +8,8 @@ using UnityEngine;
 using Xunit;
 
 // Tests share the engine stand-in's statics, so they run one at a time, each from a clean engine.
+[assembly: NoScriptException]
+
 [CollectionDefinition("Engine", DisableParallelization = true)]
 public class EngineCollection { }
 
