@@ -76,7 +76,6 @@ public class AccountTests
     // The program's start up to the login screen's title (without the tutorial the shipped settings show first).
     static void StartToLoginScreen()
     {
-        CSInterfaceLogin.s_instance = null;
         Program.CreateFirstScene();
         Engine.ChooseLanguage();
         Engine.Until(() => CSInterfaceLogin.s_instance != null);

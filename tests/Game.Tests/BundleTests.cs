@@ -59,7 +59,6 @@ public class BundleTests
     {
         string settings = File.ReadAllText(Path.Combine(Application.dataPath, "BoxingAngel/Resources/Data/Setting/Android_connect_info.txt"));
         File.WriteAllText(Path.Combine(Application.temporaryCachePath, "Android_connect_info.txt"), settings.Replace("127.0.0.1:8080", "127.0.0.1:" + port));
-        CSInterfaceLogin.s_instance = null;
         Program.CreateFirstScene();
         CSSceneManager.s_instance.m_UseAssetBoundle = true;
     }

@@ -33,7 +33,6 @@ public class DataDownloadTests
             world.m_FileUrl = world.m_FileIP = "http://127.0.0.1:" + port + "/";
             world.m_ResourcesDataType = CSSceneManager.ResourcesDataType.Server;
             CSNetworkManager.s_instance.SetNetwork(world);
-            CSDataCenter.m_PKHallRoad = null;
 
             OfflineGame.Register("loader" + port);
             Engine.CreatePlayer();

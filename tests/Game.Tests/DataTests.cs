@@ -18,8 +18,6 @@ public class DataTests
     // LoadData, then the pseudo reply of CSInterfaceLogin.SendLogin into CSDataCenter.SetDataWithLoginResult.
     static void LogInOffline()
     {
-        CSInterfaceLogin.s_instance = null;
-        CSDataCenter.m_PKHallRoad = null;
         Program.CreateFirstScene();
         Engine.ChooseLanguage();
         for (int i = 0; i < 300 && CSInterfaceLogin.s_instance == null; i++)

@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using UnityEngine;
@@ -24,9 +26,35 @@ public static class Engine
         Application.temporaryCachePath = Path.Combine(dir, "cache");
         Directory.CreateDirectory(Application.persistentDataPath);
         Directory.CreateDirectory(Application.temporaryCachePath);
-        CSDatabase.s_IsDataError = false;
+        ResetStatics();
         CSDatabase.ResetData();
-        CSDataCenter.m_PKHallRoad = null;                       // the player of the test before
+    }
+
+    // The game's static fields as a new process has them: the first reset keeps their start values (those that hold
+    // no object the game then fills in place), each reset puts them back, so that no player, flag, singleton or
+    // handler of another test is left.
+    static List<KeyValuePair<FieldInfo, object>> s_Statics;
+
+    static void ResetStatics()
+    {
+        if (s_Statics == null)
+        {
+            s_Statics = new List<KeyValuePair<FieldInfo, object>>();
+            foreach (Type type in typeof(CSDataCenter).Assembly.GetTypes())
+            {
+                if (type.ContainsGenericParameters)
+                    continue;
+                RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    object start = field.IsInitOnly || field.IsLiteral ? null : field.GetValue(null);
+                    if (!field.IsInitOnly && !field.IsLiteral && (start == null || start is string || field.FieldType.IsValueType))
+                        s_Statics.Add(new KeyValuePair<FieldInfo, object>(field, start));
+                }
+            }
+        }
+        foreach (KeyValuePair<FieldInfo, object> field in s_Statics)
+            field.Key.SetValue(null, field.Value);
     }
 
     static string SourceFolder([CallerFilePath] string path = "")

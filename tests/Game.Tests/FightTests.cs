@@ -497,8 +497,6 @@ public class FightTests
         // The fight is reached from the lobby: the logo's start (download, login) is left out.
         GameObject.Find("Logo").SetActive(false);
         CSGameManager.s_ResetData();
-        // No player before the login (another test's is left in the statics).
-        CSDataCenter.m_PKHallRoad = null;
         Engine.Frames(1);
         // The message popups, as the download screen loads them before the login.
         CSMessage.s_instance.InitOtherPanel();

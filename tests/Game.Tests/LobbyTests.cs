@@ -79,8 +79,6 @@ public class LobbyTests
     static void StartToLoginScreen()
     {
         Engine.Reset();
-        CSDataCenter.m_PKHallRoad = null;
-        CSInterfaceLobby.s_instance = null;
         Program.CreateFirstScene();
         Engine.ChooseLanguage();
         Engine.Until(() => CSInterfaceLogin.s_instance != null);

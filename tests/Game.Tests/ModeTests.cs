@@ -298,7 +298,6 @@ public class ModeTests
 
     static void StartToLoginScreen(bool tutorial)
     {
-        CSDataCenter.m_PKHallRoad = null;
         Program.CreateFirstScene();
         Engine.ChooseLanguage();
         Engine.Until(() => CSInterfaceLogin.s_instance != null);

@@ -7,7 +7,6 @@ public class ModelTests
     // The program's start up to its login screen (the start chain loads the settings and the InterfaceLogin view).
     static void StartToLoginScreen()
     {
-        CSInterfaceLogin.s_instance = null;
         Program.CreateFirstScene();
         Engine.ChooseLanguage();
         for (int i = 0; i < 300 && CSInterfaceLogin.s_instance == null; i++)
@@ -21,7 +20,6 @@ public class ModelTests
     // CSInterfaceLogin.SendLogin through LoginS2C into CSDataCenter.SetDataWithLoginResult.
     static void LogIn()
     {
-        CSDataCenter.m_PKHallRoad = null;
         CSNetworkManager.s_instance.SetNetwork(2);
         CSInterfaceLogin.s_instance.LoginGmaeServer();
         for (int i = 0; i < 60 && CSDataCenter.m_PKHallRoad == null; i++)

@@ -31,7 +31,6 @@ public class NetTests
         {
             OfflineGame.ToLoginScreen();
             UseWorldAt(port);
-            CSDataCenter.m_PKHallRoad = null;
             string account = "tester" + port;
 
             // the register panel: create, verify, connect, load the tables, log in

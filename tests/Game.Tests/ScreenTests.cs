@@ -99,7 +99,6 @@ public class ScreenTests
     static void LogInToLobby()
     {
         Engine.Reset();
-        CSDataCenter.m_PKHallRoad = null;
         Program.CreateFirstScene();
         Engine.ChooseLanguage();
         Engine.Until(() => CSInterfaceLogin.s_instance != null);

@@ -27,8 +27,6 @@ public class SettingsZipTests
         }
         try
         {
-            CSInterfaceLogin.s_instance = null;
-            CSMessageAskLoading.s_instance = null;
             Program.CreateFirstScene();
             CSSceneManager.s_instance.m_UseSettingZipData = true;
             CSSceneManager.s_instance.m_ZipDataURL = host.TrimEnd('/');

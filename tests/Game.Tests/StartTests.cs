@@ -71,7 +71,6 @@ public class StartTests
         Engine.Reset();
         PlayerPrefs.SetInt("BA_NetworkId", 1);
         Application.internetReachability = NetworkReachability.NotReachable;
-        CSInterfaceLogin.s_instance = null;
         Program.CreateFirstScene();
         Engine.Frames(1);
 
