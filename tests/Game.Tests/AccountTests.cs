@@ -22,7 +22,7 @@ public class AccountTests
                 client.Send(new HttpRequestMessage(HttpMethod.Get, "http://127.0.0.1:" + port + "/BALoginServer/Login/Create?acc=guest123&pwd=guestpw"));
             PlayerPrefs.SetString("Account_0", "guest123,guestpw,0,1,");
             PlayerPrefs.SetString("LoginAccountRecord", "guest123");
-            StartToLoginScreen();
+            OfflineGame.ToLoginScreen();
             CSNetwork world = CSDatabase.instance.GetNetworkInfoDataByID(OnlineWorld).Copy();
             world.m_IP = "127.0.0.1:" + port;
             CSNetworkManager.s_instance.SetNetwork(world);
@@ -55,7 +55,7 @@ public class AccountTests
     public void WorldChosenFromTheListBecomesTheCurrentWorld()
     {
         Engine.Reset();
-        StartToLoginScreen();
+        OfflineGame.ToLoginScreen();
         Assert.Equal(OnlineWorld, CSNetworkManager.s_NowNetwork.m_ID);
 
         View("BtnNowNetwork").SendMessage("OnClick");
@@ -71,17 +71,6 @@ public class AccountTests
         Assert.Equal("Offline", View("BtnNowNetwork/Name").GetComponent<UILabel>().text);
         Assert.Equal(OfflineWorld, PlayerPrefs.GetInt("BA_NetworkId"));
         Assert.False(View("ServerPanel").activeSelf);
-    }
-
-    // The program's start up to the login screen's title (without the tutorial the shipped settings show first).
-    static void StartToLoginScreen()
-    {
-        Program.CreateFirstScene();
-        Engine.ChooseLanguage();
-        Engine.Until(() => CSInterfaceLogin.s_instance != null);
-        Engine.Frames(1);
-        CSSceneManager.s_instance.m_ShowTutorial = false;
-        Engine.Until(() => View("BtnLogin").activeSelf);
     }
 
     static GameObject View(string path)

@@ -18,13 +18,7 @@ public class DataTests
     // LoadData, then the pseudo reply of CSInterfaceLogin.SendLogin into CSDataCenter.SetDataWithLoginResult.
     static void LogInOffline()
     {
-        Program.CreateFirstScene();
-        Engine.ChooseLanguage();
-        for (int i = 0; i < 300 && CSInterfaceLogin.s_instance == null; i++)
-        {
-            Engine.Frames(1);
-        }
-        Engine.Frames(1);
+        OfflineGame.ToLoginScreen();
         CSNetworkManager.s_instance.SetNetwork(2);
         CSInterfaceLogin.s_instance.LoginGmaeServer();
         for (int i = 0; i < 60 && CSDataCenter.m_PKHallRoad == null; i++)

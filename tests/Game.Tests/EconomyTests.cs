@@ -41,7 +41,7 @@ public class EconomyTests
         GameServer server = Engine.StartServer(out port);
         try
         {
-            ModeTests.LogIn(port, () =>
+            OfflineGame.LoginOnline(port, () =>
             {
                 CSIAPManager.instance.m_IsUseIAP = true;       // as the settings turn top-up on
                 GoogleIAB.init(string.Empty);                   // the billing service binds, as CSIAPManager.Start does then

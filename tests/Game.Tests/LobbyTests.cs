@@ -15,7 +15,8 @@ public class LobbyTests
     [Fact]
     public void NewPlayerLogsInOfflinePicksANicknameAndReachesTheLobby()
     {
-        StartToLoginScreen();
+        Engine.Reset();
+        OfflineGame.ToLoginScreen();
         CSNetworkManager.s_instance.SetNetwork(OfflineWorld);
 
         FastLogin();
@@ -42,7 +43,7 @@ public class LobbyTests
         GameServer server = Engine.StartServer(out port);
         try
         {
-            StartToLoginScreen();
+            OfflineGame.ToLoginScreen();
             CSNetwork world = CSDatabase.instance.GetNetworkInfoDataByID(OnlineWorld).Copy();
             world.m_IP = "127.0.0.1:" + port;
             CSNetworkManager.s_instance.SetNetwork(world);
@@ -72,19 +73,6 @@ public class LobbyTests
         {
             server.Stop();
         }
-    }
-
-    // The program's start up to the login screen, its title shown; the shipped settings show the new-player
-    // tutorial first, which is not this path.
-    static void StartToLoginScreen()
-    {
-        Engine.Reset();
-        Program.CreateFirstScene();
-        Engine.ChooseLanguage();
-        Engine.Until(() => CSInterfaceLogin.s_instance != null);
-        Engine.Frames(1);
-        CSSceneManager.s_instance.m_ShowTutorial = false;
-        Engine.Until(() => View("BtnLogin").activeSelf);
     }
 
     // The title's button, then the first panel's fast login.

@@ -35,7 +35,7 @@ public class ModeTests
     [Fact]
     public void WonChapterReportRaisesLevelPaysCoinsKeepsStarsAndChargesAP()
     {
-        LogIn();
+        OfflineGame.Login();
         PacketHallRoad gym = CSDataCenter.m_PKHallRoad;
         CSDatabase.ChapterInfo chapter = CSDatabase.instance.GetChapterInfoById(1001021);
         chapter.m_Evaluate[0] = chapter.m_Evaluate[1] = chapter.m_Evaluate[2] = 0;
@@ -103,7 +103,7 @@ public class ModeTests
     [Fact]
     public void BeatenLobbyNpcReportedOfflineGivesAPAndLeavesTheLobby()
     {
-        LogIn();
+        OfflineGame.Login();
         CSDataCenter data = CSDataCenter.s_instance;
         PacketHallRoad gym = CSDataCenter.m_PKHallRoad;
         BeatenNpc();
@@ -160,7 +160,7 @@ public class ModeTests
     [Fact]
     public void WonEliteStageReportAdvancesTheStagePaysCoinsAndKeepsTheHPLeft()
     {
-        LogIn();
+        OfflineGame.Login();
         PacketHallRoad gym = CSDataCenter.m_PKHallRoad;
         gym.ChapterLevel_EliteBattle = 0;
         Engine.Click(CSInterfaceLobby.s_instance, "ELITE/Button");
@@ -185,11 +185,12 @@ public class ModeTests
     [Fact]
     public void RefusedRepliesReachTheirHandlersAndChangeNothing()
     {
+        Engine.Reset();
         int port;
         GameServer server = Serve(out port, "PlayChapterC2S", "StraightAheadChapterC2S", "ReportPassersC2S", "ReportChapterC2S");
         try
         {
-            LogIn(port);
+            OfflineGame.LoginOnline(port);
             PacketHallRoad gym = CSDataCenter.m_PKHallRoad;
             CSDatabase.ChapterInfo chapter = CSDatabase.instance.GetChapterInfoById(1001020);
             CSDataManager.s_instance.SaveShowStory(0);
@@ -238,11 +239,12 @@ public class ModeTests
     [Fact]
     public void DefeatNoticePushedByTheServerDropsTheArenaRank()
     {
+        Engine.Reset();
         int port;
         GameServer server = Serve(out port);
         try
         {
-            LogIn(port);
+            OfflineGame.LoginOnline(port);
             CSDataCenter data = CSDataCenter.s_instance;
             data.m_PVP_Rank = 40;
             data.m_PVP_Lose = 2;
@@ -262,60 +264,6 @@ public class ModeTests
         {
             server.Stop();
         }
-    }
-
-    // A fresh program, then its own start up to the login screen and the offline world's login; with the new-player
-    // tutorial off the loading after the login ends in the lobby.
-    static void LogIn(bool tutorial = false)
-    {
-        Engine.Reset();
-        StartAndLogIn(tutorial);
-    }
-
-    static void StartAndLogIn(bool tutorial)
-    {
-        StartToLoginScreen(tutorial);
-        CSNetworkManager.s_instance.SetNetwork(BAOffline.OfflineNetwork());
-        CSInterfaceLogin.s_instance.LoginGmaeServer();
-        LoggedIn(tutorial, done => Engine.Until(done));
-    }
-
-    // The same through the online world pointed at the game-server stand-in: a new account registered and logged in;
-    // atLoginScreen sets what the settings would have before the login.
-    internal static void LogIn(int port, Action atLoginScreen = null)
-    {
-        Engine.Reset();
-        StartToLoginScreen(false);
-        atLoginScreen?.Invoke();
-        CSNetwork world = CSDatabase.instance.GetNetworkInfoDataByID(1).Copy();
-        world.m_IP = "127.0.0.1:" + port;
-        CSNetworkManager.s_instance.SetNetwork(world);
-        CSInterfaceLogin.s_instance.Login("modes" + port, "secret01", 1, "secret01");
-        Engine.CreatePlayer();
-        // The loading after the login asks the server for the player's other data.
-        LoggedIn(false, done => Engine.Until(done));
-    }
-
-    static void StartToLoginScreen(bool tutorial)
-    {
-        Program.CreateFirstScene();
-        Engine.ChooseLanguage();
-        Engine.Until(() => CSInterfaceLogin.s_instance != null);
-        Engine.Frames(1);
-        CSSceneManager.s_instance.m_ShowTutorial = tutorial;
-    }
-
-    // The loading after the login run to its end: the lobby and its top bar shown (the tutorial's first view is not written).
-    static void LoggedIn(bool tutorial, Action<Func<bool>> until)
-    {
-        until(() => CSDataCenter.m_PKHallRoad != null && CSDataCenter.s_instance.LoginComplete);
-        if (tutorial)
-        {
-            return;
-        }
-        until(() => CSUIsManager.s_MainPanel != null && CSUIsManager.s_MainPanel.name == "InterfaceLobby" && CSInterfaceLobby.s_instance != null
-            && CSInterfaceBasicInfo.s_instance != null);
-        Engine.Frames(30);
     }
 
     // An NPC turns up after a chapter (NPCs switched on by the remote config) and is beaten (CSInterfaceGameOver_WinNPC).

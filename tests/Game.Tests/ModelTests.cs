@@ -4,18 +4,6 @@ using Xunit;
 [Collection("Engine")]
 public class ModelTests
 {
-    // The program's start up to its login screen (the start chain loads the settings and the InterfaceLogin view).
-    static void StartToLoginScreen()
-    {
-        Program.CreateFirstScene();
-        Engine.ChooseLanguage();
-        for (int i = 0; i < 300 && CSInterfaceLogin.s_instance == null; i++)
-        {
-            Engine.Frames(1);
-        }
-        Engine.Frames(1);
-    }
-
     // Logging in there on the offline world of network_info (id 2): LoadData, then the pseudo reply of
     // CSInterfaceLogin.SendLogin through LoginS2C into CSDataCenter.SetDataWithLoginResult.
     static void LogIn()
@@ -32,7 +20,7 @@ public class ModelTests
     public void OfflineLoginFillsThePlayerAndTheBoxer()
     {
         Engine.Reset();
-        StartToLoginScreen();
+        OfflineGame.ToLoginScreen();
         CSDataCenter data = CSDataCenter.s_instance;   // the offline reply is built from these
         data.m_HallRoadLv = 7;
         data.m_Coin_General = 1200;
@@ -59,7 +47,7 @@ public class ModelTests
     public void ApRefillsOnePointPerPeriodUpToTheLevelsMax()
     {
         Engine.Reset();
-        StartToLoginScreen();
+        OfflineGame.ToLoginScreen();
         CSSceneManager.s_instance.m_ShowTutorial = false;   // no new-player tutorial resetting the level after login
         LogIn();
         PacketHallRoad player = CSDataCenter.m_PKHallRoad;
@@ -82,7 +70,7 @@ public class ModelTests
     public void FinishedTutorialIsSavedAsItsBitAndReadBackAtTheNextLogin()
     {
         Engine.Reset();
-        StartToLoginScreen();
+        OfflineGame.ToLoginScreen();
         CSSceneManager.s_instance.m_ShowTutorial = true;
         LogIn();
         Assert.False(CSTutorialManager.Instance.CheckIsFinish(10));
@@ -93,7 +81,7 @@ public class ModelTests
         string device = Application.persistentDataPath;   // the game started again on the same device
         Engine.Reset();
         Application.persistentDataPath = device;
-        StartToLoginScreen();
+        OfflineGame.ToLoginScreen();
         CSSceneManager.s_instance.m_ShowTutorial = true;
         LogIn();
 

@@ -64,7 +64,18 @@ internal static class OfflineGame
         Engine.Reset();
         int port;
         GameServer server = Engine.StartServer(out port);
+        LoginOnline(port);
+        return server;
+    }
+
+    // The same against a stand-in the test started on that port; settings runs at the login screen.
+    internal static void LoginOnline(int port, System.Action settings = null)
+    {
         ToLoginScreen();
+        if (settings != null)
+        {
+            settings();
+        }
         CSNetwork world = CSDatabase.instance.GetNetworkInfoDataByID(OnlineWorld).Copy();
         world.m_IP = "127.0.0.1:" + port;
         CSNetworkManager.s_instance.SetNetwork(world);
@@ -73,7 +84,6 @@ internal static class OfflineGame
         Engine.CreatePlayer();
         Engine.Until(() => CSInterfaceLobby.s_instance != null);
         Engine.Frames(30);
-        return server;
     }
 
     // The boxing hall, by the lobby's hall button: its menu.
@@ -84,15 +94,6 @@ internal static class OfflineGame
         return CSUIBoxingHallMenu.instance;
     }
 
-    // A screen or panel view loaded as the program loads a child screen.
-    internal static T Open<T>(string view) where T : Component
-    {
-        T screen = null;
-        CSUIsManager.s_LoadChildUI(view, go => screen = go.GetComponentInChildren<T>(true));
-        return screen;
-    }
-
-    // The selected world becomes the online one, so the screens send their packets to the server.
     internal static Loopback GoOnline()
     {
         CSNetworkManager.s_instance.SetNetwork(OnlineWorld);

@@ -19,7 +19,7 @@ public class ScreenTests
     [InlineData("AP")]
     public void LobbyScreenOpensWithItsData(string screen)
     {
-        LogInToLobby();
+        OfflineGame.Login();
         CSDataCenter data = CSDataCenter.s_instance;
         switch (screen)
         {
@@ -94,20 +94,6 @@ public class ScreenTests
                 Assert.True(CSMessageChooseAP.s_instance.gameObject.activeInHierarchy);
                 break;
         }
-    }
-
-    static void LogInToLobby()
-    {
-        Engine.Reset();
-        Program.CreateFirstScene();
-        Engine.ChooseLanguage();
-        Engine.Until(() => CSInterfaceLogin.s_instance != null);
-        Engine.Frames(1);
-        CSSceneManager.s_instance.m_ShowTutorial = false;      // the loading after the login then opens the lobby
-        CSNetworkManager.s_instance.SetNetwork(BAOffline.OfflineNetwork());
-        CSInterfaceLogin.s_instance.LoginGmaeServer();
-        Engine.Until(() => CSInterfaceLobby.s_instance != null && CSInterfaceBasicInfo.s_instance != null);
-        Engine.Frames(30);
     }
 
     static T[] Shown<T>() where T : Component
