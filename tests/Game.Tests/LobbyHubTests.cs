@@ -73,4 +73,16 @@ public class LobbyHubTests
             server.Stop();
         }
     }
+
+    // With no event on, the lobby's fortification says so; its love room opens its screen.
+    [Fact]
+    public void FortificationSaysNoEventIsOnAndTheLoveRoomOpens()
+    {
+        OfflineGame.Login();
+
+        Engine.Click(CSInterfaceLobby.s_instance, "FORTIFICATION/Button");
+        Assert.Equal(Localization.Get("NoActivity"), OfflineGame.Message());
+        Engine.Click(CSInterfaceLobby.s_instance, "LOVE_ROOM/Button");
+        Engine.Until(() => CSUIsManager.s_MainPanel.name == "InterfaceLoveRoom");
+    }
 }
