@@ -90,7 +90,12 @@ public class EventDelegate : ISerializationCallbackReceiver
     MonoBehaviour Shown()
     {
         GameObject go = string.IsNullOrEmpty(mTargetPath) ? null : GameObject.Find(mTargetPath);
-        return go == null ? null : System.Array.Find(go.GetComponents<MonoBehaviour>(), b => Method(b.GetType()) != null);
+        return go == null ? null : ScriptWithMethod(go);
+    }
+
+    MonoBehaviour ScriptWithMethod(GameObject go)
+    {
+        return System.Array.Find(go.GetComponents<MonoBehaviour>(), b => Method(b.GetType()) != null);
     }
 
     // The target's method of that name taking as many arguments as the delegate has parameters.
@@ -121,7 +126,7 @@ public class EventDelegate : ISerializationCallbackReceiver
         {
             return;
         }
-        MonoBehaviour script = System.Array.Find(mTarget.gameObject.GetComponents<MonoBehaviour>(), b => Method(b.GetType()) != null);
+        MonoBehaviour script = ScriptWithMethod(mTarget.gameObject);
         if (script == null)
         {
             Debug.LogWarning("View: no script on " + mTarget.name + " has the method " + mMethodName);
