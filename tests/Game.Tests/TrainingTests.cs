@@ -4,14 +4,18 @@ using Xunit;
 [Collection("Engine")]
 public class TrainingTests
 {
-    // TutorialAndLock opens training at level 2 and its skill tab at 3: below them the hall's Training button and the
-    // tab only say the level they need.
+    // TutorialAndLock opens training at level 2 and its skill tab at 3, the logistics with the coach at 5: below them the
+    // hall's Training and Logistics buttons and the tab only say the level they need.
     [Fact]
-    public void TrainingAndItsSkillTabOpenAtTheirLevels()
+    public void TrainingItsSkillTabAndTheLogisticsOpenAtTheirLevels()
     {
         OfflineGame.Login();
         CSDataCenter.m_PKHallRoad.LV = 1;
         CSUIBoxingHallMenu hall = OfflineGame.Hall();
+        Engine.Click(hall, "Contents/Logistics");
+        Engine.Frames(30);
+        Assert.Null(CSUILogisticsPanel.instance);
+        Assert.Equal(Needs(5), OfflineGame.Message());
         Engine.Click(hall, "Contents/Training");
         Engine.Frames(30);
         Assert.Null(CSUITrainingPanel.instance);

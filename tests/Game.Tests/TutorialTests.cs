@@ -45,7 +45,8 @@ public class TutorialTests
     }
 
     // A player whose first fight is done comes back to the dream chapter's map (the loading sends her there), where the
-    // next dream chapter's button opens its fight screen; no tutorial holds its fight buttons back.
+    // next dream chapter's button opens its fight screen (whose info button shows both boxers' values, the free fight's
+    // first step); no tutorial holds its fight buttons back.
     [Fact]
     public void ReturningPlayerPicksTheNextDreamChapterOnItsMapAndStartsItsFight()
     {
@@ -59,6 +60,10 @@ public class TutorialTests
         Engine.Frames(60);
         Assert.Equal(3201020, CSGameManager.s_ChapterData.m_ID);
         Assert.False(CSTutorialManager.Instance.IsInTutorial());
+        Engine.Click(CSInterfaceFighting.s_instance, "BtnInfo");
+        Engine.Frames(30);
+        Assert.True(CSInterfaceFighting.s_instance.transform.Find("PropInfoPlayer").gameObject.activeSelf);
+        Assert.True(CSInterfaceFighting.s_instance.transform.Find("PropInfoEnemy").gameObject.activeSelf);
         Engine.Click(CSInterfaceFighting.s_instance, "BtnFightManual");
         Engine.Until(() => Application.loadedLevelName == "Game");
     }
@@ -163,20 +168,122 @@ public class TutorialTests
         Assert.Equal("Round", CSTutorialManager.Instance.GetNowTutorial().name);
     }
 
-    // The gloves' tutorial, the first unlock at level 1: its first step takes the player from the lobby into the boxing hall,
-    // where its next step points at the gloves.
-    [Fact]
-    public void GlovesTutorialLeadsIntoTheBoxingHall()
+    // The gear tutorials of the boxing hall, each begun by the lobby's unlock message as its level comes (the gloves and
+    // shoes at 1, the outfit at 2): into the hall, the slot's gear, the one listed below the worn one and its Change. It
+    // is worn and the tutorial saved; the next unlock's message shows over the screen and its button starts the next one.
+    [Theory]
+    [InlineData(TutorialType.EquipGloves, 1, "Gloves", CSDatabase.EquipOrder.Gloves, TutorialType.EquipShoes)]
+    [InlineData(TutorialType.EquipShoes, 1, "Shoes", CSDatabase.EquipOrder.Shoes, TutorialType.Lottery, TutorialType.EquipGloves)]
+    [InlineData(TutorialType.EquipSuit, 2, "Bikini", CSDatabase.EquipOrder.Bikini, TutorialType.TrainBaseAttribute,
+        TutorialType.EquipGloves, TutorialType.EquipShoes, TutorialType.Lottery)]
+    public void GearTutorialPutsOnTheGearAndTheNextUnlockStartsItsTutorial(TutorialType type, int level, string slot, CSDatabase.EquipOrder order,
+        TutorialType next, params TutorialType[] done)
     {
-        Unlocked(1);
-        Assert.Equal(TutorialType.EquipGloves, CSTutorialManager.Instance.GetNowTutorialType());
-        Assert.Equal("Hall", CSTutorialManager.Instance.GetNowTutorial().name);
+        Unlocked(level, done);
+        Assert.Equal(type, CSTutorialManager.Instance.GetNowTutorialType());
+        string worn = CSDataCenter.m_PKRoleInfo.EquipIn[(int)order];
 
-        ClickBox();
+        Steps("Hall", slot, "Item", "Change");
 
-        Step("Gloves");
-        Assert.NotNull(CSUIBoxingHallMenu.instance);
-        Assert.False(CSTutorialManager.Instance.CheckIsFinish((int)TutorialType.EquipGloves));
+        Assert.NotEqual(worn, CSDataCenter.m_PKRoleInfo.EquipIn[(int)order]);
+        Assert.NotNull(CSDatabase.instance.GetInventoryOwn(CSDataCenter.m_PKRoleInfo.EquipIn[(int)order]));
+        Saved(type);
+        NextStarts(next);
+    }
+
+    // The star-up's tutorial (level 3): into the hall, the gloves, the details of the pair listed below the worn one (the
+    // tutorial lists there one with chips enough for a star), its Star Up confirmed; the pair gains its star, the tutorial
+    // is saved and its last step closes the details. Back in the lobby the next unlock starts its tutorial.
+    [Fact]
+    public void StarUpTutorialGivesTheGlovesAStar()
+    {
+        Unlocked(3, TutorialType.EquipGloves, TutorialType.EquipSuit, TutorialType.EquipShoes, TutorialType.Lottery, TutorialType.TrainBaseAttribute,
+            TutorialType.TrainSkill, TutorialType.ChangeRole, TutorialType.BoxingCombo);
+        Assert.Equal(TutorialType.EquipStarUp, CSTutorialManager.Instance.GetNowTutorialType());
+
+        int stars;
+        CSDatabase.InventoryInfo gloves = GearConfirmed("Gloves", "Upgrade", out stars);
+        Engine.Until(() => CSMessageStarUp.s_instance.m_Panel.gameObject.activeInHierarchy);
+        Assert.Equal(stars + 1, gloves.m_lv);
+        Engine.Click(CSMessageStarUp.s_instance, "BtnOK");
+        Steps("Close");
+        Engine.Until(() => CSUIEquipInfoPanel.instance == null);
+        Saved(TutorialType.EquipStarUp);
+
+        Back();
+        Back();
+        NextStarts(TutorialType.ExchangeCoin);
+    }
+
+    // The blueprint's tutorial (level 6): into the hall, the outfit, the details of the one listed below the worn one and
+    // its button to make it, or with no blueprint in hand to star it up, confirmed. The outfit gains its star and the
+    // tutorial is saved.
+    [Fact]
+    public void BlueprintTutorialMakesTheOutfitBetter()
+    {
+        Unlocked(6, TutorialType.EquipGloves, TutorialType.EquipSuit, TutorialType.EquipShoes, TutorialType.Lottery, TutorialType.TrainBaseAttribute,
+            TutorialType.TrainSkill, TutorialType.EquipStarUp, TutorialType.ChangeRole, TutorialType.BoxingCombo, TutorialType.ExchangeCoin);
+        Assert.Equal(TutorialType.KnowBlueprint, CSTutorialManager.Instance.GetNowTutorialType());
+
+        int stars;
+        CSDatabase.InventoryInfo outfit = GearConfirmed("Bikini", "Make", out stars);
+        Engine.Frames(60);
+
+        Assert.Equal(stars + 1, outfit.m_lv);
+        Saved(TutorialType.KnowBlueprint);
+    }
+
+    // The training's tutorial (level 2): into the hall, its Training and the jab's Train. The jab is trained and the
+    // tutorial saved; back in the lobby the next unlock (the boxers) starts its tutorial.
+    [Fact]
+    public void TrainingTutorialTrainsTheJab()
+    {
+        Unlocked(2, TutorialType.EquipGloves, TutorialType.EquipSuit, TutorialType.EquipShoes, TutorialType.Lottery);
+        Assert.Equal(TutorialType.TrainBaseAttribute, CSTutorialManager.Instance.GetNowTutorialType());
+        float jab = CSDataCenter.m_PKRoleInfo.PT.Jab;
+
+        Steps("Hall", "Training", "Train");
+
+        Assert.Equal(jab + 1, CSDataCenter.m_PKRoleInfo.PT.Jab);
+        Saved(TutorialType.TrainBaseAttribute);
+        Back();
+        Back();
+        NextStarts(TutorialType.ChangeRole);
+    }
+
+    // The skill training's tutorial (level 3): into the hall, the boxer's skill, the worn skill in the equipment screen's
+    // list, its strengthening, the first effect's plus on the learning panel and its close. The effect gains a level
+    // and the tutorial is saved; the next unlock's message starts the star-up's tutorial.
+    [Fact]
+    public void SkillTrainingTutorialStrengthensTheWornSkill()
+    {
+        Unlocked(3, TutorialType.EquipGloves, TutorialType.EquipSuit, TutorialType.EquipShoes, TutorialType.Lottery, TutorialType.TrainBaseAttribute,
+            TutorialType.ChangeRole, TutorialType.BoxingCombo);
+        Assert.Equal(TutorialType.TrainSkill, CSTutorialManager.Instance.GetNowTutorialType());
+        CSDatabase.SkillInfo skill = CSDatabase.instance.GetSkillInfoById(CSDataCenter.m_PKRoleInfo.Nirvana_Use[0]);
+        CSDatabase.SkillEffect effect = CSDatabase.instance.GetCanLevelUpAttribute(skill.m_id, skill.m_CanLevelUpSkillEffects[0]);
+        int lv = effect.Lv;
+
+        Steps("Hall", "Skill", "SkillItem", "Strong", "Learn", "Close");
+
+        Assert.Equal(lv + 1, effect.Lv);
+        Saved(TutorialType.TrainSkill);
+        NextStarts(TutorialType.EquipStarUp);
+    }
+
+    // The boxers' tutorial (level 2): into the hall and its Boxers, which opens the roster and saves the tutorial; the
+    // next unlock's message starts the combo's tutorial.
+    [Fact]
+    public void BoxersTutorialOpensTheRoster()
+    {
+        Unlocked(2, TutorialType.EquipGloves, TutorialType.EquipSuit, TutorialType.EquipShoes, TutorialType.Lottery, TutorialType.TrainBaseAttribute);
+        Assert.Equal(TutorialType.ChangeRole, CSTutorialManager.Instance.GetNowTutorialType());
+
+        Steps("Hall", "Character");
+
+        Engine.Until(() => CSUISelectCharacter.instance != null);
+        Saved(TutorialType.ChangeRole);
+        NextStarts(TutorialType.BoxingCombo);
     }
 
     // A player past the first fights and the tutorials of level 1 picks a chapter on the story map. With stories on (the
@@ -264,6 +371,53 @@ public class TutorialTests
         Engine.Until(() => CSTutorialManager.Instance.GetNowTutorial() != null && CSTutorialManager.Instance.GetNowTutorial().name == name
             && CSTutorialManager.Instance.GetNowTutorial().gameObject.activeInHierarchy);
         Engine.Frames(30);
+    }
+
+    // Each step in turn, clicked on its box once shown.
+    static void Steps(params string[] names)
+    {
+        foreach (string name in names)
+        {
+            Step(name);
+            ClickBox();
+        }
+    }
+
+    // The steps into the hall, the slot's gear, the details of the one listed below the worn one and its button, confirmed:
+    // the gear whose details were shown, with its stars before.
+    static CSDatabase.InventoryInfo GearConfirmed(string slot, string button, out int stars)
+    {
+        Steps("Hall", slot, "Hints");
+        Step(button);
+        CSDatabase.InventoryInfo gear = CSUIEquipInfoPanel.instance.inventoryInfo;
+        stars = gear.m_lv;
+        ClickBox();
+        Steps("Confirm");
+        return gear;
+    }
+
+    // The tutorial is over and saved on the device as finished.
+    static void Saved(TutorialType type)
+    {
+        Assert.False(CSTutorialManager.Instance.IsInTutorial());
+        Assert.NotEqual(0L, CSDataCenter.s_instance.GetTutorial() & Bit(type));
+    }
+
+    // The next unlock's message, whose button takes the player to the lobby, where its tutorial starts.
+    static void NextStarts(TutorialType next)
+    {
+        Engine.Until(() => CSMessageUnlock.s_instance.gameObject.activeInHierarchy);
+        Engine.Click(CSMessageUnlock.s_instance, "BtnOK");
+        Engine.Until(() => CSTutorialManager.Instance.GetNowTutorial() != null && CSTutorialManager.Instance.GetNowTutorial().gameObject.activeInHierarchy);
+        Assert.Equal(next, CSTutorialManager.Instance.GetNowTutorialType());
+        Assert.Equal("InterfaceLobby", Screen());
+    }
+
+    // The top bar's return, and a moment for the screen before.
+    static void Back()
+    {
+        Engine.Click(CSInterfaceBasicInfo.s_instance, "All/Return");
+        Engine.Frames(60);
     }
 
     // The user's click on the box of the tutorial's step shown.
