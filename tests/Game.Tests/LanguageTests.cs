@@ -43,6 +43,12 @@ public class LanguageTests
             }
         }
         keys.UnionWith(CSDatabase.instance.m_TutorialAndLocData.Values.Select(unlock => unlock.m_LanguageKey));    // CSMessageUnlock
+        foreach (CSDatabase.CSTutorialAndLock unlock in CSDatabase.instance.m_TutorialAndLocData.Values.Where(unlock => unlock.m_HasTutorial))
+        {
+            // CSTutorialManager loads the tutorial's stage by its name; a step shows its text key (CSTutorial.ShowText)
+            CSTutorialStage stage = Resources.Load<GameObject>("Prefab/UIs/Tutorial/TutorialPanel_" + unlock.m_ID).GetComponent<CSTutorialStage>();
+            keys.UnionWith(stage.m_AllTutorial.Where(step => step.m_TutorialText != null).Select(step => step.m_TalkLocalizeKey));
+        }
         keys.UnionWith(Enum.GetValues(typeof(ActivityType)).Cast<ActivityType>().Select(CSDatabase.instance.GetActivityTypeData)
             .Where(type => type != null && type.m_ShowReward != string.Empty).Select(type => type.m_ShowReward)); // CSInterfaceActivityReward
         CSDatabase.EventTimeTable times = (CSDatabase.EventTimeTable)typeof(CSDatabase)
