@@ -108,10 +108,9 @@ public class ModeTests
         PacketHallRoad gym = CSDataCenter.m_PKHallRoad;
         BeatenNpc();
         CSInterfaceNPC panel = Lobby();
-        CSInterfaceLobby.s_instance.ShowNpcMessage();
         int ap = gym.AP;
 
-        panel.ClickOK();
+        Engine.Click(panel, "BtnOK");
 
         Assert.Equal(ap + 2, gym.AP);
         Assert.Null(data.m_NpcData);
@@ -212,9 +211,10 @@ public class ModeTests
             Assert.NotEqual("Game", Application.loadedLevelName);
 
             BeatenNpc();
+            Engine.Click(CSInterfaceFighting.s_instance, "BtnReturn");
+            Engine.Frames(30);
             CSInterfaceNPC panel = Lobby();
-            CSInterfaceLobby.s_instance.ShowNpcMessage();
-            panel.ClickOK();
+            Engine.Click(panel, "BtnOK");
             Engine.Until(() => Shown("ReportPassers_1002"));
             Assert.NotNull(CSDataCenter.s_instance.m_NpcData);
 
@@ -278,16 +278,18 @@ public class ModeTests
         CSDataCenter.s_instance.SetNPCIsDead();
     }
 
-    // The lobby (opened again if another screen is shown), showing the NPC as it does when it opens; its NPC panel.
+    // The lobby (the top bar's return pressed until it shows), showing the NPC as it does when it opens; a click on
+    // the NPC walking there opens her panel.
     static CSInterfaceNPC Lobby()
     {
-        if (CSInterfaceLobby.s_instance == null)
+        for (int i = 0; i < 5 && CSInterfaceLobby.s_instance == null; i++)
         {
-            CSUIsManager.s_LoadMainUI("InterfaceLobby");
-            Engine.Until(() => CSInterfaceLobby.s_instance != null);
+            Engine.Click(CSInterfaceBasicInfo.s_instance, "All/Return");
+            Engine.Frames(30);
         }
         CSInterfaceLobby.s_instance.ShowNPC();
         Engine.Frames(30);
+        Engine.Click(CSInterfaceLobby.s_instance.GetComponentInChildren<CSMapAI>(), "");
         return CSInterfaceLobby.s_instance.transform.Find("NpcMessage").GetComponent<CSInterfaceNPC>();
     }
 

@@ -40,11 +40,11 @@ public class ScreenTests
                 if (screen == "Lottery")
                 {
                     CSInterfaceLotteryNormal normal = Shown<CSInterfaceLotteryNormal>().Single();
-                    normal.OpenItemInfo();
+                    Engine.Click(normal, "BtnInfo");
                     Assert.NotEmpty(data.m_LotteryItemArrayNormal.RewardOne);
                     Assert.Equal(data.m_LotteryItemArrayNormal.RewardOne.Count, normal.GetComponentsInChildren<CSItemObject>(false).Length);
                     int coins = CSDataCenter.m_PKHallRoad.Coin_General;
-                    normal.transform.Find("Ten").GetComponent<CSInterfaceLotteryItem>().ClickButton();     // a ten-draw, paid in gold
+                    Engine.Click(normal, "Ten");                           // a ten-draw, paid in gold
                     Engine.Frames(150);
                     Assert.Equal(coins - CSDatabase.instance.GetCostDataByIndex(CSDatabase.CostType.Lottery_Normal, 1, true).m_Cost, CSDataCenter.m_PKHallRoad.Coin_General);
                     Assert.Equal(10, CSInterfaceLottery.s_instance.transform.Find("MessageItem/MultiItemPanel/Attach").GetComponentsInChildren<CSItemObject>(false).Length);
@@ -53,7 +53,7 @@ public class ScreenTests
                 {
                     CSInterfaceLotteryChoice choice = Shown<CSInterfaceLotteryChoice>().Single();
                     Assert.Contains(Labels(choice), text => text.Contains(data.m_LotteryAccTimes_Cosplay.ToString()));
-                    choice.OpenItemInfo();
+                    Engine.Click(choice, "BtnInfo");
                     Assert.NotEmpty(data.m_LotteryItemArrayCosplay.RewardOne);
                     Assert.Equal(data.m_LotteryItemArrayCosplay.RewardOne.Count + data.m_LotteryItemArray.Count, choice.GetComponentsInChildren<CSItemObject>(false).Length);
                 }
