@@ -13,12 +13,7 @@ public class EconomyTests
     [Fact]
     public void PurchaseThroughTheTopUpScreenEndsUnpaid()
     {
-        OfflineGame.Login(() =>
-        {
-            CSIAPManager.instance.m_IsUseIAP = true;           // as the settings turn top-up on
-            GoogleIAB.init(string.Empty);                       // the billing service binds, as CSIAPManager.Start does then
-            CSTutorialManager.Instance.TutorialEndOther(TutorialType.BattleAI);     // the top bar's buttons open after the AI fight
-        });
+        OfflineGame.Login(OfflineGame.TopUpOn);
         int diamonds = CSDataCenter.m_PKHallRoad.Coin_Virtual;
         Engine.Click(CSInterfaceBasicInfo.s_instance, "All/BasicAll/CoinVirtual/Plus");
         Engine.Until(() => CSInterfaceIAP.s_instance != null);
@@ -41,12 +36,7 @@ public class EconomyTests
         GameServer server = Engine.StartServer(out port);
         try
         {
-            OfflineGame.LoginOnline(port, () =>
-            {
-                CSIAPManager.instance.m_IsUseIAP = true;       // as the settings turn top-up on
-                GoogleIAB.init(string.Empty);                   // the billing service binds, as CSIAPManager.Start does then
-            });
-            CSTutorialManager.Instance.TutorialEndOther(TutorialType.BattleAI);     // the top bar's buttons open after the AI fight
+            OfflineGame.LoginOnline(port, OfflineGame.TopUpOn);
             Engine.Click(CSInterfaceBasicInfo.s_instance, "All/BasicAll/CoinVirtual/Plus");
             Engine.Frames(5);
             CSInterfaceIAPItem item = CSInterfaceIAP.s_instance.GetComponentInChildren<CSInterfaceIAPItem>();

@@ -526,6 +526,21 @@ public class FightTests
         CSGameManager.s_FightingNpcInfo = CSDatabase.instance.GetNpcInfoById(CSGameManager.s_ChapterData.m_NPCID);
         Engine.Frames(1);
 
+        GameScene();
+
+        // The start opens the HUD (InterfaceGame); both fighters walk in from the entrances and the HUD's round animation starts the round.
+        for (int i = 0; i < 90 && CSGameManager.s_GameState != GAMESTATE.GAMEING; i++)
+        {
+            Engine.Frames(1);
+        }
+        Assert.Equal(GAMESTATE.GAMEING, CSGameManager.s_GameState);
+        UnityEngine.Random.InitState(7);
+    }
+
+    // The "Game" scene's objects (scenes are not written): its CSGameManager with the entrances, lights and props, the
+    // break-model cameras and the KO blur camera; the manager starts on the chapter and opponent the screens have set.
+    internal static CSGameManager GameScene()
+    {
         GameObject scene = new GameObject("GameManager");
         scene.SetActive(false);
         CSGameManager game = scene.AddComponent<CSGameManager>();
@@ -540,19 +555,11 @@ public class FightTests
         game.m_Logistics_Chair = Child(scene, "Chair");
         game.m_AD = Child(scene, "AD");
         game.m_FX_FlashManagement = new CS_FX_FlashManagement[0];
-        // The scene's break-model cameras and the KO blur camera.
         CSExploderCamera exploder = Child(scene, "ExploderCamera").AddComponent<CSExploderCamera>();
         typeof(CSExploderCamera).GetField("m_Camera", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(exploder, new[] { Child(scene, "CameraEnemy"), Child(scene, "CameraPlayer") });
         Child(scene, "BreastWave").AddComponent<CSCameraBreastWave>().m_Camera = Child(scene, "BlurCamera").AddComponent<Camera>();
         scene.SetActive(true);
-
-        // The start opens the HUD (InterfaceGame); both fighters walk in from the entrances and the HUD's round animation starts the round.
-        for (int i = 0; i < 90 && CSGameManager.s_GameState != GAMESTATE.GAMEING; i++)
-        {
-            Engine.Frames(1);
-        }
-        Assert.Equal(GAMESTATE.GAMEING, CSGameManager.s_GameState);
-        UnityEngine.Random.InitState(7);
+        return game;
     }
 
     // The repo's src/Assets (the build may sit outside the repo).

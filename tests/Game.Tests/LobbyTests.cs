@@ -48,12 +48,7 @@ public class LobbyTests
             world.m_IP = "127.0.0.1:" + port;
             CSNetworkManager.s_instance.SetNetwork(world);
 
-            View("BtnLogin").SendMessage("OnClick");
-            View("LoginPanel/First/BtnRegister").SendMessage("OnClick");
-            View("LoginPanel/Register/Account").GetComponent<UIInput>().value = "rosa" + port;
-            View("LoginPanel/Register/Password").GetComponent<UIInput>().value = "secret01";
-            View("LoginPanel/Register/Password_R").GetComponent<UIInput>().value = "secret01";
-            View("LoginPanel/Register/BtnEnter").SendMessage("OnClick");
+            OfflineGame.Register("rosa" + port);
             Engine.Until(() => View("NickNamePanel").activeInHierarchy);
             Engine.Frames(1);
             View("NickNamePanel/InputNickname").GetComponent<UIInput>().value = "Rosa";

@@ -312,31 +312,12 @@ public class ModeTests
             .FirstOrDefault(button => button.m_ChapterInfoData != null && button.m_ChapterInfoData.m_ID == id);
     }
 
-    // The "Game" scene's manager (scenes are not written), started on the chapter and opponent the screens have set.
+    // The "Game" scene, started on the chapter and opponent the screens have set.
     static CSGameManager Fight()
     {
-        GameObject scene = new GameObject("GameManager");
-        scene.SetActive(false);
-        CSGameManager game = scene.AddComponent<CSGameManager>();
-        game.m_Light_Char = Child(scene, "LightChar").AddComponent<Light>();
-        game.m_Light_Scene = Child(scene, "LightScene").AddComponent<Light>();
-        game.m_EnterToScene_Enemy = Child(scene, "EnterEnemy").transform;
-        game.m_EnterToScene_Player = Child(scene, "EnterPlayer").transform;
-        game.m_InterMission_Player = Child(scene, "InterMissionPlayer").transform;
-        game.m_Logistics_ChairPos = Child(scene, "ChairPos").transform;
-        game.m_Logistics_Chair = Child(scene, "Chair");
-        game.m_AD = Child(scene, "AD");
-        game.m_FX_FlashManagement = new CS_FX_FlashManagement[0];
-        scene.SetActive(true);
+        CSGameManager game = FightTests.GameScene();
         Engine.Frames(1);
         return game;
-    }
-
-    static GameObject Child(GameObject parent, string name)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        return go;
     }
 
     // The game-server stand-in on a free port with the shipped replies, the named packets refused with res 1002.

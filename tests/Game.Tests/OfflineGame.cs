@@ -33,6 +33,15 @@ internal static class OfflineGame
         Engine.Frames(30);
     }
 
+    // What the settings give when they turn top-up on, the billing service bound as CSIAPManager.Start binds it then,
+    // and the AI fight done, after which the top bar's buttons open.
+    internal static void TopUpOn()
+    {
+        CSIAPManager.instance.m_IsUseIAP = true;
+        GoogleIAB.init(string.Empty);
+        CSTutorialManager.Instance.TutorialEndOther(TutorialType.BattleAI);
+    }
+
     // The program's start up to the login screen's title; the shipped settings show the new-player tutorial first,
     // which is not the path of these tests.
     internal static void ToLoginScreen()

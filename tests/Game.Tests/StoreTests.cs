@@ -118,12 +118,7 @@ public class StoreTests
     [Fact]
     public void TopUpScreenShowsTheMonthCardFromThePlayersData()
     {
-        OfflineGame.Login(() =>
-        {
-            CSIAPManager.instance.m_IsUseIAP = true;           // as the settings turn top-up on
-            GoogleIAB.init(string.Empty);                       // the billing service binds, as CSIAPManager.Start does then
-            CSTutorialManager.Instance.TutorialEndOther(TutorialType.BattleAI);     // the top bar's buttons open after the AI fight
-        });
+        OfflineGame.Login(OfflineGame.TopUpOn);
         Loopback server = OfflineGame.GoOnline();
         CSDataCenter.s_instance.GetIapDataFromServer(null);
         server.Reply("GetIapbInfoS2C", OfflineGame.Json("{ \"res\": 0, \"list\": [ { \"id\": \"mono.gp_month\", \"name\": \"9098008\", \"note\": \"300\", \"coin\": 300, \"first_coin\": 300,"
