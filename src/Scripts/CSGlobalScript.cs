@@ -318,8 +318,8 @@ public class CSGlobalScript : MonoBehaviour
                             return false;
                 }
                 break;
-            case CSDatabase.CSChapterType.OutSide:
-            case CSDatabase.CSChapterType.Special:
+            case CSDatabase.CSChapterType.Elite:
+            case CSDatabase.CSChapterType.TimeLimit:
                 switch (type)
                 {
                     /* 顯示 fight mode clasp */

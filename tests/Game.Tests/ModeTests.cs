@@ -181,6 +181,51 @@ public class ModeTests
         Assert.Equal(0, CSGameManager.s_ChapterData.m_EliteNpcInfo.EliteHP);
     }
 
+    // The next elite fight after a won one: the pre-fight screen shows the player's HP (percent of durability) and rage
+    // as the won fight's report left them and the rival's as the server keeps them, with all the fight-mode buttons; the
+    // fight starts each fighter at those.
+    [Fact]
+    public void NextEliteFightStartsWithTheHPAndRageThePreFightScreenShows()
+    {
+        Engine.Reset();
+        int port;
+        GameServer server = Serve(out port, replies =>
+        {
+            replies["ReportEliteBattleC2S"]["role_anger"] = 30;
+            replies["GetEliteBattleRivalC2S"]["rival"]["hp"] = 60;
+            replies["GetEliteBattleRivalC2S"]["rival"]["anger"] = 20;
+        });
+        try
+        {
+            OfflineGame.LoginOnline(port);
+            CSDataCenter.m_PKHallRoad.LV = 10;                  // the elite championship opens at gym level 10
+            Engine.Click(CSInterfaceLobby.s_instance, "ELITE/Button");
+            Engine.Click(ElitePreFight(), "BtnFightManual");
+            CSGameManager game = Fight();
+            Engine.Until(() => CSGameManager.s_GameState == GAMESTATE.GAMEING);
+            game.m_RolePlayer.ChangeState((int)ROLE_STATE.WIN);
+            game.gameObject.SendMessage("SendPacket");
+            Engine.Until(() => CSUIsManager.s_MainPanel.name == "InterfaceGameOver_WinElite");
+            Engine.Frames(30);
+            Engine.Click(CSUIsManager.s_MainPanel, "Box/BtnNext");
+
+            Transform screen = ElitePreFight();
+            string[] shown = new[] { "AbilityPlayer/HP", "AbilityPlayer/Rage", "AbilityEnemy/HP", "AbilityEnemy/Rage" }
+                .Select(label => screen.Find(label).GetComponent<UILabel>().text).ToArray();
+            Assert.Equal(new[] { "80%", "30", "60%", "20" }, shown);
+            Assert.All(new[] { "BtnFightManual", "BtnFightAuto", "AutoOption" }, button => Assert.True(screen.Find(button).gameObject.activeSelf));
+            Engine.Click(screen, "BtnFightManual");
+            game = Fight();
+
+            CSRoleFightInfo player = game.m_RolePlayer.m_RoleData, rival = game.m_RoleEnemy.m_RoleData;
+            Assert.Equal(shown, new[] { player, rival }.SelectMany(fighter => new[] { Mathf.RoundToInt(fighter.PercentDurable * 100f) + "%", fighter.Rage.ToString() }));
+        }
+        finally
+        {
+            server.Stop();
+        }
+    }
+
     [Fact]
     public void RefusedRepliesReachTheirHandlersAndChangeNothing()
     {
@@ -312,6 +357,17 @@ public class ModeTests
             .FirstOrDefault(button => button.m_ChapterInfoData != null && button.m_ChapterInfoData.m_ID == id);
     }
 
+    // The elite screen, once it shows its rival, and its battle button: the fight's preparation screen.
+    static Transform ElitePreFight()
+    {
+        Engine.Until(() => CSUIsManager.s_MainPanel != null && CSUIsManager.s_MainPanel.name == "InterfaceElite"
+            && CSUIsManager.s_MainPanel.transform.Find("RivalName").GetComponent<UILabel>().text != "");
+        Engine.Click(CSUIsManager.s_MainPanel, "BtnBattle");
+        Engine.Until(() => CSUIsManager.s_MainPanel.name == "InterfaceFighting");
+        Engine.Frames(30);
+        return CSUIsManager.s_MainPanel.transform;
+    }
+
     // The "Game" scene, started on the chapter and opponent the screens have set.
     static CSGameManager Fight()
     {
@@ -323,11 +379,20 @@ public class ModeTests
     // The game-server stand-in on a free port with the shipped replies, the named packets refused with res 1002.
     static GameServer Serve(out int port, params string[] refused)
     {
-        JsonObject replies = JsonNode.Parse(File.ReadAllText(Path.Combine(Application.dataPath, "..", "..", "stubs/GameServer/replies.json"))).AsObject();
-        foreach (string packet in refused)
+        return Serve(out port, replies =>
         {
-            replies[packet] = new JsonObject { ["res"] = 1002 };
-        }
+            foreach (string packet in refused)
+            {
+                replies[packet] = new JsonObject { ["res"] = 1002 };
+            }
+        });
+    }
+
+    // The same with the shipped replies edited.
+    static GameServer Serve(out int port, Action<JsonObject> edit)
+    {
+        JsonObject replies = JsonNode.Parse(File.ReadAllText(Path.Combine(Application.dataPath, "..", "..", "stubs/GameServer/replies.json"))).AsObject();
+        edit(replies);
         string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
         File.WriteAllText(file, replies.ToJsonString());
         return Engine.StartServer(out port, file);

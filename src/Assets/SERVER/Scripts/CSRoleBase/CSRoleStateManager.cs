@@ -142,6 +142,13 @@ public class CSRoleStateManager : MonoBehaviour
         m_RoleData.m_DurableLimit = m_RoleData.m_BloodLimit;
         m_RoleData.Init(m_FaceManager, m_CSCharControl);
         m_RoleData.Durable = m_RoleData.m_DurableLimit;
+        if (CSGameManager.s_ChapterData.m_Type == CSDatabase.CSChapterType.EliteBattle)
+        {
+            // An elite fighter starts at the HP (a percent of its durability) and rage carried from its last fight.
+            bool player = m_RoleType == ROLE_TYPE.PLAYER;
+            m_RoleData.Durable = m_RoleData.m_DurableLimit * (player ? CSDataCenter.m_PKRoleInfo.EliteHP : CSGameManager.s_FightingNpcInfo.EliteHP) / 100f;
+            m_RoleData.Rage = player ? CSDataCenter.m_PKRoleInfo.EliteRage : CSGameManager.s_FightingNpcInfo.EliteRage;
+        }
         m_RoleData.Blood = m_RoleData.m_BloodLimit;
         m_RoleData.InitBattleSkill();
         CSGameManager.s_instance.m_RoleFightInfo[m_RoleType] = m_RoleData;

@@ -1496,7 +1496,12 @@ public partial class CSDatabase
         PVP = 19,
         EliteBattle = 31,
         Dream = 32,
-        Assassin = 80
+        Assassin = 80,
+
+        // Older name of EliteBattle.
+        Elite = EliteBattle,
+        // Time-limit chapters: no chapter id of the tables has this type.
+        TimeLimit = 17,
     }
 
     public enum CSOutSideType
