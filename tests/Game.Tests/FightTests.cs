@@ -399,6 +399,7 @@ public class FightTests
     }
 
     // Knocked down, the player gets up by tapping the screen before the count of ten (the climbing clip then ends): the round goes on.
+    // Each tap puts the gesture manager's effect on her stomach.
     [Fact]
     public void PlayerGetsUpFromAKnockDownByTapping()
     {
@@ -411,6 +412,7 @@ public class FightTests
             Swipe(new Vector2(640, 360), new Vector2(640, 360));
         }
         Assert.Equal(GAMESTATE.GAME_KOCLIMB, CSGameManager.s_GameState);
+        Assert.Equal(player.m_FlagStomachF.position, GameObject.Find("GestureReHp(Clone)").transform.position);
         Assert.True(CSGameManager.s_instance.m_KOTimer < 10f);
         AnimationEvent(player, "OnFinish", "");
         Engine.Until(() => CSGameManager.s_GameState == GAMESTATE.GAMEING, 300);
@@ -488,7 +490,7 @@ public class FightTests
     }
 
     // The fight scene as the game reaches it: the first scene, the tables and the player's role, the fighters' rig,
-    // the chapter and its NPC (CSInterfaceMapInfo.LoadBody), then the "Game" scene's CSGameManager; the round starts when both fighters stand ready.
+    // the chapter and its NPC (CSInterfaceMapInfo.LoadBody), then the "Game" scene loaded and its CSGameManager; the round starts when both fighters stand ready.
     internal static void StartRound(string passive = "0302001")
     {
         Engine.Reset();
@@ -526,6 +528,9 @@ public class FightTests
         CSGameManager.s_FightingNpcInfo = CSDatabase.instance.GetNpcInfoById(CSGameManager.s_ChapterData.m_NPCID);
         Engine.Frames(1);
 
+        // The fight button's scene load (CSInterfaceFighting.BeginGameScene), then the scene's objects.
+        CSUIsManager.s_LoadScene("Game");
+        Engine.Until(() => CSUIsManager.s_CurrentScene == "Game");
         GameScene();
 
         // The start opens the HUD (InterfaceGame); both fighters walk in from the entrances and the HUD's round animation starts the round.

@@ -6,7 +6,8 @@ using Xunit;
 public class InteractionTests
 {
     // The role-interaction screen opened with the lobby's button: an action animates the boxer, touching her brings
-    // her reaction from role_interactive_info, a screenshot is saved as a picture, the camera and album prompts the
+    // her reaction from role_interactive_info, the camera operation goes from moving to turning her (a drag turns her,
+    // reset turns her back) and round again, a screenshot is saved as a picture, the camera and album prompts the
     // device cancels give the screen back, and Close returns to the lobby.
     [Fact]
     public void BoxerActsReactsToTouchAndIsPhotographed()
@@ -27,6 +28,24 @@ public class InteractionTests
         CSDatabase.CSRoleInteractive touch = CSDatabase.instance.GetRoleInteractiveDataByType(CSRoleInteractiveType.TouchRole, (int)Touch_RoleType.TOUCH_BREAST, 1)[0];
         Assert.Contains(touch.m_TalkData[CSDataCenter.m_PKRoleInfo.RoleID], screen.transform.Find("Role/Dialog/Text").GetComponent<UILabel>().text);
         Assert.Equal(touch.m_Animation[CSDataCenter.m_PKRoleInfo.RoleID], boxer.GetInteger("state"));
+
+        Transform body = CSCharManager.instance.m_Player.transform;
+        Quaternion facing = body.rotation;
+        Engine.Click(screen, "Hide/Operation");
+        Assert.True(screen.transform.Find("Hide/Operation/Rotate").gameObject.activeSelf);
+        Assert.False(screen.transform.Find("Hide/Operation/Move").gameObject.activeSelf);
+        Host.Touch(new Vector2(100, 300));
+        Engine.Frames(1);
+        Host.Touch(new Vector2(300, 300));
+        Engine.Frames(1);
+        Host.Touch();
+        Engine.Frames(1);
+        Assert.NotEqual(facing, body.rotation);
+        Engine.Click(screen, "Hide/ResetOperation");
+        Assert.Equal(facing, body.rotation);
+        Engine.Click(screen, "Hide/Operation");
+        Engine.Click(screen, "Hide/Operation");
+        Assert.True(screen.transform.Find("Hide/Operation/Move").gameObject.activeSelf);
 
         Engine.Click(screen, "Hide/Screenshot");
         Assert.False(hide.activeSelf);

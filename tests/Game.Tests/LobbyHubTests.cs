@@ -53,9 +53,9 @@ public class LobbyHubTests
     }
 
     // The lobby's news button (shown when the settings give a news page) opens the news panel, which fetches the page
-    // from the server and shows its HTML as text in the page frame.
+    // from the server and shows its HTML as text in the page frame; its close button takes the panel and the page away.
     [Fact]
-    public void NewsButtonShowsTheServersNewsAsText()
+    public void NewsButtonShowsTheServersNewsAsTextUntilClosed()
     {
         OfflineGame.Login();
         int port;
@@ -67,6 +67,10 @@ public class LobbyHubTests
             Engine.Until(() => GameObject.Find("BANewsText") != null);
 
             Assert.Equal("Boxing Angel\nWelcome to the ring! New boxers and suits arrive with each update.", GameObject.Find("BANewsText").GetComponent<UILabel>().text);
+            Engine.Click(CSLoginPanel_News.s_instance, "BtnClose");
+            Engine.Frames(1);
+            Assert.Null(Object.FindObjectOfType<CSLoginPanel_News>());
+            Assert.Null(GameObject.Find("BANewsText"));
         }
         finally
         {

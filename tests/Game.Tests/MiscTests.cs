@@ -53,6 +53,11 @@ public class MiscTests
         Assert.Same(first, CSGameManager.s_ChapterData);
         Assert.Same(first.m_EliteNpcInfo, CSGameManager.s_FightingNpcInfo);
         Assert.Equal(first.m_ElitePlayerInfo.m_RoleName, CSGameManager.s_FightingNpcInfo.m_name);
+        // the fight's preparation screen shows the HP and rage the player carries from elite fight to elite fight
+        Engine.Until(() => CSUIsManager.s_MainPanel.name == "InterfaceFighting");
+        Transform carried = CSUIsManager.s_MainPanel.transform.Find("AbilityPlayer");
+        Assert.True(carried.gameObject.activeSelf);
+        Assert.Equal(CSDataCenter.m_PKRoleInfo.EliteHP + "%", carried.Find("HP").GetComponent<UILabel>().text);
     }
 
     [Fact]

@@ -23,6 +23,7 @@ public class ModeTests
         Engine.Click(MapInfo(chapter.m_ID), "BtnBegin");
         Engine.Until(() => CSInterfaceFighting.s_instance != null && CSUIsManager.s_MainPanel == CSInterfaceFighting.s_instance.gameObject);
         Engine.Frames(30);
+        Assert.False(CSInterfaceFighting.s_instance.transform.Find("AbilityPlayer").gameObject.activeSelf);     // the elite fights' HP
         int ap = gym.AP;
 
         Engine.Click(CSInterfaceFighting.s_instance, "BtnFightManual");

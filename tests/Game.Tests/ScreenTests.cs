@@ -48,6 +48,23 @@ public class ScreenTests
                     Engine.Frames(150);
                     Assert.Equal(coins - CSDatabase.instance.GetCostDataByIndex(CSDatabase.CostType.Lottery_Normal, 1, true).m_Cost, CSDataCenter.m_PKHallRoad.Coin_General);
                     Assert.Equal(10, CSInterfaceLottery.s_instance.transform.Find("MessageItem/MultiItemPanel/Attach").GetComponentsInChildren<CSItemObject>(false).Length);
+                    // closed, then the virtual ten-draw, paid in diamonds: its rare pieces shown one by one (drawn again from there),
+                    // then all ten, closed
+                    Transform result = CSInterfaceLottery.s_instance.transform.Find("MessageItem");
+                    Engine.Click(result, "MultiItemPanel/BtnClose");
+                    Assert.False(result.gameObject.activeSelf);
+                    int diamonds = CSDataCenter.m_PKHallRoad.Coin_Virtual;
+                    Engine.Click(CSInterfaceLottery.s_instance, "Tabs/Virtual");
+                    Engine.Frames(1);
+                    Engine.Click(CSInterfaceLottery.s_instance, "Virtual/Ten");
+                    Engine.Until(() => result.Find("RareMultiItemPanel").gameObject.activeSelf);
+                    Assert.Single(result.Find("RareMultiItemPanel/Attach").GetComponentsInChildren<CSItemObject>(false));
+                    Engine.Click(result, "RareMultiItemPanel/BtnAgain");
+                    Engine.Until(() => result.Find("MultiItemPanel/BtnClose").gameObject.activeInHierarchy);
+                    Assert.Equal(diamonds - 2 * CSDatabase.instance.GetCostDataByIndex(CSDatabase.CostType.Lottery_Virtual, 1, true).m_Cost, CSDataCenter.m_PKHallRoad.Coin_Virtual);
+                    Assert.Equal(10, result.Find("MultiItemPanel/Attach").GetComponentsInChildren<CSItemObject>(false).Length);
+                    Engine.Click(result, "MultiItemPanel/BtnClose");
+                    Assert.False(result.gameObject.activeSelf);
                 }
                 else
                 {
@@ -77,6 +94,14 @@ public class ScreenTests
                 Engine.Frames(30);
                 Assert.Equal(data.GetFriendCount(), Shown<CSInterfaceFriendItem>().Length);
                 Assert.Contains(Shown<CSInterfaceFriendItem>(), item => Labels(item).Contains(data.GetFriendData().Values.First().m_Name));
+                // a friend's portrait offers her view button, which shows her information; its close button hides it
+                CSInterfaceFriendItem friend = Shown<CSInterfaceFriendItem>()[0];
+                Engine.Click(friend, "Icon");
+                Engine.Click(friend, "ViewAndDel/BtnView");
+                CSInterfaceFriend_Info info = Shown<CSInterfaceFriend_Info>().Single();
+                Assert.Equal(friend.m_Data.m_Name, info.transform.Find("Name").GetComponent<UILabel>().text);
+                Engine.Click(info, "BtnClose");
+                Engine.Until(() => Shown<CSInterfaceFriend_Info>().Length == 0);
                 break;
             case "Activity":
                 // The lobby's activity banner shows the first running activity; a click on it opens the activity screen.
