@@ -6,6 +6,7 @@ public class AssassinTests
 {
     // The assassin screen's battle button brings on the event's boss and opens the fight's preparation screen; its fight
     // button asks the server to play the event's chapter, and the reply spends the chapter's AP as the fight starts.
+    // The boss's pictures (the chapter's icon, its logo and warning) come from the settings' image address.
     [Fact]
     public void BattleButtonEntersTheBossFightThroughPlayAssassin()
     {
@@ -19,9 +20,13 @@ public class AssassinTests
             Assert.Equal(chapter.m_ID, CSDataCenter.s_instance.m_NowAsnChapter);
             UILabel boss = Object.FindObjectOfType<CSInterfaceAsnInfo>().transform.Find("BossName").GetComponent<UILabel>();
             Engine.Until(() => boss.text == CSDatabase.instance.GetNpcInfoById(chapter.m_NPCID).m_name);
+            CSInterfaceAssassin screen = Object.FindObjectOfType<CSInterfaceAssassin>();
+            Engine.Until(() => screen.m_BossWarn.mainTexture != null);
+            Assert.NotNull(screen.m_BossPic.mainTexture);
+            Assert.NotNull(screen.m_BossLogo_L.mainTexture);
             int ap = CSDataCenter.m_PKHallRoad.AP;
 
-            Engine.Click(Object.FindObjectOfType<CSInterfaceAssassin>().m_BattleBtn, "Button");
+            Engine.Click(screen.m_BattleBtn, "Button");
             Engine.Until(() => CSUIsManager.s_MainPanel.name == "InterfaceFighting");
             Assert.Equal(chapter.m_NPCID, CSGameManager.s_FightingNpcInfo.m_id);
             Engine.Click(CSUIsManager.s_MainPanel, "BtnFightManual");

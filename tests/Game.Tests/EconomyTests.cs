@@ -8,13 +8,17 @@ using Xunit;
 [Collection("Engine")]
 public class EconomyTests
 {
-    // The top bar's diamond button opens the top-up screen (top-up switched on by the settings); a product's purchase
-    // goes to the store, which never charges: nothing is granted.
+    // The lobby's top-up button and the top bar's diamond button (top-up switched on by the shipped settings) open the
+    // top-up screen; a product's purchase goes to the store, which never charges: nothing is granted.
     [Fact]
     public void PurchaseThroughTheTopUpScreenEndsUnpaid()
     {
         OfflineGame.Login(OfflineGame.TopUpOn);
         int diamonds = CSDataCenter.m_PKHallRoad.Coin_Virtual;
+        Engine.Click(CSInterfaceLobby.s_instance, "NormalIAP/STOREDVALUE/Button");
+        Engine.Until(() => CSInterfaceIAP.s_instance != null);
+        Engine.Click(CSInterfaceIAP.s_instance, "BtnClose");
+        Engine.Until(() => CSInterfaceIAP.s_instance == null);
         Engine.Click(CSInterfaceBasicInfo.s_instance, "All/BasicAll/CoinVirtual/Plus");
         Engine.Until(() => CSInterfaceIAP.s_instance != null);
         Engine.Frames(5);
@@ -78,15 +82,14 @@ public class EconomyTests
     [Fact]
     public void SigningInClaimsTheNextDaysReward()
     {
-        OfflineGame.Login();
-        CSDataCenter.s_instance.m_AccSignIn = 3;        // a player with three days signed; today's not yet claimed
-        CSRespondData.SignInData day = (CSRespondData.SignInData)CSDataCenter.s_instance.GetSignInData()[3];
+        OfflineGame.Login();                                // the offline login has signed 20 days; today's not yet claimed
+        CSRespondData.SignInData day = (CSRespondData.SignInData)CSDataCenter.s_instance.GetSignInData()[20];
         int owned = OfflineGame.Owned(day.id);
 
         Engine.Click(CSInterfaceLobby.s_instance, "SIGNIN_REWARD/Button");
         Engine.Frames(30);                                  // the screen claims today's reward by itself, then plays the stamp
 
-        Assert.Equal(4, CSDataCenter.s_instance.m_AccSignIn);
+        Assert.Equal(21, CSDataCenter.s_instance.m_AccSignIn);
         Assert.False(CSDataCenter.s_instance.m_SignInCanGet);
         Assert.Equal(owned + day.amount, OfflineGame.Owned(day.id));
     }
@@ -122,6 +125,24 @@ public class EconomyTests
 
         Assert.Equal(gold - CSDatabase.instance.GetCostDataByIndex(CSDatabase.CostType.Lottery_Normal, 0, true).m_Cost, CSDataCenter.m_PKHallRoad.Coin_General);
         Assert.Equal(pieces + CSDatabase.instance.GetInventoryInfoById("0105008").m_ToFragmentAmount, OfflineGame.Owned("0505008"));
+    }
+
+    // The gacha's banner: the image its event's row names (Lottery_Info), fetched from the settings' image address.
+    [Fact]
+    public void TheGachaShowsItsEventsBanner()
+    {
+        GameServer server = OfflineGame.LoginOnline();
+        try
+        {
+            CSInterfaceLottery.s_LotteryType = CSInterfaceLottery.LotteryType.Normal;
+            Engine.Click(CSInterfaceLobby.s_instance, "GASHAPON/Button");
+
+            Engine.Until(() => CSInterfaceLottery.s_instance != null && CSInterfaceLottery.s_instance.transform.Find("Normal/Banner").GetComponent<UI2DSprite>().sprite2D != null);
+        }
+        finally
+        {
+            server.Stop();
+        }
     }
 
     [Fact]
@@ -205,7 +226,7 @@ public class EconomyTests
     }
 
     [Fact]
-    public void ShortOfMoneyNothingIsAsked()
+    public void ShortOfMoneyNothingIsAskedAndTheTopUpIsOffered()
     {
         OfflineGame.Login(() => CSTutorialManager.Instance.TutorialEndOther(TutorialType.BattleAI));     // the top bar's buttons open after the AI fight
         Loopback server = OfflineGame.GoOnline();
@@ -221,9 +242,11 @@ public class EconomyTests
         Assert.Equal(Localization.Get("Not Enough Money"), OfflineGame.Message());
         Engine.Click(CSInterfaceBasicInfo.s_instance, "All/BasicAll/AP/Plus");
         Engine.Click(CSMessageChooseAP.s_instance, "BtnBuy");
-        Assert.Equal(Localization.Get("GoIAP"), OfflineGame.Message());
+        Assert.Equal(Localization.Get("GoIAP"), CSMessageChoose.s_instance.m_Message.text);
 
         Assert.Null(server.Sent("StoreShoppingC2S"));
         Assert.Null(server.Sent("BuyAPC2S"));
+        Engine.Click(CSMessageChoose.s_instance, "BtnOK");     // the shortfall's question leads to the top-up screen
+        Engine.Until(() => CSInterfaceIAP.s_instance != null);
     }
 }

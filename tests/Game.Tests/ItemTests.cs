@@ -20,6 +20,24 @@ public class ItemTests
         Assert.Equal(ap + 10, CSDataCenter.m_PKHallRoad.AP);
     }
 
+    // The large diamond bag (item_info 0201004: 5000 diamonds, no sell price) shows what it pays and "Use all", which
+    // opens every bag the player holds.
+    [Fact]
+    public void UsingAllDiamondBagsAddsTheirDiamonds()
+    {
+        OfflineGame.Login();
+        Pick(Items(), "0201004");
+        int bags = CSDatabase.instance.GetItemAmount("0201004");
+        int diamonds = CSDataCenter.m_PKHallRoad.Coin_Virtual;
+        Assert.Equal("5000", Label(CSUIItemInfo.instance, "Contents/SellPrice/Price"));
+        Assert.Equal("UI_Icon_Cash", CSUIItemInfo.instance.transform.Find("Contents/SellPrice/MoneyIcon").GetComponent<UISprite>().spriteName);
+
+        Engine.Click(CSUIItemInfo.instance, "Contents/UseMax/UseAll");
+
+        Assert.Equal(0, CSDatabase.instance.GetItemAmount("0201004"));
+        Assert.Equal(diamonds + bags * 5000, CSDataCenter.m_PKHallRoad.Coin_Virtual);
+    }
+
     // Where the energy drink comes from (item_info's from_where: the store) is listed under its information and leads there.
     [Fact]
     public void AnItemsSourceLeadsToTheStore()

@@ -79,20 +79,15 @@ public class MessageTests
         Assert.Equal(CSDatabase.MissionState.Finish, CSDatabase.instance.GetMissionInfoById("1001").m_State);
     }
 
-    // The rate-us panel, switched on by the settings, shows in the lobby; each of its buttons (rate, complain, no)
-    // closes it for good.
+    // The rate-us panel, switched on by the shipped settings (its addresses from channelVersion), shows in the lobby;
+    // each of its buttons (rate, complain, no) closes it for good.
     [Theory]
     [InlineData("BtnMove")]
     [InlineData("BtnTucao")]
     [InlineData("BtnNoWay")]
     public void RateUsAnswersEachOfItsButtons(string button)
     {
-        OfflineGame.Login(() =>
-        {
-            CSSceneManager.s_instance.m_IsFive = true;
-            CSSceneManager.s_instance.m_FiveStarUrl = "http://127.0.0.1:8080/rate";
-            CSSceneManager.s_instance.m_TucaoUrl = "http://127.0.0.1:8080/feedback";
-        });
+        OfflineGame.Login();
         Engine.Frames(30);
         CSMessageEvaluation evaluation = CSMessageEvaluation.s_instance;
         Assert.True(evaluation.gameObject.activeInHierarchy);

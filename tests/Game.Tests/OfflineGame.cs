@@ -33,11 +33,10 @@ internal static class OfflineGame
         Engine.Frames(30);
     }
 
-    // What the settings give when they turn top-up on, the billing service bound as CSIAPManager.Start binds it then,
-    // and the AI fight done, after which the top bar's buttons open.
+    // The billing service bound, as CSIAPManager.Start binds it when the scene has top-up on (the shipped settings turn
+    // it on later), and the AI fight done, after which the top bar's buttons open.
     internal static void TopUpOn()
     {
-        CSIAPManager.instance.m_IsUseIAP = true;
         GoogleIAB.init(string.Empty);
         CSTutorialManager.Instance.TutorialEndOther(TutorialType.BattleAI);
     }
@@ -67,13 +66,14 @@ internal static class OfflineGame
     }
 
     // The online world after a new account's login on the login screen, against the game-server stand-in
-    // (in-process on a free port, which the test stops), then the lobby.
+    // (in-process on a free port, which the test stops; the settings' image address, its image/ folder, on that port
+    // too), then the lobby.
     internal static GameServer LoginOnline()
     {
         Engine.Reset();
         int port;
         GameServer server = Engine.StartServer(out port);
-        LoginOnline(port);
+        LoginOnline(port, () => CSSceneManager.s_instance.m_LotteryEventImage = "http://127.0.0.1:" + port + "/image/");
         return server;
     }
 
