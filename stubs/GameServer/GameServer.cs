@@ -4,13 +4,15 @@
 // Replies file: { "XxxC2S": { reply body } or [ { body }, ... ] } -- a list answers with several packets in order;
 // a body's "methodName" names the reply class when it is not XxxS2C. The server adds res (0 unless given), size
 // (the packets still to come) and whatTime, and echoes the request's S_id. Each account's player is kept: LoginC2S
-// answers 1005 (no player yet) until CreatePlayerC2S names one, then the replies with its name and boxer.
+// answers 1005 (no player yet) until CreatePlayerC2S names one, then the replies with its name, boxer and own id. A
+// reply keeps to what its request names and what the player holds (Keep); prices, rewards and drops are the file's.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Text;
 using System.Text.Json.Nodes;
@@ -24,7 +26,7 @@ public class GameServer
     readonly string m_Folder;
     readonly string m_ConfigFile;
     readonly Dictionary<string, string> m_Accounts = new Dictionary<string, string>();
-    readonly Dictionary<string, string[]> m_Players = new Dictionary<string, string[]>();  // account: name, boxer
+    readonly Dictionary<string, JsonObject> m_Players = new Dictionary<string, JsonObject>();  // account: its login's player and role
     string m_Account;                                                                      // of the last game login
     readonly ConcurrentQueue<JsonObject> m_Pushes = new ConcurrentQueue<JsonObject>();
 
@@ -160,6 +162,9 @@ public class GameServer
             return Result(1003);
         m_Accounts.Remove(form["fast_acc"]);
         m_Accounts[form["binding_acc"]] = form["binding_pwd"];
+        JsonObject player;
+        if (m_Players.Remove(form["fast_acc"], out player))
+            m_Players[form["binding_acc"]] = player;
         return Result(0);
     }
 
@@ -182,6 +187,8 @@ public class GameServer
             for (int i = 0; i < bodies.Count; i++)
             {
                 JsonObject body = bodies[i].DeepClone().AsObject();
+                if (!body.ContainsKey("res"))
+                    Keep(method, request, body);
                 string name = method.EndsWith("C2S") ? method.Substring(0, method.Length - 3) + "S2C" : method;
                 JsonNode named;
                 if (body.Remove("methodName", out named))
@@ -205,29 +212,136 @@ public class GameServer
         return answer;
     }
 
-    // A game login answers for the account's player; CreatePlayerC2S makes the player of the account last logged in.
+    // A game login answers for the account's player; CreatePlayerC2S makes the player of the account last logged in,
+    // the login's with its name and boxer, and an id of its own: the file's, counted on by the players made before.
     JsonNode Player(string method, JsonObject request)
     {
-        string[] player;
+        JsonArray login = m_Replies["LoginC2S"].DeepClone().AsArray();
+        int step = login.IndexOf(login.First(body => body["player"] != null));
+        JsonObject player;
         if (method == "CreatePlayerC2S")
         {
-            m_Players[m_Account] = new[] { (string)request["player_name"], (string)request["rid"] };
+            player = login[step].DeepClone().AsObject();
+            player["player"]["name"] = (string)request["player_name"];
+            player["player"]["last_use"] = (string)request["rid"];
+            player["role"]["rid"] = (string)request["rid"];
+            player["role"]["auid"] = (long.Parse((string)player["role"]["auid"]) + m_Players.Count).ToString();
+            m_Players[m_Account] = player;
             return m_Replies["CreatePlayerC2S"];
         }
         m_Account = (string)request["acc"];
         if (!m_Players.TryGetValue(m_Account, out player))
             return Result(1005);
-        JsonArray login = m_Replies["LoginC2S"].DeepClone().AsArray();
-        foreach (JsonNode body in login)
-        {
-            if (body["player"] != null)
-            {
-                body["player"]["name"] = player[0];
-                body["player"]["last_use"] = player[1];
-                body["role"]["rid"] = player[1];
-            }
-        }
+        login[step] = player.DeepClone();
         return login;
+    }
+
+    // A reply names what its request names (the item, friends, fragment, count, mail, fight result, boxer) and never
+    // gives the player less level, progress or AP than she holds; the player keeps what the reply gives.
+    void Keep(string method, JsonObject request, JsonObject body)
+    {
+        switch (method)
+        {
+            case "UseItemC2S":
+            case "GiveFriendC2S":
+            case "ReceiveFriendC2S":
+            case "ReportEliteBattleC2S":
+                foreach (KeyValuePair<string, JsonNode> field in request)
+                {
+                    if (body.ContainsKey(field.Key))
+                        body[field.Key] = field.Value.DeepClone();
+                }
+                if (method == "ReportEliteBattleC2S")           // won: the stage after the one fought
+                    body["progress"] = (int)request["index"] + ((int)request["role_hp"] > 0 ? 1 : 0);
+                break;
+            case "MakeC2S":                                     // what the fragment makes: its row of the fragment table
+                foreach (string line in File.ReadLines(Path.Combine(m_Folder, "Data", "fragment_info.txt")))
+                {
+                    string[] fields = line.Split('\t');
+                    if (fields[0] == (string)request["id"])
+                        body["id"] = fields[3];
+                }
+                break;
+            case "SellC2S":                                     // the file's price of one, for each sold
+                body["coin"] = (int)body["coin"] * (int)request["amount"];
+                break;
+            case "StartGachaC2S":                               // as many drawn as the draw's count
+                foreach (string key in new[] { "reward", "change_reward" })
+                {
+                    JsonArray drawn = body[key].AsArray(), all = new JsonArray();
+                    for (int i = 0; i < (int)request["times"]; i++)
+                        all.Add(drawn[i % drawn.Count].DeepClone());
+                    body[key] = all;
+                }
+                break;
+            case "ReceiveMailAnnexC2S":                         // the mail's own attachment
+                foreach (JsonNode mail in m_Replies["GetMailC2S"]["list"].AsArray())
+                {
+                    if (mail["serial"].ToJsonString() == request["serial"].ToJsonString())
+                        body["reward"] = new JsonArray(mail["annex"].AsArray().Select(item => (JsonNode)new JsonArray(item["id"].DeepClone(), item["amount"].DeepClone())).ToArray());
+                }
+                break;
+            case "reportAssassinChapterC2S":                    // lost: -1, as CSGameManager takes it
+                if (!(bool)request["isWin"])
+                    body["rs"] = -1;
+                break;
+        }
+
+        JsonObject player;
+        if (m_Account == null || !m_Players.TryGetValue(m_Account, out player))
+            return;
+        JsonNode held = player["player"];
+        switch (method)
+        {
+            case "ChangeRoleC2S":
+                body["role"]["rid"] = (string)request["rid"];
+                body["role"]["auid"] = player["role"]["auid"].DeepClone();
+                break;
+            case "RegisterPvPContestantC2S":
+                held["pvp_rank"] = body["rank"].DeepClone();
+                break;
+            case "ReportPvPBattleResultsC2S":                   // the player's wins or fails counted on; lost, her rank kept
+                bool won = (int)request["result"] == 1;
+                body["victory"] = (int)held["pvp_victory"] + (won ? 1 : 0);
+                body["fail"] = (int)held["pvp_fail"] + (won ? 0 : 1);
+                if (!won)
+                {
+                    body["rank"] = held["pvp_rank"].DeepClone();
+                    body.Remove("record");
+                }
+                held["pvp_victory"] = body["victory"].DeepClone();
+                held["pvp_fail"] = body["fail"].DeepClone();
+                held["pvp_rank"] = body["rank"].DeepClone();
+                break;
+            case "CodeRedemptionC2S":
+                Keep(body, held, "lv", "exp");
+                break;
+            case "ReportChapterC2S":
+            case "StraightAheadChapterC2S":
+            case "reportAssassinChapterC2S":
+                Keep(body, held, "player_lv", "player_exp");
+                if (method == "ReportChapterC2S")
+                {
+                    if (long.Parse((string)body["progress"]) < long.Parse((string)held["ch_progress"]))
+                        body["progress"] = held["ch_progress"].DeepClone();
+                    held["ch_progress"] = body["progress"].DeepClone();
+                }
+                break;
+        }
+    }
+
+    // The level (with its exp) and AP of a reply, not below the player's; the player then holds them.
+    static void Keep(JsonObject body, JsonNode held, string lv, string exp)
+    {
+        if ((int)body[lv] < (int)held["lv"] || (int)body[lv] == (int)held["lv"] && (int)body[exp] < (int)held["exp"])
+        {
+            body[lv] = held["lv"].DeepClone();
+            body[exp] = held["exp"].DeepClone();
+        }
+        body["ap"] = Math.Max((int)body["ap"], (int)held["ap"]);
+        held["lv"] = body[lv].DeepClone();
+        held["exp"] = body[exp].DeepClone();
+        held["ap"] = body["ap"].DeepClone();
     }
 
     static void Complete(JsonObject body, int size)

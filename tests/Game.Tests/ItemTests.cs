@@ -151,7 +151,7 @@ public class ItemTests
     }
 
     // The hall's item screen, on its item tab.
-    static CSUIItemList Items()
+    internal static CSUIItemList Items()
     {
         Engine.Click(OfflineGame.Hall(), "Contents/Item");
         Engine.Frames(30);
@@ -159,7 +159,7 @@ public class ItemTests
     }
 
     // A click on the list's entry of that item or fragment.
-    static void Pick(CSUIItemList list, string id)
+    internal static void Pick(CSUIItemList list, string id)
     {
         CSUIItemListEntry entry = System.Array.Find(list.GetComponentsInChildren<CSUIItemListEntry>(false),
             e => (e.itemInfo != null ? e.itemInfo.m_id : e.fragmentInfo.m_id) == id);

@@ -54,11 +54,12 @@ internal static class OfflineGame
         Engine.Until(() => CSInterfaceLogin.s_instance.transform.Find("BtnLogin").gameObject.activeSelf);
     }
 
-    // The login screen's register panel: a new account with that name and the password "secret01".
-    internal static void Register(string account)
+    // The login screen's register panel, by the register button of the panel shown: a new account with that name and
+    // the password "secret01".
+    internal static void Register(string account, string shown = "First")
     {
         Engine.Click(CSInterfaceLogin.s_instance, "BtnLogin");
-        Engine.Click(CSInterfaceLogin.s_instance, "LoginPanel/First/BtnRegister");
+        Engine.Click(CSInterfaceLogin.s_instance, "LoginPanel/" + shown + "/BtnRegister");
         Transform panel = CSInterfaceLogin.s_instance.transform.Find("LoginPanel/Register");
         panel.Find("Account").GetComponent<UIInput>().value = account;
         panel.Find("Password").GetComponent<UIInput>().value = "secret01";
@@ -85,14 +86,20 @@ internal static class OfflineGame
         {
             settings();
         }
-        CSNetwork world = CSDatabase.instance.GetNetworkInfoDataByID(OnlineWorld).Copy();
-        world.m_IP = "127.0.0.1:" + port;
-        CSNetworkManager.s_instance.SetNetwork(world);
+        World(port);
         Engine.Click(CSInterfaceLogin.s_instance, "BtnLogin");
         Engine.Click(CSInterfaceLogin.s_instance, "LoginPanel/First/BtnFastLogin");
         Engine.CreatePlayer();
         Engine.Until(() => CSInterfaceLobby.s_instance != null);
         Engine.Frames(30);
+    }
+
+    // The online world of network_info, at the game-server stand-in on that port.
+    internal static void World(int port)
+    {
+        CSNetwork world = CSDatabase.instance.GetNetworkInfoDataByID(OnlineWorld).Copy();
+        world.m_IP = "127.0.0.1:" + port;
+        CSNetworkManager.s_instance.SetNetwork(world);
     }
 
     // The boxing hall, by the lobby's hall button: its menu.

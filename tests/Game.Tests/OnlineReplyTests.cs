@@ -1,0 +1,354 @@
+using UnityEngine;
+using Xunit;
+
+// Online against the game-server stand-in, by the views' buttons: its replies keep to what the request names and what
+// the account holds (issue 35).
+[Collection("Engine")]
+public class OnlineReplyTests
+{
+    // A guest who has played binds her account to a name and password; the bound account logs in with her player.
+    [Fact]
+    public void BoundGuestLogsInWithHerPlayer()
+    {
+        Online(port =>
+        {
+            string name = CSDataCenter.m_PKHallRoad.Name;
+            LogOut(port);
+            Engine.Click(CSInterfaceLogin.s_instance, "BtnLogin");
+            Engine.Click(CSInterfaceLogin.s_instance, "LoginPanel/Second_Binding/btn_Binding");
+            Transform panel = CSInterfaceLogin.s_instance.transform.Find("LoginPanel/Binding");
+            panel.Find("Account").GetComponent<UIInput>().value = "boxer01";
+            panel.Find("Password").GetComponent<UIInput>().value = "secret01";
+            panel.Find("Password_R").GetComponent<UIInput>().value = "secret01";
+            Engine.Click(panel, "BtnBinding");
+            Engine.Until(() => CSInterfaceLogin.s_instance.transform.Find("LoginPanel/Second_NoBinding").gameObject.activeSelf);
+
+            Engine.Click(CSInterfaceLogin.s_instance, "LoginPanel/Second_NoBinding/btn_Login");
+            Engine.Until(() => CSInterfaceLobby.s_instance != null);
+
+            Assert.Equal("boxer01", CSDataManager.s_instance.GetCurrentAccount());
+            Assert.Equal(name, CSDataCenter.m_PKHallRoad.Name);
+        });
+    }
+
+    // Two accounts registered one after the other: the settings show each player's own id.
+    [Fact]
+    public void TwoAccountsShowTwoIds()
+    {
+        Online(port =>
+        {
+            OfflineGame.ToLoginScreen();
+            OfflineGame.World(port);
+            OfflineGame.Register("first" + port);
+            Engine.CreatePlayer();
+            Engine.Until(() => CSInterfaceLobby.s_instance != null);
+            Engine.Frames(30);
+            string first = Account();
+            LogOut(port);
+
+            OfflineGame.Register("second" + port, "Second_NoBinding");
+            Engine.CreatePlayer();
+            Engine.Until(() => CSInterfaceLobby.s_instance != null);
+            Engine.Frames(30);
+
+            Assert.NotEqual(first, Account());
+            Assert.Contains(CSDataCenter.m_PKRoleInfo.UID, Account());
+        }, false);
+    }
+
+    // The assassin event's boss fought and lost: the reply is the loss, whose screen shows; no reward is paid and the
+    // event stays at its boss.
+    [Fact]
+    public void LostAssassinFightShowsTheLoss()
+    {
+        Online(_ =>
+        {
+            Engine.Click(CSInterfaceLobby.s_instance, "ASSASSIN/Button");
+            Engine.Until(() => Object.FindObjectOfType<CSInterfaceAssassin>() != null);
+            Engine.Frames(30);
+            Engine.Click(Object.FindObjectOfType<CSInterfaceAssassin>().m_BattleBtn, "Button");
+            CSGameManager game = Fight();
+            int gold = CSDataCenter.m_PKHallRoad.Coin_General, boss = CSDataCenter.s_instance.m_NowAsnChapter;
+
+            Lose(game);
+
+            Engine.Until(() => CSUIsManager.s_MainPanel.name == "InterfaceGameOver_LoseAssassin");
+            Assert.Equal(gold, CSDataCenter.m_PKHallRoad.Coin_General);
+            Assert.Equal(boss, CSDataCenter.s_instance.m_NowAsnChapter);
+            Assert.Equal(0, CSDataCenter.s_instance.m_NowAsnProgress);
+        });
+    }
+
+    // The elite stage lost with the player's rage and the opponent's HP left: the reply keeps the stage, and the HP and
+    // rage are the ones reported.
+    [Fact]
+    public void LostEliteFightKeepsTheStageAndTheReportedHP()
+    {
+        Online(_ =>
+        {
+            CSDataCenter.m_PKHallRoad.LV = 10;                      // the elite battle's unlock level
+            Engine.Click(CSInterfaceLobby.s_instance, "ELITE/Button");
+            Engine.Until(() => CSUIsManager.s_MainPanel != null && CSUIsManager.s_MainPanel.name == "InterfaceElite");
+            CSDatabase.ChapterInfo stage = CSDatabase.instance.GetFirstEliteBattleChapterData();
+            Engine.Until(() => stage.m_EliteNpcInfo != null);
+            Engine.Click(CSUIsManager.s_MainPanel, "BtnBattle");
+            CSGameManager game = Fight();
+            game.m_RolePlayer.m_RoleData.Rage = 30;
+            game.m_RoleEnemy.m_RoleData.Durable = game.m_RoleEnemy.m_RoleData.m_DurableLimit * 0.6f;
+
+            Lose(game);
+
+            Engine.Until(() => CSUIsManager.s_MainPanel.name == "InterfaceGameOver_Lose");
+            Assert.Equal(stage.m_ID, CSDataCenter.m_PKHallRoad.ChapterLevel_EliteBattle);
+            Assert.Equal(0, CSDataCenter.m_PKRoleInfo.EliteHP);
+            Assert.Equal(30, CSDataCenter.m_PKRoleInfo.EliteRage);
+            Assert.Equal(60, stage.m_EliteNpcInfo.EliteHP);
+        });
+    }
+
+    // An arena fight lost by the player's registered boxer: one more fail, her wins and rank as they were.
+    [Fact]
+    public void LostArenaFightCountsAFailAndKeepsTheRank()
+    {
+        Online(_ =>
+        {
+            CSDataCenter.m_PKHallRoad.LV = 8;                       // the arena's unlock level
+            Engine.Click(CSInterfaceLobby.s_instance, "PVP/Button");
+            Engine.Until(() => CSInterfacePVP.s_instance != null);
+            Engine.Frames(30);
+            CSInterfacePVP arena = CSInterfacePVP.s_instance;
+            Engine.Click(arena, "ChangeRoleButton");
+            Engine.Frames(30);
+            CSInterfacePVP_SettingRole team = Object.FindObjectOfType<CSInterfacePVP_SettingRole>();
+            Engine.Click(team.transform.Find("List").GetChild(0).gameObject, "Select");
+            CSDataCenter data = CSDataCenter.s_instance;
+            Engine.Until(() => data.m_PVP_Role == CSDataCenter.m_PKRoleInfo.RoleID);
+            Engine.Click(team, "BtnClose");
+            Engine.Frames(30);
+            int rank = data.m_PVP_Rank, wins = data.m_PVP_Win, fails = data.m_PVP_Lose;
+            Engine.Click(arena, "Opponents/Opponent0/Object/Battle");
+            CSGameManager game = Fight();
+
+            Lose(game);
+
+            Engine.Until(() => CSUIsManager.s_MainPanel.name == "InterfaceGameOver_Lose");
+            Assert.Equal(fails + 1, data.m_PVP_Lose);
+            Assert.Equal(wins, data.m_PVP_Win);
+            Assert.Equal(rank, data.m_PVP_Rank);
+        });
+    }
+
+    // An energy drink used from the item screen gives its stamina and no exp potion goes; exp potions sold one, then two,
+    // pay twice as much the second time.
+    [Fact]
+    public void ItemUsedOrSoldIsTheOneChosen()
+    {
+        Online(_ =>
+        {
+            PacketHallRoad gym = CSDataCenter.m_PKHallRoad;
+            CSUIItemList list = ItemTests.Items();
+            ItemTests.Pick(list, "0201005");
+            int ap = gym.AP, drinks = CSDatabase.instance.GetItemAmount("0201005"), potions = CSDatabase.instance.GetItemAmount("0201001");
+            Engine.Click(CSUIItemInfo.instance, "Contents/SellAndCombine/CombineOrDetail");
+            Engine.Until(() => CSDatabase.instance.GetItemAmount("0201005") == drinks - 1);
+            Assert.Equal(ap + CSDatabase.instance.GetItemInfoById("0201005").m_effectValue, gym.AP);
+            Assert.Equal(potions, CSDatabase.instance.GetItemAmount("0201001"));
+
+            ItemTests.Pick(list, "0201001");
+            int gold = gym.Coin_General;
+            Sell(1);
+            Engine.Until(() => CSDatabase.instance.GetItemAmount("0201001") == potions - 1);
+            int one = gym.Coin_General - gold;
+            Sell(2);
+            Engine.Until(() => CSDatabase.instance.GetItemAmount("0201001") == potions - 3);
+            Assert.Equal(gold + 3 * one, gym.Coin_General);
+        });
+    }
+
+    // A jab chip combined from a glove's slot while the glove's information is open: the chip is made, the glove is left
+    // as it was.
+    [Fact]
+    public void ChipMadeFromAGlovesSlotLeavesTheGlove()
+    {
+        Online(_ =>
+        {
+            EquipmentScreen.Open("Gloves");
+            CSDatabase.InventoryInfo glove = EquipmentScreen.Info("0103006").inventoryInfo;
+            CSDatabase.FragmentInfo pieces = CSDatabase.instance.GetFragmentInfoById("0502001");
+            pieces.Amount = pieces.m_condition[0];                  // the jab chip's pieces, as many as one chip takes
+            int lv = glove.m_lv, chips = CSDatabase.instance.GetItemAmount("0202001");
+            int gloves = CSDatabase.instance.GetFragmentInfoById(glove.m_CombineFrom).Amount;
+            Engine.Click(CSUIEquipInfoPanel.instance, "Contents/Slots/Slot3");
+            Engine.Frames(30);
+            CSUIAccessoryListEntry entry = System.Array.Find(CSUIEquipAccessoriesPanel.instance.GetComponentsInChildren<CSUIAccessoryListEntry>(false),
+                e => e.fragmentInfo == pieces);
+            Engine.Click(entry, string.Empty);
+            Engine.Click(CSUIEquipAccessoriesPanel.instance, "Contents/Detail/Button");
+            Engine.Frames(30);
+            Engine.Click(CSUIEquipAccessoryCombinePanel.instance, "Contents/Make");
+            Engine.Frames(30);
+
+            Engine.Click(CSUIEquipAccessoryCombinePanel2.instance, "Contents/Make");
+
+            Engine.Until(() => CSDatabase.instance.GetItemAmount("0202001") == chips + 1);
+            Assert.Equal(0, pieces.Amount);
+            Assert.Equal(lv, glove.m_lv);
+            Assert.Equal(gloves, CSDatabase.instance.GetFragmentInfoById(glove.m_CombineFrom).Amount);
+        });
+    }
+
+    // The mail's attachment taken from the mailbox is the mail's own; a ten-draw of the gacha shows ten drawn.
+    [Fact]
+    public void MailAttachmentAndTenDrawAreWhatWasTaken()
+    {
+        Online(_ =>
+        {
+            PacketHallRoad gym = CSDataCenter.m_PKHallRoad;
+            Engine.Click(CSInterfaceLobby.s_instance, "MAIL/Button");
+            Engine.Frames(2);
+            CSInterfaceMailboxItem mail = Object.FindObjectOfType<CSInterfaceMailboxItem>();
+            CSDatabase.RewardInfo annex = (CSDatabase.RewardInfo)mail.m_MailData.m_ItemData[0];
+            int owned = OfflineGame.Owned(annex.m_ID), gold = gym.Coin_General;
+            Engine.Click(mail, "");
+            Engine.Click(Object.FindObjectOfType<CSInterfaceMailbox>(), "Info/BtnGet");
+            Engine.Until(() => CSDataCenter.s_instance.GetAllMail().Count == 0);
+            Assert.Equal(owned + annex.m_Amount, OfflineGame.Owned(annex.m_ID));
+            Assert.Equal(gold, gym.Coin_General);
+
+            Engine.Click(Object.FindObjectOfType<CSInterfaceMailbox>(), "Box/BtnClose");
+            Engine.Frames(30);
+            CSInterfaceLottery.s_LotteryType = CSInterfaceLottery.LotteryType.Normal;
+            Engine.Click(CSInterfaceLobby.s_instance, "GASHAPON/Button");
+            Engine.Frames(60);
+            gym.Coin_General = CSDatabase.instance.GetCostDataByIndex(CSDatabase.CostType.Lottery_Normal, 1, true).m_Cost;   // the ten-draw's price
+            Engine.Click(CSInterfaceLottery.s_instance, "Normal/Ten");
+            Transform drawn = CSInterfaceLottery.s_instance.transform.Find("MessageItem/MultiItemPanel");
+            Engine.Until(() => drawn.GetComponentsInChildren<CSItemObject>(true).Length > 0);
+            Assert.Equal((int)CSInterfaceLottery.LotteryTimes.Ten, drawn.GetComponentsInChildren<CSItemObject>(true).Length);
+        });
+    }
+
+    // A level won by a chapter's sweep is kept when a gift code is redeemed.
+    [Fact]
+    public void GiftCodeKeepsTheLevelWon()
+    {
+        Online(_ =>
+        {
+            PacketHallRoad gym = CSDataCenter.m_PKHallRoad;
+            CSDatabase.ChapterInfo chapter = CSDatabase.instance.GetChapterInfoById(1001010);
+            CSDatabase.instance.GetPassTicket().Amount = 1;
+            chapter.m_Evaluate[0] = chapter.m_Evaluate[1] = 1;      // two stars won: the chapter may be swept
+            Engine.Click(ModeTests.MapInfo(chapter.m_ID), "Straight/BtnOne");
+            Engine.Until(() => CSDatabase.instance.GetPassTicket().Amount == 0);
+            int lv = gym.LV, exp = gym.Exp;
+            while (CSInterfaceLobby.s_instance == null)
+            {
+                Engine.Click(CSInterfaceBasicInfo.s_instance, "All/Return");
+                Engine.Frames(30);
+            }
+            CSInterfaceSetting setting = SettingsTests.Open();
+            Engine.Click(setting, "Panel/Exchange");
+            setting.transform.Find("ExchangePanel/Input").GetComponent<UIInput>().value = "GIFT123456";
+
+            Engine.Click(setting, "ExchangePanel/OK");
+
+            Engine.Until(() => setting.transform.Find("ExchangePanel/Result").gameObject.activeSelf);
+            Assert.Equal(lv, gym.LV);
+            Assert.Equal(exp, gym.Exp);
+        });
+    }
+
+    // The lobby's wish button opens the server's wish pool; the player's items added until the exchange is offered are
+    // given for its reward.
+    [Fact]
+    public void WishPoolExchangesTheItemsGiven()
+    {
+        Online(_ =>
+        {
+            Engine.Click(CSInterfaceLobby.s_instance, "WISH/Button");
+            Engine.Until(() => Object.FindObjectOfType<CSInterfaceWish>() != null);
+            Engine.Frames(1);
+            CSInterfaceWish wish = Object.FindObjectOfType<CSInterfaceWish>();
+            CSItemCount item = wish.GetComponentInChildren<CSItemCount>();
+            int owned = item.m_Info.Amount;
+            while (!wish.transform.Find("BtnExchange").gameObject.activeSelf)
+            {
+                Engine.Click(item, "");
+            }
+            int given = item.ExchangeCount;
+
+            Engine.Click(wish, "BtnExchange");
+
+            Engine.Until(() => CSMessageItemClick.s_instance.m_Panel.gameObject.activeSelf);
+            Assert.Equal(owned - given, item.m_Info.Amount);
+        });
+    }
+
+    // The job against the game-server stand-in on a free port, which stops after it; a new player's login (the login
+    // screen's fast login) first, unless the job logs in itself.
+    static void Online(System.Action<int> job, bool login = true)
+    {
+        Engine.Reset();
+        int port;
+        GameServer server = Engine.StartServer(out port);
+        try
+        {
+            if (login)
+            {
+                OfflineGame.LoginOnline(port);
+            }
+            job(port);
+        }
+        finally
+        {
+            server.Stop();
+        }
+    }
+
+    // The item screen's sell panel for the item picked, that many sold.
+    static void Sell(int count)
+    {
+        Engine.Click(CSUIItemInfo.instance, "Contents/SellAndCombine/Sell");
+        Engine.Frames(2);
+        for (int i = 1; i < count; i++)
+        {
+            Engine.Click(CSUISellItemPanel.instance, "Contents/Add");
+        }
+        Engine.Click(CSUISellItemPanel.instance, "Contents/Sell");
+    }
+
+    // The fight's preparation screen (opened by the mode's battle button) and its fight button; once the server lets the
+    // fight start, the "Game" scene's objects.
+    static CSGameManager Fight()
+    {
+        Engine.Until(() => CSUIsManager.s_MainPanel.name == "InterfaceFighting");
+        Engine.Click(CSUIsManager.s_MainPanel, "BtnFightManual");
+        Engine.Until(() => Application.loadedLevelName == "Game");
+        CSGameManager game = FightTests.GameScene();
+        Engine.Until(() => CSGameManager.s_GameState == GAMESTATE.GAMEING);
+        return game;
+    }
+
+    // The player knocked out: the game over, its result shown and reported as the game does.
+    static void Lose(CSGameManager game)
+    {
+        game.OnGameOverEvent(ROLE_TYPE.PLAYER);
+        game.OnGameOverShowUI();
+    }
+
+    // The player's id as the settings show it.
+    static string Account()
+    {
+        return SettingsTests.Open().transform.Find("Panel/Account").GetComponent<UILabel>().text;
+    }
+
+    // The settings' log out, back to the login screen, whose world is again the stand-in on that port.
+    static void LogOut(int port)
+    {
+        Engine.Click(Object.FindObjectOfType<CSInterfaceSetting>() ?? SettingsTests.Open(), "Panel/LogOut");
+        Engine.Until(() => CSInterfaceLogin.s_instance != null);
+        Engine.Frames(1);
+        OfflineGame.World(port);
+        Engine.Until(() => CSInterfaceLogin.s_instance.transform.Find("BtnLogin").gameObject.activeInHierarchy);
+    }
+}
