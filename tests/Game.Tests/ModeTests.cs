@@ -183,7 +183,7 @@ public class ModeTests
     }
 
     // The next elite fight after a won one: the pre-fight screen shows the player's HP (percent of durability) and rage
-    // as the won fight's report left them and the rival's as the server keeps them, with all the fight-mode buttons; the
+    // as the won fight reported them and the rival's as the server keeps them, with all the fight-mode buttons; the
     // fight starts each fighter at those.
     [Fact]
     public void NextEliteFightStartsWithTheHPAndRageThePreFightScreenShows()
@@ -192,7 +192,6 @@ public class ModeTests
         int port;
         GameServer server = Serve(out port, replies =>
         {
-            replies["ReportEliteBattleC2S"]["role_anger"] = 30;
             replies["GetEliteBattleRivalC2S"]["rival"]["hp"] = 60;
             replies["GetEliteBattleRivalC2S"]["rival"]["anger"] = 20;
         });
@@ -204,6 +203,8 @@ public class ModeTests
             Engine.Click(ElitePreFight(), "BtnFightManual");
             CSGameManager game = Fight();
             Engine.Until(() => CSGameManager.s_GameState == GAMESTATE.GAMEING);
+            game.m_RolePlayer.m_RoleData.Durable = game.m_RolePlayer.m_RoleData.m_DurableLimit * 0.8f;    // won with 80% HP and 30 rage
+            game.m_RolePlayer.m_RoleData.Rage = 30;
             game.m_RolePlayer.ChangeState((int)ROLE_STATE.WIN);
             game.gameObject.SendMessage("SendPacket");
             Engine.Until(() => CSUIsManager.s_MainPanel.name == "InterfaceGameOver_WinElite");
