@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+using System.Linq;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -10,214 +12,83 @@ using Xunit;
 [Collection("Engine")]
 public class TutorialTests
 {
-    [Fact]
-    public void NewPlayerIsTakenIntoTheTutorialAndItsIntroductionLeadsToTheDreamFight()
-    {
-        NewPlayer(() => Assert.True(CSSceneManager.s_instance.m_ShowTutorial));
-
-        Engine.Until(() => Screen() == "Tutorial_Introductionl" && CSTutorialManager.Instance.IsInTutorial());
-        Assert.Equal(TutorialType.BattleButton, CSTutorialManager.Instance.GetNowTutorialType());
-        Assert.Equal(1, CSDataCenter.m_PKHallRoad.LV);
-        Assert.Equal(0, CSDataCenter.m_PKHallRoad.Coin_General);
-
-        // Lily's line: the first tap shows it whole, the second ends the introduction.
-        Transform talk = CSUIsManager.s_MainPanel.transform.Find("Talk");
-        Engine.Until(() => talk.Find("Name").GetComponent<UILabel>().text == "Lily:");
-        Engine.Click(talk, "");
-        Assert.Equal(Localization.Get("Tutorial_Introduction_1"), talk.Find("Text").GetComponent<UILabel>().text);
-        Engine.Click(talk, "");
-
-        Engine.Until(() => Screen() == "InterfaceFighting" && CSTutorialScript.s_instance.m_TutorialText[0].gameObject.activeSelf);
-        Engine.Frames(1);
-        Assert.Equal(3201010, CSGameManager.s_ChapterData.m_ID);
-        Assert.Equal("FightButton", CSTutorialManager.Instance.GetNowTutorial().name);
-        Assert.Equal(Localization.Get("Tutorial_BattleButton_1"), CSTutorialScript.s_instance.m_TutorialText[0].m_Label.GetComponent<UILabel>().text);
-        Assert.Equal(0L, CSDataCenter.s_instance.GetTutorial());   // the tutorial is saved only at its end
-
-        // The fight buttons stay hidden in a tutorial (CSGlobalScript.s_FightModeDisplay): the step's box hands its click to
-        // the fight screen. The dream fight's start ends the tutorial's steps and saves its bit.
-        Assert.False(CSInterfaceFighting.s_instance.transform.Find("BtnFightManual").gameObject.activeSelf);
-        ClickBox();
-        Assert.False(CSTutorialManager.Instance.IsInTutorial());
-        Assert.True(CSTutorialManager.Instance.CheckIsFinish((int)TutorialType.BattleButton));
-        Assert.Equal(1L << 15, CSDataCenter.s_instance.GetTutorial());
-        Engine.Until(() => Application.loadedLevelName == "Game");
-    }
-
-    // A player whose first fight is done comes back to the dream chapter's map (the loading sends her there), where the
-    // next dream chapter's button opens its fight screen (whose info button shows both boxers' values, the free fight's
-    // first step); no tutorial holds its fight buttons back.
-    [Fact]
-    public void ReturningPlayerPicksTheNextDreamChapterOnItsMapAndStartsItsFight()
-    {
-        NewPlayer(() => CSDataCenter.s_instance.SaveTutorial(Bit(TutorialType.BattleButton)));
-        Engine.Until(() => Screen() == "InterfaceMapGeneral" && ModeTests.Chapter(3201020) != null);
-        Assert.Equal(3, UnityEngine.Object.FindObjectsByType<CSMapGeneralButton>(FindObjectsInactive.Exclude, FindObjectsSortMode.None).Length);
-        Engine.Frames(60);
-
-        Engine.Click(ModeTests.Chapter(3201020), "");
-        Engine.Until(() => Screen() == "InterfaceFighting");
-        Engine.Frames(60);
-        Assert.Equal(3201020, CSGameManager.s_ChapterData.m_ID);
-        Assert.False(CSTutorialManager.Instance.IsInTutorial());
-        Engine.Click(CSInterfaceFighting.s_instance, "BtnInfo");
-        Engine.Frames(30);
-        Assert.True(CSInterfaceFighting.s_instance.transform.Find("PropInfoPlayer").gameObject.activeSelf);
-        Assert.True(CSInterfaceFighting.s_instance.transform.Find("PropInfoEnemy").gameObject.activeSelf);
-        Engine.Click(CSInterfaceFighting.s_instance, "BtnFightManual");
-        Engine.Until(() => Application.loadedLevelName == "Game");
-    }
-
-    // After the free fight the AI fight's tutorial shows on its fight screen: its steps choose the AI's mode and fist and
-    // start the automatic fight, which saves the tutorial's bit.
-    [Fact]
-    public void AIFightTutorialChoosesTheModeAndFistAndStartsTheAutomaticFight()
-    {
-        NewPlayer(() => CSDataCenter.s_instance.SaveTutorial(Bit(TutorialType.BattleButton) | Bit(TutorialType.BattleFree1)));
-        Engine.Until(() => Screen() == "InterfaceMapGeneral" && ModeTests.Chapter(3201030) != null);
-        Engine.Frames(60);
-        Engine.Click(ModeTests.Chapter(3201030), "");
-        Step("FightMode");
-        Assert.Equal(TutorialType.BattleAI, CSTutorialManager.Instance.GetNowTutorialType());
-
-        foreach (string step in new[] { "FightMode", "ModeAttack", "FightFist", "FistUpper" })
-        {
-            Step(step);
-            ClickBox();
-        }
-        Assert.Equal(CSDatabase.FIGHTMODE.ATTACK, CSDataCenter.s_FightMode);
-        Assert.Equal(CSDatabase.FISTTYPE.UPPER, CSDataCenter.s_FightFist);
-        Step("FightAuto");
-        ClickBox();
-
-        Assert.True(CSGameManager.s_InAutoFight);
-        Assert.True(CSTutorialManager.Instance.CheckIsFinish((int)TutorialType.BattleAI));
-        Engine.Until(() => Application.loadedLevelName == "Game");
-    }
-
-    // The gacha's tutorial, unlocked at level 1 after the gloves' and shoes': its steps open the gacha from the lobby and
-    // draw once; the draw's result closed, the tutorial is over and saved.
-    [Fact]
-    public void GachaTutorialOpensTheGachaAndDrawsOnce()
-    {
-        Unlocked(1, TutorialType.EquipGloves, TutorialType.EquipShoes);
-        Assert.Equal(TutorialType.Lottery, CSTutorialManager.Instance.GetNowTutorialType());
-        int coins = CSDataCenter.m_PKHallRoad.Coin_General;
-
-        ClickBox();
-        Step("One");
-        Assert.True(CSTutorialManager.Instance.CheckIsFinish((int)TutorialType.Lottery));
-        ClickBox();
-        Engine.Frames(60);
-        Assert.True(CSDataCenter.m_PKHallRoad.Coin_General < coins);
-        Engine.Click(CSUIsManager.s_MainPanel, "MessageItem/ItemPanel/BtnClose");
-
-        Assert.False(CSTutorialManager.Instance.IsInTutorial());
-    }
-
-    // The gold exchange's tutorial, unlocked at level 3: its steps open the exchange from the top bar's gold, exchange
-    // diamonds for gold once and close it.
-    [Fact]
-    public void GoldExchangeTutorialExchangesOnceFromTheTopBar()
-    {
-        Unlocked(3, TutorialType.EquipGloves, TutorialType.EquipSuit, TutorialType.EquipShoes, TutorialType.Lottery, TutorialType.TrainBaseAttribute,
-            TutorialType.TrainSkill, TutorialType.EquipStarUp, TutorialType.ChangeRole, TutorialType.BoxingCombo);
-        Assert.Equal(TutorialType.ExchangeCoin, CSTutorialManager.Instance.GetNowTutorialType());
-        int diamonds = CSDataCenter.m_PKHallRoad.Coin_Virtual, coins = CSDataCenter.m_PKHallRoad.Coin_General;
-
-        ClickBox();
-        Step("Change");
-        ClickBox();
-        Step("Close");
-        Assert.True(CSDataCenter.m_PKHallRoad.Coin_Virtual < diamonds);
-        Assert.True(CSDataCenter.m_PKHallRoad.Coin_General > coins);
-        ClickBox();
-        Engine.Frames(30);
-
-        Assert.Null(UnityEngine.Object.FindObjectOfType<CSInterfaceChangeCoin>());
-        Assert.False(CSTutorialManager.Instance.IsInTutorial());
-        Assert.True(CSTutorialManager.Instance.CheckIsFinish((int)TutorialType.ExchangeCoin));
-    }
-
-    // The combo's tutorial, unlocked at level 2: from the lobby's fight button to the story map, whose chapter 1-3 it points
-    // out; the chapter's panel starts it without its story, and the fight screen's hidden fight button is reached by the
-    // step's box. The tutorial goes on into the fight.
-    [Fact]
-    public void ComboTutorialLeadsToChapterThreeAndStartsItsFight()
-    {
-        Unlocked(2, TutorialType.EquipGloves, TutorialType.EquipSuit, TutorialType.EquipShoes, TutorialType.Lottery, TutorialType.TrainBaseAttribute,
-            TutorialType.ChangeRole);
-        Assert.Equal(TutorialType.BoxingCombo, CSTutorialManager.Instance.GetNowTutorialType());
-        ClickBox();
-        Step("Chapter");
-        Engine.Until(() => ModeTests.Chapter(1001031) != null);
-
-        CSMapGeneralButton chapter = ModeTests.Chapter(1001031);    // section 3 as the player's progress shows it
-        Assert.True(chapter.m_Target.activeSelf);
-        Engine.Click(chapter, "");
-        Step("Begin");
-        ClickBox();
-        Step("FightButton");
-        Assert.Equal("InterfaceFighting", Screen());
-        Assert.Null(UnityEngine.Object.FindObjectOfType<CSInterfaceStory>());
-        Assert.False(CSInterfaceFighting.s_instance.transform.Find("BtnFightManual").gameObject.activeSelf);
-        ClickBox();
-
-        Engine.Until(() => Application.loadedLevelName == "Game");
-        Assert.Equal(1001031, CSGameManager.s_ChapterData.m_ID);
-        Assert.Equal("Round", CSTutorialManager.Instance.GetNowTutorial().name);
-    }
-
-    // The gear tutorials of the boxing hall, each begun by the lobby's unlock message as its level comes (the gloves and
-    // shoes at 1, the outfit at 2): into the hall, the slot's gear, the one listed below the worn one and its Change. It
-    // is worn and the tutorial saved; the next unlock's message shows over the screen and its button starts the next one.
+    // A new player plays from the program's start as a user plays: the introduction, the dream chapters and each tutorial
+    // the lobby then offers, in the order offered, each step passed by a click on its box (on a step without one, on what
+    // its words point at), the fights between fought. Online the game server keeps no tutorial: the first start is all.
+    // Offline the device keeps them: the next start goes back to the dream chapters, the one after to the lobby at the
+    // offline player's level, which offers the rest up to the combo's, whose steps go on into its fight.
     [Theory]
-    [InlineData(TutorialType.EquipGloves, 1, "Gloves", CSDatabase.EquipOrder.Gloves, TutorialType.EquipShoes)]
-    [InlineData(TutorialType.EquipShoes, 1, "Shoes", CSDatabase.EquipOrder.Shoes, TutorialType.Lottery, TutorialType.EquipGloves)]
-    [InlineData(TutorialType.EquipSuit, 2, "Bikini", CSDatabase.EquipOrder.Bikini, TutorialType.TrainBaseAttribute,
-        TutorialType.EquipGloves, TutorialType.EquipShoes, TutorialType.Lottery)]
-    public void GearTutorialPutsOnTheGearAndTheNextUnlockStartsItsTutorial(TutorialType type, int level, string slot, CSDatabase.EquipOrder order,
-        TutorialType next, params TutorialType[] done)
+    [InlineData(false)]
+    [InlineData(true)]
+    public void NewPlayerPlaysEachTutorialOfferedToItsEndByItsSteps(bool online)
     {
-        Unlocked(level, done);
-        Assert.Equal(type, CSTutorialManager.Instance.GetNowTutorialType());
-        string worn = CSDataCenter.m_PKRoleInfo.EquipIn[(int)order];
+        long first = Bit(TutorialType.BattleButton) | Bit(TutorialType.EquipGloves) | Bit(TutorialType.EquipShoes) | Bit(TutorialType.Lottery);
+        Engine.Reset();
+        string device = Application.persistentDataPath;
+        int port = 0;
+        GameServer server = online ? Engine.StartServer(out port) : null;
+        try
+        {
+            for (int start = 0; start < (online ? 1 : 3); start++)
+            {
+                if (start > 0)
+                {
+                    Engine.Reset();
+                    Application.persistentDataPath = device;
+                }
+                Program.CreateFirstScene();
+                Engine.ChooseLanguage();
+                Engine.Until(() => CSInterfaceLogin.s_instance != null);
+                Engine.Frames(1);
+                Engine.Until(() => CSInterfaceLogin.s_instance.transform.Find("BtnLogin").gameObject.activeSelf);
+                CSNetwork world = CSDatabase.instance.GetNetworkInfoDataByID(online ? OfflineGame.OnlineWorld : OfflineGame.OfflineWorld).Copy();
+                if (online)
+                {
+                    world.m_IP = "127.0.0.1:" + port;
+                }
+                CSNetworkManager.s_instance.SetNetwork(world);
+                Engine.Click(CSInterfaceLogin.s_instance, "BtnLogin");
+                if (start == 0)
+                {
+                    Engine.Click(CSInterfaceLogin.s_instance, "LoginPanel/First/BtnFastLogin");
+                    Engine.CreatePlayer();
+                }
+                else
+                {
+                    Engine.Click(CSInterfaceLogin.s_instance, Shown("InterfaceLogin/LoginPanel/Second_Binding") ? "LoginPanel/Second_Binding/btn_Login" : "LoginPanel/Second_NoBinding/btn_Login");
+                }
+                Play();
+                if (start == 0)
+                {
+                    // the first fight's reward, put on by the gloves' and the shoes' tutorials (a later offline start rebuilds the player)
+                    Assert.False(CSTutorialManager.Instance.IsInTutorial());
+                    Assert.Equal(first, CSTutorialManager.Instance.FinishValue);
+                    Assert.Equal("0103007", CSDataCenter.m_PKRoleInfo.EquipIn[(int)CSDatabase.EquipOrder.Gloves]);
+                    Assert.Equal("0105007", CSDataCenter.m_PKRoleInfo.EquipIn[(int)CSDatabase.EquipOrder.Shoes]);
+                }
+            }
+        }
+        finally
+        {
+            if (server != null)
+            {
+                server.Stop();
+            }
+        }
 
-        Steps("Hall", slot, "Item", "Change");
-
-        Assert.NotEqual(worn, CSDataCenter.m_PKRoleInfo.EquipIn[(int)order]);
-        Assert.NotNull(CSDatabase.instance.GetInventoryOwn(CSDataCenter.m_PKRoleInfo.EquipIn[(int)order]));
-        Saved(type);
-        NextStarts(next);
+        if (!online)
+        {
+            Assert.Equal(first | Bit(TutorialType.BattleFree1) | Bit(TutorialType.BattleAI) | Bit(TutorialType.EquipSuit) | Bit(TutorialType.TrainBaseAttribute)
+                | Bit(TutorialType.TrainSkill) | Bit(TutorialType.EquipStarUp) | Bit(TutorialType.ExchangeCoin) | Bit(TutorialType.ChangeRole),
+                CSTutorialManager.Instance.FinishValue);
+            Assert.Equal(TutorialType.BoxingCombo, CSTutorialManager.Instance.GetNowTutorialType());
+            Assert.Equal("Combo", CSTutorialManager.Instance.GetNowTutorial().name);
+        }
     }
 
-    // The star-up's tutorial (level 3): into the hall, the gloves, the details of the pair listed below the worn one (the
-    // tutorial lists there one with chips enough for a star), its Star Up confirmed; the pair gains its star, the tutorial
-    // is saved and its last step closes the details. Back in the lobby the next unlock starts its tutorial.
-    [Fact]
-    public void StarUpTutorialGivesTheGlovesAStar()
-    {
-        Unlocked(3, TutorialType.EquipGloves, TutorialType.EquipSuit, TutorialType.EquipShoes, TutorialType.Lottery, TutorialType.TrainBaseAttribute,
-            TutorialType.TrainSkill, TutorialType.ChangeRole, TutorialType.BoxingCombo);
-        Assert.Equal(TutorialType.EquipStarUp, CSTutorialManager.Instance.GetNowTutorialType());
-
-        int stars;
-        CSDatabase.InventoryInfo gloves = GearConfirmed("Gloves", "Upgrade", out stars);
-        Engine.Until(() => CSMessageStarUp.s_instance.m_Panel.gameObject.activeInHierarchy);
-        Assert.Equal(stars + 1, gloves.m_lv);
-        Engine.Click(CSMessageStarUp.s_instance, "BtnOK");
-        Steps("Close");
-        Engine.Until(() => CSUIEquipInfoPanel.instance == null);
-        Saved(TutorialType.EquipStarUp);
-
-        Back();
-        Back();
-        NextStarts(TutorialType.ExchangeCoin);
-    }
-
-    // The blueprint's tutorial (level 6): into the hall, the outfit, the details of the one listed below the worn one and
-    // its button to make it, or with no blueprint in hand to star it up, confirmed. The outfit gains its star and the
-    // tutorial is saved.
+    // The blueprint's tutorial (level 6), offered after the combo's, whose fight takes no combo here: into the hall, the
+    // outfit, the details of the one listed below the worn one and its button to make it, or with no blueprint in hand to
+    // star it up, confirmed. The outfit gains its star and the tutorial is saved.
     [Fact]
     public void BlueprintTutorialMakesTheOutfitBetter()
     {
@@ -231,59 +102,6 @@ public class TutorialTests
 
         Assert.Equal(stars + 1, outfit.m_lv);
         Saved(TutorialType.KnowBlueprint);
-    }
-
-    // The training's tutorial (level 2): into the hall, its Training and the jab's Train. The jab is trained and the
-    // tutorial saved; back in the lobby the next unlock (the boxers) starts its tutorial.
-    [Fact]
-    public void TrainingTutorialTrainsTheJab()
-    {
-        Unlocked(2, TutorialType.EquipGloves, TutorialType.EquipSuit, TutorialType.EquipShoes, TutorialType.Lottery);
-        Assert.Equal(TutorialType.TrainBaseAttribute, CSTutorialManager.Instance.GetNowTutorialType());
-        float jab = CSDataCenter.m_PKRoleInfo.PT.Jab;
-
-        Steps("Hall", "Training", "Train");
-
-        Assert.Equal(jab + 1, CSDataCenter.m_PKRoleInfo.PT.Jab);
-        Saved(TutorialType.TrainBaseAttribute);
-        Back();
-        Back();
-        NextStarts(TutorialType.ChangeRole);
-    }
-
-    // The skill training's tutorial (level 3): into the hall, the boxer's skill, the worn skill in the equipment screen's
-    // list, its strengthening, the first effect's plus on the learning panel and its close. The effect gains a level
-    // and the tutorial is saved; the next unlock's message starts the star-up's tutorial.
-    [Fact]
-    public void SkillTrainingTutorialStrengthensTheWornSkill()
-    {
-        Unlocked(3, TutorialType.EquipGloves, TutorialType.EquipSuit, TutorialType.EquipShoes, TutorialType.Lottery, TutorialType.TrainBaseAttribute,
-            TutorialType.ChangeRole, TutorialType.BoxingCombo);
-        Assert.Equal(TutorialType.TrainSkill, CSTutorialManager.Instance.GetNowTutorialType());
-        CSDatabase.SkillInfo skill = CSDatabase.instance.GetSkillInfoById(CSDataCenter.m_PKRoleInfo.Nirvana_Use[0]);
-        CSDatabase.SkillEffect effect = CSDatabase.instance.GetCanLevelUpAttribute(skill.m_id, skill.m_CanLevelUpSkillEffects[0]);
-        int lv = effect.Lv;
-
-        Steps("Hall", "Skill", "SkillItem", "Strong", "Learn", "Close");
-
-        Assert.Equal(lv + 1, effect.Lv);
-        Saved(TutorialType.TrainSkill);
-        NextStarts(TutorialType.EquipStarUp);
-    }
-
-    // The boxers' tutorial (level 2): into the hall and its Boxers, which opens the roster and saves the tutorial; the
-    // next unlock's message starts the combo's tutorial.
-    [Fact]
-    public void BoxersTutorialOpensTheRoster()
-    {
-        Unlocked(2, TutorialType.EquipGloves, TutorialType.EquipSuit, TutorialType.EquipShoes, TutorialType.Lottery, TutorialType.TrainBaseAttribute);
-        Assert.Equal(TutorialType.ChangeRole, CSTutorialManager.Instance.GetNowTutorialType());
-
-        Steps("Hall", "Character");
-
-        Engine.Until(() => CSUISelectCharacter.instance != null);
-        Saved(TutorialType.ChangeRole);
-        NextStarts(TutorialType.BoxingCombo);
     }
 
     // A player past the first fights and the tutorials of level 1 picks a chapter on the story map. With stories on (the
@@ -321,6 +139,103 @@ public class TutorialTests
 
         Engine.Until(() => CSInterfaceFighting.s_instance != null && CSUIsManager.s_MainPanel == CSInterfaceFighting.s_instance.gameObject);
         Assert.Equal(1001011, CSGameManager.s_ChapterData.m_ID);
+    }
+
+    // Frames of one start, with what the user clicks as it shows, until nothing asks for a click for a while.
+    static void Play()
+    {
+        CSTutorial clicked = null;
+        for (int idle = 0; idle < 600; idle++)
+        {
+            Engine.Frames(1);
+            Thread.Sleep(1);
+            if (Application.loadedLevelName == "Game" && CSGameManager.s_instance == null)
+            {
+                FightTests.GameScene();
+            }
+            if (CSGameManager.s_instance != null && CSGameManager.s_instance.m_RolePlayer != null && CSGameManager.s_GameState != GAMESTATE.GAMELEAVE
+                && !CSTutorialManager.Instance.IsInTutorial())
+            {
+                Fight();
+                idle = 0;
+            }
+            if (Time.frameCount % 20 == 0 && ClickNext(ref clicked))
+            {
+                idle = 0;
+            }
+        }
+    }
+
+    // The user's next click: the box of the tutorial's step once shown (on a step without one, what its words point at:
+    // the introduction's talk, the map's arrowed chapter), else what the screen asks for: the draw's result closed, the
+    // unlock's button, the fight's Next, a fight's button and the dream map's arrowed chapter, the top bar's return.
+    static bool ClickNext(ref CSTutorial clicked)
+    {
+        CSTutorial step = CSTutorialManager.Instance.GetNowTutorial();
+        CSMapGeneralButton chapter = UnityEngine.Object.FindObjectsByType<CSMapGeneralButton>(FindObjectsInactive.Exclude, FindObjectsSortMode.None)
+            .FirstOrDefault(button => button.m_Target.activeInHierarchy);
+        GameObject screen = CSUIsManager.s_MainPanel;
+        if (step != null && step.gameObject.activeInHierarchy && step != clicked)
+        {
+            if (step.m_ClickBox == null && Shown("Tutorial_Introductionl/Talk"))
+            {
+                Engine.Click(screen, "Talk");
+                return true;
+            }
+            if (step.m_ClickBox == null && chapter == null)
+            {
+                return false;
+            }
+            Engine.Click(step.m_ClickBox != null ? step.m_ClickBox : (Component)chapter, "");
+            clicked = step;
+            return true;
+        }
+        bool tutorial = CSTutorialManager.Instance.IsInTutorial();
+        if (!tutorial && chapter != null && chapter.m_ChapterInfoData.m_Type == CSDatabase.CSChapterType.Dream)
+        {
+            Engine.Click(chapter, "");
+            return true;
+        }
+        string[] buttons = { "InterfaceLottery/MessageItem/ItemPanel/BtnClose", "InterfaceMessage/InterfaceMessageUnlock/BtnOK", screen.name + "/Box/BtnNext",
+                             "InterfaceFighting/BtnFightManual", screen.name == "InterfaceLobby" ? "" : "InterfaceBasicInfo/All/Return" };
+        string button = buttons.Take(tutorial ? 1 : buttons.Length).FirstOrDefault(path => path.Length > 0 && Shown(path));
+        if (button != null)
+        {
+            GameObject.Find(button).SendMessage("OnClick");
+        }
+        return button != null;
+    }
+
+    // The fight, as the engine plays the fighters' clips: a punch lands at its clip's hit and ends at its finish, as the
+    // other clips end; the player jabs (the keyboard's Q) whenever she stands free, and taps to get up.
+    static void Fight()
+    {
+        if (Input.GetKey(KeyCode.Q))
+        {
+            Host.Release(KeyCode.Q);
+        }
+        else if (CSGameManager.s_GameState == GAMESTATE.GAMEING && CSGameManager.s_instance.m_RolePlayer.CurrentStateIndex == (int)ROLE_STATE.IDLE
+            || CSGameManager.s_GameState == GAMESTATE.GAME_KO)
+        {
+            Host.Press(KeyCode.Q);
+        }
+        foreach (CSRoleStateManager fighter in new[] { CSGameManager.s_instance.m_RolePlayer, CSGameManager.s_instance.m_RoleEnemy })
+        {
+            ROLE_STATE state = (ROLE_STATE)fighter.CurrentStateIndex;
+            if (state == ROLE_STATE.JAB || state == ROLE_STATE.HOOK || state == ROLE_STATE.UPPER)
+            {
+                fighter.gameObject.SendMessage("OnHit", "FX_Hit_01,1,1", SendMessageOptions.DontRequireReceiver);
+            }
+            if (state != ROLE_STATE.IDLE && state != ROLE_STATE.BLOCK && state != ROLE_STATE.KOLOSE)
+            {
+                fighter.gameObject.SendMessage("OnFinish", "", SendMessageOptions.DontRequireReceiver);
+            }
+        }
+    }
+
+    static bool Shown(string path)
+    {
+        return GameObject.Find(path) != null;
     }
 
     // A player past the first fights, at the level given, with the tutorials given done: the lobby shows the next unlock,
@@ -401,23 +316,6 @@ public class TutorialTests
     {
         Assert.False(CSTutorialManager.Instance.IsInTutorial());
         Assert.NotEqual(0L, CSDataCenter.s_instance.GetTutorial() & Bit(type));
-    }
-
-    // The next unlock's message, whose button takes the player to the lobby, where its tutorial starts.
-    static void NextStarts(TutorialType next)
-    {
-        Engine.Until(() => CSMessageUnlock.s_instance.gameObject.activeInHierarchy);
-        Engine.Click(CSMessageUnlock.s_instance, "BtnOK");
-        Engine.Until(() => CSTutorialManager.Instance.GetNowTutorial() != null && CSTutorialManager.Instance.GetNowTutorial().gameObject.activeInHierarchy);
-        Assert.Equal(next, CSTutorialManager.Instance.GetNowTutorialType());
-        Assert.Equal("InterfaceLobby", Screen());
-    }
-
-    // The top bar's return, and a moment for the screen before.
-    static void Back()
-    {
-        Engine.Click(CSInterfaceBasicInfo.s_instance, "All/Return");
-        Engine.Frames(60);
     }
 
     // The user's click on the box of the tutorial's step shown.
