@@ -32,6 +32,7 @@ public static class Program
         CSDataCenter dataCenter = root.AddComponent<CSDataCenter>();
         dataCenter.m_OutSideTimes.AddRange(new[] { 2, 2, 2 });
         dataCenter.m_SpecialTimes.AddRange(new[] { 5, 5, 5, 5, 5 });
+        dataCenter.m_CombineIntervalTime = new[] { 1f, 1f, 1f };  // a combo's time for the punch after a jab, hook, uppercut
         root.AddComponent<CSDataManager>();
         root.AddComponent<CSIAPManager>().m_IsUseIAP = false;
         root.AddComponent<AssetLoader>().m_databaseListFile = "AssetBundleList.txt";

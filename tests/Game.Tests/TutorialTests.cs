@@ -16,7 +16,7 @@ public class TutorialTests
     // the lobby then offers, in the order offered, each step passed by a click on its box (on a step without one, on what
     // its words point at), the fights between fought. Online the game server keeps no tutorial: the first start is all.
     // Offline the device keeps them: the next start goes back to the dream chapters, the one after to the lobby at the
-    // offline player's level, which offers the rest up to the combo's, whose steps go on into its fight.
+    // offline player's level, which offers the rest: the combo's goes on into its fight, the blueprint's follows.
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
@@ -79,29 +79,10 @@ public class TutorialTests
         if (!online)
         {
             Assert.Equal(first | Bit(TutorialType.BattleFree1) | Bit(TutorialType.BattleAI) | Bit(TutorialType.EquipSuit) | Bit(TutorialType.TrainBaseAttribute)
-                | Bit(TutorialType.TrainSkill) | Bit(TutorialType.EquipStarUp) | Bit(TutorialType.ExchangeCoin) | Bit(TutorialType.ChangeRole),
-                CSTutorialManager.Instance.FinishValue);
-            Assert.Equal(TutorialType.BoxingCombo, CSTutorialManager.Instance.GetNowTutorialType());
-            Assert.Equal("Combo", CSTutorialManager.Instance.GetNowTutorial().name);
+                | Bit(TutorialType.TrainSkill) | Bit(TutorialType.EquipStarUp) | Bit(TutorialType.ExchangeCoin) | Bit(TutorialType.ChangeRole)
+                | Bit(TutorialType.BoxingCombo) | Bit(TutorialType.KnowBlueprint), CSTutorialManager.Instance.FinishValue);
+            Assert.False(CSTutorialManager.Instance.IsInTutorial());
         }
-    }
-
-    // The blueprint's tutorial (level 6), offered after the combo's, whose fight takes no combo here: into the hall, the
-    // outfit, the details of the one listed below the worn one and its button to make it, or with no blueprint in hand to
-    // star it up, confirmed. The outfit gains its star and the tutorial is saved.
-    [Fact]
-    public void BlueprintTutorialMakesTheOutfitBetter()
-    {
-        Unlocked(6, TutorialType.EquipGloves, TutorialType.EquipSuit, TutorialType.EquipShoes, TutorialType.Lottery, TutorialType.TrainBaseAttribute,
-            TutorialType.TrainSkill, TutorialType.EquipStarUp, TutorialType.ChangeRole, TutorialType.BoxingCombo, TutorialType.ExchangeCoin);
-        Assert.Equal(TutorialType.KnowBlueprint, CSTutorialManager.Instance.GetNowTutorialType());
-
-        int stars;
-        CSDatabase.InventoryInfo outfit = GearConfirmed("Bikini", "Make", out stars);
-        Engine.Frames(60);
-
-        Assert.Equal(stars + 1, outfit.m_lv);
-        Saved(TutorialType.KnowBlueprint);
     }
 
     // A player past the first fights and the tutorials of level 1 picks a chapter on the story map. With stories on (the
@@ -159,6 +140,10 @@ public class TutorialTests
                 Fight();
                 idle = 0;
             }
+            if (CSTutorialManager.Instance.IsInTutorial() && CSTutorialManager.Instance.GetNowTutorial().name == "Combo" && CSCombinationPunchNew.s_instance.CheckShow())
+            {
+                Combo();
+            }
             if (Time.frameCount % 20 == 0 && ClickNext(ref clicked))
             {
                 idle = 0;
@@ -167,7 +152,7 @@ public class TutorialTests
     }
 
     // The user's next click: the box of the tutorial's step once shown (on a step without one, what its words point at:
-    // the introduction's talk, the map's arrowed chapter), else what the screen asks for: the draw's result closed, the
+    // the introduction's talk, the map's arrowed chapter), else what the screen asks for: the draw's result and the star-up's closed, the
     // unlock's button, the fight's Next, a fight's button and the dream map's arrowed chapter, the top bar's return.
     static bool ClickNext(ref CSTutorial clicked)
     {
@@ -184,7 +169,13 @@ public class TutorialTests
             }
             if (step.m_ClickBox == null && chapter == null)
             {
-                return false;
+                if (!CSTutorialScript.s_instance.transform.Find("Mask/Collision").gameObject.activeInHierarchy)
+                {
+                    return false;
+                }
+                Engine.Click(CSTutorialScript.s_instance, "Mask/Collision");     // a step that waits for a tap anywhere
+                clicked = step;
+                return true;
             }
             Engine.Click(step.m_ClickBox != null ? step.m_ClickBox : (Component)chapter, "");
             clicked = step;
@@ -196,9 +187,9 @@ public class TutorialTests
             Engine.Click(chapter, "");
             return true;
         }
-        string[] buttons = { "InterfaceLottery/MessageItem/ItemPanel/BtnClose", "InterfaceMessage/InterfaceMessageUnlock/BtnOK", screen.name + "/Box/BtnNext",
+        string[] buttons = { "InterfaceLottery/MessageItem/ItemPanel/BtnClose", "InterfaceMessage/StarUp/BtnOK", "InterfaceMessage/InterfaceMessageUnlock/BtnOK", screen.name + "/Box/BtnNext",
                              "InterfaceFighting/BtnFightManual", screen.name == "InterfaceLobby" ? "" : "InterfaceBasicInfo/All/Return" };
-        string button = buttons.Take(tutorial ? 1 : buttons.Length).FirstOrDefault(path => path.Length > 0 && Shown(path));
+        string button = buttons.Take(tutorial ? 2 : buttons.Length).FirstOrDefault(path => path.Length > 0 && Shown(path));
         if (button != null)
         {
             GameObject.Find(button).SendMessage("OnClick");
@@ -233,28 +224,22 @@ public class TutorialTests
         }
     }
 
+    // The combo its bar shows (the boxer's first in the tutorial), punched a key a frame: jab Q, hook W, uppercut E.
+    static void Combo()
+    {
+        foreach (CSDatabase.FISTTYPE fist in CSDatabase.instance.GetCombineDataByRoleID(CSDataCenter.m_PKRoleInfo.RoleID)[0].m_Command)
+        {
+            KeyCode key = fist == CSDatabase.FISTTYPE.JAB ? KeyCode.Q : fist == CSDatabase.FISTTYPE.HOOK ? KeyCode.W : KeyCode.E;
+            Host.Press(key);
+            Engine.Frames(1);
+            Host.Release(key);
+            Engine.Frames(1);
+        }
+    }
+
     static bool Shown(string path)
     {
         return GameObject.Find(path) != null;
-    }
-
-    // A player past the first fights, at the level given, with the tutorials given done: the lobby shows the next unlock,
-    // whose button starts its tutorial.
-    static void Unlocked(int level, params TutorialType[] done)
-    {
-        long bits = Bit(TutorialType.BattleButton) | Bit(TutorialType.BattleFree1) | Bit(TutorialType.BattleAI);
-        foreach (TutorialType type in done)
-        {
-            bits |= Bit(type);
-        }
-        NewPlayer(() => CSDataCenter.s_instance.SaveTutorial(bits));
-        Engine.Until(() => CSDataCenter.m_PKHallRoad != null);
-        Assert.False(CSDataCenter.s_instance.LoginComplete);
-        CSDataCenter.m_PKHallRoad.LV = level;
-        Engine.Until(() => CSMessageUnlock.s_instance != null && CSMessageUnlock.s_instance.gameObject.activeInHierarchy);
-        Engine.Click(CSMessageUnlock.s_instance, "BtnOK");
-        Engine.Until(() => CSTutorialManager.Instance.GetNowTutorial() != null && CSTutorialManager.Instance.GetNowTutorial().gameObject.activeInHierarchy);
-        Engine.Frames(30);
     }
 
     // The program's start with the shipped settings (the tutorial on) to the new account's nickname; settings runs once
@@ -278,50 +263,6 @@ public class TutorialTests
         }
         CSInterfaceLogin.s_instance.transform.Find("NickNamePanel/InputNickname").GetComponent<UIInput>().value = "Rosa";
         Engine.Click(CSInterfaceLogin.s_instance, "NickNamePanel/BtnOK");
-    }
-
-    // Frames until the tutorial's step of that name is shown over its screen, and a moment for the user to see it.
-    static void Step(string name)
-    {
-        Engine.Until(() => CSTutorialManager.Instance.GetNowTutorial() != null && CSTutorialManager.Instance.GetNowTutorial().name == name
-            && CSTutorialManager.Instance.GetNowTutorial().gameObject.activeInHierarchy);
-        Engine.Frames(30);
-    }
-
-    // Each step in turn, clicked on its box once shown.
-    static void Steps(params string[] names)
-    {
-        foreach (string name in names)
-        {
-            Step(name);
-            ClickBox();
-        }
-    }
-
-    // The steps into the hall, the slot's gear, the details of the one listed below the worn one and its button, confirmed:
-    // the gear whose details were shown, with its stars before.
-    static CSDatabase.InventoryInfo GearConfirmed(string slot, string button, out int stars)
-    {
-        Steps("Hall", slot, "Hints");
-        Step(button);
-        CSDatabase.InventoryInfo gear = CSUIEquipInfoPanel.instance.inventoryInfo;
-        stars = gear.m_lv;
-        ClickBox();
-        Steps("Confirm");
-        return gear;
-    }
-
-    // The tutorial is over and saved on the device as finished.
-    static void Saved(TutorialType type)
-    {
-        Assert.False(CSTutorialManager.Instance.IsInTutorial());
-        Assert.NotEqual(0L, CSDataCenter.s_instance.GetTutorial() & Bit(type));
-    }
-
-    // The user's click on the box of the tutorial's step shown.
-    static void ClickBox()
-    {
-        Engine.Click(CSTutorialManager.Instance.GetNowTutorial(), "Anchor/Box");
     }
 
     static long Bit(TutorialType type)

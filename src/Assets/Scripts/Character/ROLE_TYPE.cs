@@ -8,5 +8,5 @@ public enum ROLE_TYPE
     // Older names of the same two roles.
     AI = ENEMY,
     OPPONENT = ENEMY,
-    ROLE_A = PLAYER,
+    ROLE_A = ENEMY,         // the one whose dizziness opens the player's combo (CSState_Dizzy)
 }

@@ -222,6 +222,10 @@ public class CSRoleStateManager : MonoBehaviour
         {
             Parameter = new Hashtable();
         }
+        if (m_RoleType == ROLE_TYPE.PLAYER && CSCombinationPunchNew.s_instance != null)
+        {
+            CSCombinationPunchNew.s_instance.Command(Index);    // the player's punches make up the combo; another state breaks it
+        }
 
         switch (Index)
         {
