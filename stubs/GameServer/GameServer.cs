@@ -297,6 +297,9 @@ public class GameServer
                 body["role"]["rid"] = (string)request["rid"];
                 body["role"]["auid"] = player["role"]["auid"].DeepClone();
                 break;
+            case "ChangeTeachingFlagC2S":                       // the tutorials done, as her next login answers them
+                held["teaching_flag"] = request["teaching_flag"].DeepClone();
+                break;
             case "RegisterPvPContestantC2S":
                 held["pvp_rank"] = body["rank"].DeepClone();
                 break;

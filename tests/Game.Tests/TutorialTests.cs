@@ -14,9 +14,10 @@ public class TutorialTests
 {
     // A new player plays from the program's start as a user plays: the introduction, the dream chapters and each tutorial
     // the lobby then offers, in the order offered, each step passed by a click on its box (on a step without one, on what
-    // its words point at), the fights between fought. Online the game server keeps no tutorial: the first start is all.
-    // Offline the device keeps them: the next start goes back to the dream chapters, the one after to the lobby at the
-    // offline player's level, which offers the rest: the combo's goes on into its fight, the blueprint's follows.
+    // its words point at), the fights between fought. The game server, or offline the device, keeps the tutorials done:
+    // the next start goes back to the dream chapters, the one after to the lobby. Offline it is at the offline player's
+    // level, which offers the rest: the combo's goes on into its fight, the blueprint's follows. Online the replies'
+    // level offers none of them.
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
@@ -29,7 +30,7 @@ public class TutorialTests
         GameServer server = online ? Engine.StartServer(out port) : null;
         try
         {
-            for (int start = 0; start < (online ? 1 : 3); start++)
+            for (int start = 0; start < 3; start++)
             {
                 if (start > 0)
                 {
@@ -76,13 +77,11 @@ public class TutorialTests
             }
         }
 
-        if (!online)
-        {
-            Assert.Equal(first | Bit(TutorialType.BattleFree1) | Bit(TutorialType.BattleAI) | Bit(TutorialType.EquipSuit) | Bit(TutorialType.TrainBaseAttribute)
-                | Bit(TutorialType.TrainSkill) | Bit(TutorialType.EquipStarUp) | Bit(TutorialType.ExchangeCoin) | Bit(TutorialType.ChangeRole)
-                | Bit(TutorialType.BoxingCombo) | Bit(TutorialType.KnowBlueprint), CSTutorialManager.Instance.FinishValue);
-            Assert.False(CSTutorialManager.Instance.IsInTutorial());
-        }
+        long dream = first | Bit(TutorialType.BattleFree1) | Bit(TutorialType.BattleAI);
+        Assert.Equal(online ? dream : dream | Bit(TutorialType.EquipSuit) | Bit(TutorialType.TrainBaseAttribute) | Bit(TutorialType.TrainSkill)
+            | Bit(TutorialType.EquipStarUp) | Bit(TutorialType.ExchangeCoin) | Bit(TutorialType.ChangeRole) | Bit(TutorialType.BoxingCombo)
+            | Bit(TutorialType.KnowBlueprint), CSTutorialManager.Instance.FinishValue);
+        Assert.False(CSTutorialManager.Instance.IsInTutorial());
     }
 
     // A player past the first fights and the tutorials of level 1 picks a chapter on the story map. With stories on (the
