@@ -16,8 +16,8 @@ public class TutorialTests
     // the lobby then offers, in the order offered, each step passed by a click on its box (on a step without one, on what
     // its words point at), the fights between fought. The game server, or offline the device, keeps the tutorials done:
     // the next start goes back to the dream chapters, the one after to the lobby. Offline it is at the offline player's
-    // level, which offers the rest: the combo's goes on into its fight, the blueprint's follows. Online the replies'
-    // level offers none of them.
+    // level, which offers the rest: the combo's goes on into its fight, the blueprint's follows. Online the first chapter
+    // fought there raises her to level 2, whose tutorials the next start offers.
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
@@ -30,7 +30,7 @@ public class TutorialTests
         GameServer server = online ? Engine.StartServer(out port) : null;
         try
         {
-            for (int start = 0; start < 3; start++)
+            for (int start = 0; start < (online ? 4 : 3); start++)
             {
                 if (start > 0)
                 {
@@ -59,6 +59,11 @@ public class TutorialTests
                     Engine.Click(CSInterfaceLogin.s_instance, Shown("InterfaceLogin/LoginPanel/Second_Binding") ? "LoginPanel/Second_Binding/btn_Login" : "LoginPanel/Second_NoBinding/btn_Login");
                 }
                 Play();
+                if (online && start == 2)
+                {
+                    Engine.Click(ModeTests.MapInfo(1001010), "BtnBegin");     // the first chapter, whose reply's level her next login offers
+                    Play();
+                }
                 if (start == 0)
                 {
                     // the first fight's reward, put on by the gloves' and the shoes' tutorials (a later offline start rebuilds the player)
@@ -77,9 +82,9 @@ public class TutorialTests
             }
         }
 
-        long dream = first | Bit(TutorialType.BattleFree1) | Bit(TutorialType.BattleAI);
-        Assert.Equal(online ? dream : dream | Bit(TutorialType.EquipSuit) | Bit(TutorialType.TrainBaseAttribute) | Bit(TutorialType.TrainSkill)
-            | Bit(TutorialType.EquipStarUp) | Bit(TutorialType.ExchangeCoin) | Bit(TutorialType.ChangeRole) | Bit(TutorialType.BoxingCombo)
+        long level2 = first | Bit(TutorialType.BattleFree1) | Bit(TutorialType.BattleAI) | Bit(TutorialType.EquipSuit) | Bit(TutorialType.TrainBaseAttribute)
+            | Bit(TutorialType.ChangeRole) | Bit(TutorialType.BoxingCombo);
+        Assert.Equal(online ? level2 : level2 | Bit(TutorialType.TrainSkill) | Bit(TutorialType.EquipStarUp) | Bit(TutorialType.ExchangeCoin)
             | Bit(TutorialType.KnowBlueprint), CSTutorialManager.Instance.FinishValue);
         Assert.False(CSTutorialManager.Instance.IsInTutorial());
     }
@@ -186,7 +191,7 @@ public class TutorialTests
             Engine.Click(chapter, "");
             return true;
         }
-        string[] buttons = { "InterfaceLottery/MessageItem/ItemPanel/BtnClose", "InterfaceMessage/StarUp/BtnOK", "InterfaceMessage/InterfaceMessageUnlock/BtnOK", screen.name + "/Box/BtnNext",
+        string[] buttons = { "InterfaceLottery/MessageItem/ItemPanel/BtnClose", "InterfaceMessage/StarUp/BtnOK", "InterfaceMessage/InterfaceMessageUnlock/BtnOK", "InterfaceStory/Next", screen.name + "/Box/BtnNext",
                              "InterfaceFighting/BtnFightManual", screen.name == "InterfaceLobby" ? "" : "InterfaceBasicInfo/All/Return" };
         string button = buttons.Take(tutorial ? 2 : buttons.Length).FirstOrDefault(path => path.Length > 0 && Shown(path));
         if (button != null)
