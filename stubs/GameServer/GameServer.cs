@@ -5,7 +5,8 @@
 // a body's "methodName" names the reply class when it is not XxxS2C. The server adds res (0 unless given), size
 // (the packets still to come) and whatTime, and echoes the request's S_id. Each account's player is kept: LoginC2S
 // answers 1005 (no player yet) until CreatePlayerC2S names one, then the replies with its name, boxer and own id. A
-// reply keeps to what its request names and what the player holds (Keep); prices, rewards and drops are the file's.
+// reply keeps to what its request names and what the player holds (Keep); a chapter won gives the exp of the data
+// tables (chapter_info, lv_info in the downloads folder) and the next chapter; prices, rewards and drops are the file's.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -28,6 +29,7 @@ public class GameServer
     readonly Dictionary<string, string> m_Accounts = new Dictionary<string, string>();
     readonly Dictionary<string, JsonObject> m_Players = new Dictionary<string, JsonObject>();  // account: its login's player and role
     string m_Account;                                                                      // of the last game login
+    readonly Dictionary<string, string> m_Playing = new Dictionary<string, string>();      // account: the chapter begun (PlayChapterC2S)
     readonly ConcurrentQueue<JsonObject> m_Pushes = new ConcurrentQueue<JsonObject>();
 
     public static void Main(string[] args)
@@ -319,12 +321,30 @@ public class GameServer
             case "CodeRedemptionC2S":
                 Keep(body, held, "lv", "exp");
                 break;
+            case "PlayChapterC2S":
+                m_Playing[m_Account] = (string)request["ch_id"];
+                break;
             case "ReportChapterC2S":
             case "StraightAheadChapterC2S":
             case "reportAssassinChapterC2S":
+                string chapter = method == "StraightAheadChapterC2S" ? (string)request["ch_id"] : m_Playing.GetValueOrDefault(m_Account);
+                if (method != "reportAssassinChapterC2S")       // the chapter's exp (and the boxer's), the gold given kept
+                {
+                    int times = method == "ReportChapterC2S" ? 1 : (int)request["times"];
+                    int exp = times * Math.Max(0, Field("chapter_info", chapter, "exp_hallroad"));
+                    Gain(body, held, "player_", "hallroad_exp", exp);
+                    held["coin"][0] = (int)held["coin"][0] + (body["gold"] is JsonArray gold ? gold.Sum(coin => (int)coin) : (int)body["gold"]);
+                    if (body.ContainsKey("get_player_exp"))
+                        body["get_player_exp"] = exp;
+                    else
+                        Gain(body, player["role"], "role_", "role_exp", Math.Max(0, Field("chapter_info", chapter, "exp_player")));
+                }
                 Keep(body, held, "player_lv", "player_exp");
                 if (method == "ReportChapterC2S")
                 {
+                    string next = chapter == null ? null : (long.Parse(chapter) + 10).ToString();
+                    if (Field("chapter_info", next, "exp_hallroad") >= 0)       // won: the next section of the chapter table
+                        body["progress"] = next;
                     if (long.Parse((string)body["progress"]) < long.Parse((string)held["ch_progress"]))
                         body["progress"] = held["ch_progress"].DeepClone();
                     held["ch_progress"] = body["progress"].DeepClone();
@@ -345,6 +365,30 @@ public class GameServer
         held["lv"] = body[lv].DeepClone();
         held["exp"] = body[exp].DeepClone();
         held["ap"] = body["ap"].DeepClone();
+    }
+
+    // The reply's level and exp (prefix lv, prefix exp): the held ones with the exp gained, a level up for each level's
+    // exp of the level table (column) reached, as the game counts them offline (CSGameManager.SendReportChapter).
+    void Gain(JsonObject body, JsonNode held, string prefix, string column, int gained)
+    {
+        int lv = (int)held["lv"], exp = (int)held["exp"] + gained, need;
+        while ((need = Field("lv_info", lv.ToString(), column)) >= 0 && exp >= need)
+        {
+            exp -= need;
+            lv++;
+        }
+        body[prefix + "lv"] = lv;
+        body[prefix + "exp"] = exp;
+        held["lv"] = lv;
+        held["exp"] = exp;
+    }
+
+    // A number of a data table: the column's field in the row whose first field is id; -1 for no such row.
+    int Field(string table, string id, string column)
+    {
+        string[][] rows = File.ReadLines(Path.Combine(m_Folder, "Data", table + ".txt")).Select(line => line.Split('\t')).ToArray();
+        string[] row = rows.Skip(1).FirstOrDefault(fields => fields[0] == id);
+        return row == null ? -1 : int.Parse(row[Array.IndexOf(rows[0], column)]);
     }
 
     static void Complete(JsonObject body, int size)

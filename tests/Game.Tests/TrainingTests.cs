@@ -38,7 +38,7 @@ public class TrainingTests
             System.Array.ConvertAll(CSUITrainingSuperSkillContents.instance.GetComponentsInChildren<CSUITrainingSuperSkillItem>(false), item => item.skillInfo.m_id));
     }
 
-    // The Angel Uppercut (0301003, not owned; bought from level 10, skill_info's limit_lv, the offline player's level) bought
+    // The Angel Uppercut (0301003, not owned; bought from level 3, skill_info's limit_lv, when the skill tab opens) bought
     // on the skill tab for the price it shows, then its first strength learned on its learning panel for the points and
     // gold skill_growth_mode_info asks.
     [Fact]

@@ -16,8 +16,8 @@ public class TutorialTests
     // the lobby then offers, in the order offered, each step passed by a click on its box (on a step without one, on what
     // its words point at), the fights between fought. The game server, or offline the device, keeps the tutorials done:
     // the next start goes back to the dream chapters, the one after to the lobby. Offline it is at the offline player's
-    // level, which offers the rest: the combo's goes on into its fight, the blueprint's follows. Online the first chapter
-    // fought there raises her to level 2, whose tutorials the next start offers.
+    // level, which offers the rest: the combo's goes on into its fight, the blueprint's follows. Online she fights there the
+    // chapters the map offers, each for its exp, to level 3, whose tutorials and level 2's the next start offers.
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
@@ -59,9 +59,9 @@ public class TutorialTests
                     Engine.Click(CSInterfaceLogin.s_instance, Shown("InterfaceLogin/LoginPanel/Second_Binding") ? "LoginPanel/Second_Binding/btn_Login" : "LoginPanel/Second_NoBinding/btn_Login");
                 }
                 Play();
-                if (online && start == 2)
+                while (online && start == 2 && CSDataCenter.m_PKHallRoad.LV < 3)
                 {
-                    Engine.Click(ModeTests.MapInfo(1001010), "BtnBegin");     // the first chapter, whose reply's level her next login offers
+                    Engine.Click(ModeTests.MapInfo(CSDataCenter.m_PKHallRoad.ChapterLevel_General), "BtnBegin");    // the chapters on, as the map offers them
                     Play();
                 }
                 if (start == 0)
@@ -84,8 +84,8 @@ public class TutorialTests
 
         long level2 = first | Bit(TutorialType.BattleFree1) | Bit(TutorialType.BattleAI) | Bit(TutorialType.EquipSuit) | Bit(TutorialType.TrainBaseAttribute)
             | Bit(TutorialType.ChangeRole) | Bit(TutorialType.BoxingCombo);
-        Assert.Equal(online ? level2 : level2 | Bit(TutorialType.TrainSkill) | Bit(TutorialType.EquipStarUp) | Bit(TutorialType.ExchangeCoin)
-            | Bit(TutorialType.KnowBlueprint), CSTutorialManager.Instance.FinishValue);
+        long level3 = level2 | Bit(TutorialType.TrainSkill) | Bit(TutorialType.ExchangeCoin);
+        Assert.Equal(online ? level3 : level3 | Bit(TutorialType.EquipStarUp) | Bit(TutorialType.KnowBlueprint), CSTutorialManager.Instance.FinishValue);
         Assert.False(CSTutorialManager.Instance.IsInTutorial());
     }
 
