@@ -257,12 +257,9 @@ public class GameServer
                     body["progress"] = (int)request["index"] + ((int)request["role_hp"] > 0 ? 1 : 0);
                 break;
             case "MakeC2S":                                     // what the fragment makes: its row of the fragment table
-                foreach (string line in File.ReadLines(Path.Combine(m_Folder, "Data", "fragment_info.txt")))
-                {
-                    string[] fields = line.Split('\t');
-                    if (fields[0] == (string)request["id"])
-                        body["id"] = fields[3];
-                }
+                string made = Field("fragment_info", (string)request["id"], "equipment");
+                if (made != null)
+                    body["id"] = made;
                 break;
             case "SellC2S":                                     // the file's price of one, for each sold
                 body["coin"] = (int)body["coin"] * (int)request["amount"];
@@ -324,26 +321,25 @@ public class GameServer
             case "PlayChapterC2S":
                 m_Playing[m_Account] = (string)request["ch_id"];
                 break;
-            case "ReportChapterC2S":
-            case "StraightAheadChapterC2S":
             case "reportAssassinChapterC2S":
+                Keep(body, held, "player_lv", "player_exp");
+                break;
+            case "ReportChapterC2S":                            // the chapter's exp (and the boxer's), the gold given kept
+            case "StraightAheadChapterC2S":
                 string chapter = method == "StraightAheadChapterC2S" ? (string)request["ch_id"] : m_Playing.GetValueOrDefault(m_Account);
-                if (method != "reportAssassinChapterC2S")       // the chapter's exp (and the boxer's), the gold given kept
-                {
-                    int times = method == "ReportChapterC2S" ? 1 : (int)request["times"];
-                    int exp = times * Math.Max(0, Field("chapter_info", chapter, "exp_hallroad"));
-                    Gain(body, held, "player_", "hallroad_exp", exp);
-                    held["coin"][0] = (int)held["coin"][0] + (body["gold"] is JsonArray gold ? gold.Sum(coin => (int)coin) : (int)body["gold"]);
-                    if (body.ContainsKey("get_player_exp"))
-                        body["get_player_exp"] = exp;
-                    else
-                        Gain(body, player["role"], "role_", "role_exp", Math.Max(0, Field("chapter_info", chapter, "exp_player")));
-                }
+                int times = method == "ReportChapterC2S" ? 1 : (int)request["times"];
+                int exp = times * int.Parse(Field("chapter_info", chapter, "exp_hallroad") ?? "0");
+                Gain(body, held, "player_", "hallroad_exp", exp);
+                held["coin"][0] = (int)held["coin"][0] + (body["gold"] is JsonArray gold ? gold.Sum(coin => (int)coin) : (int)body["gold"]);
+                if (body.ContainsKey("get_player_exp"))
+                    body["get_player_exp"] = exp;
+                else
+                    Gain(body, player["role"], "role_", "role_exp", int.Parse(Field("chapter_info", chapter, "exp_player") ?? "0"));
                 Keep(body, held, "player_lv", "player_exp");
                 if (method == "ReportChapterC2S")
                 {
                     string next = chapter == null ? null : (long.Parse(chapter) + 10).ToString();
-                    if (Field("chapter_info", next, "exp_hallroad") >= 0)       // won: the next section of the chapter table
+                    if (Field("chapter_info", next, "id") != null)  // won: the next section of the chapter table
                         body["progress"] = next;
                     if (long.Parse((string)body["progress"]) < long.Parse((string)held["ch_progress"]))
                         body["progress"] = held["ch_progress"].DeepClone();
@@ -371,10 +367,11 @@ public class GameServer
     // exp of the level table (column) reached, as the game counts them offline (CSGameManager.SendReportChapter).
     void Gain(JsonObject body, JsonNode held, string prefix, string column, int gained)
     {
-        int lv = (int)held["lv"], exp = (int)held["exp"] + gained, need;
-        while ((need = Field("lv_info", lv.ToString(), column)) >= 0 && exp >= need)
+        int lv = (int)held["lv"], exp = (int)held["exp"] + gained;
+        string need;
+        while ((need = Field("lv_info", lv.ToString(), column)) != null && exp >= int.Parse(need))
         {
-            exp -= need;
+            exp -= int.Parse(need);
             lv++;
         }
         body[prefix + "lv"] = lv;
@@ -383,12 +380,12 @@ public class GameServer
         held["exp"] = exp;
     }
 
-    // A number of a data table: the column's field in the row whose first field is id; -1 for no such row.
-    int Field(string table, string id, string column)
+    // A field of a data table: the column's in the row whose first field is id; null for no such row.
+    string Field(string table, string id, string column)
     {
         string[][] rows = File.ReadLines(Path.Combine(m_Folder, "Data", table + ".txt")).Select(line => line.Split('\t')).ToArray();
         string[] row = rows.Skip(1).FirstOrDefault(fields => fields[0] == id);
-        return row == null ? -1 : int.Parse(row[Array.IndexOf(rows[0], column)]);
+        return row == null ? null : row[Array.IndexOf(rows[0], column)];
     }
 
     static void Complete(JsonObject body, int size)
