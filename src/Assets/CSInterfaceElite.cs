@@ -2,7 +2,8 @@ using System.Collections;
 using UnityEngine;
 
 // The elite championship screen (prefab InterfaceElite, opened from the lobby): asks the rival of each stage, shows the
-// rival of the next stage and starts the fight against it.
+// rival of the next stage and starts the fight against it. Offline the rivals drawn are kept, and the next stage's rival
+// with the HP and rage her last fight left, until the stage is won.
 public class CSInterfaceElite : MonoBehaviour
 {
     [SerializeField]
@@ -32,10 +33,9 @@ public class CSInterfaceElite : MonoBehaviour
         if (!CSNetworkManager.s_NowNetwork.m_Connection)
         {
             ArrayList list = new ArrayList();
-            int stages = CSDatabase.instance.GetChapterData(CSDatabase.CSChapterType.EliteBattle).Count;
-            for (int i = 0; i < stages; i++)
+            foreach (CSDatabase.ChapterInfo info in CSDatabase.instance.GetChapterData(CSDatabase.CSChapterType.EliteBattle))
             {
-                list.Add(CSDatabase.instance.GetRandomRole().m_id);
+                list.Add(string.IsNullOrEmpty(info.m_EliteRoleID) ? CSDatabase.instance.GetRandomRole().m_id : info.m_EliteRoleID);
             }
             pseudo = new Hashtable();
             pseudo.Add("res", "0");
@@ -81,15 +81,19 @@ public class CSInterfaceElite : MonoBehaviour
             return;
         }
 
-        CSMessageWaitServer.s_instance.SetVisible(true);
-
         Hashtable pseudo = null;
         if (!CSNetworkManager.s_NowNetwork.m_Connection)
         {
+            if (m_Chapter.m_EliteNpcInfo != null)
+            {
+                ShowRival();
+                return;
+            }
             pseudo = new Hashtable();
             pseudo.Add("res", "0");
             pseudo.Add("rival", CSElite_NPC.NewOpponent(m_Chapter.m_EliteRoleID));
         }
+        CSMessageWaitServer.s_instance.SetVisible(true);
 
         GetEliteBattleRivalC2S.Send(progress, pseudo);
     }
@@ -105,7 +109,11 @@ public class CSInterfaceElite : MonoBehaviour
 
         m_Chapter.m_ElitePlayerInfo = CSElite_NPC.ParseOpponentData(data.rival);
         m_Chapter.m_EliteNpcInfo = CSElite_NPC.ParseNpcData(m_Chapter.m_ElitePlayerInfo);
+        ShowRival();
+    }
 
+    private void ShowRival()
+    {
         m_RivalName.text = m_Chapter.m_ElitePlayerInfo.m_RoleName;
         m_RivalLv.text = Localization.Get("LvText") + ":" + m_Chapter.m_ElitePlayerInfo.m_PlayerLv;
     }

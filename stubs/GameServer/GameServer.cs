@@ -6,7 +6,9 @@
 // (the packets still to come) and whatTime, and echoes the request's S_id. Each account's player is kept: LoginC2S
 // answers 1005 (no player yet) until CreatePlayerC2S names one, then the replies with its name, boxer and own id. A
 // reply keeps to what its request names and what the player holds (Keep); a chapter won gives the exp of the data
-// tables (chapter_info, lv_info in the downloads folder) and the next chapter; prices, rewards and drops are the file's.
+// tables (chapter_info, lv_info in the downloads folder) and the next chapter; a play takes its AP (refused without it),
+// a purchase charges the price its screen shows (price_info, item and chapter tables, the gacha's prices); rewards and
+// drops are the file's.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -30,6 +32,9 @@ public class GameServer
     readonly Dictionary<string, JsonObject> m_Players = new Dictionary<string, JsonObject>();  // account: its login's player and role
     string m_Account;                                                                      // of the last game login
     readonly Dictionary<string, string> m_Playing = new Dictionary<string, string>();      // account: the chapter begun (PlayChapterC2S)
+    readonly Dictionary<string, JsonObject> m_Rivals = new Dictionary<string, JsonObject>(); // account: the elite stage last reported, its rival's HP and rage
+    readonly Dictionary<string, int> m_Qualities = new Dictionary<string, int>();           // account/equipment: its quality once advanced
+    const int NoAP = 1004;                                                                 // the result of a play refused for too little AP
     readonly ConcurrentQueue<JsonObject> m_Pushes = new ConcurrentQueue<JsonObject>();
 
     public static void Main(string[] args)
@@ -238,8 +243,9 @@ public class GameServer
         return login;
     }
 
-    // A reply names what its request names (the item, friends, fragment, count, mail, fight result, boxer) and never
-    // gives the player less level, progress or AP than she holds; the player keeps what the reply gives.
+    // A reply names what its request names (the item, friends, fragment, count, mail, fight result, boxer), never gives
+    // the player less level or progress than she holds, answers the AP she holds and charges the price its screen shows;
+    // the player keeps what the reply gives.
     void Keep(string method, JsonObject request, JsonObject body)
     {
         switch (method)
@@ -260,9 +266,6 @@ public class GameServer
                 string made = Field("fragment_info", (string)request["id"], "equipment");
                 if (made != null)
                     body["id"] = made;
-                break;
-            case "SellC2S":                                     // the file's price of one, for each sold
-                body["coin"] = (int)body["coin"] * (int)request["amount"];
                 break;
             case "StartGachaC2S":                               // as many drawn as the draw's count
                 foreach (string key in new[] { "reward", "change_reward" })
@@ -316,25 +319,47 @@ public class GameServer
                 held["pvp_rank"] = body["rank"].DeepClone();
                 break;
             case "CodeRedemptionC2S":
+                held["ap"] = (int)held["ap"] + (int)body["give_ap"];
                 Keep(body, held, "lv", "exp");
                 break;
-            case "PlayChapterC2S":
-                m_Playing[m_Account] = (string)request["ch_id"];
+            case "PlayChapterC2S":                              // refused without the chapter's AP; else what a lost fight
+            case "playAssassinC2S":                             // costs (ap_fail), as the client takes it at the fight's start
+                string begun = (string)(request["ch_id"] ?? request["chapterId"]);
+                if ((int)held["ap"] < Number("chapter_info", begun, "ap"))
+                {
+                    body[method == "PlayChapterC2S" ? "res" : "rs"] = NoAP;
+                    break;
+                }
+                held["ap"] = (int)held["ap"] - Number("chapter_info", begun, "ap_fail");
+                m_Playing[m_Account] = begun;
                 break;
-            case "reportAssassinChapterC2S":
+            case "reportAssassinChapterC2S":                    // won, the rest of the chapter's AP (lost, the client keeps what it took)
+                string boss = m_Playing.GetValueOrDefault(m_Account);
+                held["ap"] = (int)held["ap"] - ((bool)request["isWin"] ? Number("chapter_info", boss, "ap") - Number("chapter_info", boss, "ap_fail") : 0);
                 Keep(body, held, "player_lv", "player_exp");
                 break;
-            case "ReportChapterC2S":                            // the chapter's exp (and the boxer's), the gold given kept
-            case "StraightAheadChapterC2S":
+            case "ReportChapterC2S":                            // the chapter's exp (and the boxer's), the gold given kept; the rest
+            case "StraightAheadChapterC2S":                     // of its AP, a sweep's AP (refused without it) and the panel's gold
                 string chapter = method == "StraightAheadChapterC2S" ? (string)request["ch_id"] : m_Playing.GetValueOrDefault(m_Account);
                 int times = method == "ReportChapterC2S" ? 1 : (int)request["times"];
-                int exp = times * int.Parse(Field("chapter_info", chapter, "exp_hallroad") ?? "0");
+                int ap = times * Number("chapter_info", chapter, "ap") - (method == "ReportChapterC2S" ? Number("chapter_info", chapter, "ap_fail") : 0);
+                if (method == "StraightAheadChapterC2S")
+                {
+                    if ((int)held["ap"] < ap)
+                    {
+                        body["res"] = NoAP;
+                        break;
+                    }
+                    body["gold"] = times * Gold(chapter);
+                }
+                held["ap"] = (int)held["ap"] - ap;
+                int exp = times * Number("chapter_info", chapter, "exp_hallroad");
                 Gain(body, held, "player_", "hallroad_exp", exp);
                 held["coin"][0] = (int)held["coin"][0] + (body["gold"] is JsonArray gold ? gold.Sum(coin => (int)coin) : (int)body["gold"]);
                 if (body.ContainsKey("get_player_exp"))
                     body["get_player_exp"] = exp;
                 else
-                    Gain(body, player["role"], "role_", "role_exp", int.Parse(Field("chapter_info", chapter, "exp_player") ?? "0"));
+                    Gain(body, player["role"], "role_", "role_exp", Number("chapter_info", chapter, "exp_player"));
                 Keep(body, held, "player_lv", "player_exp");
                 if (method == "ReportChapterC2S")
                 {
@@ -346,10 +371,117 @@ public class GameServer
                     held["ch_progress"] = body["progress"].DeepClone();
                 }
                 break;
+            case "BuyAPC2S":                                    // the AP screen's offer at her purchases so far
+                int bought = Purchase(body, held, "BuyAP", "buy_ap_times");
+                body["ap"] = Price("BuyAP_Value", bought);
+                held["ap"] = (int)held["ap"] + (int)body["ap"];
+                break;
+            case "RefreshPvPCoolDownC2S":
+                Purchase(body, held, "PVP_CD", "refresh_pvp_times");
+                break;
+            case "BuyPvPTimesC2S":
+                Purchase(body, held, "PVP_Times", "buy_pvp_times");
+                break;
+            case "UseItemC2S":                                  // a stamina item's AP (item_info effect 5)
+                held["ap"] = (int)held["ap"] + (Effect((string)request["id"], "5") ?? 0) * (int)request["amount"];
+                break;
+            case "ReceiveFriendC2S":                            // each friend's stamina, as the friends screen counts it (CSDataCenter.s_GetApValue)
+                held["ap"] = (int)held["ap"] + 2 * body["list"].AsArray().Count;
+                body["ap"] = held["ap"].DeepClone();
+                break;
+            case "ReportPassersC2S":                            // the lobby fighter's AP, added by the client
+                held["ap"] = (int)held["ap"] + (int)body["ap"];
+                break;
+            case "SellC2S":                                     // the sell panel's price of one, for each sold: a diamond bag's
+                string sold = (string)request["id"];            // diamonds, else the item's, fragment's or equipment's sell
+                int? diamonds = Effect(sold, "4");
+                body["coin"] = (int)request["amount"] * (diamonds ?? int.Parse(Field("item_info", sold, "sell") ?? Field("fragment_info", sold, "sell") ?? Field("equip_info", sold, "sell") ?? "0"));
+                Pay(held, diamonds == null ? 0 : 1, -(int)body["coin"]);
+                break;
+            case "StartGachaC2S":                               // free, or the lottery's price of the draw, in gold or diamonds
+                int type = (int)request["type"];
+                body["coin"] = (int)request["free"] == 1 ? 0 : DrawPrice(type, (int)request["times"]);
+                Pay(held, type == 1 ? 0 : 1, (int)body["coin"]);
+                break;
+            case "AdvancedEquipC2S":                            // the price of the equipment's quality (price_info), one quality up
+                string advanced = m_Account + "/" + (string)request["id"];
+                int quality = m_Qualities.GetValueOrDefault(advanced, Number("equip_info", (string)request["id"], "quality"));
+                body["coin"] = Price("EquipQualityUp", quality);
+                m_Qualities[advanced] = quality + 1;
+                Pay(held, 0, (int)body["coin"]);
+                break;
+            case "ReportEliteBattleC2S":                        // her HP and rage for her next login, the stage's rival as left
+                player["role"]["elite_battle_hp"] = request["role_hp"].DeepClone();
+                player["role"]["elite_battle_anger"] = request["role_anger"].DeepClone();
+                m_Rivals[m_Account] = request.DeepClone().AsObject();
+                break;
+            case "GetEliteBattleRivalC2S":                      // the stage last fought: its rival with the HP and rage left
+                JsonObject left;
+                if (m_Rivals.TryGetValue(m_Account, out left) && (int)left["index"] == (int)request["index"])
+                {
+                    body["rival"]["hp"] = left["tag_hp"].DeepClone();
+                    body["rival"]["anger"] = left["tag_anger"].DeepClone();
+                }
+                break;
         }
     }
 
-    // The level (with its exp) and AP of a reply, not below the player's; the player then holds them.
+    // A purchase dearer each time: price_info's price (column) at the times bought so far, and the next one's, paid in
+    // diamonds; the times counted on. Returns the times before.
+    int Purchase(JsonObject body, JsonNode held, string column, string times)
+    {
+        int done = (int)held[times];
+        body["coin"] = Price(column, done);
+        body["next_coin"] = Price(column, done + 1);
+        body[times] = done + 1;
+        held[times] = done + 1;
+        Pay(held, 1, (int)body["coin"]);
+        return done;
+    }
+
+    // The player's coins (0 gold, 1 diamonds) less what she paid.
+    static void Pay(JsonNode held, int coin, int paid)
+    {
+        held["coin"][coin] = (int)held["coin"][coin] - paid;
+    }
+
+    // A price of price_info: the column's in the row of that many times before (its rows by times), the last beyond.
+    int Price(string column, int times)
+    {
+        return Number("price_info", Math.Min(times + 1, File.ReadLines(Path.Combine(m_Folder, "Data", "price_info.txt")).Count() - 1).ToString(), column);
+    }
+
+    // A draw's price as the lottery shows it (CSInterfaceLotteryItem, CSDataCenter.GetLotteryItemDataOK): price_info's
+    // of the type (the choice's second for the cosplay), the ten-draw's second, as GetGachaInfo's prices replace them.
+    int DrawPrice(int type, int times)
+    {
+        int column = Math.Min(type, 3), index = type == 4 || times == 10 ? 1 : 0;
+        JsonObject info = m_Replies["GetGachaInfoC2S"].AsObject();
+        JsonArray given = info["coin"].AsArray().ElementAtOrDefault(column - 1)?.AsArray();
+        if (given != null && column < 3 && index < given.Count)
+            return (int)given[index];
+        if (given != null && column == 3 && index == ((int)info["type"] == 1 ? 0 : 1))
+            return (int)given[0];
+        return Price(new[] { "Lottery_Normal", "Lottery_Virtual", "Lottery_Choice" }[column - 1], index);
+    }
+
+    // The gold the chapter's panel shows among its rewards: the first gcoin of chapter_info's reward.
+    int Gold(string chapter)
+    {
+        string reward = Field("chapter_info", chapter, "reward");
+        JsonNode gold = reward == null ? null : JsonNode.Parse(reward).AsObject().Select(star => star.Value["gcoin"]).FirstOrDefault(coin => coin != null);
+        return gold == null ? 0 : (int)gold["amount"];
+    }
+
+    // The value of an item's effect of that code (item_info effect {"code": value}); null for none.
+    int? Effect(string item, string code)
+    {
+        string effect = Field("item_info", item, "effect");
+        JsonNode value = effect == null ? null : JsonNode.Parse(effect)[code];
+        return value == null ? null : (int)value;
+    }
+
+    // The level (with its exp) of a reply, not below the player's, which she then holds; the AP she holds.
     static void Keep(JsonObject body, JsonNode held, string lv, string exp)
     {
         if ((int)body[lv] < (int)held["lv"] || (int)body[lv] == (int)held["lv"] && (int)body[exp] < (int)held["exp"])
@@ -357,10 +489,9 @@ public class GameServer
             body[lv] = held["lv"].DeepClone();
             body[exp] = held["exp"].DeepClone();
         }
-        body["ap"] = Math.Max((int)body["ap"], (int)held["ap"]);
+        body["ap"] = held["ap"].DeepClone();
         held["lv"] = body[lv].DeepClone();
         held["exp"] = body[exp].DeepClone();
-        held["ap"] = body["ap"].DeepClone();
     }
 
     // The reply's level and exp (prefix lv, prefix exp): the held ones with the exp gained, a level up for each level's
@@ -378,6 +509,12 @@ public class GameServer
         body[prefix + "exp"] = exp;
         held["lv"] = lv;
         held["exp"] = exp;
+    }
+
+    // A number of a data table's row (Field); 0 for no such row.
+    int Number(string table, string id, string column)
+    {
+        return int.Parse(Field(table, id, column) ?? "0");
     }
 
     // A field of a data table: the column's in the row whose first field is id; null for no such row.

@@ -41,9 +41,10 @@ public class UIButtonColor : MonoBehaviour
         set { SetState(value, false); }
     }
 
+    // Not while the component itself is disabled, as in NGUI.
     public bool isEnabled
     {
-        get { return mEnabled; }
+        get { return mEnabled && enabled; }
         set
         {
             mEnabled = value;

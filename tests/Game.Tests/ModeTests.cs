@@ -228,6 +228,70 @@ public class ModeTests
         }
     }
 
+    // An elite stage lost, the rival left at 60% with 20 rage: the stage is kept, and fought again she starts from them, as
+    // the pre-fight screen shows, online (the server keeps her) and offline (the rivals drawn are kept). The player, left
+    // at 0% with her rage, cannot fight by hand; the automatic fight starts.
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void LostEliteStageIsFoughtAgainFromTheHPAndRageLeft(bool online)
+    {
+        Engine.Reset();
+        int port = 0;
+        GameServer server = online ? Engine.StartServer(out port) : null;
+        try
+        {
+            if (online)
+            {
+                OfflineGame.LoginOnline(port);
+            }
+            else
+            {
+                OfflineGame.Login();
+            }
+            CSDataCenter.m_PKHallRoad.LV = 10;                  // the elite championship opens at gym level 10
+            Engine.Click(CSInterfaceLobby.s_instance, "ELITE/Button");
+            CSDatabase.ChapterInfo stage = CSDatabase.instance.GetFirstEliteBattleChapterData();
+            Engine.Click(ElitePreFight(), "BtnFightManual");
+            CSGameManager game = Fight();
+            Engine.Until(() => CSGameManager.s_GameState == GAMESTATE.GAMEING);
+            string rival = stage.m_ElitePlayerInfo.m_RoleName;
+            game.m_RolePlayer.m_RoleData.Rage = 30;
+            game.m_RoleEnemy.m_RoleData.Durable = game.m_RoleEnemy.m_RoleData.m_DurableLimit * 0.6f;
+            game.m_RoleEnemy.m_RoleData.Rage = 20;
+            game.OnGameOverEvent(ROLE_TYPE.PLAYER);
+            game.OnGameOverShowUI();
+            Engine.Until(() => CSUIsManager.s_MainPanel.name == "InterfaceGameOver_Lose");
+            Assert.Equal(stage.m_ID, CSDataCenter.m_PKHallRoad.ChapterLevel_EliteBattle);
+            Engine.Frames(30);
+            Engine.Click(CSUIsManager.s_MainPanel, "Box/BtnNext");
+
+            Transform screen = ElitePreFight();
+            Assert.Equal(rival, stage.m_ElitePlayerInfo.m_RoleName);
+            string[] shown = new[] { "AbilityPlayer/HP", "AbilityPlayer/Rage", "AbilityEnemy/HP", "AbilityEnemy/Rage" }
+                .Select(label => screen.Find(label).GetComponent<UILabel>().text).ToArray();
+            Assert.Equal(new[] { "0%", "30", "60%", "20" }, shown);
+            Engine.Click(screen, "BtnFightManual");
+            Engine.Frames(60);
+            Assert.NotEqual("Game", Application.loadedLevelName);
+            foreach (string option in new[] { "AutoOption/BtnFist", "AutoOption/FistOption/Jab", "AutoOption/BtnMode", "AutoOption/ModeOption/Attack", "BtnFightAuto" })
+            {
+                Engine.Click(screen, option);
+            }
+            Engine.Until(() => Application.loadedLevelName == "Game");
+            game = Fight();
+
+            Assert.Equal(new[] { 0.6f, 20f }, new[] { game.m_RoleEnemy.m_RoleData.PercentDurable, game.m_RoleEnemy.m_RoleData.Rage });
+        }
+        finally
+        {
+            if (server != null)
+            {
+                server.Stop();
+            }
+        }
+    }
+
     [Fact]
     public void RefusedRepliesReachTheirHandlersAndChangeNothing()
     {

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -79,33 +80,6 @@ public class OnlineReplyTests
         });
     }
 
-    // The elite stage lost with the player's rage and the opponent's HP left: the reply keeps the stage, and the HP and
-    // rage are the ones reported.
-    [Fact]
-    public void LostEliteFightKeepsTheStageAndTheReportedHP()
-    {
-        Online(_ =>
-        {
-            CSDataCenter.m_PKHallRoad.LV = 10;                      // the elite battle's unlock level
-            Engine.Click(CSInterfaceLobby.s_instance, "ELITE/Button");
-            Engine.Until(() => CSUIsManager.s_MainPanel != null && CSUIsManager.s_MainPanel.name == "InterfaceElite");
-            CSDatabase.ChapterInfo stage = CSDatabase.instance.GetFirstEliteBattleChapterData();
-            Engine.Until(() => stage.m_EliteNpcInfo != null);
-            Engine.Click(CSUIsManager.s_MainPanel, "BtnBattle");
-            CSGameManager game = Fight();
-            game.m_RolePlayer.m_RoleData.Rage = 30;
-            game.m_RoleEnemy.m_RoleData.Durable = game.m_RoleEnemy.m_RoleData.m_DurableLimit * 0.6f;
-
-            Lose(game);
-
-            Engine.Until(() => CSUIsManager.s_MainPanel.name == "InterfaceGameOver_Lose");
-            Assert.Equal(stage.m_ID, CSDataCenter.m_PKHallRoad.ChapterLevel_EliteBattle);
-            Assert.Equal(0, CSDataCenter.m_PKRoleInfo.EliteHP);
-            Assert.Equal(30, CSDataCenter.m_PKRoleInfo.EliteRage);
-            Assert.Equal(60, stage.m_EliteNpcInfo.EliteHP);
-        });
-    }
-
     // An arena fight lost by the player's registered boxer: one more fail, her wins and rank as they were.
     [Fact]
     public void LostArenaFightCountsAFailAndKeepsTheRank()
@@ -138,14 +112,16 @@ public class OnlineReplyTests
         });
     }
 
-    // An energy drink used from the item screen gives its stamina and no exp potion goes; exp potions sold one, then two,
-    // pay twice as much the second time.
+    // An energy drink used from the item screen gives its stamina and no exp potion goes; fragments sold one, then two,
+    // pay the sell panel's price for each.
     [Fact]
     public void ItemUsedOrSoldIsTheOneChosen()
     {
         Online(_ =>
         {
             PacketHallRoad gym = CSDataCenter.m_PKHallRoad;
+            CSDatabase.FragmentInfo fragment = CSDatabase.instance.GetFragmentInfoById("0501001");
+            fragment.Amount = 3;                                    // the training gloves' fragments, as a chapter drops them
             CSUIItemList list = ItemTests.Items();
             ItemTests.Pick(list, "0201005");
             int ap = gym.AP, drinks = CSDatabase.instance.GetItemAmount("0201005"), potions = CSDatabase.instance.GetItemAmount("0201001");
@@ -154,14 +130,15 @@ public class OnlineReplyTests
             Assert.Equal(ap + CSDatabase.instance.GetItemInfoById("0201005").m_effectValue, gym.AP);
             Assert.Equal(potions, CSDatabase.instance.GetItemAmount("0201001"));
 
-            ItemTests.Pick(list, "0201001");
+            Engine.Click(CSUIItemMenu.instance, "Contents/EquipDebris");
+            ItemTests.Pick(list, fragment.m_id);
             int gold = gym.Coin_General;
             Sell(1);
-            Engine.Until(() => CSDatabase.instance.GetItemAmount("0201001") == potions - 1);
-            int one = gym.Coin_General - gold;
+            Engine.Until(() => fragment.Amount == 2);
+            Assert.Equal(gold + fragment.m_sellPrice, gym.Coin_General);
             Sell(2);
-            Engine.Until(() => CSDatabase.instance.GetItemAmount("0201001") == potions - 3);
-            Assert.Equal(gold + 3 * one, gym.Coin_General);
+            Engine.Until(() => fragment.Amount == 0);
+            Assert.Equal(gold + 3 * fragment.m_sellPrice, gym.Coin_General);
         });
     }
 
@@ -197,7 +174,8 @@ public class OnlineReplyTests
         });
     }
 
-    // The mail's attachment taken from the mailbox is the mail's own; a ten-draw of the gacha shows ten drawn.
+    // The mail's attachment taken from the mailbox is the mail's own; a ten-draw of the gacha shows ten drawn, for the
+    // price its button shows.
     [Fact]
     public void MailAttachmentAndTenDrawAreWhatWasTaken()
     {
@@ -225,27 +203,47 @@ public class OnlineReplyTests
             Transform drawn = CSInterfaceLottery.s_instance.transform.Find("MessageItem/MultiItemPanel");
             Engine.Until(() => drawn.GetComponentsInChildren<CSItemObject>(true).Length > 0);
             Assert.Equal((int)CSInterfaceLottery.LotteryTimes.Ten, drawn.GetComponentsInChildren<CSItemObject>(true).Length);
+            Assert.Equal(0, gym.Coin_General);
         });
     }
 
-    // A level won by a chapter's sweep is kept when a gift code is redeemed.
+    // A chapter swept as often as her tickets let takes its AP for each and pays the gold its panel shows for each; the
+    // assassin's boss is refused with less AP than the fight takes. AP bought on the AP screen, and the level and exp the
+    // sweep won, stay through a gift code and her next login, with the diamonds the AP cost.
     [Fact]
-    public void GiftCodeKeepsTheLevelWon()
+    public void SweepTakesItsAPAndABoughtAPStaysThroughAGiftCodeAndTheNextLogin()
     {
-        Online(_ =>
+        Online(port =>
         {
+            OfflineGame.LoginOnline(port, () => CSTutorialManager.Instance.TutorialEndOther(TutorialType.BattleAI));    // the top bar's AP button opens after the AI fight
             PacketHallRoad gym = CSDataCenter.m_PKHallRoad;
             CSDatabase.ChapterInfo chapter = CSDatabase.instance.GetChapterInfoById(1001010);
-            CSDatabase.instance.GetPassTicket().Amount = 1;
+            CSDatabase.instance.GetPassTicket().Amount = 9;
             chapter.m_Evaluate[0] = chapter.m_Evaluate[1] = 1;      // two stars won: the chapter may be swept
-            Engine.Click(ModeTests.MapInfo(chapter.m_ID), "Straight/BtnOne");
+            int ap = gym.AP, gold = gym.Coin_General, diamonds = gym.Coin_Virtual;
+            int shown = CSDatabase.instance.GetChapterRewardOfIconById(chapter.m_ID).First(reward => reward.m_ID == "gcoin").m_Amount;
+            Engine.Click(ModeTests.MapInfo(chapter.m_ID), "Straight/BtnCount");
             Engine.Until(() => CSDatabase.instance.GetPassTicket().Amount == 0);
+            Assert.Equal(ap - 9 * chapter.m_AP_Need, gym.AP);
+            Assert.Equal(gold + 9 * shown, gym.Coin_General);
+            ToLobby();
+            Engine.Click(CSInterfaceLobby.s_instance, "ASSASSIN/Button");
+            Engine.Until(() => Object.FindObjectOfType<CSInterfaceAssassin>() != null);
+            Engine.Frames(30);
+            Engine.Click(Object.FindObjectOfType<CSInterfaceAssassin>().m_BattleBtn, "Button");
+            Engine.Until(() => CSUIsManager.s_MainPanel.name == "InterfaceFighting");
+            Engine.Click(CSUIsManager.s_MainPanel, "BtnFightManual");
+            Engine.Until(() => OfflineGame.Message() == "Not enough stamina");
+            Assert.Equal("InterfaceFighting", CSUIsManager.s_MainPanel.name);
+            Engine.Click(CSUIsManager.s_MainPanel, "BtnReturn");
+            Engine.Frames(30);
+            ToLobby();
+            CSDatabase.CSCostData price = CSDatabase.instance.GetCostData(CSDatabase.CostType.BuyAP, true);
+            ap = gym.AP + price.m_Value;
+            Engine.Click(CSInterfaceBasicInfo.s_instance, "All/BasicAll/AP/Plus");
+            Engine.Click(CSMessageChooseAP.s_instance, "BtnBuy");
+            Engine.Until(() => gym.AP == ap);
             int lv = gym.LV, exp = gym.Exp;
-            while (CSInterfaceLobby.s_instance == null)
-            {
-                Engine.Click(CSInterfaceBasicInfo.s_instance, "All/Return");
-                Engine.Frames(30);
-            }
             CSInterfaceSetting setting = SettingsTests.Open();
             Engine.Click(setting, "Panel/Exchange");
             setting.transform.Find("ExchangePanel/Input").GetComponent<UIInput>().value = "GIFT123456";
@@ -253,9 +251,76 @@ public class OnlineReplyTests
             Engine.Click(setting, "ExchangePanel/OK");
 
             Engine.Until(() => setting.transform.Find("ExchangePanel/Result").gameObject.activeSelf);
-            Assert.Equal(lv, gym.LV);
-            Assert.Equal(exp, gym.Exp);
-        });
+            Assert.Equal(new[] { lv, exp, ap }, new[] { gym.LV, gym.Exp, gym.AP });
+            LogOut(port);
+            Engine.Click(CSInterfaceLogin.s_instance, "BtnLogin");
+            Engine.Click(CSInterfaceLogin.s_instance, "LoginPanel/Second_Binding/btn_Login");
+            Engine.Until(() => CSInterfaceLobby.s_instance != null);
+            gym = CSDataCenter.m_PKHallRoad;
+            Assert.Equal(new[] { lv, exp, ap, diamonds - price.m_Cost }, new[] { gym.LV, gym.Exp, gym.AP, gym.Coin_Virtual });
+        }, false);
+    }
+
+    // What the screens show is what is paid: a friend's stamina received adds as much as the box says; the arena's fight
+    // and cool-down cost the prices their prompts show, each dearer the next time; a glove's quality-up the price its box
+    // asks.
+    [Fact]
+    public void FriendsStaminaArenaPurchasesAndQualityUpAreWhatTheScreensShow()
+    {
+        Engine.Reset();
+        int port;
+        GameServer server = Engine.StartServer(out port);
+        try
+        {
+            OfflineGame.LoginOnline(port);
+            PacketHallRoad gym = CSDataCenter.m_PKHallRoad;
+            server.Push("NoticeFriendGvieS2C", "{\"f_auid\": \"2\"}");     // Mia, a friend, gives her stamina
+            Engine.Frames(41, 1f);                                  // the push comes with the next reply, the connection's regular one
+            gym.LV = 10;                                            // the level that opens the friends and the arena
+            Engine.Until(() => CSDataCenter.s_instance.GetFriendByID("2").m_GetState == CSFriendData.GetState.CanGet);
+            Engine.Click(CSInterfaceLobby.s_instance, "FRIEND/Button");
+            Engine.Until(() => CSInterfaceFriend.s_instance != null);
+            Engine.Frames(2);
+            int ap = gym.AP;
+            Engine.Click(CSInterfaceFriend.s_instance, "BtnGetAll");
+            Engine.Until(() => CSMessageClick.s_instance.m_Message.text.Contains(Localization.Get("Friend_Get").Split("##")[0]));
+            Assert.Equal(Localization.Get("Friend_Get").Replace("##", CSMessage.s_Color + (gym.AP - ap) + "[-]"), CSMessageClick.s_instance.m_Message.text);
+            Assert.Equal(ap + CSDataCenter.s_GetApValue, gym.AP);
+            Engine.Click(CSInterfaceFriend.s_instance, "BtnClose");
+            Engine.Frames(30);
+
+            CSDataCenter.s_instance.m_PVP_Times = 0;
+            Engine.Click(CSInterfaceLobby.s_instance, "PVP/Button");
+            Engine.Until(() => CSInterfacePVP.s_instance != null);
+            Engine.Frames(30);
+            foreach (string button in new[] { "Times/BuyTimes/Button", "Times/ResetCD/Button", "Times/ResetCD/Button" })
+            {
+                int diamonds = gym.Coin_Virtual;
+                Engine.Click(CSInterfacePVP.s_instance, button);
+                string price = System.Text.RegularExpressions.Regex.Match(CSMessageChoose.s_instance.m_Message.text, @"\](\d+)\[-\]").Groups[1].Value;
+                Engine.Click(CSMessageChoose.s_instance, "BtnOK");
+                Engine.Until(() => gym.Coin_Virtual != diamonds);
+                Assert.Equal(diamonds - int.Parse(price), gym.Coin_Virtual);
+            }
+            ToLobby();
+
+            EquipmentScreen.Open("Gloves");
+            CSDatabase.InventoryInfo glove = EquipmentScreen.Info("0103006").inventoryInfo;
+            for (int i = 0; i < glove.Slot.Count; i++)
+            {
+                glove.Slot[i] = "0202001";                          // its slots filled with jab chips, as the quality-up asks
+            }
+            int gold = gym.Coin_General = 10000;
+            Engine.Click(CSUIEquipInfoPanel.instance, "Contents/Advance");
+            string cost = System.Text.RegularExpressions.Regex.Match(CSMessageChoose.s_instance.m_Message.text, @"\](\d+)\[-\]").Groups[1].Value;
+            EquipmentScreen.ClickOK();
+            Engine.Until(() => gym.Coin_General != gold);
+            Assert.Equal(gold - int.Parse(cost), gym.Coin_General);
+        }
+        finally
+        {
+            server.Stop();
+        }
     }
 
     // The lobby's wish button opens the server's wish pool; the player's items added until the exchange is offered are
@@ -334,6 +399,16 @@ public class OnlineReplyTests
     {
         game.OnGameOverEvent(ROLE_TYPE.PLAYER);
         game.OnGameOverShowUI();
+    }
+
+    // The lobby, by the top bar's return.
+    static void ToLobby()
+    {
+        while (CSInterfaceLobby.s_instance == null)
+        {
+            Engine.Click(CSInterfaceBasicInfo.s_instance, "All/Return");
+            Engine.Frames(30);
+        }
     }
 
     // The player's id as the settings show it.

@@ -17,7 +17,8 @@ public class TutorialTests
     // its words point at), the fights between fought. The game server, or offline the device, keeps the tutorials done:
     // the next start goes back to the dream chapters, the one after to the lobby. Offline it is at the offline player's
     // level, which offers the rest: the combo's goes on into its fight, the blueprint's follows. Online she fights there the
-    // chapters the map offers, each for its exp, to level 3, whose tutorials and level 2's the next start offers.
+    // chapters the map offers, each for its exp and AP (short of AP, the AP screen's drinks, then its purchases), to level 3,
+    // whose tutorials and level 2's the next start offers.
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
@@ -59,9 +60,17 @@ public class TutorialTests
                     Engine.Click(CSInterfaceLogin.s_instance, Shown("InterfaceLogin/LoginPanel/Second_Binding") ? "LoginPanel/Second_Binding/btn_Login" : "LoginPanel/Second_NoBinding/btn_Login");
                 }
                 Play();
-                while (online && start == 2 && CSDataCenter.m_PKHallRoad.LV < 3)
+                for (int fights = 0; online && start == 2 && CSDataCenter.m_PKHallRoad.LV < 3; fights++)
                 {
-                    Engine.Click(ModeTests.MapInfo(CSDataCenter.m_PKHallRoad.ChapterLevel_General), "BtnBegin");    // the chapters on, as the map offers them
+                    Assert.True(fights < 40, "no level 3 after 40 fights");
+                    CSInterfaceMapInfo map = ModeTests.MapInfo(CSDataCenter.m_PKHallRoad.ChapterLevel_General);    // the chapters on, as the map offers them
+                    Engine.Click(map, "BtnBegin");
+                    while (Shown("InterfaceMessage/ChooseAP"))         // short of AP: the AP screen's drink while she has one, else its purchase
+                    {
+                        Engine.Click(CSMessageChooseAP.s_instance, CSDatabase.instance.GetApIem().Amount > 0 ? "BtnUse" : "BtnBuy");
+                        Engine.Until(() => !Shown("InterfaceMessage/ChooseAP"));
+                        Engine.Click(map, "BtnBegin");
+                    }
                     Play();
                 }
                 if (start == 0)
@@ -157,7 +166,8 @@ public class TutorialTests
 
     // The user's next click: the box of the tutorial's step once shown (on a step without one, what its words point at:
     // the introduction's talk, the map's arrowed chapter), else what the screen asks for: the draw's result and the star-up's closed, the
-    // unlock's button, the fight's Next, a fight's button and the dream map's arrowed chapter, the top bar's return.
+    // unlock's button, the fight's Next, a fight's button and the dream map's arrowed chapter, the top bar's return (none of
+    // these while the loading covers the screen).
     static bool ClickNext(ref CSTutorial clicked)
     {
         CSTutorial step = CSTutorialManager.Instance.GetNowTutorial();
@@ -193,7 +203,8 @@ public class TutorialTests
         }
         string[] buttons = { "InterfaceLottery/MessageItem/ItemPanel/BtnClose", "InterfaceMessage/StarUp/BtnOK", "InterfaceMessage/InterfaceMessageUnlock/BtnOK", "InterfaceStory/Next", screen.name + "/Box/BtnNext",
                              "InterfaceFighting/BtnFightManual", screen.name == "InterfaceLobby" ? "" : "InterfaceBasicInfo/All/Return" };
-        string button = buttons.Take(tutorial ? 2 : buttons.Length).FirstOrDefault(path => path.Length > 0 && Shown(path));
+        bool loading = CSInterfaceLoading.s_instance != null && CSInterfaceLoading.s_instance.GetVisible();
+        string button = buttons.Take(tutorial ? 2 : loading ? 0 : buttons.Length).FirstOrDefault(path => path.Length > 0 && Shown(path));
         if (button != null)
         {
             GameObject.Find(button).SendMessage("OnClick");
