@@ -20,6 +20,33 @@ public class ItemTests
         Assert.Equal(ap + 10, CSDataCenter.m_PKHallRoad.AP);
     }
 
+    // The Large Exp Potion (item_info 0201002: 500 boxer exp) opens the exp panel; a boxer's card pressed takes one, and
+    // Close uses it.
+    [Fact]
+    public void ALargeExpPotionFedToABoxerGivesHerItsExp()
+    {
+        OfflineGame.Login();
+        Pick(Items(), "0201002");
+        int potions = CSDatabase.instance.GetItemAmount("0201002");
+
+        Engine.Click(CSUIItemInfo.instance, "Contents/SellAndCombine/CombineOrDetail");
+        Engine.Frames(30);
+        CSUIStoreHouseEatExpPanel panel = Object.FindObjectOfType<CSUIStoreHouseEatExpPanel>();
+        Assert.Equal(1f, panel.m_Panel.alpha);
+        CSUIStoreHouseEatExpItem card = panel.GetComponentsInChildren<CSUIStoreHouseEatExpItem>(false)[0];
+        PacketRoleInfo boxer = CSDataCenter.s_instance.GetRoleById(card.m_RoleIcon.spriteName.Substring("head_".Length));
+        int exp = boxer.Exp;
+        PvpTests.Press(panel.gameObject, "Contents/Scroll/" + card.name, true);
+        PvpTests.Press(panel.gameObject, "Contents/Scroll/" + card.name, false);
+        Engine.Frames(30);
+        Engine.Click(panel, "Contents/Close");
+        Engine.Frames(30);
+
+        Assert.Equal(potions - 1, CSDatabase.instance.GetItemAmount("0201002"));
+        Assert.Equal(exp + 500, boxer.Exp);
+        Assert.Equal(0f, panel.m_Panel.alpha);
+    }
+
     // The large diamond bag (item_info 0201004: 5000 diamonds, no sell price) shows what it pays and "Use all", which
     // opens every bag the player holds.
     [Fact]
