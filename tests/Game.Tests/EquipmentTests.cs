@@ -253,7 +253,7 @@ public class EquipmentTests
         Engine.Click(MailItem(903), "");
         Engine.Click(mailbox, "Info/BtnGet");
         server.Reply("ReceiveMailAnnexS2C", OfflineGame.Error(1002));
-        Assert.Equal(Localization.Get("ReceiveMailAnnex_1002"), OfflineGame.Message());
+        Assert.Equal("The attachments could not be collected", OfflineGame.Message());
         Assert.True(CSDataCenter.s_instance.GetAllMail().ContainsKey(903));
 
         CSUILogisticsItem trainer = Logistics();
