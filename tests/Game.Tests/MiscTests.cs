@@ -26,10 +26,12 @@ public class MiscTests
         screen.Find("List").GetChild(0).Find("BtnGet").gameObject.SendMessage("OnClick");
         Engine.Frames(30);
         Assert.Contains("First Victory", screen.Find("Message/Title").GetComponent<UILabel>().text);
+        int gold = CSDataCenter.m_PKHallRoad.Coin_General;
         screen.Find("Message/BtnOK").gameObject.SendMessage("OnClick");
         Engine.Frames(30);
 
         Assert.Equal(CSDatabase.MissionState.GetFinish, CSDatabase.instance.GetMissionInfoById("1001").m_State);
+        Assert.Equal(gold + 500, CSDataCenter.m_PKHallRoad.Coin_General);         // mission_info's reward
         Assert.False(screen.Find("Message").gameObject.activeSelf);
         Assert.Equal(new[] { "Gym Builder" }, Rows(screen, "Name"));
         Assert.Equal(new[] { "1/3" }, Rows(screen, "Progress"));

@@ -122,10 +122,15 @@ public class CSInterfaceMission : MonoBehaviour
         m_Message.Show(info, info.m_reward);
     }
 
-    // The mission message was closed: the mission is collected.
+    // The mission message was closed: the mission is collected and its rewards given.
     public void ClickMessageClose()
     {
         CSDatabase.instance.SetMissionState(m_GetMission.m_id, (int)CSDatabase.MissionState.GetFinish);
+        foreach (CSDatabase.RewardInfo reward in m_GetMission.m_reward)
+        {
+            CSDatabase.instance.SetItemData(reward.m_ID, reward.m_Amount);
+            CSDatabase.instance.SetCoinData(reward.m_ID, reward.m_Amount, "Mission");
+        }
         Show();
         CSDataCenter.s_instance.UpdateMissionIcon();
     }
