@@ -7,7 +7,8 @@ public class StartTests
     const int OfflineWorld = 2;
 
     // A first run: the logo shows the language panel's buttons; the one clicked is kept, the download screen and then the
-    // login screen come in that language, and the next start keeps it without asking.
+    // login screen come in that language, with the consent dialog's terms (Data/UrlFile/GameService), and the next start
+    // keeps the language without asking.
     [Fact]
     public void FirstRunAsksTheLanguageShowsTheDownloadScreenAndReachesTheLogin()
     {
@@ -35,7 +36,7 @@ public class StartTests
         Assert.Equal("srt_chs", Localization.language);
         Assert.NotEmpty(CSSceneManager.s_instance.m_FiveStarUrl);
         Assert.NotEmpty(CSDatabase.instance.GetNetworkList(false));
-        Assert.NotNull(CSUIsManager.s_FindChildUI("InterfaceConsent"));
+        Assert.StartsWith("Terms of Service", CSUIsManager.s_FindChildUI("InterfaceConsent").transform.Find("Label").GetComponent<UILabel>().text);
 
         Host.Reset();
         Localization.language = "srt_en";
