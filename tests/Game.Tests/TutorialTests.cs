@@ -144,7 +144,7 @@ public class TutorialTests
                 Fight();
                 idle = 0;
             }
-            if (CSTutorialManager.Instance.IsInTutorial() && CSTutorialManager.Instance.GetNowTutorial().name == "Combo" && CSCombinationPunchNew.s_instance.CheckShow())
+            if (CSTutorialManager.Instance.IsInTutorial() && CSTutorialManager.Instance.GetNowTutorial().name == "Combo" && CSCombinationPunchNew.s_instance.IsShow())
             {
                 Combo();
             }
@@ -228,7 +228,8 @@ public class TutorialTests
         }
     }
 
-    // The combo its bar shows (the boxer's first in the tutorial), punched a key a frame: jab Q, hook W, uppercut E.
+    // The combo its panel shows (the boxer's first in the tutorial), punched a key a frame: jab Q, hook W, uppercut E; the
+    // panel stays shown to the last punch.
     static void Combo()
     {
         foreach (CSDatabase.FISTTYPE fist in CSDatabase.instance.GetCombineDataByRoleID(CSDataCenter.m_PKRoleInfo.RoleID)[0].m_Command)
@@ -238,6 +239,7 @@ public class TutorialTests
             Engine.Frames(1);
             Host.Release(key);
             Engine.Frames(1);
+            Assert.True(CSCombinationPunchNew.s_instance.IsShow());
         }
     }
 

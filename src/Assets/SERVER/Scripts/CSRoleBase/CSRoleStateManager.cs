@@ -222,9 +222,9 @@ public class CSRoleStateManager : MonoBehaviour
         {
             Parameter = new Hashtable();
         }
-        if (m_RoleType == ROLE_TYPE.PLAYER && CSCombinationPunchNew.s_instance != null)
+        if (m_RoleType == ROLE_TYPE.PLAYER && Index != CSStateData.STATE.UI_READY && CSCombinationPunchNew.s_instance != null)
         {
-            CSCombinationPunchNew.s_instance.Command(Index);    // the player's punches make up the combo; another state breaks it
+            CSCombinationPunchNew.s_instance.Command(Index);    // the player's punches make up the combo; another state in the fight breaks it
         }
 
         switch (Index)
