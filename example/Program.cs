@@ -17,7 +17,7 @@ public static class Program
         server.Stop();
     }
 
-    // The persistent root "SceneManager" with the managers, its UI root and camera, and the logo with its language panel's buttons.
+    // The persistent root "SceneManager" with the managers, the main camera, its UI root and camera, and the logo with its language panel's buttons.
     public static void CreateFirstScene()
     {
         GameObject root = new GameObject("SceneManager");
@@ -45,6 +45,12 @@ public static class Program
         root.AddComponent<CSTutorialUnlock>();
         root.AddComponent<CSReadNickname>();
         root.AddComponent<CSClientPushNotificationManagerScript>();
+
+        GameObject view = new GameObject("Main Camera");        // the camera that views the boxer (CharManager's, at the origin), from before her
+        view.transform.parent = root.transform;
+        view.transform.position = new Vector3(0, 1, 3);
+        view.transform.rotation = Quaternion.Euler(0, 180, 0);
+        view.AddComponent<Camera>().tag = "MainCamera";
 
         GameObject ui = new GameObject("UIRoot");
         ui.transform.parent = root.transform;

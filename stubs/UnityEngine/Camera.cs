@@ -12,29 +12,20 @@ namespace UnityEngine
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
         public RenderTexture targetTexture { get; set; }
 
-        // The enabled camera tagged MainCamera, else the first enabled camera.
+        // The first enabled camera tagged MainCamera; none, null.
         public static Camera main
         {
             get
             {
-                Camera first = null;
                 foreach (Object o in Host.FindObjects(typeof(Camera), false, false))
                 {
                     Camera c = (Camera)o;
-                    if (!c.enabled)
-                    {
-                        continue;
-                    }
-                    if (c.gameObject.tag == "MainCamera")
+                    if (c.enabled && c.gameObject.tag == "MainCamera")
                     {
                         return c;
                     }
-                    if (first == null)
-                    {
-                        first = c;
-                    }
                 }
-                return first;
+                return null;
             }
         }
 

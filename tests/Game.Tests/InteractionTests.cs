@@ -6,9 +6,9 @@ using Xunit;
 public class InteractionTests
 {
     // The role-interaction screen opened with the lobby's button: an action animates the boxer, touching her brings
-    // her reaction from role_interactive_info, the camera operation goes from moving to turning her (a drag turns her,
-    // reset turns her back) and round again, a screenshot is saved as a picture, the camera and album prompts the
-    // device cancels give the screen back, and Close returns to the lobby.
+    // her reaction from role_interactive_info, the camera operation goes from moving the camera (a drag moves it, reset
+    // brings it back) to turning her (a drag turns her, reset turns her back) and round again, a screenshot is saved as
+    // a picture, the camera and album prompts the device cancels give the screen back, and Close returns to the lobby.
     [Fact]
     public void BoxerActsReactsToTouchAndIsPhotographed()
     {
@@ -29,17 +29,19 @@ public class InteractionTests
         Assert.Contains(touch.m_TalkData[CSDataCenter.m_PKRoleInfo.RoleID], screen.transform.Find("Role/Dialog/Text").GetComponent<UILabel>().text);
         Assert.Equal(touch.m_Animation[CSDataCenter.m_PKRoleInfo.RoleID], boxer.GetInteger("state"));
 
+        Transform camera = screen.transform.Find("CameraController");
+        Drag();
+        Assert.True(camera.localPosition.x > 0);        // the camera goes against the finger, the boxer with it
+        Engine.Click(screen, "Hide/ResetOperation");
+        Engine.Frames(1);
+        Assert.Equal(Vector3.zero, camera.localPosition);
+
         Transform body = CSCharManager.instance.m_Player.transform;
         Quaternion facing = body.rotation;
         Engine.Click(screen, "Hide/Operation");
         Assert.True(screen.transform.Find("Hide/Operation/Rotate").gameObject.activeSelf);
         Assert.False(screen.transform.Find("Hide/Operation/Move").gameObject.activeSelf);
-        Host.Touch(new Vector2(100, 300));
-        Engine.Frames(1);
-        Host.Touch(new Vector2(300, 300));
-        Engine.Frames(1);
-        Host.Touch();
-        Engine.Frames(1);
+        Drag();
         Assert.NotEqual(facing, body.rotation);
         Engine.Click(screen, "Hide/ResetOperation");
         Assert.Equal(facing, body.rotation);
@@ -63,5 +65,16 @@ public class InteractionTests
 
         Engine.Click(screen, "Hide/Close");
         Engine.Until(() => CSInterfaceLobby.s_instance != null && Object.FindObjectOfType<CSInterfaceRoleInteractive>() == null);
+    }
+
+    // A finger drawn to the right across the screen.
+    static void Drag()
+    {
+        Host.Touch(new Vector2(100, 300));
+        Engine.Frames(1);
+        Host.Touch(new Vector2(300, 300));
+        Engine.Frames(1);
+        Host.Touch();
+        Engine.Frames(1);
     }
 }
