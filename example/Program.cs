@@ -34,7 +34,7 @@ public static class Program
         dataCenter.m_SpecialTimes.AddRange(new[] { 5, 5, 5, 5, 5 });
         dataCenter.m_CombineIntervalTime = new[] { 1f, 1f, 1f };  // a combo's time for the punch after a jab, hook, uppercut
         root.AddComponent<CSDataManager>();
-        root.AddComponent<CSIAPManager>().m_IsUseIAP = false;
+        root.AddComponent<CSIAPManager>();
         root.AddComponent<AssetLoader>().m_databaseListFile = "AssetBundleList.txt";
         CSAudioManager audio = root.AddComponent<CSAudioManager>();
         audio.m_RoleSoundName = new string[0];                  // no role voices or sounds are shipped

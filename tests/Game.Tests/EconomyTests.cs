@@ -13,7 +13,7 @@ public class EconomyTests
     [Fact]
     public void PurchaseThroughTheTopUpScreenEndsUnpaid()
     {
-        OfflineGame.Login(OfflineGame.TopUpOn);
+        OfflineGame.Login(() => CSTutorialManager.Instance.TutorialEndOther(TutorialType.BattleAI));     // the top bar's buttons open after the AI fight
         int diamonds = CSDataCenter.m_PKHallRoad.Coin_Virtual;
         Engine.Click(CSInterfaceLobby.s_instance, "NormalIAP/STOREDVALUE/Button");
         Engine.Until(() => CSInterfaceIAP.s_instance != null);
@@ -22,8 +22,10 @@ public class EconomyTests
         Engine.Click(CSInterfaceBasicInfo.s_instance, "All/BasicAll/CoinVirtual/Plus");
         Engine.Until(() => CSInterfaceIAP.s_instance != null);
         Engine.Frames(5);
+        CSInterfaceIAPItem[] items = CSInterfaceIAP.s_instance.GetComponentsInChildren<CSInterfaceIAPItem>(false);
+        Assert.Equal(CSDataCenter.s_instance.GetAllIAPData().Count(product => !product.m_IsHide), items.Length);     // the shipped products
 
-        Engine.Click(CSInterfaceIAP.s_instance.GetComponentInChildren<CSInterfaceIAPItem>(), "");
+        Engine.Click(items[0], "");
 
         Assert.Equal(diamonds, CSDataCenter.m_PKHallRoad.Coin_Virtual);
         Assert.Equal(Localization.Get("PurchaseFailed"), OfflineGame.Message());
@@ -40,7 +42,7 @@ public class EconomyTests
         GameServer server = Engine.StartServer(out port);
         try
         {
-            OfflineGame.LoginOnline(port, OfflineGame.TopUpOn);
+            OfflineGame.LoginOnline(port, () => CSTutorialManager.Instance.TutorialEndOther(TutorialType.BattleAI));
             Engine.Click(CSInterfaceBasicInfo.s_instance, "All/BasicAll/CoinVirtual/Plus");
             Engine.Frames(5);
             CSInterfaceIAPItem item = CSInterfaceIAP.s_instance.GetComponentInChildren<CSInterfaceIAPItem>();

@@ -33,14 +33,6 @@ internal static class OfflineGame
         Engine.Frames(30);
     }
 
-    // The billing service bound, as CSIAPManager.Start binds it when the scene has top-up on (the shipped settings turn
-    // it on later), and the AI fight done, after which the top bar's buttons open.
-    internal static void TopUpOn()
-    {
-        GoogleIAB.init(string.Empty);
-        CSTutorialManager.Instance.TutorialEndOther(TutorialType.BattleAI);
-    }
-
     // The program's start up to the login screen's title; the shipped settings show the new-player tutorial first,
     // which is not the path of these tests.
     internal static void ToLoginScreen()

@@ -118,7 +118,7 @@ public class StoreTests
     [Fact]
     public void TopUpScreenShowsTheMonthCardFromThePlayersData()
     {
-        OfflineGame.Login(OfflineGame.TopUpOn);
+        OfflineGame.Login(() => CSTutorialManager.Instance.TutorialEndOther(TutorialType.BattleAI));     // the top bar's buttons open after the AI fight
         Loopback server = OfflineGame.GoOnline();
         CSDataCenter.s_instance.GetIapDataFromServer(null);
         server.Reply("GetIapbInfoS2C", OfflineGame.Json("{ \"res\": 0, \"list\": [ { \"id\": \"mono.gp_month\", \"name\": \"9098008\", \"note\": \"300\", \"coin\": 300, \"first_coin\": 300,"
