@@ -48,8 +48,8 @@ public class ScreenTests
                     Engine.Frames(150);
                     Assert.Equal(coins - CSDatabase.instance.GetCostDataByIndex(CSDatabase.CostType.Lottery_Normal, 1, true).m_Cost, CSDataCenter.m_PKHallRoad.Coin_General);
                     Assert.Equal(10, CSInterfaceLottery.s_instance.transform.Find("MessageItem/MultiItemPanel/Attach").GetComponentsInChildren<CSItemObject>(false).Length);
-                    // closed, then the virtual ten-draw, paid in diamonds: its rare pieces shown one by one (drawn again from there),
-                    // then all ten, closed
+                    // closed, then the virtual ten-draw, paid in diamonds: its rare pieces shown one by one with no button, then
+                    // all ten with the summary's buttons, closed
                     Transform result = CSInterfaceLottery.s_instance.transform.Find("MessageItem");
                     Engine.Click(result, "MultiItemPanel/BtnClose");
                     Assert.False(result.gameObject.activeSelf);
@@ -59,10 +59,11 @@ public class ScreenTests
                     Engine.Click(CSInterfaceLottery.s_instance, "Virtual/Ten");
                     Engine.Until(() => result.Find("RareMultiItemPanel").gameObject.activeSelf);
                     Assert.Single(result.Find("RareMultiItemPanel/Attach").GetComponentsInChildren<CSItemObject>(false));
-                    Engine.Click(result, "RareMultiItemPanel/BtnAgain");
-                    Engine.Until(() => result.Find("MultiItemPanel/BtnClose").gameObject.activeInHierarchy);
-                    Assert.Equal(diamonds - 2 * CSDatabase.instance.GetCostDataByIndex(CSDatabase.CostType.Lottery_Virtual, 1, true).m_Cost, CSDataCenter.m_PKHallRoad.Coin_Virtual);
+                    Assert.Empty(result.GetComponentsInChildren<UIButton>(false));
+                    Engine.Until(() => result.Find("MultiItemPanel/BtnClose").gameObject.activeInHierarchy, 1800);
+                    Assert.Equal(diamonds - CSDatabase.instance.GetCostDataByIndex(CSDatabase.CostType.Lottery_Virtual, 1, true).m_Cost, CSDataCenter.m_PKHallRoad.Coin_Virtual);
                     Assert.Equal(10, result.Find("MultiItemPanel/Attach").GetComponentsInChildren<CSItemObject>(false).Length);
+                    Assert.Equal(result.Find("MultiItemPanel").GetComponentsInChildren<UIButton>(false), result.GetComponentsInChildren<UIButton>(false));
                     Engine.Click(result, "MultiItemPanel/BtnClose");
                     Assert.False(result.gameObject.activeSelf);
                 }
