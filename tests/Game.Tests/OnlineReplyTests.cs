@@ -297,10 +297,10 @@ public class OnlineReplyTests
             {
                 int diamonds = gym.Coin_Virtual;
                 Engine.Click(CSInterfacePVP.s_instance, button);
-                string price = System.Text.RegularExpressions.Regex.Match(CSMessageChoose.s_instance.m_Message.text, @"\](\d+)\[-\]").Groups[1].Value;
+                int price = PriceAsked();
                 Engine.Click(CSMessageChoose.s_instance, "BtnOK");
                 Engine.Until(() => gym.Coin_Virtual != diamonds);
-                Assert.Equal(diamonds - int.Parse(price), gym.Coin_Virtual);
+                Assert.Equal(diamonds - price, gym.Coin_Virtual);
             }
             ToLobby();
 
@@ -312,10 +312,10 @@ public class OnlineReplyTests
             }
             int gold = gym.Coin_General = 10000;
             Engine.Click(CSUIEquipInfoPanel.instance, "Contents/Advance");
-            string cost = System.Text.RegularExpressions.Regex.Match(CSMessageChoose.s_instance.m_Message.text, @"\](\d+)\[-\]").Groups[1].Value;
+            int cost = PriceAsked();
             EquipmentScreen.ClickOK();
             Engine.Until(() => gym.Coin_General != gold);
-            Assert.Equal(gold - int.Parse(cost), gym.Coin_General);
+            Assert.Equal(gold - cost, gym.Coin_General);
         }
         finally
         {
@@ -399,6 +399,12 @@ public class OnlineReplyTests
     {
         game.OnGameOverEvent(ROLE_TYPE.PLAYER);
         game.OnGameOverShowUI();
+    }
+
+    // The price the choice box asks, its first coloured number.
+    static int PriceAsked()
+    {
+        return int.Parse(System.Text.RegularExpressions.Regex.Match(CSMessageChoose.s_instance.m_Message.text, @"\](\d+)\[-\]").Groups[1].Value);
     }
 
     // The lobby, by the top bar's return.
