@@ -64,10 +64,7 @@ public class OnlineReplyTests
     {
         Online(_ =>
         {
-            Engine.Click(CSInterfaceLobby.s_instance, "ASSASSIN/Button");
-            Engine.Until(() => Object.FindObjectOfType<CSInterfaceAssassin>() != null);
-            Engine.Frames(30);
-            Engine.Click(Object.FindObjectOfType<CSInterfaceAssassin>().m_BattleBtn, "Button");
+            AssassinBattle();
             CSGameManager game = Fight();
             int gold = CSDataCenter.m_PKHallRoad.Coin_General, boss = CSDataCenter.s_instance.m_NowAsnChapter;
 
@@ -227,10 +224,7 @@ public class OnlineReplyTests
             Assert.Equal(ap - 9 * chapter.m_AP_Need, gym.AP);
             Assert.Equal(gold + 9 * shown, gym.Coin_General);
             ToLobby();
-            Engine.Click(CSInterfaceLobby.s_instance, "ASSASSIN/Button");
-            Engine.Until(() => Object.FindObjectOfType<CSInterfaceAssassin>() != null);
-            Engine.Frames(30);
-            Engine.Click(Object.FindObjectOfType<CSInterfaceAssassin>().m_BattleBtn, "Button");
+            AssassinBattle();
             Engine.Until(() => CSUIsManager.s_MainPanel.name == "InterfaceFighting");
             Engine.Click(CSUIsManager.s_MainPanel, "BtnFightManual");
             Engine.Until(() => OfflineGame.Message() == "Not enough stamina");
@@ -267,12 +261,8 @@ public class OnlineReplyTests
     [Fact]
     public void FriendsStaminaArenaPurchasesAndQualityUpAreWhatTheScreensShow()
     {
-        Engine.Reset();
-        int port;
-        GameServer server = Engine.StartServer(out port);
-        try
+        Online((server, _) =>
         {
-            OfflineGame.LoginOnline(port);
             PacketHallRoad gym = CSDataCenter.m_PKHallRoad;
             server.Push("NoticeFriendGvieS2C", "{\"f_auid\": \"2\"}");     // Mia, a friend, gives her stamina
             Engine.Frames(41, 1f);                                  // the push comes with the next reply, the connection's regular one
@@ -316,11 +306,7 @@ public class OnlineReplyTests
             EquipmentScreen.ClickOK();
             Engine.Until(() => gym.Coin_General != gold);
             Assert.Equal(gold - cost, gym.Coin_General);
-        }
-        finally
-        {
-            server.Stop();
-        }
+        });
     }
 
     // The lobby's wish button opens the server's wish pool; the player's items added until the exchange is offered are
@@ -353,6 +339,11 @@ public class OnlineReplyTests
     // screen's fast login) first, unless the job logs in itself.
     static void Online(System.Action<int> job, bool login = true)
     {
+        Online((_, port) => job(port), login);
+    }
+
+    static void Online(System.Action<GameServer, int> job, bool login = true)
+    {
         Engine.Reset();
         int port;
         GameServer server = Engine.StartServer(out port);
@@ -362,7 +353,7 @@ public class OnlineReplyTests
             {
                 OfflineGame.LoginOnline(port);
             }
-            job(port);
+            job(server, port);
         }
         finally
         {
@@ -399,6 +390,15 @@ public class OnlineReplyTests
     {
         game.OnGameOverEvent(ROLE_TYPE.PLAYER);
         game.OnGameOverShowUI();
+    }
+
+    // The assassin event's screen, by the lobby's button, and its battle button.
+    static void AssassinBattle()
+    {
+        Engine.Click(CSInterfaceLobby.s_instance, "ASSASSIN/Button");
+        Engine.Until(() => Object.FindObjectOfType<CSInterfaceAssassin>() != null);
+        Engine.Frames(30);
+        Engine.Click(Object.FindObjectOfType<CSInterfaceAssassin>().m_BattleBtn, "Button");
     }
 
     // The price the choice box asks, its first coloured number.
