@@ -7,8 +7,9 @@
 // answers 1005 (no player yet) until CreatePlayerC2S names one, then the replies with its name, boxer and own id. A
 // reply keeps to what its request names and what the player holds (Keep); a chapter won gives the exp of the data
 // tables (chapter_info, lv_info in the downloads folder) and the next chapter; a play takes its AP (refused without it),
-// a purchase charges the price its screen shows (price_info, item and chapter tables, the gacha's prices); rewards and
-// drops are the file's.
+// which recovers by the stand-in's clock as the client counts it; a purchase charges the price its screen shows
+// (price_info at the times bought, the item, role, chapter and store tables, the gacha's prices) and each reply's coins
+// stay hers for her next login; rewards, drops and the login's items and gear are the file's.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -34,8 +35,12 @@ public class GameServer
     readonly Dictionary<string, string> m_Playing = new Dictionary<string, string>();      // account: the chapter begun (PlayChapterC2S)
     readonly Dictionary<string, JsonObject> m_Rivals = new Dictionary<string, JsonObject>(); // account: the elite stage last reported, its rival's HP and rage
     readonly Dictionary<string, int> m_Qualities = new Dictionary<string, int>();           // account/equipment: its quality once advanced
+    readonly Dictionary<string, int> m_Times = new Dictionary<string, int>();               // account/column/id: a chapter's resets, a store's refreshes
+    readonly Dictionary<string, JsonArray> m_Stores = new Dictionary<string, JsonArray>();  // account/store: the goods last answered
+    const long RecoveryAP = 360000;                                                        // ms for one AP, as CSDataCenter.s_RecoveryAPTime
     const int NoAP = 1004;                                                                 // the result of a play refused for too little AP
     readonly ConcurrentQueue<JsonObject> m_Pushes = new ConcurrentQueue<JsonObject>();
+    public Func<long> Clock = () => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();       // the stand-in's time in ms (a host may run it with its frames)
 
     public static void Main(string[] args)
     {
@@ -239,8 +244,24 @@ public class GameServer
         m_Account = (string)request["acc"];
         if (!m_Players.TryGetValue(m_Account, out player))
             return Result(1005);
+        Recover(player["player"]);
         login[step] = player.DeepClone();
+        JsonArray gear = Gear(login);
+        foreach (KeyValuePair<string, int> advanced in m_Qualities.Where(pair => pair.Key.StartsWith(m_Account + "/")))
+        {                                                       // the gear she advanced at its quality, listed if it was not
+            string id = advanced.Key.Substring(m_Account.Length + 1);
+            JsonNode piece = gear.FirstOrDefault(equip => (string)equip["id"] == id);
+            if (piece == null)
+                gear.Add(piece = new JsonObject { ["id"] = id, ["lv"] = 1, ["slot"] = new JsonArray(), ["prop"] = new JsonObject() });
+            piece["quality"] = advanced.Value;
+        }
         return login;
+    }
+
+    // The gear of a login's replies.
+    static JsonArray Gear(JsonNode login)
+    {
+        return login.AsArray().First(body => body["equip"] != null)["equip"].AsArray();
     }
 
     // A reply names what its request names (the item, friends, fragment, count, mail, fight result, boxer), never gives
@@ -287,12 +308,17 @@ public class GameServer
                 if (!(bool)request["isWin"])
                     body["rs"] = -1;
                 break;
+            case "PlayChapterC2S":                              // passed when won, as the client's offline reply has it: a map's
+                string played = (string)request["ch_id"];        // section (pos_type 1) in its first two modes, opening the next
+                body["isPass"] = Field("chapter_info", played, "pos_type") == "1" && long.Parse(played) % 10 < 3;
+                break;
         }
 
         JsonObject player;
         if (m_Account == null || !m_Players.TryGetValue(m_Account, out player))
             return;
         JsonNode held = player["player"];
+        Recover(held);
         switch (method)
         {
             case "ChangeRoleC2S":
@@ -318,8 +344,10 @@ public class GameServer
                 held["pvp_fail"] = body["fail"].DeepClone();
                 held["pvp_rank"] = body["rank"].DeepClone();
                 break;
-            case "CodeRedemptionC2S":
+            case "CodeRedemptionC2S":                           // its AP, and its coins (vcoin: each coin's)
                 held["ap"] = (int)held["ap"] + (int)body["give_ap"];
+                for (int coin = 0; coin < Coins.Length; coin++)
+                    Pay(held, coin, -(int)body["vcoin"][coin]);
                 Keep(body, held, "lv", "exp");
                 break;
             case "PlayChapterC2S":                              // refused without the chapter's AP; else what a lost fight
@@ -336,6 +364,8 @@ public class GameServer
             case "reportAssassinChapterC2S":                    // won, the rest of the chapter's AP (lost, the client keeps what it took)
                 string boss = m_Playing.GetValueOrDefault(m_Account);
                 held["ap"] = (int)held["ap"] - ((bool)request["isWin"] ? Number("chapter_info", boss, "ap") - Number("chapter_info", boss, "ap_fail") : 0);
+                if ((bool)request["isWin"])                     // won, each of the reply's gold as gold
+                    Pay(held, 0, -body["gold"].AsArray().Sum(coin => (int)coin));
                 Keep(body, held, "player_lv", "player_exp");
                 break;
             case "ReportChapterC2S":                            // the chapter's exp (and the boxer's), the gold given kept; the rest
@@ -372,9 +402,48 @@ public class GameServer
                 }
                 break;
             case "BuyAPC2S":                                    // the AP screen's offer at her purchases so far
-                int bought = Purchase(body, held, "BuyAP", "buy_ap_times");
-                body["ap"] = Price("BuyAP_Value", bought);
+                body["ap"] = Price("BuyAP_Value", Purchase(body, held, "BuyAP", "buy_ap_times"));
                 held["ap"] = (int)held["ap"] + (int)body["ap"];
+                break;
+            case "BuyTPC2S":                                    // the training points' offer, from now
+                body["tp"] = Price("TrainingPoint_Value", Purchase(body, held, "TrainingPoint", "buy_tp_times"));
+                body["tp_time"] = Now();
+                break;
+            case "GoldFingerC2S":                               // the exchange's gold times the reply's magnification (hundredths)
+                body["give"] = Price("ChangeCoin_Value", Purchase(body, held, "ChangeCoin", "gold_finger_times"));
+                body["actual_give_gcoin"] = (int)body["give"] * (int)body["magnification"] / 100;
+                Pay(held, 0, -(int)body["actual_give_gcoin"]);
+                break;
+            case "BuyBloodC2S":                                 // the intermission's blood
+                held["buy_blood_times"] = Purchase(body, held, "BuyBlood", (int)held["buy_blood_times"], "times", 1, "need_coin");
+                break;
+            case "RestartChapterC2S":                           // the map's reset, at that chapter's resets so far
+                string reset = m_Account + "/ResetLevel/" + (string)request["ch_id"];
+                m_Times[reset] = Purchase(body, held, "ResetLevel", m_Times.GetValueOrDefault(reset), "refresh_times");
+                break;
+            case "GetStoreC2S":                                 // a store's goods, and its refreshes so far
+            case "RefreshStoreC2S":                             // a refresh paid in the store's coin (1 diamonds, 2 arena, 3 elite)
+                int store = (int)request["store_id"];
+                string refreshed = m_Account + "/" + new[] { "StoreRefresh_Normal", "StoreRefresh_PVP", "StoreRefresh_Elite" }[store - 1];
+                if (method == "RefreshStoreC2S")
+                    m_Times[refreshed] = Purchase(body, held, refreshed.Substring(m_Account.Length + 1), m_Times.GetValueOrDefault(refreshed), "refresh_times", store);
+                body["refresh_times"] = m_Times.GetValueOrDefault(refreshed);
+                m_Stores[m_Account + "/" + store] = (body["commodity_list"] ?? body["new_commodity_list"]).AsArray();
+                break;
+            case "StoreShoppingC2S":                            // the good's price in its coin (the normal store's by the good)
+                int shop = (int)request["store_id"];
+                JsonNode good = m_Stores[m_Account + "/" + shop][(int)request["index"]];
+                Pay(held, shop == 1 ? (int)good[4] : shop, (int)good[3]);
+                break;
+            case "BuyRoleC2S":                                  // the boxer's price in diamonds (role_info)
+                Pay(held, 1, Number("role_info", (string)request["rid"], "price"));
+                break;
+            case "DoSigninC2S":                                 // the day's reward, a coin as its coin
+                Give(held, (string)body["reward"]["id"], (int)body["reward"]["amount"]);
+                break;
+            case "ReceiveActivityRewardC2S":                    // its coins
+                foreach (string coin in Coins)
+                    Give(held, coin, (int)body[coin]);
                 break;
             case "RefreshPvPCoolDownC2S":
                 Purchase(body, held, "PVP_CD", "refresh_pvp_times");
@@ -403,14 +472,16 @@ public class GameServer
                 body["coin"] = (int)request["free"] == 1 ? 0 : DrawPrice(type, (int)request["times"]);
                 Pay(held, type == 1 ? 0 : 1, (int)body["coin"]);
                 break;
-            case "AdvancedEquipC2S":                            // the price of the equipment's quality (price_info), one quality up
-                string advanced = m_Account + "/" + (string)request["id"];
-                int quality = m_Qualities.GetValueOrDefault(advanced, Number("equip_info", (string)request["id"], "quality"));
+            case "AdvancedEquipC2S":                            // the price of the equipment's quality (price_info), one quality up:
+                string advanced = m_Account + "/" + (string)request["id"];  // her login's, else a piece gained's (1)
+                JsonNode listed = Gear(m_Replies["LoginC2S"]).FirstOrDefault(equip => (string)equip["id"] == (string)request["id"]);
+                int quality = m_Qualities.GetValueOrDefault(advanced, listed == null ? 1 : (int)listed["quality"]);
                 body["coin"] = Price("EquipQualityUp", quality);
                 m_Qualities[advanced] = quality + 1;
                 Pay(held, 0, (int)body["coin"]);
                 break;
-            case "ReportEliteBattleC2S":                        // her HP and rage for her next login, the stage's rival as left
+            case "ReportEliteBattleC2S":                        // her HP and rage for her next login, the stage's rival as left; its gold
+                Pay(held, 0, -(int)body["gcoin"]);
                 player["role"]["elite_battle_hp"] = request["role_hp"].DeepClone();
                 player["role"]["elite_battle_anger"] = request["role_anger"].DeepClone();
                 m_Rivals[m_Account] = request.DeepClone().AsObject();
@@ -424,25 +495,61 @@ public class GameServer
                 }
                 break;
         }
+        if (body.ContainsKey("ap_time"))
+            body["ap_time"] = held["ap_time"].DeepClone();
+        if (body.ContainsKey("server_time"))
+            body["server_time"] = Now();
     }
 
-    // A purchase dearer each time: price_info's price (column) at the times bought so far, and the next one's, paid in
-    // diamonds; the times counted on. Returns the times before.
+    // The stand-in's clock in whole seconds, as the client counts its time.
+    long Now()
+    {
+        return Clock() / 1000 * 1000;
+    }
+
+    // Her AP recovered as the client counts it (PacketHallRoad.UpdateTime): one each RecoveryAP from her ap_time, up to
+    // her level's max_ap (lv_info); while she has as much or more, her ap_time is now.
+    void Recover(JsonNode held)
+    {
+        int ap = (int)held["ap"], max = Number("lv_info", held["lv"].ToString(), "max_ap");
+        long since = (long)held["ap_time"];
+        long recovered = Math.Clamp((Clock() - since) / RecoveryAP, 0, Math.Max(max - ap, 0));
+        held["ap"] = ap + (int)recovered;
+        held["ap_time"] = ap >= max ? Now() : since + recovered * RecoveryAP;
+    }
+
+    // A purchase dearer each time, its times held under the reply's name. Returns the times before.
     int Purchase(JsonObject body, JsonNode held, string column, string times)
     {
         int done = (int)held[times];
-        body["coin"] = Price(column, done);
-        body["next_coin"] = Price(column, done + 1);
-        body[times] = done + 1;
-        held[times] = done + 1;
-        Pay(held, 1, (int)body["coin"]);
+        held[times] = Purchase(body, held, column, done, times);
         return done;
     }
 
-    // The player's coins (0 gold, 1 diamonds) less what she paid.
+    // A purchase dearer each time: price_info's price (column) at the times bought before (done), paid in that coin
+    // (1 diamonds), and the next one's; the reply's times counted on. Returns the times after.
+    int Purchase(JsonObject body, JsonNode held, string column, int done, string times, int coin = 1, string price = "coin")
+    {
+        body[price] = Price(column, done);
+        body["next_coin"] = Price(column, done + 1);
+        body[times] = done + 1;
+        Pay(held, coin, (int)body[price]);
+        return done + 1;
+    }
+
+    // The player's coins (0 gold, 1 diamonds, 2 arena, 3 elite) less what she paid.
     static void Pay(JsonNode held, int coin, int paid)
     {
         held["coin"][coin] = (int)held["coin"][coin] - paid;
+    }
+
+    static readonly string[] Coins = { "gcoin", "vcoin", "pcoin", "ecoin" };
+
+    // A reward given: a coin (by its name) added to her coins.
+    static void Give(JsonNode held, string id, int amount)
+    {
+        if (Array.IndexOf(Coins, id) >= 0)
+            Pay(held, Array.IndexOf(Coins, id), -amount);
     }
 
     // A price of price_info: the column's in the row of that many times before (its rows by times), the last beyond.
@@ -517,10 +624,13 @@ public class GameServer
         return int.Parse(Field(table, id, column) ?? "0");
     }
 
-    // A field of a data table: the column's in the row whose first field is id; null for no such row.
+    // A field of a data table: the column's in the row whose first field is id; null for no such row or table.
     string Field(string table, string id, string column)
     {
-        string[][] rows = File.ReadLines(Path.Combine(m_Folder, "Data", table + ".txt")).Select(line => line.Split('\t')).ToArray();
+        string file = Path.Combine(m_Folder, "Data", table + ".txt");
+        if (!File.Exists(file))
+            return null;
+        string[][] rows = File.ReadLines(file).Select(line => line.Split('\t')).ToArray();
         string[] row = rows.Skip(1).FirstOrDefault(fields => fields[0] == id);
         return row == null ? null : row[Array.IndexOf(rows[0], column)];
     }

@@ -124,6 +124,8 @@ public static class Engine
         probe.Stop();
         GameServer server = new GameServer(port, replies ?? Path.Combine(Application.dataPath, "..", "..", "stubs/GameServer/replies.json"),
             folder ?? Path.Combine(Application.dataPath, "BoxingAngel/Resources"));
+        long start = System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+        server.Clock = () => start + (long)(Time.realtimeSinceStartup * 1000);     // the stand-in's time runs with the frames
         server.Start();
         return server;
     }

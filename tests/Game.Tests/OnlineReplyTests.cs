@@ -205,10 +205,12 @@ public class OnlineReplyTests
     }
 
     // A chapter swept as often as her tickets let takes its AP for each and pays the gold its panel shows for each; the
-    // assassin's boss is refused with less AP than the fight takes. AP bought on the AP screen, and the level and exp the
-    // sweep won, stay through a gift code and her next login, with the diamonds the AP cost.
+    // assassin's boss is refused with less AP than the fight takes. With AP bought on the AP screen, a chapter and the
+    // boss won take theirs, and each wait of one recovery period gives one AP back, the boss's fight once it is enough.
+    // Her AP, level and exp stay through a gift code, and with the coins the store's goods, the sign-in and the gift code
+    // changed, through her next login.
     [Fact]
-    public void SweepTakesItsAPAndABoughtAPStaysThroughAGiftCodeAndTheNextLogin()
+    public void PlaysTakeTheirAPWhichRecoversAndHerAPAndCoinsStayThroughTheNextLogin()
     {
         Online(port =>
         {
@@ -217,7 +219,7 @@ public class OnlineReplyTests
             CSDatabase.ChapterInfo chapter = CSDatabase.instance.GetChapterInfoById(1001010);
             CSDatabase.instance.GetPassTicket().Amount = 9;
             chapter.m_Evaluate[0] = chapter.m_Evaluate[1] = 1;      // two stars won: the chapter may be swept
-            int ap = gym.AP, gold = gym.Coin_General, diamonds = gym.Coin_Virtual;
+            int ap = gym.AP, gold = gym.Coin_General;
             int shown = CSDatabase.instance.GetChapterRewardOfIconById(chapter.m_ID).First(reward => reward.m_ID == "gcoin").m_Amount;
             Engine.Click(ModeTests.MapInfo(chapter.m_ID), "Straight/BtnCount");
             Engine.Until(() => CSDatabase.instance.GetPassTicket().Amount == 0);
@@ -237,36 +239,81 @@ public class OnlineReplyTests
             Engine.Click(CSInterfaceBasicInfo.s_instance, "All/BasicAll/AP/Plus");
             Engine.Click(CSMessageChooseAP.s_instance, "BtnBuy");
             Engine.Until(() => gym.AP == ap);
+
+            End(Begin(chapter.m_ID), true);
+            Assert.Equal(ap - chapter.m_AP_Need, gym.AP);
+            ToLobby();
+            ap = gym.AP + 1;
+            Engine.Frames(CSDataCenter.s_RecoveryAPTime, 1f);       // one recovery period
+            Assert.Equal(ap, gym.AP);
+            AssassinBattle();
+            End(Fight(), true);
+            int boss = CSGameManager.s_ChapterData.m_AP_Need;
+            Assert.Equal(ap - boss, gym.AP);                        // from the AP she recovered
+            ToLobby();
+            chapter = CSDatabase.instance.GetChapterInfoById(1001020);      // the next, her progress (the first shows its hard mode now)
+            chapter.m_Evaluate[0] = chapter.m_Evaluate[1] = 1;
+            CSDatabase.instance.GetPassTicket().Amount = 7;
+            Engine.Click(ModeTests.MapInfo(chapter.m_ID), "Straight/BtnCount");
+            Engine.Until(() => CSDatabase.instance.GetPassTicket().Amount == 0);
+            ToLobby();
+            Assert.Equal(boss - 1, gym.AP);
+            Engine.Frames(CSDataCenter.s_RecoveryAPTime, 1f);       // one more period: enough for the boss
+            AssassinBattle();
+            End(Fight(), false);
+            ToLobby();
+            ap = gym.AP;
+
             int lv = gym.LV, exp = gym.Exp;
             CSInterfaceSetting setting = SettingsTests.Open();
             Engine.Click(setting, "Panel/Exchange");
             setting.transform.Find("ExchangePanel/Input").GetComponent<UIInput>().value = "GIFT123456";
-
             Engine.Click(setting, "ExchangePanel/OK");
-
             Engine.Until(() => setting.transform.Find("ExchangePanel/Result").gameObject.activeSelf);
             Assert.Equal(new[] { lv, exp, ap }, new[] { gym.LV, gym.Exp, gym.AP });
-            LogOut(port);
-            Engine.Click(CSInterfaceLogin.s_instance, "BtnLogin");
-            Engine.Click(CSInterfaceLogin.s_instance, "LoginPanel/Second_Binding/btn_Login");
-            Engine.Until(() => CSInterfaceLobby.s_instance != null);
-            gym = CSDataCenter.m_PKHallRoad;
-            Assert.Equal(new[] { lv, exp, ap, diamonds - price.m_Cost }, new[] { gym.LV, gym.Exp, gym.AP, gym.Coin_Virtual });
+            ToLobby();
+            Engine.Click(CSInterfaceLobby.s_instance, "STORE/Button");
+            Engine.Until(() => CSInterfaceStore.s_instance != null);
+            Engine.Frames(30);
+            foreach (CSInterfaceStoreItem good in CSInterfaceStore.s_instance.GetComponentsInChildren<CSInterfaceStoreItem>(false).Take(2))   // bought with gold, with diamonds
+            {
+                Engine.Click(good, "");
+                Engine.Click(CSInterfaceStore.s_instance, "Info/Object/BtnBuy");
+                Engine.Until(() => !CSInterfaceStore.s_instance.m_InfoScript.gameObject.activeSelf);
+            }
+            Engine.Click(CSInterfaceStore.s_instance, "BtnClose");
+            Engine.Frames(30);
+            gold = gym.Coin_General;
+            Engine.Click(CSInterfaceLobby.s_instance, "SIGNIN_REWARD/Button");
+            Engine.Until(() => gym.Coin_General != gold);
+            int diamonds = gym.Coin_Virtual;
+            gold = gym.Coin_General;
+            gym = LogInAgain(port);
+            Assert.Equal(new[] { lv, exp, ap, gold, diamonds }, new[] { gym.LV, gym.Exp, gym.AP, gym.Coin_General, gym.Coin_Virtual });
         }, false);
     }
 
-    // What the screens show is what is paid: a friend's stamina received adds as much as the box says; the arena's fight
-    // and cool-down cost the prices their prompts show, each dearer the next time; a glove's quality-up the price its box
-    // asks.
+    // What the screens show is what is paid: a friend's stamina received, after a drink, adds as much as the box says;
+    // each purchase, made twice, costs the price its screen shows for the times bought: the arena's fight and cool-down,
+    // the gold exchange (its exchanges left counted down), training points, a hard chapter's reset, the intermission's
+    // blood, and a store refresh, dearer after her next login; the iron gloves' quality-up the price its box asks, and
+    // again after her next login.
     [Fact]
-    public void FriendsStaminaArenaPurchasesAndQualityUpAreWhatTheScreensShow()
+    public void FriendsStaminaAndEachPurchaseAreWhatTheScreensShow()
     {
-        Online((server, _) =>
+        Online((server, port) =>
         {
+            OfflineGame.LoginOnline(port, () => CSTutorialManager.Instance.TutorialEndOther(TutorialType.BattleAI));    // the top bar's buttons open after the AI fight
             PacketHallRoad gym = CSDataCenter.m_PKHallRoad;
             server.Push("NoticeFriendGvieS2C", "{\"f_auid\": \"2\"}");     // Mia, a friend, gives her stamina
             Engine.Frames(41, 1f);                                  // the push comes with the next reply, the connection's regular one
-            gym.LV = 10;                                            // the level that opens the friends and the arena
+            gym.LV = 10;                                            // the level that opens the friends, the arena and the skill tab
+            CSUIItemList list = ItemTests.Items();
+            ItemTests.Pick(list, "0201005");
+            int drinks = CSDatabase.instance.GetItemAmount("0201005");
+            Engine.Click(CSUIItemInfo.instance, "Contents/SellAndCombine/CombineOrDetail");
+            Engine.Until(() => CSDatabase.instance.GetItemAmount("0201005") == drinks - 1);
+            ToLobby();
             Engine.Until(() => CSDataCenter.s_instance.GetFriendByID("2").m_GetState == CSFriendData.GetState.CanGet);
             Engine.Click(CSInterfaceLobby.s_instance, "FRIEND/Button");
             Engine.Until(() => CSInterfaceFriend.s_instance != null);
@@ -278,6 +325,7 @@ public class OnlineReplyTests
             Assert.Equal(ap + CSDataCenter.s_GetApValue, gym.AP);
             Engine.Click(CSInterfaceFriend.s_instance, "BtnClose");
             Engine.Frames(30);
+            gym.Coin_Virtual = 10000;                               // diamonds for each purchase twice
 
             CSDataCenter.s_instance.m_PVP_Times = 0;
             Engine.Click(CSInterfaceLobby.s_instance, "PVP/Button");
@@ -285,28 +333,94 @@ public class OnlineReplyTests
             Engine.Frames(30);
             foreach (string button in new[] { "Times/BuyTimes/Button", "Times/ResetCD/Button", "Times/ResetCD/Button" })
             {
-                int diamonds = gym.Coin_Virtual;
-                Engine.Click(CSInterfacePVP.s_instance, button);
-                int price = PriceAsked();
-                Engine.Click(CSMessageChoose.s_instance, "BtnOK");
-                Engine.Until(() => gym.Coin_Virtual != diamonds);
-                Assert.Equal(diamonds - price, gym.Coin_Virtual);
+                Bought(CSInterfacePVP.s_instance, button);
             }
             ToLobby();
 
-            EquipmentScreen.Open("Gloves");
-            CSDatabase.InventoryInfo glove = EquipmentScreen.Info("0103006").inventoryInfo;
-            for (int i = 0; i < glove.Slot.Count; i++)
+            for (int i = 1; i <= 2; i++)
             {
-                glove.Slot[i] = "0202001";                          // its slots filled with jab chips, as the quality-up asks
+                Engine.Click(CSInterfaceBasicInfo.s_instance, "All/BasicAll/CoinGeneral/Plus");
+                Engine.Frames(5);
+                CSInterfaceChangeCoin exchange = CSInterfaceChangeCoin.s_instance;
+                int diamonds = gym.Coin_Virtual, price = int.Parse(exchange.m_Virtual_Value.text);
+                Engine.Click(exchange, "Change");
+                Engine.Until(() => gym.Coin_Virtual != diamonds);
+                Assert.Equal(diamonds - price, gym.Coin_Virtual);
+                Engine.Until(() => exchange.m_ChangeBtn.activeInHierarchy);
+                Assert.Contains("[FF0000]" + (CSDataCenter.s_instance.m_VIP.m_ChangeCoinTimes - i) + "[-]/", exchange.m_Times.text);
+                Engine.Click(exchange, "BtnClose");
+                Engine.Frames(30);
             }
-            int gold = gym.Coin_General = 10000;
-            Engine.Click(CSUIEquipInfoPanel.instance, "Contents/Advance");
-            int cost = PriceAsked();
-            EquipmentScreen.ClickOK();
-            Engine.Until(() => gym.Coin_General != gold);
-            Assert.Equal(gold - cost, gym.Coin_General);
-        });
+
+            Engine.Click(OfflineGame.Hall(), "Contents/Training");
+            Engine.Frames(30);
+            Engine.Click(CSUITrainingMenu.instance, "Contents/Skill");
+            Engine.Frames(30);
+            Engine.Click(CSUITrainingSuperSkillContents.instance.GetComponentInChildren<CSUITrainingSuperSkillItem>(), "Train");
+            Engine.Frames(30);
+            Bought(CSUITrainingSuperSkillLearnPanel.instance, "Contents/BuyTrainingPoint");
+            Bought(CSUITrainingSuperSkillLearnPanel.instance, "Contents/BuyTrainingPoint");
+            Engine.Click(CSUITrainingSuperSkillLearnPanel.instance, "Contents/Close");
+            Engine.Frames(30);
+            ToLobby();
+
+            foreach (int chapter in new[] { 1001010, 1001011 })    // the first won, which opens its hard mode on the map
+            {
+                CSGameManager game = Begin(chapter);
+                CSRoleFightInfo player = game.m_RoleFightInfo[ROLE_TYPE.PLAYER];
+                player.Durable = player.m_DurableLimit * 0.5f;       // worn down at the round's end
+                game.m_RoundTime = 0.1f;
+                Transform spend = CSInterfaceGame.s_Instance.transform.Find("GameInterMission/Other/Spend");
+                Engine.Until(() => spend.gameObject.activeInHierarchy);
+                int diamonds = gym.Coin_Virtual, price = int.Parse(spend.Find("Price").GetComponent<UILabel>().text);
+                Engine.Click(spend, "");
+                Engine.Click(CSMessageChoose.s_instance, "BtnOK");
+                Engine.Until(() => gym.Coin_Virtual != diamonds);
+                Assert.Equal(diamonds - price, gym.Coin_Virtual);
+                End(game, chapter == 1001010);
+                ToLobby();
+            }
+            CSDataCenter.s_instance.Month = 1;                      // a month card's VIP, who may reset a chapter again the same day
+            CSDatabase.ChapterInfo hard = CSDatabase.instance.GetChapterInfoById(1001011);
+            CSInterfaceMapInfo info = ModeTests.MapInfo(hard.m_ID);
+            for (int i = 0; i < 2; i++)
+            {
+                hard.m_DayAccTimes = hard.m_Times;                  // its fights of the day fought
+                Bought(info, "BtnBegin");
+            }
+            ToLobby();
+
+            CSDatabase.instance.SetItemData("0103007", 1);          // the iron gloves, as the first dream fight gives them
+            int[] refreshes = new int[2];
+            for (int i = 0; i < 2; i++)                             // the second store refresh and quality-up after her next login
+            {
+                if (i > 0)
+                {
+                    gym = LogInAgain(port);
+                    gym.Coin_Virtual = 10000;
+                }
+                Engine.Click(CSInterfaceLobby.s_instance, "STORE/Button");
+                Engine.Until(() => CSInterfaceStore.s_instance != null);
+                Engine.Frames(30);
+                refreshes[i] = Bought(CSInterfaceStore.s_instance, "BtnRefresh");
+                Engine.Click(CSInterfaceStore.s_instance, "BtnClose");
+                Engine.Frames(30);
+                EquipmentScreen.Open("Gloves");
+                CSDatabase.InventoryInfo glove = EquipmentScreen.Info("0103007").inventoryInfo;
+                for (int slot = 0; slot < glove.Slot.Count; slot++)
+                {
+                    glove.Slot[slot] = "0202001";                   // its slots filled with jab chips, as the quality-up asks
+                }
+                int gold = gym.Coin_General = 10000;
+                Engine.Click(CSUIEquipInfoPanel.instance, "Contents/Advance");
+                int cost = PriceAsked();
+                EquipmentScreen.ClickOK();
+                Engine.Until(() => gym.Coin_General != gold);
+                Assert.Equal(gold - cost, gym.Coin_General);
+                ToLobby();
+            }
+            Assert.True(refreshes[0] < refreshes[1]);
+        }, false);
     }
 
     // The lobby's wish button opens the server's wish pool; the player's items added until the exchange is offered are
@@ -385,11 +499,42 @@ public class OnlineReplyTests
         return game;
     }
 
+    // The chapter begun from its information on the map, its story tapped through, and its fight.
+    static CSGameManager Begin(int chapter)
+    {
+        Engine.Click(ModeTests.MapInfo(chapter), "BtnBegin");
+        for (int i = 0; i < 300 && CSUIsManager.s_MainPanel.name != "InterfaceFighting"; i++)
+        {
+            CSInterfaceStory story = Object.FindObjectOfType<CSInterfaceStory>();
+            if (story != null)
+            {
+                Engine.Click(story, "Next");
+            }
+            Engine.Frames(2);
+        }
+        return Fight();
+    }
+
     // The player knocked out: the game over, its result shown and reported as the game does.
     static void Lose(CSGameManager game)
     {
         game.OnGameOverEvent(ROLE_TYPE.PLAYER);
         game.OnGameOverShowUI();
+    }
+
+    // The fight won (the opponent knocked out) or lost, reported, and its result's screen left by its Next.
+    static void End(CSGameManager game, bool won)
+    {
+        if (won)
+        {
+            game.m_RolePlayer.ChangeState((int)ROLE_STATE.WIN);
+        }
+        game.OnGameOverEvent(won ? ROLE_TYPE.ENEMY : ROLE_TYPE.PLAYER);
+        game.OnGameOverShowUI();
+        Engine.Until(() => CSUIsManager.s_MainPanel.name.StartsWith("InterfaceGameOver_"));
+        Engine.Frames(60);
+        Engine.Click(CSUIsManager.s_MainPanel, "Box/BtnNext");
+        Engine.Frames(60);
     }
 
     // The assassin event's screen, by the lobby's button, and its battle button.
@@ -399,6 +544,20 @@ public class OnlineReplyTests
         Engine.Until(() => Object.FindObjectOfType<CSInterfaceAssassin>() != null);
         Engine.Frames(30);
         Engine.Click(Object.FindObjectOfType<CSInterfaceAssassin>().m_BattleBtn, "Button");
+    }
+
+    // A purchase by the screen's button, confirmed in its choice box: the diamonds it takes are the price the box asks,
+    // which it returns.
+    static int Bought(Component screen, string button)
+    {
+        Engine.Until(() => !CSMessageWaitServer.s_instance.m_Panel.gameObject.activeSelf);     // the screen's data arrived: nothing covers it
+        int diamonds = CSDataCenter.m_PKHallRoad.Coin_Virtual;
+        Engine.Click(screen, button);
+        int price = PriceAsked();
+        Engine.Click(CSMessageChoose.s_instance, "BtnOK");
+        Engine.Until(() => CSDataCenter.m_PKHallRoad.Coin_Virtual != diamonds);
+        Assert.Equal(diamonds - price, CSDataCenter.m_PKHallRoad.Coin_Virtual);
+        return price;
     }
 
     // The price the choice box asks, its first coloured number.
@@ -421,6 +580,17 @@ public class OnlineReplyTests
     static string Account()
     {
         return SettingsTests.Open().transform.Find("Panel/Account").GetComponent<UILabel>().text;
+    }
+
+    // Her next login, after the settings' log out, by the login screen's login: her gym then.
+    static PacketHallRoad LogInAgain(int port)
+    {
+        LogOut(port);
+        Engine.Click(CSInterfaceLogin.s_instance, "BtnLogin");
+        Engine.Click(CSInterfaceLogin.s_instance, "LoginPanel/Second_Binding/btn_Login");
+        Engine.Until(() => CSInterfaceLobby.s_instance != null);
+        Engine.Frames(30);
+        return CSDataCenter.m_PKHallRoad;
     }
 
     // The settings' log out, back to the login screen, whose world is again the stand-in on that port.
