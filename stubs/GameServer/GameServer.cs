@@ -385,7 +385,7 @@ public class GameServer
                 held["ap"] = (int)held["ap"] - ap;
                 int exp = times * Number("chapter_info", chapter, "exp_hallroad");
                 Gain(body, held, "player_", "hallroad_exp", exp);
-                held["coin"][0] = (int)held["coin"][0] + (body["gold"] is JsonArray gold ? gold.Sum(coin => (int)coin) : (int)body["gold"]);
+                Pay(held, 0, -(body["gold"] is JsonArray gold ? gold.Sum(coin => (int)coin) : (int)body["gold"]));
                 if (body.ContainsKey("get_player_exp"))
                     body["get_player_exp"] = exp;
                 else
@@ -424,9 +424,9 @@ public class GameServer
             case "GetStoreC2S":                                 // a store's goods, and its refreshes so far
             case "RefreshStoreC2S":                             // a refresh paid in the store's coin (1 diamonds, 2 arena, 3 elite)
                 int store = (int)request["store_id"];
-                string refreshed = m_Account + "/" + new[] { "StoreRefresh_Normal", "StoreRefresh_PVP", "StoreRefresh_Elite" }[store - 1];
+                string column = new[] { "StoreRefresh_Normal", "StoreRefresh_PVP", "StoreRefresh_Elite" }[store - 1], refreshed = m_Account + "/" + column;
                 if (method == "RefreshStoreC2S")
-                    m_Times[refreshed] = Purchase(body, held, refreshed.Substring(m_Account.Length + 1), m_Times.GetValueOrDefault(refreshed), "refresh_times", store);
+                    m_Times[refreshed] = Purchase(body, held, column, m_Times.GetValueOrDefault(refreshed), "refresh_times", store);
                 body["refresh_times"] = m_Times.GetValueOrDefault(refreshed);
                 m_Stores[m_Account + "/" + store] = (body["commodity_list"] ?? body["new_commodity_list"]).AsArray();
                 break;

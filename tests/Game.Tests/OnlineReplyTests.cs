@@ -342,10 +342,12 @@ public class OnlineReplyTests
                 Engine.Click(CSInterfaceBasicInfo.s_instance, "All/BasicAll/CoinGeneral/Plus");
                 Engine.Frames(5);
                 CSInterfaceChangeCoin exchange = CSInterfaceChangeCoin.s_instance;
-                int diamonds = gym.Coin_Virtual, price = int.Parse(exchange.m_Virtual_Value.text);
-                Engine.Click(exchange, "Change");
-                Engine.Until(() => gym.Coin_Virtual != diamonds);
-                Assert.Equal(diamonds - price, gym.Coin_Virtual);
+                Paid(() =>
+                {
+                    int price = int.Parse(exchange.m_Virtual_Value.text);
+                    Engine.Click(exchange, "Change");
+                    return price;
+                });
                 Engine.Until(() => exchange.m_ChangeBtn.activeInHierarchy);
                 Assert.Contains("[FF0000]" + (CSDataCenter.s_instance.m_VIP.m_ChangeCoinTimes - i) + "[-]/", exchange.m_Times.text);
                 Engine.Click(exchange, "BtnClose");
@@ -372,11 +374,13 @@ public class OnlineReplyTests
                 game.m_RoundTime = 0.1f;
                 Transform spend = CSInterfaceGame.s_Instance.transform.Find("GameInterMission/Other/Spend");
                 Engine.Until(() => spend.gameObject.activeInHierarchy);
-                int diamonds = gym.Coin_Virtual, price = int.Parse(spend.Find("Price").GetComponent<UILabel>().text);
-                Engine.Click(spend, "");
-                Engine.Click(CSMessageChoose.s_instance, "BtnOK");
-                Engine.Until(() => gym.Coin_Virtual != diamonds);
-                Assert.Equal(diamonds - price, gym.Coin_Virtual);
+                Paid(() =>
+                {
+                    int price = int.Parse(spend.Find("Price").GetComponent<UILabel>().text);
+                    Engine.Click(spend, "");
+                    Engine.Click(CSMessageChoose.s_instance, "BtnOK");
+                    return price;
+                });
                 End(game, chapter == 1001010);
                 ToLobby();
             }
@@ -551,10 +555,20 @@ public class OnlineReplyTests
     static int Bought(Component screen, string button)
     {
         Engine.Until(() => !CSMessageWaitServer.s_instance.m_Panel.gameObject.activeSelf);     // the screen's data arrived: nothing covers it
+        return Paid(() =>
+        {
+            Engine.Click(screen, button);
+            int price = PriceAsked();
+            Engine.Click(CSMessageChoose.s_instance, "BtnOK");
+            return price;
+        });
+    }
+
+    // A purchase made by the user's clicks, which answer the price shown: the diamonds it takes are that price.
+    static int Paid(System.Func<int> buy)
+    {
         int diamonds = CSDataCenter.m_PKHallRoad.Coin_Virtual;
-        Engine.Click(screen, button);
-        int price = PriceAsked();
-        Engine.Click(CSMessageChoose.s_instance, "BtnOK");
+        int price = buy();
         Engine.Until(() => CSDataCenter.m_PKHallRoad.Coin_Virtual != diamonds);
         Assert.Equal(diamonds - price, CSDataCenter.m_PKHallRoad.Coin_Virtual);
         return price;
