@@ -124,6 +124,34 @@ public class CraftingTests
         Assert.Equal(quality + 1, glove.Quality);
         Assert.Equal(gold - cost, CSDataCenter.m_PKHallRoad.Coin_General);
         Assert.True(CSMessageQualityUp.s_instance.m_Panel.gameObject.activeInHierarchy);
+
+        // the new quality's slots ask for the hook chip: its insert panel crafts one from its fragments, then
+        // equips it; once all are filled the glove goes up a quality again
+        CSDatabase.ItemInfo hookChip = CSDatabase.instance.GetItemInfoById("0202004");
+        CSDatabase.FragmentInfo fragment = CSDatabase.instance.GetFragmentInfoById(hookChip.m_CombineFrom);
+        hookChip.Amount = 0;
+        fragment.Amount = fragment.m_condition[0];
+        for (int i = 0; i < glove.Slot.Count; i++)
+        {
+            Engine.Click(CSUIEquipInfoPanel.instance, "Contents/Slots/Slot" + i);
+            Engine.Frames(30);
+            if (i == 0)
+            {
+                Engine.Click(CSUIEquipAccessoryInsertPanel.instance, "Contents/Button");
+                Engine.Frames(30);
+                Engine.Click(CSUIEquipAccessoryCombinePanel2.instance, "Contents/Make");
+                Engine.Frames(30);
+                Assert.Equal(1, hookChip.Amount);
+                hookChip.Amount = glove.Slot.Count;
+            }
+            Engine.Click(CSUIEquipAccessoryInsertPanel.instance, "Contents/Button");
+            Engine.Frames(30);
+            Assert.Equal("0202004", glove.Slot[i]);
+        }
+        Engine.Click(CSUIEquipInfoPanel.instance, "Contents/Advance");
+        EquipmentScreen.ClickOK();
+        Engine.Frames(60);
+        Assert.Equal(quality + 2, glove.Quality);
     }
 
     // The iron gloves' blueprint (5001001: a jab and a hook chip and 500 gold) shows beside their information; the

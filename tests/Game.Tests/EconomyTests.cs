@@ -104,6 +104,11 @@ public class EconomyTests
         int ap = CSDataCenter.m_PKHallRoad.AP;
         int diamonds = CSDataCenter.m_PKHallRoad.Coin_Virtual;
         int times = CSDatabase.instance.GetCost(CSDatabase.CostType.BuyAP).m_Times;
+        PvpTests.Press(CSInterfaceBasicInfo.s_instance.gameObject, "All/BasicAll/AP", true);     // a press on the AP shows its recovery
+        Engine.Frames(1);
+        Assert.StartsWith(Localization.Get("RecoveryApOne").Replace("##", ""), CSInterfaceBasicInfo.s_instance.m_Lab_APTime.text);
+        PvpTests.Press(CSInterfaceBasicInfo.s_instance.gameObject, "All/BasicAll/AP", false);
+        Assert.False(CSInterfaceBasicInfo.s_instance.m_APTimeInfo.activeSelf);
 
         Engine.Click(CSInterfaceBasicInfo.s_instance, "All/BasicAll/AP/Plus");
         Engine.Click(CSMessageChooseAP.s_instance, "BtnBuy");
