@@ -7,9 +7,13 @@
 // answers 1005 (no player yet) until CreatePlayerC2S names one, then the replies with its name, boxer and own id. A
 // reply keeps to what its request names and what the player holds (Keep); a chapter won gives the exp of the data
 // tables (chapter_info, lv_info in the downloads folder) and the next chapter; a play takes its AP (refused without it),
-// which recovers by the stand-in's clock as the client counts it; a purchase charges the price its screen shows
-// (price_info at the times bought, the item, role, chapter and store tables, the gacha's prices) and each reply's coins
-// stay hers for her next login; rewards, drops and the login's items and gear are the file's.
+// which recovers by the stand-in's clock as the client counts it; a purchase that the server prices charges what its
+// screen shows (price_info at the times bought, the item, role, chapter and store tables, the gacha's prices) and each
+// reply's coins stay hers. Her next login answers what she holds: level, AP, coins, tutorials, progress, elite stage and
+// HP, the gear she advanced, made or buffed (quality, buffs), each map chapter's stars, the mode its wins opened and the
+// day's fights and resets, and the day's sign-in (a day by the stand-in's clock). The file's stay: rewards, drops,
+// ranks, a buff's stats, the login's items, skills and other gear; the coins the client prices itself (star-up, making,
+// chip combining, training, skills) are not held.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -34,10 +38,15 @@ public class GameServer
     string m_Account;                                                                      // of the last game login
     readonly Dictionary<string, string> m_Playing = new Dictionary<string, string>();      // account: the chapter begun (PlayChapterC2S)
     readonly Dictionary<string, JsonObject> m_Rivals = new Dictionary<string, JsonObject>(); // account: the elite stage last reported, its rival's HP and rage
-    readonly Dictionary<string, int> m_Qualities = new Dictionary<string, int>();           // account/equipment: its quality once advanced
-    readonly Dictionary<string, int> m_Times = new Dictionary<string, int>();               // account/column/id: a chapter's resets, a store's refreshes
+    readonly Dictionary<string, JsonObject> m_Gear = new Dictionary<string, JsonObject>();  // account/equipment: what changed of it (quality, buffs)
+    readonly Dictionary<string, int> m_Times = new Dictionary<string, int>();               // account/column: a store's refreshes, the slot removals
+    readonly Dictionary<string, JsonObject> m_Chapters = new Dictionary<string, JsonObject>(); // account/chapter: its stars, the day's fights and resets
+    readonly Dictionary<string, long> m_Opened = new Dictionary<string, long>();            // account/section: the mode its wins opened on the map
+    readonly Dictionary<string, long> m_Days = new Dictionary<string, long>();              // account/Signin, account/chapter: the day of her last
+                                                                                           // sign-in, of the chapter's counts
     readonly Dictionary<string, JsonArray> m_Stores = new Dictionary<string, JsonArray>();  // account/store: the goods last answered
     const long RecoveryAP = 360000;                                                        // ms for one AP, as CSDataCenter.s_RecoveryAPTime
+    const long Daily = 86400000;                                                           // ms in a day
     const int NoAP = 1004;                                                                 // the result of a play refused for too little AP
     readonly ConcurrentQueue<JsonObject> m_Pushes = new ConcurrentQueue<JsonObject>();
     public Func<long> Clock = () => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();       // the stand-in's time in ms (a host may run it with its frames)
@@ -245,15 +254,18 @@ public class GameServer
         if (!m_Players.TryGetValue(m_Account, out player))
             return Result(1005);
         Recover(player["player"]);
+        player["player"]["signin_flag"] = Day("Signin") ? 1 : 0;  // today's sign-in taken
         login[step] = player.DeepClone();
+        login.First(body => body["score"] != null)["score"] = new JsonArray(m_Chapters.Keys.Where(Hers).Select(key => (JsonNode)Chapter(key.Substring(m_Account.Length + 1)).DeepClone()).ToArray());
         JsonArray gear = Gear(login);
-        foreach (KeyValuePair<string, int> advanced in m_Qualities.Where(pair => pair.Key.StartsWith(m_Account + "/")))
-        {                                                       // the gear she advanced at its quality, listed if it was not
-            string id = advanced.Key.Substring(m_Account.Length + 1);
+        foreach (string key in m_Gear.Keys.Where(Hers))         // the gear she changed as it is now, listed if it was not
+        {
+            string id = key.Substring(m_Account.Length + 1);
             JsonNode piece = gear.FirstOrDefault(equip => (string)equip["id"] == id);
             if (piece == null)
                 gear.Add(piece = new JsonObject { ["id"] = id, ["lv"] = 1, ["slot"] = new JsonArray(), ["prop"] = new JsonObject() });
-            piece["quality"] = advanced.Value;
+            foreach (KeyValuePair<string, JsonNode> field in m_Gear[key])
+                piece[field.Key] = field.Value.DeepClone();
         }
         return login;
     }
@@ -262,6 +274,50 @@ public class GameServer
     static JsonArray Gear(JsonNode login)
     {
         return login.AsArray().First(body => body["equip"] != null)["equip"].AsArray();
+    }
+
+    // Whether a key (account/...) is the account's that logged in last.
+    bool Hers(string key)
+    {
+        return key.StartsWith(m_Account + "/");
+    }
+
+    // What changed of her piece of gear since the file's login, as her next login answers it; a field of it, as changed,
+    // else as the file's login lists it (null for neither).
+    JsonObject Piece(string id)
+    {
+        string key = m_Account + "/" + id;
+        if (!m_Gear.ContainsKey(key))
+            m_Gear[key] = new JsonObject();
+        return m_Gear[key];
+    }
+
+    JsonNode Piece(string id, string field)
+    {
+        return m_Gear.GetValueOrDefault(m_Account + "/" + id)?[field] ?? Gear(m_Replies["LoginC2S"]).FirstOrDefault(equip => (string)equip["id"] == id)?[field];
+    }
+
+    // Her score of a chapter, as her login answers it (ch_id, score: its stars, times and refresh_times: the day's fights
+    // and resets, both 0 again on the next day by the stand-in's clock).
+    JsonObject Chapter(string id)
+    {
+        string key = m_Account + "/" + id;
+        JsonObject score;
+        if (!m_Chapters.TryGetValue(key, out score))
+            m_Chapters[key] = score = new JsonObject { ["ch_id"] = id, ["score"] = new JsonArray(0, 0, 0) };
+        if (!Day(id))
+        {
+            score["times"] = 0;
+            score["refresh_times"] = 0;
+            m_Days[key] = Now() / Daily;
+        }
+        return score;
+    }
+
+    // Whether her last day of that (account/what) is today by the stand-in's clock.
+    bool Day(string what)
+    {
+        return m_Days.GetValueOrDefault(m_Account + "/" + what, -1) == Now() / Daily;
     }
 
     // A reply names what its request names (the item, friends, fragment, count, mail, fight result, boxer), never gives
@@ -309,7 +365,7 @@ public class GameServer
                     body["rs"] = -1;
                 break;
             case "PlayChapterC2S":                              // passed when won, as the client's offline reply has it: a map's
-                string played = (string)request["ch_id"];        // section (pos_type 1) in its first two modes, opening the next
+                string played = (string)request["ch_id"];        // section (pos_type 1) in its first three modes, opening the next
                 body["isPass"] = Field("chapter_info", played, "pos_type") == "1" && long.Parse(played) % 10 < 3;
                 break;
         }
@@ -400,6 +456,27 @@ public class GameServer
                         body["progress"] = held["ch_progress"].DeepClone();
                     held["ch_progress"] = body["progress"].DeepClone();
                 }
+                if (chapter == null || !chapter.StartsWith("10"))  // the map's (type 10) keep her score, as the client does
+                    break;                                          // (CSGameManager.OnReportChapterRespond, CSInterfaceMapInfo)
+                JsonObject score = Chapter(chapter);
+                if (method == "StraightAheadChapterC2S" || chapter[6] == '1')   // the day's fights: a sweep's, a hard mode won
+                    score["times"] = (int)score["times"] + times;
+                if (method == "StraightAheadChapterC2S")
+                    break;
+                for (int i = 0; i < 3; i++)                     // won: each star at its best (the least but 0)
+                {
+                    int star = (int)request["score"][i], best = (int)score["score"][i];
+                    score["score"][i] = star != 0 && (best == 0 || star < best) ? star : best;
+                }
+                string opened = (long.Parse(chapter) + 1).ToString(), section = m_Account + "/" + chapter.Substring(0, 6);
+                if ((bool)request["isPass"] && Field("chapter_info", opened, "id") != null)     // passed: its next mode on the map
+                    m_Opened[section] = Math.Max(m_Opened.GetValueOrDefault(section), long.Parse(opened));
+                break;
+            case "getGeneralChapterC2S":                        // each section of the map reached (its pos_type 1 chapter, to her
+                long reached = long.Parse((string)held["ch_progress"]);     // progress), at the mode her wins opened
+                body["chapters"] = new JsonArray(Table("chapter_info").Skip(1).Select(row => row[0])
+                    .Where(id => id.StartsWith("10") && id[6] == '0' && Field("chapter_info", id, "pos_type") == "1" && long.Parse(id) <= reached)
+                    .Select(id => (JsonNode)Math.Max(long.Parse(id), m_Opened.GetValueOrDefault(m_Account + "/" + id.Substring(0, 6)))).ToArray());
                 break;
             case "BuyAPC2S":                                    // the AP screen's offer at her purchases so far
                 body["ap"] = Price("BuyAP_Value", Purchase(body, held, "BuyAP", "buy_ap_times"));
@@ -417,9 +494,10 @@ public class GameServer
             case "BuyBloodC2S":                                 // the intermission's blood
                 held["buy_blood_times"] = Purchase(body, held, "BuyBlood", (int)held["buy_blood_times"], "times", 1, "need_coin");
                 break;
-            case "RestartChapterC2S":                           // the map's reset, at that chapter's resets so far
-                string reset = m_Account + "/ResetLevel/" + (string)request["ch_id"];
-                m_Times[reset] = Purchase(body, held, "ResetLevel", m_Times.GetValueOrDefault(reset), "refresh_times");
+            case "RestartChapterC2S":                           // the map's reset, at that chapter's resets today; its fights from 0
+                JsonObject restarted = Chapter((string)request["ch_id"]);
+                restarted["refresh_times"] = Purchase(body, held, "ResetLevel", (int)restarted["refresh_times"], "refresh_times");
+                restarted["times"] = 0;
                 break;
             case "GetStoreC2S":                                 // a store's goods, and its refreshes so far
             case "RefreshStoreC2S":                             // a refresh paid in the store's coin (1 diamonds, 2 arena, 3 elite)
@@ -438,8 +516,17 @@ public class GameServer
             case "BuyRoleC2S":                                  // the boxer's price in diamonds (role_info)
                 Pay(held, 1, Number("role_info", (string)request["rid"], "price"));
                 break;
-            case "DoSigninC2S":                                 // the day's reward, a coin as its coin
-                Give(held, (string)body["reward"]["id"], (int)body["reward"]["amount"]);
+            case "DoSigninC2S":                                 // the sign-in list's row of the days she signed, once a day; a coin
+                JsonNode day = m_Replies["GetSigninC2S"]["list"].AsArray().ElementAtOrDefault((int)held["signin_times"]);
+                if (day == null || Day("Signin"))               // as its coin
+                {
+                    body["res"] = 1003;
+                    break;
+                }
+                body["reward"] = day.DeepClone();
+                held["signin_times"] = (int)held["signin_times"] + 1;
+                m_Days[m_Account + "/Signin"] = Now() / Daily;
+                Give(held, (string)day["id"], (int)day["amount"]);
                 break;
             case "ReceiveActivityRewardC2S":                    // its coins
                 foreach (string coin in Coins)
@@ -473,17 +560,39 @@ public class GameServer
                 Pay(held, type == 1 ? 0 : 1, (int)body["coin"]);
                 break;
             case "AdvancedEquipC2S":                            // the price of the equipment's quality (price_info), one quality up:
-                string advanced = m_Account + "/" + (string)request["id"];  // her login's, else a piece gained's (1)
-                JsonNode listed = Gear(m_Replies["LoginC2S"]).FirstOrDefault(equip => (string)equip["id"] == (string)request["id"]);
-                int quality = m_Qualities.GetValueOrDefault(advanced, listed == null ? 1 : (int)listed["quality"]);
+                string advanced = (string)request["id"];        // as held, else her login's, else a piece gained's (1)
+                int quality = (int?)Piece(advanced, "quality") ?? 1;
                 body["coin"] = Price("EquipQualityUp", quality);
-                m_Qualities[advanced] = quality + 1;
+                Piece(advanced)["quality"] = quality + 1;
                 Pay(held, 0, (int)body["coin"]);
+                break;
+            case "MakeC2S":                                     // a piece made from its fragments: at its equip_info quality, as the
+                string made = (string)body["id"], initial = Field("equip_info", made, "quality");  // client holds it
+                if (initial != null && Piece(made, "quality") == null)
+                    Piece(made)["quality"] = int.Parse(initial);
+                break;
+            case "addBuffC2S":                                  // the buff panel's price at the buffs the piece holds (price_info
+                string buffed = (string)request["equipid"];     // PlusBuffGeneral in gold for type 0, PlusBuffVirtual in diamonds),
+                int paidIn = (int)request["type"];              // the buff and its stats kept on it; the coins she holds
+                JsonArray buffs = (Piece(buffed, "buff_item") ?? new JsonArray()).DeepClone().AsArray();
+                Pay(held, paidIn, Price(paidIn == 0 ? "PlusBuffGeneral" : "PlusBuffVirtual", buffs.Count));
+                buffs.Add((string)request["item_id"]);
+                Piece(buffed)["buff_item"] = buffs;
+                Piece(buffed)["buff"] = body["buff"].DeepClone();
+                body["coin"] = held["coin"].DeepClone();
+                break;
+            case "EquipDetachPartsC2S":                         // a slot removal at her removals so far, in the coin asked (0 gold:
+                string removals = m_Account + "/SlotRemove";    // SlotRemove, 1 diamonds: SlotRemove_Value); the next prices
+                int coinType = (int)request["coin_type"];
+                int removed = m_Times[removals] = Purchase(body, held, coinType == 0 ? "SlotRemove" : "SlotRemove_Value", m_Times.GetValueOrDefault(removals), "detach_parts_times", coinType);
+                body["g_coin"] = Price("SlotRemove", removed);
+                body["v_coin"] = Price("SlotRemove_Value", removed);
                 break;
             case "ReportEliteBattleC2S":                        // her HP and rage for her next login, the stage's rival as left; its gold
                 Pay(held, 0, -(int)body["gcoin"]);
                 player["role"]["elite_battle_hp"] = request["role_hp"].DeepClone();
                 player["role"]["elite_battle_anger"] = request["role_anger"].DeepClone();
+                held["eb_progress"] = body["progress"].ToString();  // the stages won
                 m_Rivals[m_Account] = request.DeepClone().AsObject();
                 break;
             case "GetEliteBattleRivalC2S":                      // the stage last fought: its rival with the HP and rage left
@@ -627,12 +736,16 @@ public class GameServer
     // A field of a data table: the column's in the row whose first field is id; null for no such row or table.
     string Field(string table, string id, string column)
     {
-        string file = Path.Combine(m_Folder, "Data", table + ".txt");
-        if (!File.Exists(file))
-            return null;
-        string[][] rows = File.ReadLines(file).Select(line => line.Split('\t')).ToArray();
+        string[][] rows = Table(table);
         string[] row = rows.Skip(1).FirstOrDefault(fields => fields[0] == id);
         return row == null ? null : row[Array.IndexOf(rows[0], column)];
+    }
+
+    // A data table's rows, its header first; none for no such table.
+    string[][] Table(string table)
+    {
+        string file = Path.Combine(m_Folder, "Data", table + ".txt");
+        return File.Exists(file) ? File.ReadLines(file).Select(line => line.Split('\t')).ToArray() : new string[0][];
     }
 
     static void Complete(JsonObject body, int size)

@@ -124,8 +124,8 @@ public static class Engine
         probe.Stop();
         GameServer server = new GameServer(port, replies ?? Path.Combine(Application.dataPath, "..", "..", "stubs/GameServer/replies.json"),
             folder ?? Path.Combine(Application.dataPath, "BoxingAngel/Resources"));
-        long start = System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
-        server.Clock = () => start + (long)(Time.realtimeSinceStartup * 1000);     // the stand-in's time runs with the frames
+        long start = System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() / 86400000 * 86400000;   // the day's start: a test's day
+        server.Clock = () => start + (long)(Time.realtimeSinceStartup * 1000);     // runs with its frames
         server.Start();
         return server;
     }

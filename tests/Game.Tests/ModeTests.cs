@@ -424,7 +424,7 @@ public class ModeTests
     }
 
     // The elite screen, once it shows its rival, and its battle button: the fight's preparation screen.
-    static Transform ElitePreFight()
+    internal static Transform ElitePreFight()
     {
         Engine.Until(() => CSUIsManager.s_MainPanel != null && CSUIsManager.s_MainPanel.name == "InterfaceElite"
             && CSUIsManager.s_MainPanel.transform.Find("RivalName").GetComponent<UILabel>().text != "");

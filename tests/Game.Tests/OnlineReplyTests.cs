@@ -208,7 +208,7 @@ public class OnlineReplyTests
     // assassin's boss is refused with less AP than the fight takes. With AP bought on the AP screen, a chapter and the
     // boss won take theirs, and each wait of one recovery period gives one AP back, the boss's fight once it is enough.
     // Her AP, level and exp stay through a gift code, and with the coins the store's goods, the sign-in and the gift code
-    // changed, through her next login.
+    // changed, through her next login, which has today's sign-in taken until the next day.
     [Fact]
     public void PlaysTakeTheirAPWhichRecoversAndHerAPAndCoinsStayThroughTheNextLogin()
     {
@@ -290,14 +290,26 @@ public class OnlineReplyTests
             gold = gym.Coin_General;
             gym = LogInAgain(port);
             Assert.Equal(new[] { lv, exp, ap, gold, diamonds }, new[] { gym.LV, gym.Exp, gym.AP, gym.Coin_General, gym.Coin_Virtual });
+            Assert.Equal((false, 1), (CSDataCenter.s_instance.m_SignInCanGet, CSDataCenter.s_instance.m_AccSignIn));    // today's sign-in taken,
+            Engine.Frames(24, 3600f);                               // until the next day
+            LogInAgain(port);
+            Assert.Equal((true, 1), (CSDataCenter.s_instance.m_SignInCanGet, CSDataCenter.s_instance.m_AccSignIn));
+            gym = CSDataCenter.m_PKHallRoad;                        // the second day's sign-in: its row, a potion
+            gold = gym.Coin_General;
+            int potions = CSDatabase.instance.GetItemAmount("0201001");
+            Engine.Click(CSInterfaceLobby.s_instance, "SIGNIN_REWARD/Button");
+            Engine.Until(() => CSDatabase.instance.GetItemAmount("0201001") == potions + 1);
+            Assert.Equal((gold, 2), (gym.Coin_General, CSDataCenter.s_instance.m_AccSignIn));
         }, false);
     }
 
-    // What the screens show is what is paid: a friend's stamina received, after a drink, adds as much as the box says;
+    // What the screens show is what is paid: a buff takes its price and leaves her other coins; a slot removal what it
+    // asks, in gold and in diamonds; a friend's stamina received, after a drink, adds as much as the box says;
     // each purchase, made twice, costs the price its screen shows for the times bought: the arena's fight and cool-down,
     // the gold exchange (its exchanges left counted down), training points, a hard chapter's reset, the intermission's
-    // blood, and a store refresh, dearer after her next login; the iron gloves' quality-up the price its box asks, and
-    // again after her next login.
+    // blood, and a store refresh, dearer after her next login; the quality-up of gloves made from fragments, and the iron
+    // gloves' before and after her next login, the price its box asks. Her next login keeps the made gloves' quality, a
+    // won chapter's stars and the hard mode it opened, whose next reset takes what it asks, and her elite stage.
     [Fact]
     public void FriendsStaminaAndEachPurchaseAreWhatTheScreensShow()
     {
@@ -305,6 +317,37 @@ public class OnlineReplyTests
         {
             OfflineGame.LoginOnline(port, () => CSTutorialManager.Instance.TutorialEndOther(TutorialType.BattleAI));    // the top bar's buttons open after the AI fight
             PacketHallRoad gym = CSDataCenter.m_PKHallRoad;
+            EquipmentScreen.Open("Gloves");
+            EquipmentScreen.Info("0103006");                        // her training gloves: a buff with the gold she has
+            CSDatabase.instance.SetItemData("0202013", 1);          // the buff's item, as a chapter drops it
+            int buff = CSDatabase.instance.GetCost(CSDatabase.CostType.PlusBuffGeneral).m_Value[0].m_Cost;     // the piece has no buff yet
+            int[] coins = { gym.Coin_General - buff, gym.Coin_Virtual, gym.Coin_PVP, gym.Coin_Elite };
+            Engine.Click(CSUIEquipInfoPanel.instance, "Contents/PlusBuffButton");
+            Engine.Frames(30);
+            Engine.Click(System.Array.Find(CSUIEquipInfoPanel.instance.GetComponentsInChildren<CSItemObject>(false), item => item.m_Info.m_id == "0202013"), string.Empty);
+            Engine.Click(CSUIEquipInfoPanel.instance, "PlusBuff/General");
+            Engine.Click(CSUIEquipInfoPanel.instance, "PlusBuff/CheckCost/OK");
+            Engine.Until(() => gym.Coin_General != coins[0] + buff);
+            Assert.Equal(coins, new[] { gym.Coin_General, gym.Coin_Virtual, gym.Coin_PVP, gym.Coin_Elite });
+            gym.Coin_General = 10000;
+            foreach (bool inGold in new[] { true, false })          // its jab chip inserted, then taken out, in gold, then in diamonds
+            {
+                Engine.Click(CSUIEquipInfoPanel.instance, "Contents/Slots/Slot0");
+                Engine.Frames(30);
+                Engine.Click(CSUIEquipAccessoryInsertPanel.instance, "Contents/Button");
+                Engine.Until(() => CSUIEquipInfoPanel.instance.inventoryInfo.Slot[0] == "0202001");
+                Engine.Frames(30);
+                Engine.Click(CSUIEquipInfoPanel.instance, "Contents/Slots/Slot0");
+                int gold = gym.Coin_General, diamonds = gym.Coin_Virtual;
+                CSDatabase.CSCostData price = CSDatabase.instance.GetCostData(CSDatabase.CostType.SlotRemove);
+                if (inGold)                                         // the removal panel's buttons: the first commit never shows it
+                    CSUIEquipInfoPanel.instance.OnDropAccessoryGeneral();
+                else
+                    CSUIEquipInfoPanel.instance.OnDropAccessoryVirtual();
+                Engine.Until(() => CSUIEquipInfoPanel.instance.inventoryInfo.Slot[0] == string.Empty);
+                Assert.Equal(new[] { gold - (inGold ? price.m_Cost : 0), diamonds - (inGold ? 0 : price.m_Value) }, new[] { gym.Coin_General, gym.Coin_Virtual });
+            }
+            ToLobby();
             server.Push("NoticeFriendGvieS2C", "{\"f_auid\": \"2\"}");     // Mia, a friend, gives her stamina
             Engine.Frames(41, 1f);                                  // the push comes with the next reply, the connection's regular one
             gym.LV = 10;                                            // the level that opens the friends, the arena and the skill tab
@@ -384,6 +427,7 @@ public class OnlineReplyTests
                 End(game, chapter == 1001010);
                 ToLobby();
             }
+            int[] stars = CSDatabase.instance.GetChapterInfoById(1001010).m_Evaluate.ToArray();
             CSDataCenter.s_instance.Month = 1;                      // a month card's VIP, who may reset a chapter again the same day
             CSDatabase.ChapterInfo hard = CSDatabase.instance.GetChapterInfoById(1001011);
             CSInterfaceMapInfo info = ModeTests.MapInfo(hard.m_ID);
@@ -393,6 +437,29 @@ public class OnlineReplyTests
                 Bought(info, "BtnBegin");
             }
             ToLobby();
+
+            gym.LV = 10;                                            // the elite championship's level, the first stage won
+            Engine.Click(CSInterfaceLobby.s_instance, "ELITE/Button");
+            Engine.Click(ModeTests.ElitePreFight(), "BtnFightManual");
+            CSGameManager elite = Fight();
+            elite.m_RolePlayer.ChangeState((int)ROLE_STATE.WIN);
+            elite.gameObject.SendMessage("SendPacket");
+            Engine.Until(() => CSUIsManager.s_MainPanel.name == "InterfaceGameOver_WinElite");
+            Engine.Frames(30);
+            Engine.Click(CSUIsManager.s_MainPanel, "Box/BtnNext");
+            Engine.Until(() => CSUIsManager.s_MainPanel.name == "InterfaceElite");
+            Engine.Click(CSUIsManager.s_MainPanel, "BtnClose");
+            Engine.Until(() => CSInterfaceLobby.s_instance != null);
+
+            EquipmentScreen.Open("Gloves");                         // the champion gloves made from their fragments, one quality up
+            CSDatabase.InventoryInfo made = EquipmentScreen.Info("0103052").inventoryInfo;
+            CSDatabase.FragmentInfo fragments = CSDatabase.instance.GetFragmentInfoById(made.m_CombineFrom);
+            fragments.Amount = fragments.m_condition[0];
+            gym.Coin_General = 10000;
+            Engine.Click(CSUIEquipInfoPanel.instance, "Contents/Upgrade");
+            EquipmentScreen.ClickOK();
+            Engine.Until(() => made.m_currentOwn);
+            AdvancedAtItsPrice(made);
 
             CSDatabase.instance.SetItemData("0103007", 1);          // the iron gloves, as the first dream fight gives them
             int[] refreshes = new int[2];
@@ -410,21 +477,41 @@ public class OnlineReplyTests
                 Engine.Click(CSInterfaceStore.s_instance, "BtnClose");
                 Engine.Frames(30);
                 EquipmentScreen.Open("Gloves");
-                CSDatabase.InventoryInfo glove = EquipmentScreen.Info("0103007").inventoryInfo;
-                for (int slot = 0; slot < glove.Slot.Count; slot++)
-                {
-                    glove.Slot[slot] = "0202001";                   // its slots filled with jab chips, as the quality-up asks
-                }
-                int gold = gym.Coin_General = 10000;
-                Engine.Click(CSUIEquipInfoPanel.instance, "Contents/Advance");
-                int cost = PriceAsked();
-                EquipmentScreen.ClickOK();
-                Engine.Until(() => gym.Coin_General != gold);
-                Assert.Equal(gold - cost, gym.Coin_General);
-                ToLobby();
+                AdvancedAtItsPrice(EquipmentScreen.Info("0103007").inventoryInfo);
             }
             Assert.True(refreshes[0] < refreshes[1]);
+
+            // her next login: the made gloves at the quality shown, the won chapter's stars, its hard mode on the map,
+            // whose third reset today is at the price taken, the elite screen at the second stage
+            Assert.Equal(3, CSDatabase.instance.GetInventoryOwn("0103052").Quality);
+            Assert.Equal(stars, CSDatabase.instance.GetChapterInfoById(1001010).m_Evaluate);
+            CSDataCenter.s_instance.Month = 1;
+            hard = CSDatabase.instance.GetChapterInfoById(1001011);
+            info = ModeTests.MapInfo(hard.m_ID);
+            hard.m_DayAccTimes = hard.m_Times;
+            Bought(info, "BtnBegin");
+            ToLobby();
+            gym.LV = 10;
+            Engine.Click(CSInterfaceLobby.s_instance, "ELITE/Button");
+            ModeTests.ElitePreFight();
+            Assert.Equal(2, CSGameManager.s_ChapterData.m_AttachID);
         }, false);
+    }
+
+    // A glove's quality-up with its slots filled with jab chips, as it asks: it takes the gold its box asks.
+    static void AdvancedAtItsPrice(CSDatabase.InventoryInfo glove)
+    {
+        for (int slot = 0; slot < glove.Slot.Count; slot++)
+        {
+            glove.Slot[slot] = "0202001";
+        }
+        int gold = CSDataCenter.m_PKHallRoad.Coin_General = 10000;
+        Engine.Click(CSUIEquipInfoPanel.instance, "Contents/Advance");
+        int cost = PriceAsked();
+        EquipmentScreen.ClickOK();
+        Engine.Until(() => CSDataCenter.m_PKHallRoad.Coin_General != gold);
+        Assert.Equal(gold - cost, CSDataCenter.m_PKHallRoad.Coin_General);
+        ToLobby();
     }
 
     // The lobby's wish button opens the server's wish pool; the player's items added until the exchange is offered are

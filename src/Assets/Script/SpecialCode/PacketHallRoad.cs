@@ -35,6 +35,11 @@ public class PacketHallRoad
         Coin_PVP = player.coin[2];
         Coin_Elite = player.coin[3];
         int.TryParse(player.ch_progress, out ChapterLevel_General);
+        int stages;                                 // the elite stages won, kept as CSGameManager keeps a report's
+        if (int.TryParse(player.eb_progress, out stages))
+        {
+            ChapterLevel_EliteBattle = CSDatabase.instance.GetFirstEliteBattleChapterData().m_ID + stages;
+        }
         Last_Use = player.last_use;
     }
 
