@@ -474,9 +474,10 @@ public class GameServer
                 break;
             case "getGeneralChapterC2S":                        // each section of the map reached (its pos_type 1 chapter, to her
                 long reached = long.Parse((string)held["ch_progress"]);     // progress), at the mode her wins opened
-                body["chapters"] = new JsonArray(Table("chapter_info").Skip(1).Select(row => row[0])
-                    .Where(id => id.StartsWith("10") && id[6] == '0' && Field("chapter_info", id, "pos_type") == "1" && long.Parse(id) <= reached)
-                    .Select(id => (JsonNode)Math.Max(long.Parse(id), m_Opened.GetValueOrDefault(m_Account + "/" + id.Substring(0, 6)))).ToArray());
+                string[][] chapters = Table("chapter_info");
+                body["chapters"] = new JsonArray(chapters.Skip(1)
+                    .Where(row => row[0].StartsWith("10") && row[0][6] == '0' && row[Array.IndexOf(chapters[0], "pos_type")] == "1" && long.Parse(row[0]) <= reached)
+                    .Select(row => (JsonNode)Math.Max(long.Parse(row[0]), m_Opened.GetValueOrDefault(m_Account + "/" + row[0].Substring(0, 6)))).ToArray());
                 break;
             case "BuyAPC2S":                                    // the AP screen's offer at her purchases so far
                 body["ap"] = Price("BuyAP_Value", Purchase(body, held, "BuyAP", "buy_ap_times"));
