@@ -120,6 +120,10 @@ public class CSInterfaceElite : MonoBehaviour
 
     public void ClickBattle()
     {
+        if (m_Chapter == null)      // every stage is won: no fight
+        {
+            return;
+        }
         CSGameManager.s_ChapterData = m_Chapter;
         CSGameManager.s_CreateEnemyBodyCB = LoadBodyOK;
         CSGameManager.s_FightingNpcInfo = m_Chapter.m_EliteNpcInfo;

@@ -211,7 +211,7 @@ public class EconomyTests
         Engine.Click(CSInterfaceLobby.s_instance, "SIGNIN_REWARD/Button");
         Engine.Frames(20);
         server.Reply("DoSigninS2C", OfflineGame.Error(1003));
-        Assert.Equal(Localization.Get("DoSignin_1003"), OfflineGame.Message());
+        Assert.Equal("The sign-in reward has already been collected", OfflineGame.Message());
         Assert.Equal(3, CSDataCenter.s_instance.m_AccSignIn);
         Assert.True(CSDataCenter.s_instance.m_SignInCanGet);
 

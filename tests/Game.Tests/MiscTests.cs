@@ -41,11 +41,20 @@ public class MiscTests
     public void EliteScreenAsksItsRivalAndStartsTheFight()
     {
         OfflineGame.Login();
+        CSDatabase.ChapterInfo first = CSDatabase.instance.GetFirstEliteBattleChapterData();
+        CSDataCenter.m_PKHallRoad.ChapterLevel_EliteBattle = first.m_ID + CSDatabase.instance.GetChapterData(CSDatabase.CSChapterType.EliteBattle).Count;
+        Engine.Click(CSInterfaceLobby.s_instance, "ELITE/Button");  // every stage won: Battle starts no fight
+        Engine.Frames(30);
+        Engine.Click(CSUIsManager.s_MainPanel, "BtnBattle");
+        Engine.Frames(30);
+        Assert.Equal("InterfaceElite", CSUIsManager.s_MainPanel.name);
+        Engine.Click(CSUIsManager.s_MainPanel, "BtnClose");
+        Engine.Until(() => CSInterfaceLobby.s_instance != null);
+        CSDataCenter.m_PKHallRoad.ChapterLevel_EliteBattle = 0;
         Engine.Click(CSInterfaceLobby.s_instance, "ELITE/Button");
         Engine.Frames(30);
         Transform screen = CSUIsManager.s_MainPanel.transform;
 
-        CSDatabase.ChapterInfo first = CSDatabase.instance.GetFirstEliteBattleChapterData();
         Assert.NotNull(first.m_ElitePlayerInfo);
         Assert.Equal(first.m_ElitePlayerInfo.m_RoleName, screen.Find("RivalName").GetComponent<UILabel>().text);
         Assert.Contains(CSDatabase.instance.GetRoleTable().Values, role => role.m_name == first.m_ElitePlayerInfo.m_RoleName);

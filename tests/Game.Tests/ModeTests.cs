@@ -65,6 +65,7 @@ public class ModeTests
         PacketHallRoad gym = CSDataCenter.m_PKHallRoad;
         CSDatabase.ChapterInfo chapter = CSDatabase.instance.GetChapterInfoById(1001021);
         CSInterfaceMapInfo info = MapInfo(chapter.m_ID);
+        Assert.Equal(new[] { true, true, true, false, false }, Chapter(chapter.m_ID).m_Evaluate.Select(star => star.gameObject.activeInHierarchy));   // its 3 stars won
         gym.Exp = 0;
         int tickets = CSDatabase.instance.GetPassTicket().Amount, ap = gym.AP, coins = gym.Coin_General, played = chapter.m_DayAccTimes;
 
