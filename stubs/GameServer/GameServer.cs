@@ -7,13 +7,16 @@
 // answers 1005 (no player yet) until CreatePlayerC2S names one, then the replies with its name, boxer and own id. A
 // reply keeps to what its request names and what the player holds (Keep); a chapter won gives the exp of the data
 // tables (chapter_info, lv_info in the downloads folder) and the next chapter; a play takes its AP (refused without it),
-// which recovers by the stand-in's clock as the client counts it; a purchase that the server prices charges what its
-// screen shows (price_info at the times bought, the item, role, chapter and store tables, the gacha's prices) and each
-// reply's coins stay hers. Her next login answers what she holds: level, AP, coins, tutorials, progress, elite stage and
-// HP, the gear she advanced, made or buffed (quality, buffs), each map chapter's stars, the mode its wins opened and the
-// day's fights and resets, and the day's sign-in (a day by the stand-in's clock). The file's stay: rewards, drops,
-// ranks, a buff's stats, the login's items, skills and other gear; the coins the client prices itself (star-up, making,
-// chip combining, training, skills) are not held.
+// which recovers by the stand-in's clock as the client counts it, as her training points do; a purchase that the server
+// prices charges what its screen shows (price_info at the times bought, the item, role, chapter and store tables, the
+// gacha's prices), what the client prices itself is charged as it prices it (star-ups, makes and chips by fragment_info,
+// points trained by price_info, skills bought and learnt by skill_growth_mode_info, in gold and training points), and
+// each reply's coins stay hers. Her next login answers what she holds: level, AP, training points, coins, tutorials,
+// progress, elite stage and HP, her boxer's trained points, the gear she advanced, starred up, made or buffed (quality,
+// star level, buffs and their stats; a piece gained at quality 1), the skills she bought or learnt, each map chapter's
+// stars, the mode its wins opened and the day's fights and resets, the day's sign-in (taken with no row left) and the
+// day's purchase counts (from the first again on her first login of a day, by the stand-in's clock). The file's stay:
+// rewards, drops, ranks, a buff's stats, the login's items and other gear.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -38,14 +41,17 @@ public class GameServer
     string m_Account;                                                                      // of the last game login
     readonly Dictionary<string, string> m_Playing = new Dictionary<string, string>();      // account: the chapter begun (PlayChapterC2S)
     readonly Dictionary<string, JsonObject> m_Rivals = new Dictionary<string, JsonObject>(); // account: the elite stage last reported, its rival's HP and rage
-    readonly Dictionary<string, JsonObject> m_Gear = new Dictionary<string, JsonObject>();  // account/equipment: what changed of it (quality, buffs)
+    readonly Dictionary<string, JsonObject> m_Gear = new Dictionary<string, JsonObject>();  // account/equipment or skill: what changed of it
+                                                                                           // (quality, star level, buffs; a skill's levels)
     readonly Dictionary<string, int> m_Times = new Dictionary<string, int>();               // account/column: a store's refreshes, the slot removals
     readonly Dictionary<string, JsonObject> m_Chapters = new Dictionary<string, JsonObject>(); // account/chapter: its stars, the day's fights and resets
     readonly Dictionary<string, long> m_Opened = new Dictionary<string, long>();            // account/section: the mode its wins opened on the map
-    readonly Dictionary<string, long> m_Days = new Dictionary<string, long>();              // account/Signin, account/chapter: the day of her last
-                                                                                           // sign-in, of the chapter's counts
+    readonly Dictionary<string, long> m_Days = new Dictionary<string, long>();              // account/Signin, account/chapter, account/Daily: the
+                                                                                           // day of her last sign-in, of the chapter's counts,
+                                                                                           // of her purchase counts
     readonly Dictionary<string, JsonArray> m_Stores = new Dictionary<string, JsonArray>();  // account/store: the goods last answered
     const long RecoveryAP = 360000;                                                        // ms for one AP, as CSDataCenter.s_RecoveryAPTime
+    const long RecoveryTP = 600000;                                                        // ms for one training point (s_RecoveryPointTime)
     const long Daily = 86400000;                                                           // ms in a day
     const int NoAP = 1004;                                                                 // the result of a play refused for too little AP
     readonly ConcurrentQueue<JsonObject> m_Pushes = new ConcurrentQueue<JsonObject>();
@@ -253,27 +259,43 @@ public class GameServer
         m_Account = (string)request["acc"];
         if (!m_Players.TryGetValue(m_Account, out player))
             return Result(1005);
-        Recover(player["player"]);
-        player["player"]["signin_flag"] = Day("Signin") ? 1 : 0;  // today's sign-in taken
+        JsonNode held = player["player"];
+        Recover(held);
+        if (!Day("Daily"))                                      // her first login of a day: the day's purchase counts from the
+        {                                                       // first again, as the client's midnight pushes reset them
+            foreach (string times in new[] { "buy_ap_times", "buy_tp_times", "gold_finger_times", "buy_blood_times", "buy_pvp_times", "refresh_pvp_times" })
+                held[times] = 0;
+            m_Times.Remove(m_Account + "/SlotRemove");
+            m_Times.Remove(m_Account + "/StoreRefresh_Normal");
+            m_Days[m_Account + "/Daily"] = Now() / Daily;
+        }
+        held["signin_flag"] = Day("Signin") || Signin(held) == null ? 1 : 0;     // today's sign-in taken, or none left
         login[step] = player.DeepClone();
         login.First(body => body["score"] != null)["score"] = new JsonArray(m_Chapters.Keys.Where(Hers).Select(key => (JsonNode)Chapter(key.Substring(m_Account.Length + 1)).DeepClone()).ToArray());
-        JsonArray gear = Gear(login);
-        foreach (string key in m_Gear.Keys.Where(Hers))         // the gear she changed as it is now, listed if it was not
-        {
-            string id = key.Substring(m_Account.Length + 1);
-            JsonNode piece = gear.FirstOrDefault(equip => (string)equip["id"] == id);
+        foreach (string key in m_Gear.Keys.Where(Hers))         // the gear and skills she changed as they are now, listed if
+        {                                                       // they were not (a piece gained at quality 1, as the client
+            string id = key.Substring(m_Account.Length + 1);    // holds it)
+            bool skill = Field("skill_info", id, "id") != null;
+            JsonArray list = List(login, skill ? "skill" : "equip");
+            JsonNode piece = list.FirstOrDefault(listed => (string)listed["id"] == id);
             if (piece == null)
-                gear.Add(piece = new JsonObject { ["id"] = id, ["lv"] = 1, ["slot"] = new JsonArray(), ["prop"] = new JsonObject() });
+                list.Add(piece = skill ? new JsonObject { ["id"] = id } : new JsonObject { ["id"] = id, ["lv"] = 1, ["quality"] = 1, ["slot"] = new JsonArray(), ["prop"] = new JsonObject() });
             foreach (KeyValuePair<string, JsonNode> field in m_Gear[key])
                 piece[field.Key] = field.Value.DeepClone();
         }
         return login;
     }
 
-    // The gear of a login's replies.
-    static JsonArray Gear(JsonNode login)
+    // The list of a login's replies (equip, skill).
+    static JsonArray List(JsonNode login, string list)
     {
-        return login.AsArray().First(body => body["equip"] != null)["equip"].AsArray();
+        return login.AsArray().First(body => body[list] != null)[list].AsArray();
+    }
+
+    // The sign-in list's row of the days she signed; null for none left.
+    JsonNode Signin(JsonNode held)
+    {
+        return m_Replies["GetSigninC2S"]["list"].AsArray().ElementAtOrDefault((int)held["signin_times"]);
     }
 
     // Whether a key (account/...) is the account's that logged in last.
@@ -282,8 +304,8 @@ public class GameServer
         return key.StartsWith(m_Account + "/");
     }
 
-    // What changed of her piece of gear since the file's login, as her next login answers it; a field of it, as changed,
-    // else as the file's login lists it (null for neither).
+    // What changed of her piece of gear or skill since the file's login, as her next login answers it; a field of it, as
+    // changed, else as the file's login lists it (null for neither).
     JsonObject Piece(string id)
     {
         string key = m_Account + "/" + id;
@@ -294,7 +316,7 @@ public class GameServer
 
     JsonNode Piece(string id, string field)
     {
-        return m_Gear.GetValueOrDefault(m_Account + "/" + id)?[field] ?? Gear(m_Replies["LoginC2S"]).FirstOrDefault(equip => (string)equip["id"] == id)?[field];
+        return m_Gear.GetValueOrDefault(m_Account + "/" + id)?[field] ?? List(m_Replies["LoginC2S"], "equip").Concat(List(m_Replies["LoginC2S"], "skill")).FirstOrDefault(listed => (string)listed["id"] == id)?[field];
     }
 
     // Her score of a chapter, as her login answers it (ch_id, score: its stars, times and refresh_times: the day's fights
@@ -483,9 +505,36 @@ public class GameServer
                 body["ap"] = Price("BuyAP_Value", Purchase(body, held, "BuyAP", "buy_ap_times"));
                 held["ap"] = (int)held["ap"] + (int)body["ap"];
                 break;
-            case "BuyTPC2S":                                    // the training points' offer, from now
+            case "BuyTPC2S":                                    // the training points' offer, hers from now
                 body["tp"] = Price("TrainingPoint_Value", Purchase(body, held, "TrainingPoint", "buy_tp_times"));
+                held["tp"] = (int)held["tp"] + (int)body["tp"];
+                held["tp_time"] = Now();
                 body["tp_time"] = Now();
+                break;
+            case "ConfigurationPtC2S":                          // each point trained: a training point and the gold of its
+                foreach (KeyValuePair<string, JsonNode> trained in request["prop"].AsObject())  // level (TrainBasePointCost,
+                {                                               // CSUITrainingItem), the level kept on her boxer
+                    int points = (int)trained.Value, level = (int?)player["role"]["prop"][trained.Key] ?? 0;
+                    for (int i = 0; i < points; i++)
+                        Pay(held, 0, Price("TrainBasePointCost", level + i));
+                    held["tp"] = (int)held["tp"] - points;
+                    player["role"]["prop"][trained.Key] = level + points;
+                }
+                break;
+            case "BuySkillC2S":                                 // the first level of each of its growths, in gold (CSUIRoleAttribute)
+                string bought = (string)request["id"];
+                JsonArray growths = JsonNode.Parse(Field("skill_info", bought, "growth")).AsArray();
+                Pay(held, 0, Enumerable.Range(0, growths.Count).Sum(each => Growth(bought, each, 0, "coin")));
+                Piece(bought)["strengthen_prop"] = new JsonArray(growths.Select(each => (JsonNode)1).ToArray());
+                break;
+            case "LevelUpSkillC2S":                             // the growth learnt (the one asked) at its level: its gold and
+                string learnt = (string)request["id"];          // training points (CSUITrainingSuperSkillLearnPanel), one level up
+                int growth = request["strengthen_prop"].AsArray().Select(asked => (int)asked).ToList().FindIndex(asked => asked > 0);
+                JsonArray levels = (Piece(learnt, "strengthen_prop") ?? new JsonArray(0, 0, 0, 0)).DeepClone().AsArray();
+                Pay(held, 0, Growth(learnt, growth, (int)levels[growth], "coin"));
+                held["tp"] = (int)held["tp"] - Growth(learnt, growth, (int)levels[growth], "trainpoint");
+                levels[growth] = (int)levels[growth] + 1;
+                Piece(learnt)["strengthen_prop"] = levels;
                 break;
             case "GoldFingerC2S":                               // the exchange's gold times the reply's magnification (hundredths)
                 body["give"] = Price("ChangeCoin_Value", Purchase(body, held, "ChangeCoin", "gold_finger_times"));
@@ -518,7 +567,7 @@ public class GameServer
                 Pay(held, 1, Number("role_info", (string)request["rid"], "price"));
                 break;
             case "DoSigninC2S":                                 // the sign-in list's row of the days she signed, once a day; a coin
-                JsonNode day = m_Replies["GetSigninC2S"]["list"].AsArray().ElementAtOrDefault((int)held["signin_times"]);
+                JsonNode day = Signin(held);
                 if (day == null || Day("Signin"))               // as its coin
                 {
                     body["res"] = 1003;
@@ -567,10 +616,18 @@ public class GameServer
                 Piece(advanced)["quality"] = quality + 1;
                 Pay(held, 0, (int)body["coin"]);
                 break;
-            case "MakeC2S":                                     // a piece made from its fragments: at its equip_info quality, as the
-                string made = (string)body["id"], initial = Field("equip_info", made, "quality");  // client holds it
-                if (initial != null && Piece(made, "quality") == null)
+            case "MakeC2S":                                     // what is made from its fragments: the first star's cost for each,
+                string made = (string)body["id"], initial = Field("equip_info", made, "quality");  // in gold; a piece at its
+                Pay(held, 0, Number("fragment_info", (string)request["id"], "cost1") * (int)request["amount"]);    // equip_info
+                if (initial != null && Piece(made, "quality") == null)  // quality, as the client holds it
                     Piece(made)["quality"] = int.Parse(initial);
+                break;
+            case "LevelUpEquipC2S":                             // a star up: its fragment's cost at the piece's star level (the
+                string raised = (string)request["id"];          // last star's beyond), in gold; the level kept
+                string fragment = Field("fragment_info", "id", ("equipment", raised));
+                int current = (int?)Piece(raised, "lv") ?? 1, stars = Enumerable.Range(1, 5).TakeWhile(each => Number("fragment_info", fragment, "star" + each) > 0).Count();
+                Pay(held, 0, Number("fragment_info", fragment, "cost" + Math.Min(current + 1, stars)));
+                Piece(raised)["lv"] = current + 1;
                 break;
             case "addBuffC2S":                                  // the buff panel's price at the buffs the piece holds (price_info
                 string buffed = (string)request["equipid"];     // PlusBuffGeneral in gold for type 0, PlusBuffVirtual in diamonds),
@@ -579,7 +636,7 @@ public class GameServer
                 Pay(held, paidIn, Price(paidIn == 0 ? "PlusBuffGeneral" : "PlusBuffVirtual", buffs.Count));
                 buffs.Add((string)request["item_id"]);
                 Piece(buffed)["buff_item"] = buffs;
-                Piece(buffed)["buff"] = body["buff"].DeepClone();
+                Piece(buffed)["buff"] = new JsonObject(body["buff"].AsObject().Select(stat => KeyValuePair.Create((24 + Array.IndexOf(BuffStats, int.Parse(stat.Key))).ToString(), stat.Value.DeepClone())));
                 body["coin"] = held["coin"].DeepClone();
                 break;
             case "EquipDetachPartsC2S":                         // a slot removal at her removals so far, in the coin asked (0 gold:
@@ -617,15 +674,23 @@ public class GameServer
         return Clock() / 1000 * 1000;
     }
 
-    // Her AP recovered as the client counts it (PacketHallRoad.UpdateTime): one each RecoveryAP from her ap_time, up to
-    // her level's max_ap (lv_info); while she has as much or more, her ap_time is now.
+    // Her AP and training points recovered as the client counts them (PacketHallRoad.UpdateTime): one AP each RecoveryAP
+    // from her ap_time, up to her level's max_ap (lv_info); one point each RecoveryTP from her tp_time, up to her VIP's
+    // most (vip_info's type 3, VIP1 with a month card).
     void Recover(JsonNode held)
     {
-        int ap = (int)held["ap"], max = Number("lv_info", held["lv"].ToString(), "max_ap");
-        long since = (long)held["ap_time"];
-        long recovered = Math.Clamp((Clock() - since) / RecoveryAP, 0, Math.Max(max - ap, 0));
-        held["ap"] = ap + (int)recovered;
-        held["ap_time"] = ap >= max ? Now() : since + recovered * RecoveryAP;
+        Recover(held, "ap", Number("lv_info", held["lv"].ToString(), "max_ap"), RecoveryAP);
+        Recover(held, "tp", Number("vip_info", "3", (int)held["vip_times"] > 0 ? "VIP1" : "VIP0"), RecoveryTP);
+    }
+
+    // One of what (ap, tp) each period from its time (what_time), up to max; while she has as much or more, its time is now.
+    void Recover(JsonNode held, string what, int max, long period)
+    {
+        int amount = (int)held[what];
+        long since = (long)held[what + "_time"];
+        long recovered = Math.Clamp((Clock() - since) / period, 0, Math.Max(max - amount, 0));
+        held[what] = amount + (int)recovered;
+        held[what + "_time"] = amount >= max ? Now() : since + recovered * period;
     }
 
     // A purchase dearer each time, its times held under the reply's name. Returns the times before.
@@ -654,6 +719,16 @@ public class GameServer
     }
 
     static readonly string[] Coins = { "gcoin", "vcoin", "pcoin", "ecoin" };
+
+    // A buff reply's stats (CSDatabase.PropertyCode) in the order of the login's (eBuffProperty, from 24).
+    static readonly int[] BuffStats = { 1, 2, 3, 4, 5, 6, 7, 8, 11, 12, 13, 21, 22, 23, 24 };
+
+    // A skill's price of a growth (its index in the skill's growth list) at that level: the column (coin, trainpoint) of
+    // skill_growth_mode_info's next level in the growth's mode (CSDatabase.GetSkillLevelCost).
+    int Growth(string skill, int growth, int level, string column)
+    {
+        return int.Parse(Field("skill_growth_mode_info", column, ("mode", Field("skill_info", skill, "growthmode" + (growth + 1))), ("lv", (level + 1).ToString())) ?? "0");
+    }
 
     // A reward given: a coin (by its name) added to her coins.
     static void Give(JsonNode held, string id, int amount)
@@ -737,8 +812,14 @@ public class GameServer
     // A field of a data table: the column's in the row whose first field is id; null for no such row or table.
     string Field(string table, string id, string column)
     {
+        return Field(table, column, (null, id));
+    }
+
+    // The column's field in the first row whose fields are the keys' (a column, null for the first, and its value).
+    string Field(string table, string column, params (string column, string value)[] keys)
+    {
         string[][] rows = Table(table);
-        string[] row = rows.Skip(1).FirstOrDefault(fields => fields[0] == id);
+        string[] row = rows.Skip(1).FirstOrDefault(fields => keys.All(key => fields[Math.Max(Array.IndexOf(rows[0], key.column), 0)] == key.value));
         return row == null ? null : row[Array.IndexOf(rows[0], column)];
     }
 

@@ -456,7 +456,7 @@ public class ModeTests
     }
 
     // The same with the shipped replies edited.
-    static GameServer Serve(out int port, Action<JsonObject> edit)
+    internal static GameServer Serve(out int port, Action<JsonObject> edit)
     {
         JsonObject replies = JsonNode.Parse(File.ReadAllText(Path.Combine(Application.dataPath, "..", "..", "stubs/GameServer/replies.json"))).AsObject();
         edit(replies);

@@ -140,12 +140,14 @@ public class OnlineReplyTests
     }
 
     // A jab chip combined from a glove's slot while the glove's information is open: the chip is made, the glove is left
-    // as it was.
+    // as it was. A buff in diamonds of gloves won in play then leaves her gold at what the chip left; her next login has
+    // those gloves at the quality of a piece gained, with the buff's stat, and that gold.
     [Fact]
     public void ChipMadeFromAGlovesSlotLeavesTheGlove()
     {
-        Online(_ =>
+        Online(port =>
         {
+            PacketHallRoad gym = CSDataCenter.m_PKHallRoad;
             EquipmentScreen.Open("Gloves");
             CSDatabase.InventoryInfo glove = EquipmentScreen.Info("0103006").inventoryInfo;
             CSDatabase.FragmentInfo pieces = CSDatabase.instance.GetFragmentInfoById("0502001");
@@ -168,7 +170,34 @@ public class OnlineReplyTests
             Assert.Equal(0, pieces.Amount);
             Assert.Equal(lv, glove.m_lv);
             Assert.Equal(gloves, CSDatabase.instance.GetFragmentInfoById(glove.m_CombineFrom).Amount);
+
+            int buff = CSDatabase.instance.GetCost(CSDatabase.CostType.PlusBuffVirtual).m_Value[0].m_Cost;
+            int[] coins = { gym.Coin_General, gym.Coin_Virtual - buff, gym.Coin_PVP, gym.Coin_Elite };
+            ToLobby();
+            CSDatabase.instance.SetItemData("0103007", 1);          // the iron gloves, as the first dream fight gives them
+            EquipmentScreen.Open("Gloves");
+            EquipmentScreen.Info("0103007");
+            Buff("PlusBuff/Virtual");
+            Assert.Equal(coins, new[] { gym.Coin_General, gym.Coin_Virtual, gym.Coin_PVP, gym.Coin_Elite });
+            ToLobby();
+            gym = LogInAgain(port);
+            glove = CSDatabase.instance.GetInventoryOwn("0103007");
+            Assert.Equal((1, 10f, coins[0]), (glove.Quality, glove.m_BuffProperty.Jab, gym.Coin_General));   // the reply's Jab +10
         });
+    }
+
+    // A buff of the piece whose information is open, by its buff button: the buff's item (as a chapter drops it) picked
+    // and paid in the coin of that button.
+    static void Buff(string coin)
+    {
+        CSDatabase.instance.SetItemData("0202013", 1);
+        int buffs = CSUIEquipInfoPanel.instance.inventoryInfo.m_BuffSlot.Count;
+        Engine.Click(CSUIEquipInfoPanel.instance, "Contents/PlusBuffButton");
+        Engine.Frames(30);
+        Engine.Click(System.Array.Find(CSUIEquipInfoPanel.instance.GetComponentsInChildren<CSItemObject>(false), item => item.m_Info.m_id == "0202013"), string.Empty);
+        Engine.Click(CSUIEquipInfoPanel.instance, coin);
+        Engine.Click(CSUIEquipInfoPanel.instance, "PlusBuff/CheckCost/OK");
+        Engine.Until(() => CSUIEquipInfoPanel.instance.inventoryInfo.m_BuffSlot.Count > buffs);
     }
 
     // The mail's attachment taken from the mailbox is the mail's own; a ten-draw of the gacha shows ten drawn, for the
@@ -207,8 +236,9 @@ public class OnlineReplyTests
     // A chapter swept as often as her tickets let takes its AP for each and pays the gold its panel shows for each; the
     // assassin's boss is refused with less AP than the fight takes. With AP bought on the AP screen, a chapter and the
     // boss won take theirs, and each wait of one recovery period gives one AP back, the boss's fight once it is enough.
-    // Her AP, level and exp stay through a gift code, and with the coins the store's goods, the sign-in and the gift code
-    // changed, through her next login, which has today's sign-in taken until the next day.
+    // Her AP, level and exp stay through a gift code, and with the coins the store's goods, the sign-in, the gift code and
+    // a star-up changed, through her next login, which has today's sign-in taken until the next day; that day the AP
+    // screen asks its first price again, and once the sign-in list is used up no sign-in is left to take.
     [Fact]
     public void PlaysTakeTheirAPWhichRecoversAndHerAPAndCoinsStayThroughTheNextLogin()
     {
@@ -263,6 +293,13 @@ public class OnlineReplyTests
             End(Fight(), false);
             ToLobby();
             ap = gym.AP;
+            EquipmentScreen.Open("Gloves");                         // her training gloves starred up with their fragments
+            CSDatabase.InventoryInfo gloves = EquipmentScreen.Info("0103006").inventoryInfo;
+            CSDatabase.instance.GetFragmentInfoById(gloves.m_CombineFrom).Amount = 20;
+            Engine.Click(CSUIEquipInfoPanel.instance, "Contents/Upgrade");
+            EquipmentScreen.ClickOK();
+            Engine.Until(() => gloves.m_lv == 2);
+            ToLobby();
 
             int lv = gym.LV, exp = gym.Exp;
             CSInterfaceSetting setting = SettingsTests.Open();
@@ -300,6 +337,19 @@ public class OnlineReplyTests
             Engine.Click(CSInterfaceLobby.s_instance, "SIGNIN_REWARD/Button");
             Engine.Until(() => CSDatabase.instance.GetItemAmount("0201001") == potions + 1);
             Assert.Equal((gold, 2), (gym.Coin_General, CSDataCenter.s_instance.m_AccSignIn));
+            Paid(() =>                                              // the day's AP purchases from the first again
+            {
+                Engine.Click(CSInterfaceBasicInfo.s_instance, "All/BasicAll/AP/Plus");
+                Engine.Click(CSMessageChooseAP.s_instance, "BtnBuy");
+                return CSDatabase.instance.GetCostDataByIndex(CSDatabase.CostType.BuyAP, 0).m_Cost;
+            });
+            Engine.Frames(24, 3600f);                               // the third day's sign-in: the list's last row
+            LogInAgain(port);
+            Engine.Click(CSInterfaceLobby.s_instance, "SIGNIN_REWARD/Button");
+            Engine.Until(() => CSDataCenter.s_instance.m_AccSignIn == 3);
+            Engine.Frames(24, 3600f);                               // on the fourth none is left to take
+            LogInAgain(port);
+            Assert.False(CSDataCenter.s_instance.m_SignInCanGet);
         }, false);
     }
 
@@ -308,8 +358,9 @@ public class OnlineReplyTests
     // each purchase, made twice, costs the price its screen shows for the times bought: the arena's fight and cool-down,
     // the gold exchange (its exchanges left counted down), training points, a hard chapter's reset, the intermission's
     // blood, and a store refresh, dearer after her next login; the quality-up of gloves made from fragments, and the iron
-    // gloves' before and after her next login, the price its box asks. Her next login keeps the made gloves' quality, a
-    // won chapter's stars and the hard mode it opened, whose next reset takes what it asks, and her elite stage.
+    // gloves' before and after her next login, the price its box asks. Her next login keeps the training points bought
+    // and spent on a skill's growth, the made gloves' quality, a won chapter's stars and the hard mode it opened, whose
+    // next reset takes what it asks, and her elite stage.
     [Fact]
     public void FriendsStaminaAndEachPurchaseAreWhatTheScreensShow()
     {
@@ -319,15 +370,9 @@ public class OnlineReplyTests
             PacketHallRoad gym = CSDataCenter.m_PKHallRoad;
             EquipmentScreen.Open("Gloves");
             EquipmentScreen.Info("0103006");                        // her training gloves: a buff with the gold she has
-            CSDatabase.instance.SetItemData("0202013", 1);          // the buff's item, as a chapter drops it
             int buff = CSDatabase.instance.GetCost(CSDatabase.CostType.PlusBuffGeneral).m_Value[0].m_Cost;     // the piece has no buff yet
             int[] coins = { gym.Coin_General - buff, gym.Coin_Virtual, gym.Coin_PVP, gym.Coin_Elite };
-            Engine.Click(CSUIEquipInfoPanel.instance, "Contents/PlusBuffButton");
-            Engine.Frames(30);
-            Engine.Click(System.Array.Find(CSUIEquipInfoPanel.instance.GetComponentsInChildren<CSItemObject>(false), item => item.m_Info.m_id == "0202013"), string.Empty);
-            Engine.Click(CSUIEquipInfoPanel.instance, "PlusBuff/General");
-            Engine.Click(CSUIEquipInfoPanel.instance, "PlusBuff/CheckCost/OK");
-            Engine.Until(() => gym.Coin_General != coins[0] + buff);
+            Buff("PlusBuff/General");
             Assert.Equal(coins, new[] { gym.Coin_General, gym.Coin_Virtual, gym.Coin_PVP, gym.Coin_Elite });
             gym.Coin_General = 10000;
             foreach (bool inGold in new[] { true, false })          // its jab chip inserted, then taken out, in gold, then in diamonds
@@ -405,6 +450,9 @@ public class OnlineReplyTests
             Engine.Frames(30);
             Bought(CSUITrainingSuperSkillLearnPanel.instance, "Contents/BuyTrainingPoint");
             Bought(CSUITrainingSuperSkillLearnPanel.instance, "Contents/BuyTrainingPoint");
+            int points = CSDataCenter.m_PKHallRoad.PT_Amount;
+            Engine.Click(CSUITrainingSuperSkillLearnPanel.instance, "Contents/Learn0/Add");     // a growth learnt: its training points
+            Engine.Until(() => CSDataCenter.m_PKHallRoad.PT_Amount < points);
             Engine.Click(CSUITrainingSuperSkillLearnPanel.instance, "Contents/Close");
             Engine.Frames(30);
             ToLobby();
@@ -467,7 +515,9 @@ public class OnlineReplyTests
             {
                 if (i > 0)
                 {
+                    int kept = gym.PT_Amount;                       // the training points bought and spent
                     gym = LogInAgain(port);
+                    Assert.Equal(kept, gym.PT_Amount);
                     gym.Coin_Virtual = 10000;
                 }
                 Engine.Click(CSInterfaceLobby.s_instance, "STORE/Button");
@@ -496,6 +546,58 @@ public class OnlineReplyTests
             ModeTests.ElitePreFight();
             Assert.Equal(2, CSGameManager.s_ChapterData.m_AttachID);
         }, false);
+    }
+
+    // On the training screen her boxer trained a point, a skill bought and a growth of it learnt, each for the gold and
+    // training points the screen takes: her next login answers the same gold and points, the point trained and the
+    // growth's level.
+    [Fact]
+    public void TrainingAndSkillsCostWhatTheScreensTake()
+    {
+        Engine.Reset();
+        int port;
+        GameServer server = ModeTests.Serve(out port, replies =>
+        {
+            replies["LoginC2S"][1]["player"]["coin"][0] = 10000;    // gold for each, and a boxer above her points' level
+            replies["LoginC2S"][1]["role"]["lv"] = 10;
+        });
+        try
+        {
+            OfflineGame.LoginOnline(port);
+            PacketHallRoad gym = CSDataCenter.m_PKHallRoad;
+            gym.LV = 10;                                            // the level that opens the skill tab
+            Engine.Click(OfflineGame.Hall(), "Contents/Training");
+            Engine.Frames(30);
+            int points = gym.PT_Amount;
+            Engine.Click(Object.FindObjectOfType<CSUITrainingContents>().GetComponentInChildren<CSUITrainingItem>(), "Train");
+            Engine.Until(() => gym.PT_Amount < points);
+            Engine.Click(CSUITrainingMenu.instance, "Contents/Skill");
+            Engine.Frames(30);
+            CSUITrainingSuperSkillItem upper = System.Array.Find(CSUITrainingSuperSkillContents.instance.GetComponentsInChildren<CSUITrainingSuperSkillItem>(false),
+                item => item.skillInfo.m_id == "0301003");      // the Angel Uppercut, not owned
+            Engine.Click(upper, "Train");
+            Engine.Click(CSMessageChoose.s_instance, "BtnOK");
+            Engine.Until(() => upper.skillInfo.skilllv == 1);
+            Engine.Click(upper, "Train");
+            Engine.Frames(30);
+            points = gym.PT_Amount;
+            Engine.Click(CSUITrainingSuperSkillLearnPanel.instance, "Contents/Learn2/Add");     // its third growth, of mode 2
+            Engine.Until(() => gym.PT_Amount < points);
+            Engine.Click(CSUITrainingSuperSkillLearnPanel.instance, "Contents/Close");
+            Engine.Frames(30);
+            ToLobby();
+            System.Func<int[]> held = () => new[] { gym.Coin_General, gym.PT_Amount, (int)CSDataCenter.m_PKRoleInfo.PT.Jab,
+                CSDatabase.instance.GetCanLevelUpAttribute("0301003", CSDatabase.instance.GetSkillInfoById("0301003").m_CanLevelUpSkillEffects[2]).Lv };
+            int[] shown = held();
+
+            gym = LogInAgain(port);
+
+            Assert.Equal(shown, held());
+        }
+        finally
+        {
+            server.Stop();
+        }
     }
 
     // A glove's quality-up with its slots filled with jab chips, as it asks: it takes the gold its box asks.

@@ -248,7 +248,7 @@ public partial class CSDatabase
 
                 for (int i = 0; i < skillInfo.m_CanLevelUpSkillEffects.Count; i++)
                 {
-                    SkillEffect tempEffect = GetCanLevelUpAttribute(skillInfo.m_id, skillInfo.m_CanLevelUpSkillEffects[i]);
+                    SkillEffect tempEffect = skillInfo.GetSkillAttribute(ROLE_TYPE.PLAYER, skillInfo.m_CanLevelUpSkillEffects[i]);     // not yet in m_skillTable
                     if (tempEffect != null)
                     {
                         tempEffect.m_LevelUpModeCode = fields[(int)SkillField.growthmode + i].ToString();
