@@ -509,7 +509,7 @@ public class GameServer
                 body["tp"] = Price("TrainingPoint_Value", Purchase(body, held, "TrainingPoint", "buy_tp_times"));
                 held["tp"] = (int)held["tp"] + (int)body["tp"];
                 held["tp_time"] = Now();
-                body["tp_time"] = Now();
+                body["tp_time"] = held["tp_time"].DeepClone();
                 break;
             case "ConfigurationPtC2S":                          // each point trained: a training point and the gold of its
                 foreach (KeyValuePair<string, JsonNode> trained in request["prop"].AsObject())  // level (TrainBasePointCost,

@@ -554,16 +554,8 @@ public class OnlineReplyTests
     [Fact]
     public void TrainingAndSkillsCostWhatTheScreensTake()
     {
-        Engine.Reset();
-        int port;
-        GameServer server = ModeTests.Serve(out port, replies =>
+        Online(port =>
         {
-            replies["LoginC2S"][1]["player"]["coin"][0] = 10000;    // gold for each, and a boxer above her points' level
-            replies["LoginC2S"][1]["role"]["lv"] = 10;
-        });
-        try
-        {
-            OfflineGame.LoginOnline(port);
             PacketHallRoad gym = CSDataCenter.m_PKHallRoad;
             gym.LV = 10;                                            // the level that opens the skill tab
             Engine.Click(OfflineGame.Hall(), "Contents/Training");
@@ -593,11 +585,11 @@ public class OnlineReplyTests
             gym = LogInAgain(port);
 
             Assert.Equal(shown, held());
-        }
-        finally
+        }, true, replies =>
         {
-            server.Stop();
-        }
+            replies["LoginC2S"][1]["player"]["coin"][0] = 10000;    // gold for each, and a boxer above her points' level
+            replies["LoginC2S"][1]["role"]["lv"] = 10;
+        });
     }
 
     // A glove's quality-up with its slots filled with jab chips, as it asks: it takes the gold its box asks.
@@ -644,16 +636,17 @@ public class OnlineReplyTests
 
     // The job against the game-server stand-in on a free port, which stops after it; a new player's login (the login
     // screen's fast login) first, unless the job logs in itself.
-    static void Online(System.Action<int> job, bool login = true)
+    static void Online(System.Action<int> job, bool login = true, System.Action<System.Text.Json.Nodes.JsonObject> replies = null)
     {
-        Online((_, port) => job(port), login);
+        Online((_, port) => job(port), login, replies);
     }
 
-    static void Online(System.Action<GameServer, int> job, bool login = true)
+    // The same, with the shipped replies edited (replies) when it gives an edit.
+    static void Online(System.Action<GameServer, int> job, bool login = true, System.Action<System.Text.Json.Nodes.JsonObject> replies = null)
     {
         Engine.Reset();
         int port;
-        GameServer server = Engine.StartServer(out port);
+        GameServer server = replies == null ? Engine.StartServer(out port) : ModeTests.Serve(out port, replies);
         try
         {
             if (login)
