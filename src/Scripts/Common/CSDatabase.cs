@@ -320,7 +320,7 @@ public partial class CSDatabase {
                 inventoryInfo.m_dontOpen = false;
             }
 
-            if (s.Substring(0, 2) != "04") {
+            if (inventoryInfo.m_id.Substring(0, 2) != "04") {
                 inventoryInfo.m_type = GetInventoryTypeById(inventoryInfo.m_id);
                 inventoryInfo.m_name = CSLocalization.Get(fields[1]);
                 inventoryInfo.m_levelAddition = new List<List<float>>();

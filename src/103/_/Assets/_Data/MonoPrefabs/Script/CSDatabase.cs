@@ -1231,17 +1231,18 @@ public partial class CSDatabase
                     result += hexa;
                     // 强化后技能效果
                     SkillEffectType dataone = CSDatabase.instance.m_effectDescription[typevalue.m_type];
+                    string content;
                     // 显示下一等级数值
                     if (nextLv)
                     {
-                        dataone.m_Content = dataone.m_Content.Replace("x", "[-][00CC00]" + (typevalue.m_value + typevalue.m_value_add).ToString() + "[-]" + hexa);
+                        content = dataone.m_Content.Replace("x", "[-][00CC00]" + (typevalue.m_value + typevalue.m_value_add).ToString() + "[-]" + hexa);
                     }
                     else
                     {
-                        dataone.m_Content = dataone.m_Content.Replace("x", "[-][00CC00]" + typevalue.m_value.ToString() + "[-]" + hexa);
+                        content = dataone.m_Content.Replace("x", "[-][00CC00]" + typevalue.m_value.ToString() + "[-]" + hexa);
                     }
                     
-                    result += dataone.m_Content;
+                    result += content;
                 }
 
                 i++;
