@@ -159,7 +159,7 @@ public class CSMessageChooseAP : MonoBehaviour
 
 	public void ClickUse()
 	{
-		if (this.m_ItemInfo.Amount <= 0)
+		if (this.m_ItemInfo == null || this.m_ItemInfo.Amount <= 0)
 		{
 			var text = Localization.Get("Message_NotEnough");
 			text = text.Replace("##", string.Empty);
