@@ -86,6 +86,13 @@ public class CSClientSocket
     /// <param name="asyncResult"></param>
     private void OnConnectFinished(IAsyncResult asyncResult)
     {
+        lock (m_lock)
+        {
+        TcpClient client = asyncResult != null ? asyncResult.AsyncState as TcpClient : m_tcpClient;
+        if (client == null || client != m_tcpClient)
+        {
+            return;
+        }
         try
         {
             if (asyncResult != null)
@@ -110,6 +117,7 @@ public class CSClientSocket
             m_errorCode = GetExceptionErrorCode(e);
             m_errorMessage = e.Message;
             m_updateMethod = ConnectFailedMethod;
+        }
         }
     }
 
@@ -284,6 +292,7 @@ public class CSClientSocket
     private byte[] m_dataArray = new byte[BUFF_SIZE];
     private TcpClient m_tcpClient = null;
     private Action m_updateMethod = null;
+    private readonly object m_lock = new object();
     private ErrorCode m_errorCode = ErrorCode.NONE;
 
     private const string kMethodNameKey = "methodName";
@@ -313,9 +322,11 @@ public class CSClientSocket
     /// </summary>
     public virtual void Update()
     {
-        if (m_updateMethod != null)
+        Action method;
+        lock (m_lock) { method = m_updateMethod; }
+        if (method != null)
         {
-            m_updateMethod();
+            method();
         }
     }
 
@@ -342,12 +353,12 @@ public class CSClientSocket
         {
             UnityEngine.Debug.Log("***************** IPv6 *****************");
 
-            m_tcpClient = new TcpClient(AddressFamily.InterNetworkV6);
+            lock (m_lock) { m_tcpClient = new TcpClient(AddressFamily.InterNetworkV6); }
         }
         else
         {
             UnityEngine.Debug.Log("***************** IPv4 *****************");
-            m_tcpClient = new TcpClient();
+            lock (m_lock) { m_tcpClient = new TcpClient(); }
         }
 
         try
@@ -357,7 +368,7 @@ public class CSClientSocket
                 CSTalkingData.s_instance.OnEvent("網路錯誤", "ConnectBegin", m_newAddressFamily + "");
             }
 
-            m_tcpClient.BeginConnect(hostName, portNumber, OnConnectFinished, null);
+            m_tcpClient.BeginConnect(hostName, portNumber, OnConnectFinished, m_tcpClient);
             UnityEngine.Debug.Log("connecting to " + hostName + ":" + portNumber);
         }
         catch (Exception e)
@@ -371,6 +382,8 @@ public class CSClientSocket
     /// </summary>
     public virtual void Shutdown()
     {
+        lock (m_lock)
+        {
         if (m_tcpClient != null)
         {
             m_tcpClient.Close();
@@ -379,6 +392,7 @@ public class CSClientSocket
         m_recvBuffer.Clear();
         m_updateMethod = null;
         isConnected = false;
+        }
         UnityEngine.Debug.LogWarning("ClientSocket shutdown.");
     }
 
