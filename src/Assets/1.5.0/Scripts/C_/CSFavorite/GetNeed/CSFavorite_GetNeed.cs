@@ -513,7 +513,8 @@ public class CSFavorite_GetNeed : MonoBehaviour
 
     void SetCompute(int initValue)
     {
-        m_Compute.text = AreaCompute(initValue) + " + " + AreaCompute(m_SendCount.text) + " = " + AreaCompute(initValue + int.Parse(m_SendCount.text));
+        string count = m_SendCount.text.Replace(",", "");
+        m_Compute.text = AreaCompute(initValue) + " + " + AreaCompute(count) + " = " + AreaCompute(initValue + int.Parse(count));
     }
 
     void CheckComputeLimit()
@@ -620,6 +621,7 @@ public class CSFavorite_GetNeed : MonoBehaviour
         if (!string.IsNullOrEmpty(m_SendCount.text))
             m_Message.text += "[D6FFD2]數量[FFFFFF]" + m_SendCount.text;
 
+        m_SendCount.text = m_SendCount.text.Replace(",", "");
         if (m_EventSend != null)
             m_EventSend();
     }
@@ -679,6 +681,7 @@ public class CSFavorite_GetNeed : MonoBehaviour
         {
             ht.Add("cmd", "equip");
             ArrayList AL_List = new ArrayList();
+            ht.Add("list", AL_List);
 
             foreach (KeyValuePair<CSDatabase.InventoryType, CSDatabase.InventoryTable> kVP in CSDatabase.instance.GetInventoryTable())
             {
@@ -864,10 +867,11 @@ public class CSFavorite_GetNeed : MonoBehaviour
 
             // 檢查經驗溢出
             int levelUpExp = CSDatabase.instance.GetHallroadExp(playerLv);
-            while (playerExp >= levelUpExp)
+            while (levelUpExp > 0 && playerExp >= levelUpExp)
             {
                 playerLv += 1;
                 playerExp -= levelUpExp;
+                levelUpExp = CSDatabase.instance.GetHallroadExp(playerLv);
             }
 
             ht.Add("lv", playerLv);
@@ -892,10 +896,11 @@ public class CSFavorite_GetNeed : MonoBehaviour
 
             // 檢查經驗溢出
             int levelUpExp = CSDatabase.instance.GetRoleExp(roleLv);
-            while (roleExp >= levelUpExp)
+            while (levelUpExp > 0 && roleExp >= levelUpExp)
             {
                 roleLv += 1;
                 roleExp -= levelUpExp;
+                levelUpExp = CSDatabase.instance.GetRoleExp(roleLv);
             }
 
             ht.Add("lv", roleLv);
