@@ -94,6 +94,7 @@ public class CSInterfaceRank_RoleInfo : MonoBehaviour
 	{		
 		if( error == 1001 )
 		{
+			CSMessageWaitServer.s_instance.SetVisible( false );
 			ClickClose();
 			return;
 		}
