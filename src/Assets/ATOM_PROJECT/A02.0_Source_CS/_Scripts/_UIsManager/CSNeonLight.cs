@@ -77,8 +77,11 @@ public class CSNeonLight : MonoBehaviour {
 		
 		if(m_SoftEffect != null)
 		{
-			m_NowSoftEffect = m_SoftEffect[m_Index] as CSSoftEffect;
-			m_NowSoftEffect.SoftStart();
+			m_NowSoftEffect = m_NowGameObject.gameObject.GetComponent<CSSoftEffect>();
+			if(m_NowSoftEffect != null)
+			{
+				m_NowSoftEffect.SoftStart();
+			}
 		}
 		
 		Invoke("Show", m_ShowTime);
