@@ -41,6 +41,9 @@ namespace UnityEngine
 
         public int bytesDownloaded { get { return bytes.Length; } }
 
+        // The share of the body received so far, by its Content-Length (0 while that is unknown).
+        public float progress { get { return m_Transfer.done ? 1f : m_Transfer.length > 0 ? (float)m_Transfer.received / m_Transfer.length : 0f; } }
+
         public string text { get { return WebTransfer.Decode(bytes); } }
 
         // Images are not decoded: a blank texture of the image's size.
@@ -69,6 +72,7 @@ namespace UnityEngine
         public volatile bool done;
         public byte[] bytes = new byte[0];
         public long responseCode;
+        public long received, length;
         public string error;
         public bool protocolError;
 
@@ -115,9 +119,21 @@ namespace UnityEngine
                             }
                         }
                     }
-                    using (HttpResponseMessage response = await s_Client.SendAsync(request, m_Cancel.Token))
+                    using (HttpResponseMessage response = await s_Client.SendAsync(request, HttpCompletionOption.ResponseHeadersRead, m_Cancel.Token))
                     {
-                        bytes = await response.Content.ReadAsByteArrayAsync(m_Cancel.Token);
+                        length = response.Content.Headers.ContentLength ?? 0;
+                        using (Stream body = await response.Content.ReadAsStreamAsync(m_Cancel.Token))
+                        using (MemoryStream all = new MemoryStream())
+                        {
+                            byte[] chunk = new byte[81920];
+                            int n;
+                            while ((n = await body.ReadAsync(chunk, 0, chunk.Length, m_Cancel.Token)) > 0)
+                            {
+                                all.Write(chunk, 0, n);
+                                received += n;
+                            }
+                            bytes = all.ToArray();
+                        }
                         responseCode = (long)response.StatusCode;
                         if (!response.IsSuccessStatusCode)
                         {

@@ -68,7 +68,16 @@ public class CSLoadingZip : MonoBehaviour
 
 		using (WWW download = new WWW(url + "?abc=" + UnityEngine.Random.Range(100000, 999999).ToString()))
 		{
-			yield return download;
+			float lastProgress = 0f;
+			while (!download.isDone)
+			{
+				if (download.progress > lastProgress)
+				{
+					lastProgress = download.progress;
+					m_AccTime = 0f;
+				}
+				yield return null;
+			}
 			if (download.error != null)
 			{
                 Debug.Log("Download " + m_FileName + " error !! " + download.error);
