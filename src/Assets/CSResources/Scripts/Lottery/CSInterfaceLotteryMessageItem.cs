@@ -123,9 +123,12 @@ public class CSInterfaceLotteryMessageItem : MonoBehaviour
                 m_RareItemButtonAgainContent[0].SetActive(false);
                 m_RareItemButtonAgainContent[1].SetActive(true);
 
-                m_ItemButtonAgainCoin.text = m_CostData.m_Cost.ToString();
-                m_RareItemButtonAgainCoin.text = m_CostData.m_Cost.ToString();
-                m_MultiItemButtonAgainCoin.text = m_CostData.m_Cost.ToString();
+                if (m_CostData != null)
+                {
+                    m_ItemButtonAgainCoin.text = m_CostData.m_Cost.ToString();
+                    m_RareItemButtonAgainCoin.text = m_CostData.m_Cost.ToString();
+                    m_MultiItemButtonAgainCoin.text = m_CostData.m_Cost.ToString();
+                }
             }
         }
     }
