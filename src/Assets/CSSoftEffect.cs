@@ -62,7 +62,7 @@ public class CSSoftEffect : MonoBehaviour
             parms.AutoKill(true);
             parms.Prop("localScale", new Vector3(m_TargetScale.x, m_TargetScale.y, 1));
             parms.Ease(Holoville.HOTween.EaseType.EaseOutQuad);
-            parms.Loops(m_Times, Holoville.HOTween.LoopType.Incremental);
+            parms.Loops(m_Times, Holoville.HOTween.LoopType.Yoyo);
             parms.OnComplete(SoftEnd);
 
             Holoville.HOTween.HOTween.To(transform, m_BlendingTime, parms);
