@@ -156,6 +156,10 @@ public class CSRoleInteractive : MonoBehaviour
 					});
 				}
 				CSRoleAudio.s_instance.PlayRoleAudio(roledata.m_TalkData[CSDataCenter.m_PKRoleInfo.RoleID],CSDataCenter.m_PKRoleInfo.RoleID);
+				if(CSRoleAudio.s_instance.NowClip!=null)
+				{
+					roleVoiceLen = CSRoleAudio.s_instance.NowClip.length;
+				}
 				if(m_TalkText != null)
 				{
 					m_TalkText.text = m_Color+CSLocalization.Get(roledata.m_TalkData[CSDataCenter.m_PKRoleInfo.RoleID])+"[-]";
