@@ -77,6 +77,8 @@ public class CSSceneManager : MonoBehaviour
     {
         s_instance = this;
         s_IsFirstTimePlay = !PlayerPrefs.HasKey("GameLanguage");
+        // the tables, the settings and the servers write decimals with a point, whatever the device's language
+        System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
     }
 
     void Start()

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class CSRoleSettingData {
 
@@ -10,16 +11,16 @@ public class CSRoleSettingData {
 			CSRoleData data = new CSRoleData{
 				m_RoleID = fields[0],
 				m_RoleSize = new Vector2(int.Parse(fields[1]),int.Parse(fields[2])),
-				m_RoleColor = new Color(float.Parse(fields[3])/255,float.Parse(fields[4])/255,float.Parse(fields[5])/255),
+				m_RoleColor = new Color(float.Parse(fields[3], CultureInfo.InvariantCulture)/255,float.Parse(fields[4], CultureInfo.InvariantCulture)/255,float.Parse(fields[5], CultureInfo.InvariantCulture)/255),
 				m_FaceDir = int.Parse(fields[6]),
 				m_OffsetPos = new Vector2(int.Parse(fields[7]),int.Parse(fields[8])),
-				m_FaceOffset = new Vector2(float.Parse(fields[9]),float.Parse(fields[10])),
+				m_FaceOffset = new Vector2(float.Parse(fields[9], CultureInfo.InvariantCulture),float.Parse(fields[10], CultureInfo.InvariantCulture)),
 				m_FaceDefault = fields[11],
 				m_FaceSize = new Vector2(int.Parse(fields[12]),int.Parse(fields[13])),
 				m_RoleSelectSize = new Vector2(int.Parse(fields[14]),int.Parse(fields[15]))
 			};
 			if(fields.Length>16){
-				data.m_TalkStandbyTime = float.Parse(fields[16]);
+				data.m_TalkStandbyTime = float.Parse(fields[16], CultureInfo.InvariantCulture);
 			}
 			m_RoleSettingData.Add(data.m_RoleID,data);
 		});
