@@ -708,7 +708,7 @@ public class CSUIEquipDetailPanel : MonoBehaviour {
 		}
 
 		CSDatabase.InventoryInfo info = CSDatabase.instance.GetInventoryInfoById(m_NowWearingSuit);
-		if (m_inventoryInfo == null)
+		if (info == null)
 		{
 			CSMessageWaitServer.s_instance.SetVisible(false);
 			return;
