@@ -193,6 +193,12 @@ public class CSTutorialUnlock : MonoBehaviour
                 return;
             }
         }
+
+        if (s_instance.m_WaitList.Count > 0)
+        {
+            s_instance.m_WaitList.RemoveAt(0);
+        }
+        s_DoWaitList();
     }
 
     public static void s_ShowTutorialCallback()
