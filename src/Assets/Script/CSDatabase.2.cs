@@ -151,8 +151,10 @@ public partial class CSDatabase
 					int.TryParse (skill [tempkey].ToString (), out npcInfo.m_Skill [1].m_LvBlood);
 			}
 
-			npcInfo.m_sound = fields [9];
-			npcInfo.m_skillBuff.Add (fields [10]);
+			if (fields.Length > 9)
+				npcInfo.m_sound = fields [9];
+			if (fields.Length > 10)
+				npcInfo.m_skillBuff.Add (fields [10]);
 
 			if (fields.Length > 11)
 				npcInfo.m_headIcon = fields [11];
@@ -635,9 +637,12 @@ public partial class CSDatabase
 				roleInfo.m_defaultAccessory = roleInfo.m_defaultEquip[5] = defaultItem[5].ToString();
 			}
 
-            roleInfo.m_defaultFace = fields[7];
-            roleInfo.m_defaultSkin = fields[8];
-            roleInfo.m_defaultBreast = fields[9];
+            if (fields.Length > 7)
+                roleInfo.m_defaultFace = fields[7];
+            if (fields.Length > 8)
+                roleInfo.m_defaultSkin = fields[8];
+            if (fields.Length > 9)
+                roleInfo.m_defaultBreast = fields[9];
 			
 			if(fields.Length > 10)
 				roleInfo.m_soundPack = fields [10];
