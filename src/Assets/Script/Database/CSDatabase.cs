@@ -63,7 +63,7 @@ public partial class CSDatabase
         SkillInfo skillInfo = GetSkillInfoById(id);
         if (skillInfo == null || eachlvs.Count < 4)
             return;
-        for (int i = 0; i < eachlvs.Count; i++)
+        for (int i = 0; i < eachlvs.Count && i < skillInfo.m_CanLevelUpSkillEffects.Count; i++)
         {
             SkillEffect skillEffect = instance.GetCanLevelUpAttribute(skillInfo.m_id, skillInfo.m_CanLevelUpSkillEffects[i]);
             if (skillEffect != null)
