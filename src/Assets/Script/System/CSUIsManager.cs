@@ -195,7 +195,7 @@ public class CSUIsManager : MonoBehaviour
 
 			if( panelName == "InterfaceEquipment")
 			{
-				CSUIEquipmentPanel.OpenPanel(CSUICategory.CategoryType.None);
+				CSUIEquipmentPanel.OpenPanel(CSUICategory.CategoryType.None, callback);
 			}
 			else
 			{
@@ -217,7 +217,7 @@ public class CSUIsManager : MonoBehaviour
 		}
 		else
 		{
-			s_LoadMainUI("InterfaceLobby");
+			s_LoadMainUI("InterfaceLobby", "", callback);
 		}
 	}
 

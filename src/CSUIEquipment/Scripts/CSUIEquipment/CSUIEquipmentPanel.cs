@@ -37,7 +37,7 @@ public class CSUIEquipmentPanel : MonoBehaviour
 		CSRotateCharacter.instance.RotateCharacter();
 	}
 
-	public static void OpenPanel(CSUICategory.CategoryType type = CSUICategory.CategoryType.None)
+	public static void OpenPanel(CSUICategory.CategoryType type = CSUICategory.CategoryType.None, System.Action callback = null)
 	{
 		m_DefaultOpenType = type;
 
@@ -45,11 +45,13 @@ public class CSUIEquipmentPanel : MonoBehaviour
 		{
 			m_FirstEnterEquipmentPanel = false;
             ShowUI();
+			if (callback != null)
+				callback();
 		}
 		else
 		{
 			m_FirstEnterEquipmentPanel = true;
-            CSUIsManager.s_LoadMainUI("InterfaceEquipment", "InterfaceBoxingHall", ShowUI);
+            CSUIsManager.s_LoadMainUI("InterfaceEquipment", "InterfaceBoxingHall", () => { ShowUI(); if (callback != null) callback(); });
 		}
 	}
 
