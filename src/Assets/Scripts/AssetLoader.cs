@@ -296,7 +296,7 @@ public class AssetLoader : MonoBehaviour {
         {
             if (m_debug) { Debug.Log(assetName + " load from assetboundle"); }
             
-            AsyncLoadAsset(assetPath, onLoaded);
+            AsyncLoadAsset<T>(assetPath, onLoaded);
         }
         else
         {
@@ -593,6 +593,8 @@ public class AssetLoader : MonoBehaviour {
                             m_assetDatabase.Add(bundleName, new AssetList() { version = version, assetNameSet = nameSet, dependency = dependency,fileSize = FileSize });
 
                         bundleName = data[1];
+                        dependency = null;
+                        FileSize = 0.0f;
                         if(data.Length > 2)
                         {
                             FileSize = float.Parse(data[2]);
