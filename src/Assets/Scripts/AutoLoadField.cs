@@ -23,14 +23,14 @@ public class AutoLoadField : MonoBehaviour {
     {
         bufferUsername = string.Empty;
 
-        for (int i = 0; i < 11; i++)
+        for (int i = 0; i < 11 && i < PlayerPrefs.GetString("username").Length; i++)
         {
             bufferUsername += PlayerPrefs.GetString("username").Substring(i, 1);
         }
 
         bufferPassword = string.Empty;
 
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < 5 && i < PlayerPrefs.GetString("username").Length; i++)
         {
             bufferPassword += PlayerPrefs.GetString("username").Substring(i, 1);
         }
@@ -68,14 +68,14 @@ public class AutoLoadField : MonoBehaviour {
 			print ("XXXXXXTEST");
             bufferUsername = string.Empty;
 
-            for (int i = 0; i < 11; i++)
+            for (int i = 0; i < 11 && i < PlayerPrefs.GetString("username").Length; i++)
             {
                 bufferUsername += PlayerPrefs.GetString("username").Substring(i, 1);
             }
 
             bufferPassword = string.Empty;
 
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < 5 && i < PlayerPrefs.GetString("username").Length; i++)
             {
                 bufferPassword += PlayerPrefs.GetString("username").Substring(i, 1);
             }
