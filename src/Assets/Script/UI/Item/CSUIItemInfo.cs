@@ -267,7 +267,7 @@ public class CSUIItemInfo : MonoBehaviour
         text = Localization.Get("CombineDebrisRequire");
         text = text.Replace("##", "[00FF00]" + info.Amount.ToString() + "[-]");
         m_Requirement.text = text + " " + info.Amount.ToString() + "/" + info.m_condition[0].ToString();
-        m_Requirement.transform.localPosition = new Vector3(m_Requirement.transform.localPosition.x, m_amount.transform.position.y - m_Requirement.transform.parent.localPosition.y - m_lineDistance);
+        m_Requirement.transform.localPosition = new Vector3(m_Requirement.transform.localPosition.x, m_Requirement.transform.parent.InverseTransformPoint(m_amount.transform.position).y - m_lineDistance);
 
         m_CombineOrDetailBG.spriteName = "pillbutton_red";
         if (info.m_fragmentType == CSDatabase.FragmentType.Equipment || info.m_fragmentType == CSDatabase.FragmentType.Supply)

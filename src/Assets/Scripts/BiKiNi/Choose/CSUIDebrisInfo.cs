@@ -72,7 +72,7 @@ public class CSUIDebrisInfo : MonoBehaviour
         require = require.Replace("##", "[464646]" + info.Amount.ToString() + "[464646]");
 
         m_Requirement.text = require + " " + info.Amount.ToString() + "/" + info.m_condition[0].ToString();
-        m_Requirement.transform.localPosition = new Vector3(m_Requirement.transform.localPosition.x, m_amount.transform.position.y - m_Requirement.transform.parent.localPosition.y - m_lineDistance);
+        m_Requirement.transform.localPosition = new Vector3(m_Requirement.transform.localPosition.x, m_Requirement.transform.parent.InverseTransformPoint(m_amount.transform.position).y - m_lineDistance);
     }
 
     public void BringPanel(CSDatabase.FragmentInfo info)
