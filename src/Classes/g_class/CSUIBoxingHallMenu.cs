@@ -17,6 +17,7 @@ public class CSUIBoxingHallMenu : MonoBehaviour
 
     public Transform m_contents;
     public UIButton[] m_functionButtons;
+    private Vector3 m_contentsHomePos;
 
     public static CSUIBoxingHallMenu instance
     {
@@ -27,6 +28,7 @@ public class CSUIBoxingHallMenu : MonoBehaviour
     void Awake()
     {
         instance = this;
+        m_contentsHomePos = m_contents.localPosition;
     }
 
     public void Show(bool showTutorial)
@@ -70,7 +72,7 @@ public class CSUIBoxingHallMenu : MonoBehaviour
 
     public void BringPanel()
     {
-        Vector3 targetPosition = m_contents.localPosition;
+        Vector3 targetPosition = m_contentsHomePos;
 
         m_contents.localPosition = new Vector3
             (

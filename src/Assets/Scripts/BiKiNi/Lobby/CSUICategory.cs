@@ -57,10 +57,12 @@ public class CSUICategory : MonoBehaviour
 
     private UIButton m_currentButton;
     public bool m_HaveAction = false;
+    private Vector3 m_contentsHomePos;
 
     void Awake()
     {
         instance = this;
+        m_contentsHomePos = m_contents.localPosition;
     }
 
     void Start()
@@ -118,7 +120,7 @@ public class CSUICategory : MonoBehaviour
 
     public void BringPanel()
     {
-        Vector3 normalPos = m_contents.localPosition;
+        Vector3 normalPos = m_contentsHomePos;
         m_contents.localPosition = new Vector3(normalPos.x, normalPos.y - 160, normalPos.z);
         HOTween.To(m_contents, 0.5f, new TweenParms().Prop("localPosition", normalPos).Ease(EaseType.Linear).AutoKill(true));
 
@@ -126,7 +128,7 @@ public class CSUICategory : MonoBehaviour
 
     public void DropPanel()
     {
-        Vector3 normalPos = m_contents.localPosition;
+        Vector3 normalPos = m_contentsHomePos;
         HOTween.To(m_contents, 0.5f, new TweenParms().Prop("localPosition", new Vector3(normalPos.x, normalPos.y - 160, normalPos.z)).Ease(EaseType.Linear).AutoKill(true));
     }
 

@@ -22,6 +22,7 @@ public class CSUITrainingMenu : MonoBehaviour
     public static TrainingType m_DefaultOpenType;
     // ==================== public property ====================
     public static CSUITrainingMenu instance { get; private set; }
+    private Vector3 m_contentsHomePos;
 
     // ==================== private property ====================
 
@@ -30,6 +31,7 @@ public class CSUITrainingMenu : MonoBehaviour
     void Awake()
     {
         instance = this;
+        m_contentsHomePos = m_contents.localPosition;
     }
     //---------------------------------------------------------------------
     void OnDestroy()
@@ -52,7 +54,7 @@ public class CSUITrainingMenu : MonoBehaviour
     //---------------------------------------------------------------------
     public void BringPanel()
     {
-        Vector3 posOrg = m_contents.localPosition;
+        Vector3 posOrg = m_contentsHomePos;
         m_contents.localPosition = new Vector3(posOrg.x, posOrg.y -160, posOrg.z);
 
         HOTween.To(m_contents, 0.5f, new TweenParms()
