@@ -186,6 +186,7 @@ public class CSUIComponentSlot : MonoBehaviour
             m_itemInfo = CSDatabase.instance.GetItemInfoById(itemId);
             if (m_itemInfo == null)
             {
+                m_itemid = string.Empty;
                 UpdateNull();
                 m_EmptySlotText.SetActive(true);
                 return;
@@ -353,7 +354,6 @@ public class CSUIComponentSlot : MonoBehaviour
                         m_itemInfo = null;
 
                         m_EmptySlotText.SetActive(false);
-                        m_OwnText.text = string.Empty;
                     }
                 }
             }
