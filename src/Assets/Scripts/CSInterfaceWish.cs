@@ -192,7 +192,10 @@ public class CSInterfaceWish : MonoBehaviour
         m_WishDataIndex = typeIndex;
         m_SendConsumeItem = new Dictionary<string, int>();
         m_CurrentExchange = 0;
-        Refresh(null);
+        if (typeIndex < m_ListWishData.Count)
+        {
+            Refresh(null);
+        }
     }
 
     /// <summary>
