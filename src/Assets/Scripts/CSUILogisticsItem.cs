@@ -53,11 +53,11 @@ public class CSUILogisticsItem : MonoBehaviour
                 {
                     num2 = CSGlobalScript.s_MaxStarCount - 1;
                 }
-                num = fragmentInfoById.m_condition[num2];
+                num = fragmentInfoById?.m_condition[num2] ?? 1;
             }
             else
             {
-                num = fragmentInfoById.m_condition[0];
+                num = fragmentInfoById?.m_condition[0] ?? 1;
             }
             if (fragmentInfoById != null && fragmentInfoById.Amount >= num)
             {
@@ -150,11 +150,11 @@ public class CSUILogisticsItem : MonoBehaviour
             int num = 1;
             if (itemInfo.m_currentOwn)
             {
-                num = fragmentInfoById.m_condition[itemInfo.m_lv];
+                num = fragmentInfoById?.m_condition[itemInfo.m_lv] ?? 1;
             }
             else
             {
-                num = fragmentInfoById.m_condition[0];
+                num = fragmentInfoById?.m_condition[0] ?? 1;
             }
             if (fragmentInfoById != null && fragmentInfoById.Amount >= num)
             {
