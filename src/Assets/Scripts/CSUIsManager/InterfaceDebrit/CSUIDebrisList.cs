@@ -145,6 +145,7 @@ public class CSUIDebrisList : MonoBehaviour
         tp.Prop("localPosition", new Vector3(vec3.x + 420, vec3.y, vec3.z)).Ease(EaseType.Linear);
         tp.OnComplete(() =>
         {
+            m_contents.localPosition = vec3;
             gameObject.SetActive(false);
         });
         tp.AutoKill(true);

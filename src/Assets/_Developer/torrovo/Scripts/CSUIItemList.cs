@@ -584,6 +584,7 @@ public class CSUIItemList : MonoBehaviour
         var parms = new TweenParms().Prop("localPosition",
             new Vector3(newPos.x + 420f, newPos.y, newPos.z)).Ease(EaseType.Linear).OnComplete(() =>
             {
+                m_contents.localPosition = newPos;
                 this.gameObject.SetActive(false);
             });
         HOTween.To(m_contents, 0.3f, parms.AutoKill(true));
