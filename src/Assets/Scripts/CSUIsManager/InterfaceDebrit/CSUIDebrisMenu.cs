@@ -15,6 +15,8 @@ public class CSUIDebrisMenu : MonoBehaviour
 
     UIButton m_currentButton;
 
+    Vector3 m_contentsRestPosition;
+
     public static CSUIDebrisMenu instance
     {
         get;
@@ -24,6 +26,7 @@ public class CSUIDebrisMenu : MonoBehaviour
     void Awake()
     {
         instance = this;
+        m_contentsRestPosition = m_contents.localPosition;
     }
 
     void OnDestroy()
@@ -51,7 +54,7 @@ public class CSUIDebrisMenu : MonoBehaviour
 
     public void BringPanel()
     {
-        Vector3 vec3 = m_contents.localPosition;
+        Vector3 vec3 = m_contentsRestPosition;
         m_contents.localPosition = new Vector3(vec3.x, vec3.y - 160, vec3.z);
         TweenParms tp = new TweenParms();
         tp.Prop("localPosition", vec3).Ease(EaseType.Linear);

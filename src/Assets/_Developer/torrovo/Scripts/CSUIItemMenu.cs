@@ -31,6 +31,8 @@ public class CSUIItemMenu : MonoBehaviour
 
     private UIButton m_currentButton;
 
+    Vector3 m_contentsRestPosition;
+
     /// <summary>
     /// Gets or sets the singleton instance.
     /// </summary>
@@ -40,6 +42,7 @@ public class CSUIItemMenu : MonoBehaviour
     void Awake()
     {
         instance = this;
+        m_contentsRestPosition = m_contents.localPosition;
     }
 
     void OnDestroy()
@@ -67,7 +70,7 @@ public class CSUIItemMenu : MonoBehaviour
     
     public void BringPanel()
     {
-        Vector3 newPos = m_contents.localPosition;
+        Vector3 newPos = m_contentsRestPosition;
         m_contents.localPosition = new Vector3(newPos.x, newPos.y - 160f, newPos.z);
         var parms = new TweenParms().Prop("localPosition", newPos).Ease(EaseType.Linear).OnComplete(()=>
         {
