@@ -58,7 +58,7 @@ public class CSState_Upper : CSStateBaseScript
             }
             else
             {
-                m_Animator.speed = 1.0f;
+                m_Animator.speed = m_AnimatorSpeed;
             }
         }
     }

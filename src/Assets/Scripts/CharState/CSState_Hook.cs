@@ -44,7 +44,7 @@ public class CSState_Hook: CSStateBaseScript
             } else if (m_Role.m_ThumpHit) {
                 m_Animator.speed = m_AnimatorSpeed * m_Animator.GetFloat ("Thump");
             } else {
-                m_Animator.speed = 1.0f;
+                m_Animator.speed = m_AnimatorSpeed;
             }
 		} 
     }
