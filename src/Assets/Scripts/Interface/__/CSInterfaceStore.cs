@@ -250,6 +250,12 @@ public class CSInterfaceStore : MonoBehaviour
         {
             m_CostData = CSDatabase.instance.GetCostData(CostType, true);
 
+            if (m_CostData == null)
+            {
+                CSMessageDisplay.s_instance.OnMessageDisplay(Localization.Get("BuyTimesFull"), 3);
+                return;
+            }
+
             Message = Message.Replace("##", CSMessage.s_Color + m_CostData.m_Cost.ToString() + "[-]");
             Message += "\n(" + Localization.Get("Mes_RefreshTimes") + ")";
             Message = Message.Replace("##", CSMessage.s_Color + Data.m_Times.ToString() + "[-]");
@@ -316,7 +322,7 @@ public class CSInterfaceStore : MonoBehaviour
         {
             m_CostData = CSDatabase.instance.GetCostData(CostType, true);
 
-            if (m_CostData.m_Cost > 0)
+            if (m_CostData != null && m_CostData.m_Cost > 0)
             {
                 m_RefreshButton.SetActive(true);
                 return;
