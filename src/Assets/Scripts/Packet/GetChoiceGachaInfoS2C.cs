@@ -21,10 +21,10 @@ public class GetChoiceGachaInfoS2C : CSCommunication.Receiver
         ArrayList list = new ArrayList();
 
         key = "type";
-        int type = int.Parse(param[key].ToString());
+        int type = param.ContainsKey(key) ? int.Parse(param[key].ToString()) : -1;
 
         key = "id";
-        string id = param[key].ToString();
+        string id = param.ContainsKey(key) ? param[key].ToString() : string.Empty;
 
         key = "info";
         if (!param.ContainsKey(key))
