@@ -94,6 +94,8 @@ public class CSUITrainingSuperSkillLearnPanel : MonoBehaviour
         m_liimit.text = Localization.Get("Setting_HallRoadLv") + m_skillInfo.m_BuySkillLimitLv.ToString();
 
         int index = 0;
+        if (isfirstenter)
+            m_WaitLearnSkills.Clear();
         WaitLearnSkill waitskill = null;
         CSDatabase.SkillEffect attribute = null;
         for (int i = 0; i < m_skillInfo.m_CanLevelUpSkillEffects.Count; ++i)
@@ -270,6 +272,10 @@ public class CSUITrainingSuperSkillLearnPanel : MonoBehaviour
         if (Error != 0)
         {
             CSMessageDisplay.s_instance.OnMessageDisplay(Localization.Get("LevelUpSkill_" + Error.ToString()), 3f);
+            for (int i = 0; i < m_WaitLearnSkills.Count; i++)
+            {
+                m_WaitLearnSkills[i].m_LearnLevel = 0;
+            }
             return;
         }
         CSDatabase.SkillEffect attribute = CSDatabase.instance.GetCanLevelUpAttribute(m_skillInfo.m_id, m_WaitLearnSkills[m_LearnIndex].m_AttributeType);
