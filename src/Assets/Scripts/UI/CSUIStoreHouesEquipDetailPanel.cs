@@ -326,6 +326,10 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
                 kValues[i] = inventoryInfo.m_levelAddition[levelIndex][i];
             }
         }
+        for (int i = 0; i < m_AttributeItems.Count; i++)
+        {
+            m_AttributeItems[i].gameObject.SetActive(i < propertyIndex);
+        }
         Vector3 delta = Vector3.up * 10;
         if (propertyIndex <= 0)
         {
@@ -352,12 +356,13 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
         }
         basicprop.Add(attributeprop);
         CSUIEquipDetailAttributeContent instanceContentItem = null;
+        int contentStart = propertyIndex;
         CSPropertyValue _itembaseprop = CSDataCenter.GetEquipmentPropertyValue(inventoryInfo.m_id, 0);
         if (_itembaseprop.Jab != 0)
         {
-            if (propertyIndex < m_ContentItems.Count)
+            if (propertyIndex - contentStart < m_ContentItems.Count)
             {
-                instanceContentItem = m_ContentItems[propertyIndex];
+                instanceContentItem = m_ContentItems[propertyIndex - contentStart];
             }
             else
             {
@@ -378,9 +383,9 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
         }
         if (_itembaseprop.Hook != 0)
         {
-            if (propertyIndex < m_ContentItems.Count)
+            if (propertyIndex - contentStart < m_ContentItems.Count)
             {
-                instanceContentItem = m_ContentItems[propertyIndex];
+                instanceContentItem = m_ContentItems[propertyIndex - contentStart];
             }
             else
             {
@@ -401,9 +406,9 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
         }
         if (_itembaseprop.Upper != 0)
         {
-            if (propertyIndex < m_ContentItems.Count)
+            if (propertyIndex - contentStart < m_ContentItems.Count)
             {
-                instanceContentItem = m_ContentItems[propertyIndex];
+                instanceContentItem = m_ContentItems[propertyIndex - contentStart];
             }
             else
             {
@@ -425,9 +430,9 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
         }
         if (_itembaseprop.Spirit != 0)
         {
-            if (propertyIndex < m_ContentItems.Count)
+            if (propertyIndex - contentStart < m_ContentItems.Count)
             {
-                instanceContentItem = m_ContentItems[propertyIndex];
+                instanceContentItem = m_ContentItems[propertyIndex - contentStart];
             }
             else
             {
@@ -448,9 +453,9 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
         }
         if (_itembaseprop.Vigor != 0)
         {
-            if (propertyIndex < m_ContentItems.Count)
+            if (propertyIndex - contentStart < m_ContentItems.Count)
             {
-                instanceContentItem = m_ContentItems[propertyIndex];
+                instanceContentItem = m_ContentItems[propertyIndex - contentStart];
             }
             else
             {
@@ -471,9 +476,9 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
         }
         if (_itembaseprop.Defense_Jab != 0)
         {
-            if (propertyIndex < m_ContentItems.Count)
+            if (propertyIndex - contentStart < m_ContentItems.Count)
             {
-                instanceContentItem = m_ContentItems[propertyIndex];
+                instanceContentItem = m_ContentItems[propertyIndex - contentStart];
             }
             else
             {
@@ -494,9 +499,9 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
         }
         if (_itembaseprop.Defense_Hook != 0)
         {
-            if (propertyIndex < m_ContentItems.Count)
+            if (propertyIndex - contentStart < m_ContentItems.Count)
             {
-                instanceContentItem = m_ContentItems[propertyIndex];
+                instanceContentItem = m_ContentItems[propertyIndex - contentStart];
             }
             else
             {
@@ -517,9 +522,9 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
         }
         if (_itembaseprop.Defense_Upper != 0)
         {
-            if (propertyIndex < m_ContentItems.Count)
+            if (propertyIndex - contentStart < m_ContentItems.Count)
             {
-                instanceContentItem = m_ContentItems[propertyIndex];
+                instanceContentItem = m_ContentItems[propertyIndex - contentStart];
             }
             else
             {
@@ -539,7 +544,12 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
             propertyIndex += 1;
         }
 
-        for (int i = propertyIndex; i < m_ContentItems.Count; i++)
+        for (int i = 0; i < propertyIndex - contentStart; i++)
+        {
+            m_ContentItems[i].gameObject.SetActive(true);
+            m_ContentItems[i].transform.localPosition = delta + Vector3.down * m_DeltaPropertyEach * (contentStart + i + 1.5f);
+        }
+        for (int i = propertyIndex - contentStart; i < m_ContentItems.Count; i++)
         {
             m_ContentItems[i].gameObject.SetActive(false);
         }
@@ -547,9 +557,9 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
         CSUIEquipDetailAttributeContent2 instanceContentItem2 = null;
         if (_itembaseprop.CritLV != 0)
         {
-            if (propertyIndex < m_ContentItem2s.Count)
+            if (index < m_ContentItem2s.Count)
             {
-                instanceContentItem2 = m_ContentItem2s[propertyIndex];
+                instanceContentItem2 = m_ContentItem2s[index];
             }
             else
             {
@@ -571,9 +581,9 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
         }
         if (_itembaseprop.CritDamage != 0)
         {
-            if (propertyIndex < m_ContentItem2s.Count)
+            if (index < m_ContentItem2s.Count)
             {
-                instanceContentItem2 = m_ContentItem2s[propertyIndex];
+                instanceContentItem2 = m_ContentItem2s[index];
             }
             else
             {
@@ -594,9 +604,9 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
         }
         if (_itembaseprop.BloodReply != 0)
         {
-            if (propertyIndex < m_ContentItem2s.Count)
+            if (index < m_ContentItem2s.Count)
             {
-                instanceContentItem2 = m_ContentItem2s[propertyIndex];
+                instanceContentItem2 = m_ContentItem2s[index];
             }
             else
             {
@@ -614,6 +624,11 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
             str = str.Replace("##", ((int)(_itembaseprop.BloodReply * 0.02f)).ToString());
             instanceContentItem2.m_PropertyValue.text = ((int)_itembaseprop.BloodReply).ToString() + " = " + str;
             index++;
+        }
+        for (int i = 0; i < m_ContentItem2s.Count; i++)
+        {
+            m_ContentItem2s[i].gameObject.SetActive(i < index);
+            m_ContentItem2s[i].transform.localPosition = delta + Vector3.down * m_DeltaPropertyEach * (propertyIndex + 1.5f) + Vector3.down * m_DeltaProperty2Each * i;
         }
         float actualOffset = m_DeltaPropertyEach * (propertyIndex+1) +  m_DeltaProperty2Each * index;
 
