@@ -29,7 +29,7 @@ public class CSPlayEffectGacha : MonoBehaviour
         NewEffect.SetActive(true);
         this.gameObject.SetActive(false);
 
-        NewEffect.gameObject.GetComponentInChildren<CSPlayEffect>().Play(PlayEndCB, IsAutoDestroy, float.MaxValue, IsAutoHide);
+        NewEffect.gameObject.GetComponentInChildren<CSPlayEffectGacha>().Play(PlayEndCB, IsAutoDestroy, float.MaxValue, IsAutoHide);
         return NewEffect;
     }
     public float PlayClone(System.Action PlayEndCB, GameObject Attach, bool IsAutoDestroy = false, bool IsAutoHide = true,
@@ -46,7 +46,7 @@ public class CSPlayEffectGacha : MonoBehaviour
         NewEffect.SetActive(true);
         this.gameObject.SetActive(false);
 
-        return NewEffect.gameObject.GetComponentInChildren<CSPlayEffect>().Play(PlayEndCB, IsAutoDestroy, float.MaxValue, IsAutoHide);
+        return NewEffect.gameObject.GetComponentInChildren<CSPlayEffectGacha>().Play(PlayEndCB, IsAutoDestroy, float.MaxValue, IsAutoHide);
     }
 
     public float Play(System.Action PlayEndCB, bool IsAutoDestroy = false, float EndTime = float.MaxValue, bool IsAutoHide = true)
