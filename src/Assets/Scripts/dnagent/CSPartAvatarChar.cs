@@ -59,6 +59,7 @@ public class CSPartAvatarChar : MonoBehaviour
 
     private PART m_ChangePart;
     private System.Action<GameObject> m_ChangeCallback;
+    private string m_ChangeModel;
     public void ChangePart(PART part, string model, System.Action<GameObject> Callback = null)
     {
         m_ChangePart = part;
@@ -88,6 +89,7 @@ public class CSPartAvatarChar : MonoBehaviour
         }
         else
         {
+            m_ChangeModel = model;
             CSLoadingGameObject.LoadPrefabAndInstanceByAsync(model, "Prefab/Avatar", IsLoadAssetBoundle: true, ChangeLoadFinish);
         }
     }
@@ -148,7 +150,14 @@ public class CSPartAvatarChar : MonoBehaviour
                 {
                     CSTalkingData.s_instance.OnEvent("資料錯誤", "ChangePart", "找不到model");
                 }
-                ChangePart(m_ChangePart, string.Empty, m_ChangeCallback);
+                if (m_ChangeModel == CSDatabase.instance.GetDefaultModelByPart(m_ChangePart))
+                {
+                    if (m_ChangeCallback != null) m_ChangeCallback(null);
+                }
+                else
+                {
+                    ChangePart(m_ChangePart, string.Empty, m_ChangeCallback);
+                }
             }
         }
     }
@@ -156,6 +165,7 @@ public class CSPartAvatarChar : MonoBehaviour
     private PART m_AttachPart;
     private Transform m_AttachDummy;
     private System.Action<GameObject> m_AttachCallback;
+    private string m_AttachModel;
     public void AttachPart(PART part, string model, System.Action<GameObject> Callback = null)
     {
         m_AttachCallback = Callback;
@@ -195,6 +205,7 @@ public class CSPartAvatarChar : MonoBehaviour
             if (m_AttachCallback != null) m_AttachCallback(null);
             return;
         }
+        m_AttachModel = model;
         CSLoadingGameObject.LoadPrefabAndInstanceByAsync(model, "Prefab/Avatar", IsLoadAssetBoundle: true, AttachLoadFinish);
     }
 
@@ -224,7 +235,14 @@ public class CSPartAvatarChar : MonoBehaviour
             {
                 CSTalkingData.s_instance.OnEvent("資料錯誤", "AttachPart", "找不到model");
             }
-            AttachPart(m_AttachPart, string.Empty, m_AttachCallback);
+            if (m_AttachModel == CSDatabase.instance.GetDefaultModelByPart(m_AttachPart))
+            {
+                if (m_AttachCallback != null) m_AttachCallback(null);
+            }
+            else
+            {
+                AttachPart(m_AttachPart, string.Empty, m_AttachCallback);
+            }
         }
     }
 
