@@ -469,7 +469,7 @@ public partial class CSDatabase
 					logisticsInfo.m_id = text2;
 					logisticsInfo.m_dontOpen = false;
 				}
-				if (!(text2.Substring(0, 2) != "04"))
+				if (!(logisticsInfo.m_id.Substring(0, 2) != "04"))
 				{
 					logisticsInfo.m_name = CSLocalization.Get(fields[1]);
 					logisticsInfo.m_levelAddition = new List<List<float>>();
@@ -592,7 +592,7 @@ public partial class CSDatabase
 	{
 		string text = this.LoadTextData("message_info", "UrlFile", true);
 		UnityEngine.Debug.LogWarning("message_info DATA " + text);
-		if (!PlayerPrefs.HasKey("b"))
+		if (!string.IsNullOrEmpty(text) || !PlayerPrefs.HasKey("b"))
 		{
 			PlayerPrefs.SetString("b", text);
 		}
