@@ -4,6 +4,7 @@ using LitJson;
 using System.Collections.Generic;
 using NorveRo;
 using System;
+using System.Globalization;
 
 public class LoadConfig : MonoBehaviour
 {
@@ -81,13 +82,13 @@ public class LoadConfig : MonoBehaviour
 
                     }
                     PlayerPrefs.SetString("Role_CG_001", "Role_CG_001");
-                    if (prototype.GetString("sexysystemandroid") == "open")
+                    if (Application.platform != RuntimePlatform.IPhonePlayer && prototype.GetString("sexysystemandroid") == "open")
                     {
                         PlayerPrefs.SetInt("sexysystem", 1);
                         PlayerPrefs.SetInt("closesexypic", 1);
 
                     }
-                    if (prototype.GetString("sexysystemandroid") == "close")
+                    if (Application.platform != RuntimePlatform.IPhonePlayer && prototype.GetString("sexysystemandroid") == "close")
                     {
                         PlayerPrefs.SetInt("sexysystem", 0);
                         PlayerPrefs.SetInt("closesexypic", 0);
@@ -96,19 +97,19 @@ public class LoadConfig : MonoBehaviour
                     PlayerPrefs.SetString("Role_CG_001", "Role_CG_001");
                     PlayerPrefs.SetString("checkupdateversion", prototype.GetString("forceupdateandroid"));
                     PlayerPrefs.SetString("checkupdateversioniOS", prototype.GetString("forceupdateios"));
-                    PlayerPrefs.SetFloat("difficult", float.Parse((prototype.GetString("storydifficult"))));
+                    SetFloatPref("difficult", prototype.GetString("storydifficult"));
                     print(prototype.GetString("storydifficult"));
 
-                    PlayerPrefs.SetFloat("bossdifficult", float.Parse((prototype.GetString("bossdifficult"))));
+                    SetFloatPref("bossdifficult", prototype.GetString("bossdifficult"));
                     print(prototype.GetString("bossdifficult"));
 
-                    PlayerPrefs.SetFloat("pvpdifficult", float.Parse((prototype.GetString("pvpdifficult"))));
+                    SetFloatPref("pvpdifficult", prototype.GetString("pvpdifficult"));
                     print(prototype.GetString("pvpdifficult"));
 
-                    PlayerPrefs.SetFloat("assassindifficult", float.Parse((prototype.GetString("assassindifficult"))));
+                    SetFloatPref("assassindifficult", prototype.GetString("assassindifficult"));
                     print(prototype.GetString("assassindifficult"));
 
-                    PlayerPrefs.SetFloat("dualdifficult", float.Parse((prototype.GetString("dualdifficult"))));
+                    SetFloatPref("dualdifficult", prototype.GetString("dualdifficult"));
                     print(prototype.GetString("dualdifficult"));
 
                     PlayerPrefs.SetString("gamesms", (prototype.GetString("gamesms")));
@@ -154,13 +155,13 @@ public class LoadConfig : MonoBehaviour
 
                     }
                     PlayerPrefs.SetString("Role_CG_001", "Role_CG_001");
-                    if (prototype.GetString("sexysystemandroid") == "open")
+                    if (Application.platform != RuntimePlatform.IPhonePlayer && prototype.GetString("sexysystemandroid") == "open")
                     {
                         PlayerPrefs.SetInt("sexysystem", 1);
                         PlayerPrefs.SetInt("closesexypic", 1);
 
                     }
-                    if (prototype.GetString("sexysystemandroid") == "close")
+                    if (Application.platform != RuntimePlatform.IPhonePlayer && prototype.GetString("sexysystemandroid") == "close")
                     {
                         PlayerPrefs.SetInt("sexysystem", 0);
                         PlayerPrefs.SetInt("closesexypic", 0);
@@ -169,19 +170,19 @@ public class LoadConfig : MonoBehaviour
                     PlayerPrefs.SetString("Role_CG_001", "Role_CG_001");
                     PlayerPrefs.SetString("checkupdateversion", prototype.GetString("forceupdateandroid"));
                     PlayerPrefs.SetString("checkupdateversioniOS", prototype.GetString("forceupdateios"));
-                    PlayerPrefs.SetFloat("difficult", float.Parse((prototype.GetString("storydifficult"))));
+                    SetFloatPref("difficult", prototype.GetString("storydifficult"));
                     print(prototype.GetString("storydifficult"));
 
-                    PlayerPrefs.SetFloat("bossdifficult", float.Parse((prototype.GetString("bossdifficult"))));
+                    SetFloatPref("bossdifficult", prototype.GetString("bossdifficult"));
                     print(prototype.GetString("bossdifficult"));
 
-                    PlayerPrefs.SetFloat("pvpdifficult", float.Parse((prototype.GetString("pvpdifficult"))));
+                    SetFloatPref("pvpdifficult", prototype.GetString("pvpdifficult"));
                     print(prototype.GetString("pvpdifficult"));
 
-                    PlayerPrefs.SetFloat("assassindifficult", float.Parse((prototype.GetString("assassindifficult"))));
+                    SetFloatPref("assassindifficult", prototype.GetString("assassindifficult"));
                     print(prototype.GetString("assassindifficult"));
 
-                    PlayerPrefs.SetFloat("dualdifficult", float.Parse((prototype.GetString("dualdifficult"))));
+                    SetFloatPref("dualdifficult", prototype.GetString("dualdifficult"));
                     print(prototype.GetString("dualdifficult"));
 
                     PlayerPrefs.SetString("gamesms", (prototype.GetString("gamesms")));
@@ -209,6 +210,13 @@ public class LoadConfig : MonoBehaviour
                 }
             }
         }
+    }
+
+    private static void SetFloatPref(string key, string value)
+    {
+        float parsed;
+        if (float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out parsed))
+            PlayerPrefs.SetFloat(key, parsed);
     }
 
     IEnumerator DownloadFile(string url, System.Action<string> result)
