@@ -45,6 +45,7 @@ public class CSEditorCharacter : MonoBehaviour {
 		this.OnChange_Equip(EDITOR_PART.WAIST, m_CSEditorData.m_NpcInfo.m_EquipWaist, 0);
 		this.OnChange_Equip(EDITOR_PART.SHOES, m_CSEditorData.m_NpcInfo.m_EquipShose, 0);
 		this.OnChange_Equip(EDITOR_PART.DECORATION, m_CSEditorData.m_NpcInfo.m_EquipDecoraction, 0);
+		this.OnChange_Equip(EDITOR_PART.HEADGEAR, m_CSEditorData.m_NpcInfo.m_EquipHeadgear, 0);
 		
 		this.OnChange_Breast(m_CSEditorData.m_NpcInfo.m_BodyBreast);
 		this.OnChange_Face(m_CSEditorData.m_NpcInfo.m_BodyFace);
