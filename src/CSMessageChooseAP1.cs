@@ -159,7 +159,7 @@ public class CSMessageChooseAP1 : MonoBehaviour {
     if (CSNetworkManager.s_NowNetwork.m_Connection == true)
     {
       Debug.Log("xxxxxxxxxxxxxxxxxxxxxxUSE");
-      UseItemC2S.Send("vcoin", 1, "", null);
+      UseItemC2S.Send(m_ItemInfo.m_id, 1, "", null);
       return;
     }
 
