@@ -102,6 +102,8 @@ public class CSCatPawCommand : MonoBehaviour
 				m_ButtonControl[(int)ButtonDirection.right].PressButtonEffect(AttackDirection.M);
 				CSCommandManager.OnSendChangeState(5);
 			}
+			m_ButtonControl[(int)ButtonDirection.left].m_AttackDirection = AttackDirection.N;
+			m_ButtonControl[(int)ButtonDirection.right].m_AttackDirection = AttackDirection.N;
 		}
 		else
 		{
