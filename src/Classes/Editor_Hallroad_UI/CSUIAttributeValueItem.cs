@@ -323,7 +323,7 @@ public class CSUIAttributeValueItem : MonoBehaviour
         }
         else
         {
-            m_PropertyValue.color = CSGlobalScript.s_AttributePositiveColor;
+            m_PropertyValue.color = CSGlobalScript.s_AttributeNegativeColor;
         }
     }
 }
