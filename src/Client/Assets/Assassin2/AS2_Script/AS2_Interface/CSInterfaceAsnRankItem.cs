@@ -42,18 +42,10 @@ public class CSInterfaceAsnRankItem : MonoBehaviour
 		{
 			this.m_RoleName.text = this.m_Data.m_RoleName;
 		}
-		else
-		{
-			this.m_RoleName.text = string.Empty;
-		}
 		if (this.m_ItemValue != null)
 		{
 			this.m_ItemValue.text = Localization.Get("AsnRankItemDescript_" + this.m_HeroRankPanel.m_NowLabel.m_Type.ToString());
 			this.m_ItemValue.text = this.m_ItemValue.text.Replace("##", this.m_Data.m_RankValue.ToString());
-		}
-		else
-		{
-			this.m_ItemValue.text = string.Empty;
 		}
 		if (this.m_CrownIcon != null)
 		{
