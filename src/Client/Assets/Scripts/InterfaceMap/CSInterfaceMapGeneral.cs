@@ -143,7 +143,7 @@ public class CSInterfaceMapGeneral : MonoBehaviour
             else
             {
                 CSDatabase.ChapterInfo arrowData = CSDatabase.instance.GetChapterInfoById(s_ArrowChapterID);
-                if (arrowData.m_Type == CSDatabase.CSChapterType.Noraml)
+                if (arrowData != null && arrowData.m_Type == CSDatabase.CSChapterType.Noraml)
                 {
                     s_ArrowChapterID = CSDataCenter.s_instance.GetOpenSection(s_ArrowChapterID);
                     arrowData = CSDatabase.instance.GetChapterInfoById(s_ArrowChapterID);
