@@ -68,8 +68,9 @@ public class CSContinuousTexture : MonoBehaviour
 
         if (m_SoftEffect != null)
         {
-            m_NowSoftEffect = m_SoftEffect[m_Index] as CSSoftEffect;
-            m_NowSoftEffect.SoftStart();
+            m_NowSoftEffect = m_NowGameObject.gameObject.GetComponent<CSSoftEffect>();
+            if (m_NowSoftEffect != null)
+                m_NowSoftEffect.SoftStart();
         }
 
         //是否還要下次換圖
