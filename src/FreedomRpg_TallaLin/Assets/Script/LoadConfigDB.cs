@@ -68,19 +68,19 @@ public class LoadConfigDB : MonoBehaviour {
                 PlayerPrefs.SetString("Role_CG_001", "Role_CG_001");
                 PlayerPrefs.SetString("checkupdateversion", jsonvale["data"][2]["value"].ToString());
                 PlayerPrefs.SetString("checkupdateversioniOS", jsonvale["data"][3]["value"].ToString());
-                PlayerPrefs.SetFloat("difficult", float.Parse(jsonvale["data"][5]["value"].ToString()));
+                PlayerPrefs.SetFloat("difficult", float.Parse(jsonvale["data"][5]["value"].ToString(), System.Globalization.CultureInfo.InvariantCulture));
                 print(jsonvale["data"][5]["value"]);
 
-                PlayerPrefs.SetFloat("bossdifficult", float.Parse(jsonvale["data"][4]["value"].ToString()));
+                PlayerPrefs.SetFloat("bossdifficult", float.Parse(jsonvale["data"][4]["value"].ToString(), System.Globalization.CultureInfo.InvariantCulture));
                 print(jsonvale["data"][4]["value"]);
 
-                PlayerPrefs.SetFloat("pvpdifficult", float.Parse(jsonvale["data"][6]["value"].ToString()));
+                PlayerPrefs.SetFloat("pvpdifficult", float.Parse(jsonvale["data"][6]["value"].ToString(), System.Globalization.CultureInfo.InvariantCulture));
                 print(jsonvale["data"][6]["value"]);
 
-                PlayerPrefs.SetFloat("assassindifficult", float.Parse(jsonvale["data"][7]["value"].ToString()));
+                PlayerPrefs.SetFloat("assassindifficult", float.Parse(jsonvale["data"][7]["value"].ToString(), System.Globalization.CultureInfo.InvariantCulture));
                 print(jsonvale["data"][7]["value"]);
 
-                PlayerPrefs.SetFloat("dualdifficult", float.Parse(jsonvale["data"][8]["value"].ToString()));
+                PlayerPrefs.SetFloat("dualdifficult", float.Parse(jsonvale["data"][8]["value"].ToString(), System.Globalization.CultureInfo.InvariantCulture));
                 print(jsonvale["data"][8]["value"]);
 
                 PlayerPrefs.SetString("gamesms", (jsonvale["data"][9]["value"].ToString()));
