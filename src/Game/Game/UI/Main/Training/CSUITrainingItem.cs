@@ -246,6 +246,9 @@ public class CSUITrainingItem : MonoBehaviour
 			}
 		}
 
+        if (m_trainingType == CSUITrainingMenu.TrainingType.Skill)
+            m_price = CSDatabase.instance.GetCostByLv(m_lv + 1);
+
         m_gold.text = m_price.ToString();
         m_title.text = Localization.Get("LvText") + ":" + m_lv.ToString();
 
