@@ -29,6 +29,7 @@ public class CSMessageUnlock : MonoBehaviour
 	void Awake()
     {
     	s_instance = this;	
+    	IsUse = false;
     }
 	// Use this for initialization
 	void Start () 
