@@ -538,7 +538,7 @@ public class CSEditorContainer : MonoBehaviour
             if (E.m_name.IndexOf(m_SearchText.text, System.StringComparison.CurrentCultureIgnoreCase) >= 0)
                 ok = true;
 
-            if (ok)
+            if (ok && E.gameObject.activeSelf)
                 list.Add(E.m_id);
         }
 
