@@ -282,7 +282,7 @@ public class CSUISelectCharacter : MonoBehaviour
         }
         else if (m_CurrentTagType == TagType.Attribute)
         {
-            SetRoleGrowAttributeData(roleInfo);
+            SetRoleAttributeData(roleInfo);
         }
         else if (m_CurrentTagType == TagType.Equipment)
         {
@@ -455,12 +455,12 @@ public class CSUISelectCharacter : MonoBehaviour
             AwareOf = AwareOf.Replace("##", Localization.Get("Strengthen_UpperCut"));
             SetAbilityValueAdd(7, CSDatabase.PropertyCode.Defense_Upper, roleInfo.m_baseDefenseUpper, AwareOf, float.MaxValue, Color.red);
             SetAbilityValueAdd(5, CSDatabase.PropertyCode.Defense_Jab, CSGlobalScript.s_NormalAndWeakAttributeValue + 1, "DefendJabPower", roleInfo.m_grownDefendJab, Color.white);
-            SetAbilityValueAdd(6, CSDatabase.PropertyCode.Defense_Hook, CSGlobalScript.s_NormalAndWeakAttributeValue + 1, "DefendHookPower", roleInfo.m_grownDefendUppercut, Color.white);
+            SetAbilityValueAdd(6, CSDatabase.PropertyCode.Defense_Hook, CSGlobalScript.s_NormalAndWeakAttributeValue + 1, "DefendHookPower", roleInfo.m_grownDefendHook, Color.white);
         }
         else
         {
             SetAbilityValueAdd(5, CSDatabase.PropertyCode.Defense_Jab, CSGlobalScript.s_NormalAndWeakAttributeValue + 1, "DefendJabPower", roleInfo.m_grownDefendJab, Color.white);
-            SetAbilityValueAdd(6, CSDatabase.PropertyCode.Defense_Hook, CSGlobalScript.s_NormalAndWeakAttributeValue + 1, "DefendHookPower", roleInfo.m_grownDefendUppercut, Color.white);
+            SetAbilityValueAdd(6, CSDatabase.PropertyCode.Defense_Hook, CSGlobalScript.s_NormalAndWeakAttributeValue + 1, "DefendHookPower", roleInfo.m_grownDefendHook, Color.white);
             SetAbilityValueAdd(7, CSDatabase.PropertyCode.Defense_Upper, CSGlobalScript.s_NormalAndWeakAttributeValue + 1, "DefendUpperCutPower", roleInfo.m_grownDefendUppercut, Color.white);
         }
     }
