@@ -244,6 +244,7 @@ public class CSInterfaceGameInterMission : MonoBehaviour
         if (Error != 0)
         {
             CSMessageDisplay.s_instance.OnMessageDisplay(Localization.Get("BuyBlood_" + Error), 3f);
+            CSInterfaceGameRoundTime.s_Update = true;
             return;
         }
 
