@@ -50,7 +50,7 @@ public class CSGestureManager : MonoBehaviour
             m_Hold[i].m_RenderQM.m_target = m_TargetDepth;
         }
 
-        m_DragBornDistance = m_Screen.width / Screen.width / 20.0f;
+        m_DragBornDistance = (float)m_Screen.width / Screen.width / 20.0f;
 
         m_Screen.gameObject.SetActive(false);
     }
