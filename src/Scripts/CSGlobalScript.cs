@@ -576,15 +576,15 @@ public class CSGlobalScript : MonoBehaviour
                 _Result = InfoInventory.m_model;
             }
         }
-        else if (Step == 2 && part == PART.BIKINI)
+        else if (Step == 2 && part == PART.BIKINI && equipInfo != null)
         {
             _Result = equipInfo.m_BrokenModel + "_B1";
         }
-        else if (Step == 3 && part == PART.BIKINI)
+        else if (Step == 3 && part == PART.BIKINI && equipInfo != null)
         {
             _Result = equipInfo.m_BrokenModel;
         }
-        else if (Step == 2 && part == PART.PANTS)
+        else if (Step == 2 && part == PART.PANTS && equipInfo != null)
         {
             _Result = equipInfo.m_model + "_B2";
         }
