@@ -771,7 +771,7 @@ public partial class CSDatabase {
         string text = LoadTextData("fragment_info", string.Empty, true);
 
         ParseTextData(text, (string[] fields) => {
-            if (fields.Length < 7) {
+            if (fields.Length < 16) {
                 Debug.Log("There are not enough fields in fragment_info");
                 return;
             }
