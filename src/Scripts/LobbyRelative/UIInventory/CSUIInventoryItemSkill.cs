@@ -101,6 +101,15 @@ public class CSUIInventoryItemSkill : CSUIInventoryItem
         {
             return true;
         }
+        int i = 0;
+        if (CSUIRoleAttribute.instance != null)
+        {
+            i = CSUIRoleAttribute.instance.NowSelectSkillIndex;
+        }
+        if (i >= CSDataCenter.m_PKRoleInfo.Nirvana_Use.Length && CSDataCenter.m_PKRoleInfo.PassiveSkill.Equals(m_skillInfo.m_id))
+        {
+            return true;
+        }
         return state;
     }
 
