@@ -25,13 +25,15 @@ public class CSUIActionConfirmPanel : MonoBehaviour
 
     private void DoClick(bool isOkay)
     {
-        if(m_onClick != null)
-        {
-            m_onClick(isOkay);
-            m_onClick = null;
-        }
+        Action<bool> onClick = m_onClick;
+        m_onClick = null;
 
         DropPanel();
+
+        if(onClick != null)
+        {
+            onClick(isOkay);
+        }
     }
 
     private void BringPanel(string message, Action<bool> onClick)
