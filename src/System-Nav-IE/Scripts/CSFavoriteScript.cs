@@ -44,6 +44,8 @@ public class CSFavorite_GetNeedCodeType : MonoBehaviour
 
         m_LogisticsType = CSDatabase.LogisticsType.None;
 
+        m_InventoryType = CSDatabase.InventoryType.None;
+
         m_CodeTypeIndex = codeTypeIndex;
 
         gameObject.SetActive(true);
@@ -359,6 +361,8 @@ public class CSFavorite_GetNeedCodeItem : MonoBehaviour
         }
         else
         {
+            m_SendType = m_ItemInfo != null ? CSFavorite_GetNeed.SendType.AddItem : CSFavorite_GetNeed.SendType.AddEquip;
+
             CSDatabase.BaseInfo _BaseInfo = null;
 
             if (m_InventoryInfo != null)
