@@ -27,12 +27,12 @@ public class SettingsTests
 
         CSDataCenter.m_PKHallRoad.AP = 0;
         GameObject root = CSSceneManager.s_instance.gameObject;
-        root.SendMessage("OnApplicationPause");
-        root.SendMessage("OnApplicationFocus");
+        root.SendMessage("OnApplicationPause", true, SendMessageOptions.RequireReceiver);
         Assert.NotEqual(-1, PlayerPrefs.GetInt("KEY_Notifiy_Act_Full_Event", -1));
         Assert.Equal(-1, PlayerPrefs.GetInt("KEY_Notifiy_Get_AP_Event", -1));
 
-        root.SendMessage("OnApplicationPause");
+        root.SendMessage("OnApplicationPause", false, SendMessageOptions.RequireReceiver);    // back before the focus comes
+        root.SendMessage("OnApplicationFocus");
         Assert.Equal(-1, PlayerPrefs.GetInt("KEY_Notifiy_Act_Full_Event", -1));
     }
 

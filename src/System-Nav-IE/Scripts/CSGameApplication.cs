@@ -23,27 +23,21 @@ public class CSGameApplication : MonoBehaviour {
     }
 
     //进入或离开后台时调用此事件方法
-    void OnApplicationPause()
+    void OnApplicationPause(bool pause)
     {
-        if (pauseState && !focusState)
+        if (pause == pauseState)
         {
-            pauseState = false;
-            focusState = false;
             return;
         }
 
-        if (!pauseState && !focusState)
+        pauseState = pause;
+        if (pause)
         {
             // 切換至背景要做的事情
             pauseGame();
         }
-
-        pauseState = true;
-        if (pauseState && focusState)
+        else
         {
-            pauseState = false;
-            focusState = false;
-
             // 切換至前景要做的事情
             resumeGame();
         }
