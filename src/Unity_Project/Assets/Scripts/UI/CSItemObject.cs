@@ -108,6 +108,10 @@ public class CSItemObject : MonoBehaviour
             m_PlugBuff.gameObject.SetActive(false);
         }
 
+        m_Info = null;
+        m_ClcikCallback = _ClcikCallback;
+        m_OverCallback = _OverCallback;
+
         switch (ID)
         {
             case "vcoin":
@@ -123,9 +127,6 @@ public class CSItemObject : MonoBehaviour
             default:
                 break;
         }
-
-        m_ClcikCallback = _ClcikCallback;
-        m_OverCallback = _OverCallback;
 
         if (m_Rare != null)
         {
@@ -318,6 +319,7 @@ public class CSItemObject : MonoBehaviour
             m_Info.m_description = Data.m_description;
             m_Info.m_lv = Data.m_lv;
             m_Info.m_initLv = Data.m_initLv;
+            m_Info.m_initQuality = Data.m_initQuality;
             m_Info.Quality = Data.Quality;
             m_Info.m_dataType = Data.m_dataType;
 
