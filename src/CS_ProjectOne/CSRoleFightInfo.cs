@@ -176,13 +176,13 @@ public class CSRoleFightInfo {
 		//條件1：耗費體力低於一個比例
 		if (m_RoleType == ROLE_TYPE.PLAYER)
 		{
-			if (PercentBlood <= SkillData.m_SkillEffectHpLess.m_value)
+			if (SkillData.m_SkillEffectHpLess == null || PercentBlood <= SkillData.m_SkillEffectHpLess.m_value)
 				CSInterfaceGame.s_Skill.SetSkillHeartEnable(SkillData.m_Index, false);
 			else
 				CSInterfaceGame.s_Skill.SetSkillHeartEnable(SkillData.m_Index, true);
 
 			//條件2：耗費氣勢低於一個比例
-			if (Rage >= SkillData.m_SkillEffectCost.m_value)
+			if (SkillData.m_SkillEffectCost == null || Rage >= SkillData.m_SkillEffectCost.m_value)
 				CSInterfaceGame.s_Skill.SetSkillRageEnable(SkillData.m_Index, false);
 			else
 				CSInterfaceGame.s_Skill.SetSkillRageEnable(SkillData.m_Index, true);
@@ -205,8 +205,8 @@ public class CSRoleFightInfo {
 			//條件2：達到使用條件
 			//條件3：體力少於百分比
 			if (SkillData.SkillUseTimer == 0 &&
-				Rage >= SkillData.m_SkillEffectCost.m_value &&
-				PercentBlood <= SkillData.m_SkillEffectHpLess.m_value)
+				(SkillData.m_SkillEffectCost == null || Rage >= SkillData.m_SkillEffectCost.m_value) &&
+				(SkillData.m_SkillEffectHpLess == null || PercentBlood <= SkillData.m_SkillEffectHpLess.m_value))
 			{
 				SkillData.m_CanUseSkill = true;
 				if (m_RoleType == ROLE_TYPE.PLAYER)

@@ -33,7 +33,7 @@ public class CSInterfaceGameSkillItem : MonoBehaviour
 		this.m_SkillEffectHpLess = this.m_SkillInfo.GetSkillAttribute(ROLE_TYPE.PLAYER, CSDatabase.SkillAttributeType.HpLess);
 		this.m_SkillIcon.spriteName = this.m_SkillInfo.m_icon;
 		CSRoleFightInfo csroleFightInfo = CSGameManager.s_instance.m_RoleFightInfo[ROLE_TYPE.PLAYER];
-		if ((float)csroleFightInfo.Rage >= this.m_SkillEffectCost.m_value && csroleFightInfo.PercentBlood <= this.m_SkillEffectHpLess.m_value)
+		if ((this.m_SkillEffectCost == null || (float)csroleFightInfo.Rage >= this.m_SkillEffectCost.m_value) && (this.m_SkillEffectHpLess == null || csroleFightInfo.PercentBlood <= this.m_SkillEffectHpLess.m_value))
 		{
 			this.CanUseSkillButton();
 		}
