@@ -559,10 +559,10 @@ public class CSInterfaceLogin : MonoBehaviour
             case 1002:
             case 1003:
 			case 1015:
-                CSMessageDisplay.s_instance.OnMessageDisplay(Localization.Get("GetOtherRoles_" + error), 3.0f);
+                BackLoginOnError(Localization.Get("GetOtherRoles_" + error));
                 break;
             default:
-                CSMessageDisplay.s_instance.OnMessageDisplay("錯誤代碼[" + error + "]", 3.0f);
+                BackLoginOnError("錯誤代碼[" + error + "]");
                 break;
             case (int)CSSceneManager.ResultType.Success:
                 for (int i = 0; i < roles.Count; i++)
