@@ -282,6 +282,9 @@ public class CSMakerFragment : MonoBehaviour
 
     void OnResponse_UseItem(int error, Hashtable parameter)
     {
+        // a make played out hides the wait at its Refresh
+        if (error != 0 || !parameter.Contains("id") || parameter["id"].ToString() != m_blurprintInfo.m_id)
+            CSMessageWaitServer.s_instance.SetVisible(false);
         switch (error)
         {
             case 1002: // 背包道具不足
