@@ -174,6 +174,16 @@ public class CraftingTests
         Assert.Equal(jabChips - 1, CSDatabase.instance.GetItemAmount("0202001"));
         Assert.Equal(hookChips - 1, CSDatabase.instance.GetItemAmount("0202004"));
         Assert.Equal(gold - 500, CSDataCenter.m_PKHallRoad.Coin_General);
+
+        // online, a make the server refuses (1022, not enough gold): its message, and the wait is taken off the screen
+        Loopback server = OfflineGame.GoOnline();
+        Engine.Click(CSMakerFragment.s_instance, "Window/Maker");
+        EquipmentScreen.ClickOK();
+        Assert.NotNull(server.Sent("UseItemC2S"));
+        server.Reply("UseItemS2C", OfflineGame.Error(1022));
+        Assert.Equal(Localization.Get("UseItem_1022"), OfflineGame.Message());
+        Assert.False(CSMessageWaitServer.s_instance.m_Panel.gameObject.activeSelf);
+        Assert.Equal(fragments + 6, fragment.Amount);
     }
 
     // The plus-buff panel of the information screen: a buff item picked, the gold button and its cost confirmed put

@@ -173,6 +173,9 @@ public class EconomyTests
         Assert.Equal(31, pool.m_Type);
         Assert.Equal(5, pool.m_Consumables["0202001"]);
         Assert.Equal(new[] { "0102006", "0103007" }, pool.m_StarInterval[300]);
+
+        Engine.Click(wish, "List/Type1");                            // the second pool's button, with one pool only
+        Assert.Equal(string.Empty, wish.transform.Find("Title").GetComponent<UILabel>().text);
     }
 
     [Fact]

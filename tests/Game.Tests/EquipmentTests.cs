@@ -137,6 +137,8 @@ public class EquipmentTests
         EquipmentScreen.Wear("0103007");
         Engine.Click(EquipmentScreen.Info("0103006"), "Contents/Detail");
         Engine.Frames(30);
+        EquipmentScreen.Wear("0103006");                            // one piece from the list while the detail is open
+        Assert.Equal("0103006", CSDataCenter.m_PKRoleInfo.EquipIn[(int)CSDatabase.EquipOrder.Gloves]);
 
         Engine.Click(CSUIEquipDetailPanel.instance, "Contents/Scroll/Suits/WearSuit");
         Engine.Frames(30);

@@ -366,6 +366,22 @@ public class FightTests
         pad.SendMessage("OnPress", true, SendMessageOptions.RequireReceiver);
         pad.SendMessage("OnPress", false, SendMessageOptions.RequireReceiver);
         Assert.Equal((int)ROLE_STATE.JAB, CSGameManager.s_instance.m_RolePlayer.CurrentStateIndex);
+
+        // The cat paws instead, both pressed together by two fingers on them while the jab still runs: the double block
+        // they ask for is not taken in a punch, and when the jab ends the player stands.
+        Engine.Click(hud, "Main/Anchor_TopRight/Btn_Pause");
+        Engine.Click(hud, "GamePause/BtnChangeCommand");
+        Engine.Click(hud, "GamePause/ChangeCommand/BgUseCatPaw");
+        Engine.Click(hud, "GamePause/BtnContinue");
+        Host.Touch(new Vector2(200, 150), new Vector2(1080, 150));
+        Engine.Frames(1);
+        hud.transform.Find("ModeCommand/CatPaw/Left").gameObject.SendMessage("OnPress", true, SendMessageOptions.RequireReceiver);
+        hud.transform.Find("ModeCommand/CatPaw/Right").gameObject.SendMessage("OnPress", true, SendMessageOptions.RequireReceiver);
+        Engine.Frames(3);
+        Assert.Equal((int)ROLE_STATE.JAB, CSGameManager.s_instance.m_RolePlayer.CurrentStateIndex);
+        AnimationEvent(CSGameManager.s_instance.m_RolePlayer, "OnFinish", "");
+        Engine.Frames(1);
+        Assert.Equal((int)ROLE_STATE.IDLE, CSGameManager.s_instance.m_RolePlayer.CurrentStateIndex);
     }
 
     // Between rounds a worn-down player buys back blood with diamonds (Spend, confirmed) and ends the intermission: the next round starts.
@@ -385,6 +401,16 @@ public class FightTests
         Engine.Frames(60);
         Assert.True(hud.transform.Find("GameInterMission/Other").gameObject.activeSelf);
         int price = int.Parse(hud.transform.Find("GameInterMission/Other/Spend/Price").GetComponent<UILabel>().text);
+
+        // Online, a purchase the server refuses takes nothing and lets the round timer run again.
+        Loopback server = OfflineGame.GoOnline();
+        Engine.Click(hud, "GameInterMission/Other/Spend");
+        Engine.Click(CSMessageChoose.s_instance, "BtnOK");
+        Assert.NotNull(server.Sent("BuyBloodC2S"));
+        server.Reply("BuyBloodS2C", OfflineGame.Error(1002));
+        Assert.Equal(100, CSDataCenter.m_PKHallRoad.Coin_Virtual);
+        Assert.True(CSInterfaceGameRoundTime.s_Update);
+        CSNetworkManager.s_instance.SetNetwork(OfflineWorld);
 
         Engine.Click(hud, "GameInterMission/Other/Spend");
         Engine.Click(CSMessageChoose.s_instance, "BtnOK");

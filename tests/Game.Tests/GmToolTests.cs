@@ -6,6 +6,7 @@ public class GmToolTests
 {
     // J43: the GM panel a tester opens from the settings screen (FavoriteManager) gives the player coins: Coin, then
     // the general coin, an amount, Send; offline the command comes back through NoticeUpdate and changes the player.
+    // Lv, then player exp, gives exp that spans two levels, each at its own level's cost.
     [Fact]
     public void GmPanelFromTheSettingsGivesThePlayerCoins()
     {
@@ -23,9 +24,20 @@ public class GmToolTests
         panel.Find("Count").GetComponent<UILabel>().text = "5000";
         Engine.Click(panel, "BtnSend");
         Engine.Frames(5);
-        CSFavoriteManager.s_CheckShow = false;
 
         Assert.Equal(coins + 5000, CSDataCenter.m_PKHallRoad.Coin_General);
         Assert.False(CSFavoriteManager.s_instance.transform.Find("WaitServer").gameObject.activeSelf);
+
+        int lv = CSDataCenter.m_PKHallRoad.LV;                         // player exp enough for the next two levels
+        Engine.Click(panel, "Types/Lv");
+        panel.Find("CodeTypes").GetChild(1).gameObject.SendMessage("OnClick");
+        panel.Find("Count").GetComponent<UILabel>().text = (CSDatabase.instance.GetHallroadExp(lv) - CSDataCenter.m_PKHallRoad.Exp +
+            CSDatabase.instance.GetHallroadExp(lv + 1) + 1).ToString();
+        Engine.Click(panel, "BtnSend");
+        Engine.Frames(5);
+        CSFavoriteManager.s_CheckShow = false;
+
+        Assert.Equal(lv + 2, CSDataCenter.m_PKHallRoad.LV);
+        Assert.Equal(1, CSDataCenter.m_PKHallRoad.Exp);
     }
 }

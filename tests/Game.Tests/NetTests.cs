@@ -57,6 +57,34 @@ public class NetTests
         }
     }
 
+    // A login whose boxers the server refuses to list (1002) goes back to the login screen's title with the message:
+    // nothing is left waiting for the server or loading, and the login button opens the login panel again.
+    [Fact]
+    public void RefusedRoleListGoesBackToTheLoginTitle()
+    {
+        Engine.Reset();
+        int port;
+        GameServer server = ModeTests.Serve(out port, replies => replies["GetOtherRolesC2S"] = new System.Text.Json.Nodes.JsonObject { ["res"] = 1002 });
+        try
+        {
+            OfflineGame.ToLoginScreen();
+            UseWorldAt(port);
+            OfflineGame.Register("refused" + port);
+            Engine.CreatePlayer();
+            Engine.Until(() => CSMessageDisplay.s_instance.m_Message.text == Localization.Get("GetOtherRoles_1002"));
+
+            Assert.False(CSMessageWaitServer.s_instance.m_Panel.gameObject.activeSelf);
+            Assert.False(CSInterfaceBattleLoading.s_instance.IsVisible());
+            Engine.Until(() => CSInterfaceLogin.s_instance.transform.Find("BtnLogin").gameObject.activeSelf);
+            Engine.Click(CSInterfaceLogin.s_instance, "BtnLogin");
+            Assert.True(CSInterfaceLogin.s_instance.transform.Find("LoginPanel").gameObject.activeSelf);
+        }
+        finally
+        {
+            server.Stop();
+        }
+    }
+
     [Fact]
     public void ReplyIsDispatchedToItsReceiverByName()
     {

@@ -33,5 +33,17 @@ public class RankTests
         CSItemObject gloves = info.Find("Equip/2").GetComponentInChildren<CSItemObject>();
         Assert.Equal(CSDatabase.instance.GetFrameName(1, CSDatabase.instance.GetInventoryInfoById("0103006")), gloves.m_Frame.spriteName);
         Assert.Equal("0103006", CSGameManager.s_FightingNpcInfo.m_equipIn[2]);
+
+        // Closed and tapped again online, where the server has no equipment for her (1001): the detail stays shut and
+        // nothing is left waiting for the server.
+        Engine.Click(info, "BtnClose");
+        Engine.Frames(30);
+        Loopback server = OfflineGame.GoOnline();
+        entry.gameObject.SendMessage("OnClick");
+        Assert.NotNull(server.Sent("getRoleDetailC2S"));
+        server.Reply("getRoleDetailS2C", OfflineGame.Json("{ \"res\": 1001, \"roleInfo\": [] }"));
+        Engine.Frames(30);
+        Assert.False(info.gameObject.activeInHierarchy);
+        Assert.False(CSMessageWaitServer.s_instance.m_Panel.gameObject.activeSelf);
     }
 }

@@ -72,9 +72,18 @@ public class TrainingTests
         Assert.Equal(points - cost.m_TrainPointRequire, CSDataCenter.m_PKHallRoad.PT_Amount);
         Assert.Equal(gold - cost.m_CoinRequire, CSDataCenter.m_PKHallRoad.Coin_General);
         Assert.Equal(Localization.Get("LvText") + "2", CSUITrainingSuperSkillLearnPanel.instance.transform.Find("Contents/Learn0/Level").GetComponent<UILabel>().text);
+
+        // online, a learning the server refuses: the growth's Add clicked again asks one level of it again
+        Loopback server = OfflineGame.GoOnline();
+        Engine.Click(CSUITrainingSuperSkillLearnPanel.instance, "Contents/Learn0/Add");
+        server.Reply("LevelUpSkillS2C", OfflineGame.Error(1022));
+        Engine.Click(CSUITrainingSuperSkillLearnPanel.instance, "Contents/Learn0/Add");
+        Assert.Equal(new[] { 1 }, System.Array.ConvertAll(((System.Collections.ArrayList)server.Sent("LevelUpSkillC2S")[CSSharedData.STRENGTHEN_PROP]).ToArray(), System.Convert.ToInt32));
+        Assert.Equal(2, strength.Lv);
     }
 
-    // A skill's information, from its Hints button on the equipment screen's skill list.
+    // A skill's information, from its Hints button on the equipment screen's skill list. The Rapid Jabs and the Spinning
+    // Hook both deal damage: each one's information shows its own numbers.
     [Fact]
     public void ASkillsInformationShowsFromTheEquipmentSkillList()
     {
@@ -83,15 +92,32 @@ public class TrainingTests
         Engine.Frames(30);
         Engine.Click(CSUICategory.instance, "Contents/Skill");
         Engine.Frames(30);
-        CSUIInventoryItemSkill skill = Object.FindObjectOfType<CSUIInventory>().GetComponentsInChildren<CSUIInventoryItemSkill>(false)[0];
+        CSUIInventoryItemSkill[] skills = Object.FindObjectOfType<CSUIInventory>().GetComponentsInChildren<CSUIInventoryItemSkill>(false);
+        CSUIInventoryItemSkill skill = skills[0];
 
         Engine.Click(skill, "Hints");
         Engine.Frames(30);
         Assert.Equal(skill.baseInfo.m_name, CSUISkillInfoPanel.instance.transform.Find("Contents/Name").GetComponent<UILabel>().text);
+        ShowsItsNumbers((CSDatabase.SkillInfo)skill.baseInfo);
 
         Engine.Click(CSUISkillInfoPanel.instance, "Contents/Close");
         Engine.Frames(30);
         Assert.Null(CSUISkillInfoPanel.instance);
+
+        Engine.Click(skills[1], "Hints");
+        Engine.Frames(30);
+        ShowsItsNumbers((CSDatabase.SkillInfo)skills[1].baseInfo);
+    }
+
+    // The information panel's effects: each of the skill's effects with its number in green.
+    static void ShowsItsNumbers(CSDatabase.SkillInfo info)
+    {
+        string shown = CSUISkillInfoPanel.instance.transform.Find("Contents/Description2").GetComponent<UILabel>().text;
+        Assert.StartsWith("[FF2A71]", shown);                        // the panel's colour, given 0-255
+        foreach (CSDatabase.SkillEffect effect in info.m_effect)
+        {
+            Assert.Contains("[00CC00]" + effect.m_value + "[-]", shown);
+        }
     }
 
     // What a locked button says.
