@@ -4,7 +4,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// J4: a world whose game data comes from its server (network_info column 6 = 1) downloads FileVersion, FileIndex
+// A world whose game data comes from its server (network_info column 6 = 1) downloads FileVersion, FileIndex
 // and the tables they list into the cache at login, and CSDatabase then reads the downloaded tables.
 [Collection("Engine")]
 public class DataDownloadTests

@@ -4,7 +4,7 @@ using Xunit;
 [Collection("Engine")]
 public class GmToolTests
 {
-    // J43: the GM panel a tester opens from the settings screen (FavoriteManager) gives the player coins: Coin, then
+    // The GM panel a tester opens from the settings screen (FavoriteManager) gives the player coins: Coin, then
     // the general coin, an amount, Send; offline the command comes back through NoticeUpdate and changes the player.
     // Lv, then player exp, gives exp that spans two levels, each at its own level's cost.
     [Fact]

@@ -7,7 +7,7 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-// The game modes' jobs (J15, J18, J20-J23, J41) through their screens and CSGameManager, in the offline world (each reply is the
+// The game modes' jobs through their screens and CSGameManager, in the offline world (each reply is the
 // pseudo reply the game builds itself), then the refusals and the server's defeat notice through the game-server stand-in.
 [Collection("Engine")]
 public class ModeTests

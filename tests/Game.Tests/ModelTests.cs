@@ -65,7 +65,7 @@ public class ModelTests
         Assert.Equal(CSDatabase.instance.GetMaxAP(player.LV), player.AP);
     }
 
-    // Issue 7: tutorial n is bit n - 1 of the teaching flag; offline it is kept in PlayerPrefs and sent back in the next login.
+    // Tutorial n is bit n - 1 of the teaching flag; offline it is kept in PlayerPrefs and sent back in the next login.
     [Fact]
     public void FinishedTutorialIsSavedAsItsBitAndReadBackAtTheNextLogin()
     {

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 // Online against the game-server stand-in, by the views' buttons: its replies keep to what the request names and what
-// the account holds (issue 35).
+// the account holds.
 [Collection("Engine")]
 public class OnlineReplyTests
 {

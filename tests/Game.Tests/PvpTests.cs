@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The arena (J23) from the lobby's PvP button (locked below level 8), by its own buttons and those of its team, tactics,
+// The arena from the lobby's PvP button (locked below level 8), by its own buttons and those of its team, tactics,
 // ranking and log screens.
 [Collection("Engine")]
 public class PvpTests

@@ -5,7 +5,7 @@ using Xunit;
 [Collection("Engine")]
 public class RankTests
 {
-    // J25: the rank screen opened from the lobby asks its lists (offline replies), shows the top entries, and a tap on
+    // The rank screen opened from the lobby asks its lists (offline replies), shows the top entries, and a tap on
     // an entry opens that player's detail with the boxer's equipment from getRoleDetail.
     [Fact]
     public void RankScreenShowsTheTopEntriesAndAnEntryOpensThePlayersDetail()

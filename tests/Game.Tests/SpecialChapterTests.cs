@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The dormitory and special chapters (J20) from their lobby buttons (locked below level 4): a day's chapter type picked on
+// The dormitory and special chapters from their lobby buttons (locked below level 4): a day's chapter type picked on
 // the screen's tab, its chapter's information, then the fight's preparation screen and its fight button.
 [Collection("Engine")]
 public class SpecialChapterTests
