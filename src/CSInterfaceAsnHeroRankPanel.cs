@@ -73,7 +73,7 @@ public class CSInterfaceAsnHeroRankPanel : MonoBehaviour
 				GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.m_OtherRankItem, Vector3.zero, Quaternion.identity);
 				gameObject.transform.parent = this.m_ItemScrollView.transform;
 				gameObject.transform.localScale = Vector3.one;
-				gameObject.transform.localPosition = new Vector3(0f, (float)(190 - num * 70), 0f);
+				gameObject.transform.localPosition = new Vector3(0f, 190 - num * 70, 0f);
 				this.m_ItemArray.Add(gameObject);
 				CSInterfaceAsnRankItem component = gameObject.gameObject.GetComponent<CSInterfaceAsnRankItem>();
 				component.SetData(current2);
@@ -111,7 +111,7 @@ public class CSInterfaceAsnHeroRankPanel : MonoBehaviour
 				GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.m_RankLabel, Vector3.zero, Quaternion.identity);
 				gameObject.transform.parent = this.m_LabelScrollView.transform;
 				gameObject.transform.localScale = Vector3.one * 0.8f;
-				gameObject.transform.localPosition = new Vector3(0f, (float)(200 - num * 70), 0f);
+				gameObject.transform.localPosition = new Vector3(0f, 200 - num * 70, 0f);
 				this.m_LabelArray.Add(gameObject);
 				CSInterfaceAsnRankLabelItem component = gameObject.gameObject.GetComponent<CSInterfaceAsnRankLabelItem>();
 				component.m_Index = num;

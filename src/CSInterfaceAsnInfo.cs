@@ -82,7 +82,7 @@ public class CSInterfaceAsnInfo : MonoBehaviour
 				GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.m_ItemObject, Vector3.zero, Quaternion.identity);
 				gameObject.transform.parent = this.m_ScrollView.transform;
 				gameObject.transform.localScale = Vector3.one * 0.5f;
-				gameObject.transform.localPosition = new Vector3((float)(num * 50), 0f, 0f);
+				gameObject.transform.localPosition = new Vector3(num * 50, 0f, 0f);
 				gameObject.SetActive(true);
 				this.m_ItemArray.Add(gameObject);
 				CSItemObject componentInChildren = gameObject.gameObject.GetComponentInChildren<CSItemObject>();

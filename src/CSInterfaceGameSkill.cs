@@ -103,7 +103,7 @@ public class CSInterfaceGameSkill : MonoBehaviour
 	{
 		this.m_SkillCutInObj.SetActive(true);
 		this.m_SkillCutInCallback = SkillCutInCallback;
-		this.m_SkillCutIn_Player.transform.localPosition = new Vector3((float)Screen.width * -2f, 0f, this.m_SkillCutIn_Player.transform.localPosition.z);
+		this.m_SkillCutIn_Player.transform.localPosition = new Vector3(Screen.width * -2f, 0f, this.m_SkillCutIn_Player.transform.localPosition.z);
 		this.m_SkillCutIn_Player.gameObject.SetActive(m_type == ROLE_TYPE.PLAYER);
 		this.SkillCutInBG_White();
 		if (m_type == ROLE_TYPE.PLAYER)

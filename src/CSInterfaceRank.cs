@@ -397,7 +397,7 @@ public class CSInterfaceRank : MonoBehaviour
 			
 			_NowObject.transform.parent = m_ItemScrollView.transform;
 			_NowObject.transform.localScale = Vector3.one;
-			float index = (float)m_ItemArray.Count;
+			float index = m_ItemArray.Count;
 			_NowObject.transform.localPosition = new Vector3(0f - 300 + index * 200f, 50f, 0f);
 			
 			m_ItemArray.Add(_NowObject);

@@ -44,7 +44,7 @@ public class CSInterfaceRankReward : MonoBehaviour {
             t_gameobject.transform.parent = m_ItemScrollView.transform;
             t_gameobject.transform.localScale = Vector3.one*0.8f;
             float t_row = m_ItemArray.Count % 4;
-            float t_col = (float)Mathf.Floor ((float)(m_ItemArray.Count / 4));
+            float t_col = (float)Mathf.Floor (m_ItemArray.Count / 4);
             t_gameobject.transform.localPosition = new Vector3 (-120 + t_row * 80, 50 - t_col * 80, 0);
 
             m_ItemArray.Add (t_gameobject);

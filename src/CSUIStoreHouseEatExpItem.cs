@@ -124,7 +124,7 @@ public class CSUIStoreHouseEatExpItem : MonoBehaviour
 		m_CharacterRealLevel = m_PacketRoleInfo.LV;
 		m_CharacterRealExp = m_PacketRoleInfo.Exp;
 		
-		float ratio = (float)m_PacketRoleInfo.Exp / (float)nowLvExpMaxValue;
+		float ratio = m_PacketRoleInfo.Exp / (float)nowLvExpMaxValue;
 		if (ratio <= 0)
 		{
 			m_ExpBar.gameObject.SetActive(false);
@@ -188,7 +188,7 @@ public class CSUIStoreHouseEatExpItem : MonoBehaviour
 			
 			m_ExpNowValue.text = m_PacketRoleInfo.Exp.ToString() + "/" + maxexp.ToString();
 			
-			float ratio = (float)m_CharacterRealExp / (float)maxexp;
+			float ratio = m_CharacterRealExp / (float)maxexp;
 			if( ratio > 0)
 			{
 				if( ratio >= 1f)
@@ -234,7 +234,7 @@ public class CSUIStoreHouseEatExpItem : MonoBehaviour
 					m_Tweeners.Add(_tweener);
 				}
 				
-				ratio = (float)_remainexp / (float)maxexp;
+				ratio = _remainexp / (float)maxexp;
 				_tweener = HOTween.To( m_ExpBar, 0.2f, new TweenParms().Prop("width",(int)(ratio*m_ExpBarTotalLength), false).Ease(EaseType.Linear).Delay(_lvupcount * 0.1f + 0.03f).OnComplete( 
 					() => {
 						m_ExpNowValue.gameObject.SetActive(true);
@@ -260,7 +260,7 @@ public class CSUIStoreHouseEatExpItem : MonoBehaviour
 				m_ExpBar.gameObject.SetActive(true);
 				if( value >= maxexp)
 					value = maxexp;
-				ratio = (float)value / (float)maxexp;
+				ratio = value / (float)maxexp;
 				
 				_tweener = HOTween.To( m_ExpBar, 0.2f, new TweenParms().Prop("width",(int)(ratio*m_ExpBarTotalLength), false).Ease(EaseType.Linear).OnComplete(
 					() => {

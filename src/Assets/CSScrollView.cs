@@ -41,7 +41,7 @@ public class CSScrollView : MonoBehaviour
         m_Root = NGUITools.FindInParents<UIRoot>(gameObject);
 
         m_HeightHalf = m_Root.activeHeight * 0.5f;
-        m_WidthHalf = ((float)Screen.width/(float)Screen.height)*m_HeightHalf;
+        m_WidthHalf = (Screen.width / (float)Screen.height)*m_HeightHalf;
 
         m_HeightHalf = m_HeightHalf * m_Root.transform.localScale.y;
         m_WidthHalf = m_WidthHalf * m_Root.transform.localScale.x;

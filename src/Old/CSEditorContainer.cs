@@ -86,7 +86,7 @@ public class CSEditorContainer : MonoBehaviour
             {
                 var go = GameObject.Instantiate(m_ExampleElement);
                 go.transform.parent = m_ExampleElement.transform.parent;
-                go.transform.localPosition = m_ExampleElement.transform.localPosition + new Vector3(0f, -60f * (float)index, 0f);
+                go.transform.localPosition = m_ExampleElement.transform.localPosition + new Vector3(0f, -60f * index, 0f);
                 go.transform.localScale = Vector3.one;
                 var element = go.GetComponent<CSEditorElement>();
                 m_Element.Add(element);

@@ -713,7 +713,7 @@ public class CSGameManager : MonoBehaviour {
 			local.Add ("progress", progress);
 			int Lv = CSDataCenter.m_PKHallRoad.LV;
 			float ExpRatio = 1 + CSCharManager.instance.m_CSCharControl[(int)ROLE_TYPE.PLAYER].m_RoleInfoAddition.m_AddPlayerExp * 0.01f;
-			int temp = CSDataCenter.m_PKHallRoad.Exp + (int)((float)s_ChapterData.m_Exp_Hallroad * ExpRatio);
+			int temp = CSDataCenter.m_PKHallRoad.Exp + (int)(s_ChapterData.m_Exp_Hallroad * ExpRatio);
 			int need = CSDatabase.instance.GetHallroadExp (Lv);
 			while (temp >= need) {
 				Lv += 1;
@@ -730,7 +730,7 @@ public class CSGameManager : MonoBehaviour {
 
 				int Lv_Role = CSDataCenter.m_PKRoleInfo.LV;
 				float ExpRatio_Role = 1 + CSCharManager.instance.m_CSCharControl[(int)ROLE_TYPE.PLAYER].m_RoleInfoAddition.m_AddRoleExp * 0.01f;
-				int temp_Role = CSDataCenter.m_PKRoleInfo.Exp + (int)((float)s_ChapterData.m_Exp_Player * ExpRatio_Role);
+				int temp_Role = CSDataCenter.m_PKRoleInfo.Exp + (int)(s_ChapterData.m_Exp_Player * ExpRatio_Role);
 				int need_Role = CSDatabase.instance.GetRoleExp (Lv_Role);
 				while (temp_Role >= need_Role) {
 					Lv_Role += 1;
@@ -919,7 +919,7 @@ public class CSGameManager : MonoBehaviour {
 			}
 			int Lv = CSDataCenter.m_PKHallRoad.LV;
 			float ExpRatio = 1 + CSCharManager.instance.m_CSCharControl[(int)ROLE_TYPE.PLAYER].m_RoleInfoAddition.m_AddPlayerExp * 0.01f;
-			int temp = CSDataCenter.m_PKHallRoad.Exp + (int)((float)s_ChapterData.m_Exp_Hallroad * ExpRatio);
+			int temp = CSDataCenter.m_PKHallRoad.Exp + (int)(s_ChapterData.m_Exp_Hallroad * ExpRatio);
 			int need = CSDatabase.instance.GetHallroadExp (Lv);
 			while (temp >= need) {
 				Lv += 1;
@@ -931,7 +931,7 @@ public class CSGameManager : MonoBehaviour {
 
 			int Lv_Role = CSDataCenter.m_PKRoleInfo.LV;
 			float ExpRatio_Role = 1 + CSCharManager.instance.m_CSCharControl[(int)ROLE_TYPE.PLAYER].m_RoleInfoAddition.m_AddRoleExp * 0.01f;
-			int temp_Role = CSDataCenter.m_PKRoleInfo.Exp + (int)((float)s_ChapterData.m_Exp_Player * ExpRatio_Role);
+			int temp_Role = CSDataCenter.m_PKRoleInfo.Exp + (int)(s_ChapterData.m_Exp_Player * ExpRatio_Role);
 			int need_Role = CSDatabase.instance.GetRoleExp (Lv_Role);
 			while (temp_Role >= need_Role) {
 				Lv_Role += 1;
@@ -1323,7 +1323,7 @@ public class CSGameManager : MonoBehaviour {
 
 				int Lv = CSDataCenter.m_PKHallRoad.LV;
 				float ExpRatio = 1 + CSCharManager.instance.m_CSCharControl[(int)ROLE_TYPE.PLAYER].m_RoleInfoAddition.m_AddPlayerExp * 0.01f;
-				int Exp = CSDataCenter.m_PKHallRoad.Exp + (int)((float)s_ChapterData.m_Exp_Hallroad * ExpRatio);
+				int Exp = CSDataCenter.m_PKHallRoad.Exp + (int)(s_ChapterData.m_Exp_Hallroad * ExpRatio);
 				int need = CSDatabase.instance.GetHallroadExp (Lv);
 				while (Exp >= need) {
 					Lv += 1;
@@ -1427,7 +1427,7 @@ public class CSGameManager : MonoBehaviour {
 		float CombatScore2 = 0;
 
 		if (we.IndexDodge != 0) {
-			SubstituteScore = (float)we.IndexDodgeSuccess / (float)we.IndexDodge;
+			SubstituteScore = we.IndexDodgeSuccess / (float)we.IndexDodge;
 		}
 		if (we.IndexDefenseSuccess != 0) {
 			CombatScore2 = we.IndexDefenseSuccess;
@@ -1484,7 +1484,7 @@ public class CSGameManager : MonoBehaviour {
 			m_GameEvaluate.Add (score);
 		} else {
 			if (we.IndexAttackTotal != 0) {
-				CombatScore = (float)we.IndexAttackTotalSuccess / (float)we.IndexAttackTotal;
+				CombatScore = we.IndexAttackTotalSuccess / (float)we.IndexAttackTotal;
 			}
 
 			float StrengthDizzy = 0;

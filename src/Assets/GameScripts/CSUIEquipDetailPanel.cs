@@ -425,7 +425,7 @@ public class CSUIEquipDetailPanel : MonoBehaviour {
 		_content.m_PropertyName.text = Localization.Get(text1);
 
 		string str = Localization.Get(text2);
-		str = str.Replace("##", ((float)(value) * multi).ToString());
+		str = str.Replace("##", (value * multi).ToString());
 		
 		_content.m_PropertyValue.text = str;
 		++_index2;

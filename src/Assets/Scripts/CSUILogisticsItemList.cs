@@ -85,7 +85,7 @@ public class CSUILogisticsItemList : MonoBehaviour
             {
                 GameObject gameObject = Object.Instantiate(m_logisticsItem);
                 gameObject.transform.parent = m_listPanel.transform;
-                gameObject.transform.localPosition = m_basePos + new Vector3(m_offset.x, (float)num * m_offset.y, 0f);
+                gameObject.transform.localPosition = m_basePos + new Vector3(m_offset.x, num * m_offset.y, 0f);
                 gameObject.transform.localScale = Vector3.one;
                 gameObject.name = m_logisticsItem.name + num;
                 m_items.Add(gameObject.GetComponent<CSUILogisticsItem>());

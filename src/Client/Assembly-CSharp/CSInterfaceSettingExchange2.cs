@@ -186,7 +186,7 @@ public class CSInterfaceSettingExchange2 : MonoBehaviour
 			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.m_ItemPrefab, Vector3.zero, Quaternion.identity);
 			gameObject.transform.parent = this.m_ItemScrollView.transform;
 			gameObject.transform.localScale = Vector3.one;
-			gameObject.transform.localPosition = new Vector3((float)(105 * this.m_DataList.Count), 0f, 0f);
+			gameObject.transform.localPosition = new Vector3(105 * this.m_DataList.Count, 0f, 0f);
 			this.m_DataList.Add(gameObject);
 			CSItemObject componentInChildren = gameObject.gameObject.GetComponentInChildren<CSItemObject>();
 			componentInChildren.ShowNewJigsawNumber(datum, true, new Action<CSItemObject>(CSMessageItem.s_instance.OverItem));

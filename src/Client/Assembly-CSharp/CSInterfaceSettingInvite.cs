@@ -144,7 +144,7 @@ public class CSInterfaceSettingInvite : MonoBehaviour
 	public void UpdateInfo()
 	{
 		string[] strArrays = CSDataCenter.s_instance.m_SelfInviteCode.Split(new string[] { "_" }, StringSplitOptions.None);
-		if ((int)strArrays.Length != 1)
+		if (strArrays.Length != 1)
 		{
 			this.m_SelfCode.text = strArrays[1];
 		}
@@ -156,7 +156,7 @@ public class CSInterfaceSettingInvite : MonoBehaviour
 		if (CSDataCenter.s_instance.m_InputInviteCode != string.Empty)
 		{
 			strArrays = CSDataCenter.s_instance.m_InputInviteCode.Split(new string[] { "_" }, StringSplitOptions.None);
-			if ((int)strArrays.Length != 1)
+			if (strArrays.Length != 1)
 			{
 				this.m_ExchangeInput.defaultText = strArrays[1];
 			}
@@ -191,7 +191,7 @@ public class CSInterfaceSettingInvite : MonoBehaviour
 			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.m_ItemPrefab, Vector3.zero, Quaternion.identity);
 			gameObject.transform.parent = this.m_ItemScrollView.transform;
 			gameObject.transform.localScale = Vector3.one;
-			gameObject.transform.localPosition = new Vector3(0f, (float)(this.m_ItemArray.Count * -160), 0f);
+			gameObject.transform.localPosition = new Vector3(0f, this.m_ItemArray.Count * -160, 0f);
 			this.m_ItemArray.Add(gameObject);
 			CSInterfaceSettingInviteReward componentInChildren = gameObject.gameObject.GetComponentInChildren<CSInterfaceSettingInviteReward>();
 			componentInChildren.SetData(csInviteDatum1);

@@ -84,7 +84,7 @@ public class CSInterfaceSettingInviteReward : MonoBehaviour
 			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.m_ItemPrefab, Vector3.zero, Quaternion.identity);
 			gameObject.transform.parent = this.m_ItmeScrollView.transform;
 			gameObject.transform.localScale = Vector3.one;
-			gameObject.transform.localPosition = new Vector3((float)(105 * this.m_ItemArray.Count), 0f, 0f);
+			gameObject.transform.localPosition = new Vector3(105 * this.m_ItemArray.Count, 0f, 0f);
 			this.m_ItemArray.Add(gameObject);
 			CSItemObject componentInChildren = gameObject.gameObject.GetComponentInChildren<CSItemObject>();
 			componentInChildren.m_ShowInit = true;

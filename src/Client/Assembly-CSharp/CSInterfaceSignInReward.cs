@@ -94,7 +94,7 @@ public class CSInterfaceSignInReward : MonoBehaviour
 		foreach (CSInterfaceSignInRewardGroup mDayGroup in this.m_DayGroup)
 		{
 			CSInterfaceSignInRewadDay[] mDayItem = mDayGroup.m_DayItem;
-			for (int i = 0; i < (int)mDayItem.Length; i++)
+			for (int i = 0; i < mDayItem.Length; i++)
 			{
 				CSInterfaceSignInRewadDay cSInterfaceSignInRewadDay = mDayItem[i];
 				if (cSInterfaceSignInRewadDay.m_Index == CSDataCenter.s_instance.m_AccSignIn + AddValue)
@@ -132,7 +132,7 @@ public class CSInterfaceSignInReward : MonoBehaviour
 				GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.m_ItemPrefab, Vector3.zero, Quaternion.identity);
 				gameObject.transform.parent = this.m_ItemScrollView.transform;
 				gameObject.transform.localScale = Vector3.one;
-				gameObject.transform.localPosition = new Vector3(0f, (float)(-CSInterfaceSignInReward.s_Height * num1 + mHeight), 0f);
+				gameObject.transform.localPosition = new Vector3(0f, -CSInterfaceSignInReward.s_Height * num1 + mHeight, 0f);
 				CSInterfaceSignInRewardGroup componentInChildren = gameObject.gameObject.GetComponentInChildren<CSInterfaceSignInRewardGroup>();
 				this.m_DayGroup.Add(componentInChildren);
 			}

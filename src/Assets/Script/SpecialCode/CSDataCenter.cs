@@ -1550,7 +1550,7 @@ public class CSDataCenter : UnityEngine.MonoBehaviour
     public static int s_FriendMax = 40;
     public int GetFriendMaxValue()
     {
-        return (10 + (int)UnityEngine.Mathf.Floor((float)m_PKHallRoad.LV * 0.5f));
+        return (10 + (int)UnityEngine.Mathf.Floor(m_PKHallRoad.LV * 0.5f));
     }
     public int GetFriendCount()
     {

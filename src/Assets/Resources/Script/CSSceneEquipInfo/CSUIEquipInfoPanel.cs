@@ -210,7 +210,7 @@ public class CSUIEquipInfoPanel : MonoBehaviour
         {
             m_experienceBar.gameObject.SetActive(true);
 
-            float Percentage = (float)Amount / (float)Need;
+            float Percentage = Amount / (float)Need;
             if (Percentage > 1)
             {
                 Percentage = 1;

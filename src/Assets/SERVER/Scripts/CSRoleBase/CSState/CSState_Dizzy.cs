@@ -27,19 +27,19 @@ public class CSState_Dizzy : CSStateBaseScript
             switch(m_DirectionType)
             {
             case DIRECTION_TYPE.RIGHT:
-                m_Animator.SetInteger("Dizzy", (int)1);
+                m_Animator.SetInteger("Dizzy", 1);
                 break;
 
             case DIRECTION_TYPE.CENTER:
-                m_Animator.SetInteger("Dizzy", (int)2);
+                m_Animator.SetInteger("Dizzy", 2);
                 break;
 
             case DIRECTION_TYPE.LEFT:
-                m_Animator.SetInteger("Dizzy", (int)3);
+                m_Animator.SetInteger("Dizzy", 3);
                 break;
 
             case DIRECTION_TYPE.STOMACH:
-                m_Animator.SetInteger("Dizzy", (int)4);
+                m_Animator.SetInteger("Dizzy", 4);
                 break;
             }
         }
