@@ -31,7 +31,7 @@ public class CSUIItemMenu : MonoBehaviour
 
     private UIButton m_currentButton;
 
-    Vector3 m_contentsRestPosition;
+    Vector3 m_contentsHomePos;
 
     /// <summary>
     /// Gets or sets the singleton instance.
@@ -42,7 +42,7 @@ public class CSUIItemMenu : MonoBehaviour
     void Awake()
     {
         instance = this;
-        m_contentsRestPosition = m_contents.localPosition;
+        m_contentsHomePos = m_contents.localPosition;
     }
 
     void OnDestroy()
@@ -70,7 +70,7 @@ public class CSUIItemMenu : MonoBehaviour
     
     public void BringPanel()
     {
-        Vector3 newPos = m_contentsRestPosition;
+        Vector3 newPos = m_contentsHomePos;
         m_contents.localPosition = new Vector3(newPos.x, newPos.y - 160f, newPos.z);
         var parms = new TweenParms().Prop("localPosition", newPos).Ease(EaseType.Linear).OnComplete(()=>
         {

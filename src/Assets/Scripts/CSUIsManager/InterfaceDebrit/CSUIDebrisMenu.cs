@@ -15,7 +15,7 @@ public class CSUIDebrisMenu : MonoBehaviour
 
     UIButton m_currentButton;
 
-    Vector3 m_contentsRestPosition;
+    Vector3 m_contentsHomePos;
 
     public static CSUIDebrisMenu instance
     {
@@ -26,7 +26,7 @@ public class CSUIDebrisMenu : MonoBehaviour
     void Awake()
     {
         instance = this;
-        m_contentsRestPosition = m_contents.localPosition;
+        m_contentsHomePos = m_contents.localPosition;
     }
 
     void OnDestroy()
@@ -54,7 +54,7 @@ public class CSUIDebrisMenu : MonoBehaviour
 
     public void BringPanel()
     {
-        Vector3 vec3 = m_contentsRestPosition;
+        Vector3 vec3 = m_contentsHomePos;
         m_contents.localPosition = new Vector3(vec3.x, vec3.y - 160, vec3.z);
         TweenParms tp = new TweenParms();
         tp.Prop("localPosition", vec3).Ease(EaseType.Linear);
