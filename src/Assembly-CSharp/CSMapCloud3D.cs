@@ -36,12 +36,12 @@ public class CSMapCloud3D : MonoBehaviour
 
 	private void StartMove()
 	{
-		var num = UnityEngine.Random.Range(0.7f, 1.2f);
-		this.m_Cloud.transform.localScale = new Vector3(num, num, num);
-		this.m_Shadow.transform.localScale = new Vector3(num, num, num);
+		var scale = UnityEngine.Random.Range(0.7f, 1.2f);
+		this.m_Cloud.transform.localScale = new Vector3(scale, scale, scale);
+		this.m_Shadow.transform.localScale = new Vector3(scale, scale, scale);
 		var vectorTo = new Vector3(this.m_PosLeft, base.transform.localPosition.y, 0f);
-		var num2 = Vector3.Distance(base.transform.localPosition, vectorTo) * this.m_MoveSpeed;
-		CSCommonFunctionScript.LocalMoveTo(base.transform, vectorTo, num2, EaseType.Linear, new Holoville.HOTween.Core.TweenDelegate.TweenCallback(this.MoveEnd), 0f, UpdateType.TimeScaleIndependentUpdate);
+		var duration = Vector3.Distance(base.transform.localPosition, vectorTo) * this.m_MoveSpeed;
+		CSCommonFunctionScript.LocalMoveTo(base.transform, vectorTo, duration, EaseType.Linear, new Holoville.HOTween.Core.TweenDelegate.TweenCallback(this.MoveEnd), 0f, UpdateType.TimeScaleIndependentUpdate);
 	}
 
 	private void MoveEnd()

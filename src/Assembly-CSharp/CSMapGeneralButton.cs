@@ -62,31 +62,31 @@ public class CSMapGeneralButton : MonoBehaviour
 				this.m_AngryObject.SetActive(true);
 				this.m_TxtAngry.text = CSGlobalScript.s_GetChapterStepAngry(this.m_ChapterInfoData.m_ID) + "%";
 			}
-			int num = 0;
-			foreach (int num2 in this.m_ChapterInfoData.m_Evaluate)
+			int starCount = 0;
+			foreach (int goalStar in this.m_ChapterInfoData.m_Evaluate)
 			{
-				if (num2 == 1 || num2 == 2)
+				if (goalStar == 1 || goalStar == 2)
 				{
-					num++;
+					starCount++;
 				}
 			}
-			if (num == 0 || this.m_ChapterInfoData.m_ID <= CSDataCenter.m_PKHallRoad.ChapterLevel_General)
+			if (starCount == 0 || this.m_ChapterInfoData.m_ID <= CSDataCenter.m_PKHallRoad.ChapterLevel_General)
 			{
 				UISprite[] evaluate = this.m_Evaluate;
-				foreach (var uisprite in evaluate)
+				foreach (var starSprite in evaluate)
 				{
-					uisprite.gameObject.SetActive(false);
+					starSprite.gameObject.SetActive(false);
 				}
-				if (num == 1)
+				if (starCount == 1)
 				{
 					this.m_Evaluate[1].gameObject.SetActive(true);
 				}
-				else if (num == 2)
+				else if (starCount == 2)
 				{
 					this.m_Evaluate[3].gameObject.SetActive(true);
 					this.m_Evaluate[4].gameObject.SetActive(true);
 				}
-				else if (num == 3)
+				else if (starCount == 3)
 				{
 					this.m_Evaluate[0].gameObject.SetActive(true);
 					this.m_Evaluate[1].gameObject.SetActive(true);
@@ -166,9 +166,9 @@ public class CSMapGeneralButton : MonoBehaviour
 		}
 		else
 		{
-			var num = 0;
-			num = CSDataCenter.m_PKHallRoad.ChapterLevel_General;
-			if (this.m_ChapterInfoData.m_ID <= num)
+			var chapterLevel = 0;
+			chapterLevel = CSDataCenter.m_PKHallRoad.ChapterLevel_General;
+			if (this.m_ChapterInfoData.m_ID <= chapterLevel)
 			{
 				if (CSNetworkManager.s_NowNetwork.m_Connection)
 				{
@@ -176,7 +176,7 @@ public class CSMapGeneralButton : MonoBehaviour
 					{
 						this.SetCanClick(true, false);
 					}
-					else if (this.m_ChapterInfoData.m_ID == num)
+					else if (this.m_ChapterInfoData.m_ID == chapterLevel)
 					{
 						this.SetCanClick(true, false);
 					}

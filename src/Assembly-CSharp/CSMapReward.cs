@@ -35,10 +35,10 @@ public class CSMapReward : MonoBehaviour
 		{
 			return;
 		}
-		foreach (var obj in this.m_ItemArray)
+		foreach (var entry in this.m_ItemArray)
 		{
-			var gameObject = (GameObject)obj;
-			UnityEngine.Object.Destroy(gameObject);
+			var item = (GameObject)entry;
+			UnityEngine.Object.Destroy(item);
 		}
 		this.m_ItemArray.Clear();
 	}
@@ -54,16 +54,16 @@ public class CSMapReward : MonoBehaviour
 		this.Clear();
 		foreach (CSRespondData.Reward reward in result.reward)
 		{
-			var num = this.m_ItemArray.Count % 3;
-			var num2 = this.m_ItemArray.Count / 3;
-			var gameObject = UnityEngine.Object.Instantiate(this.m_ItemPrefab, Vector3.zero, Quaternion.identity) as GameObject;
-			gameObject.transform.parent = this.m_ItemScrollView.transform;
-			gameObject.transform.localScale = Vector3.one;
-			gameObject.transform.localPosition = new Vector3(105 * num, -110 * num2, 0f);
-			this.m_ItemArray.Add(gameObject);
-			var componentInChildren = gameObject.gameObject.GetComponentInChildren<CSItemObject>();
-			componentInChildren.SetData(reward.id, reward.amount, null, new Action<CSItemObject>(CSMessageItem.s_instance.OverItem), true, false, false);
-			componentInChildren.ShowAddIcon(reward.id);
+			var column = this.m_ItemArray.Count % 3;
+			var row = this.m_ItemArray.Count / 3;
+			var item = UnityEngine.Object.Instantiate(this.m_ItemPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+			item.transform.parent = this.m_ItemScrollView.transform;
+			item.transform.localScale = Vector3.one;
+			item.transform.localPosition = new Vector3(105 * column, -110 * row, 0f);
+			this.m_ItemArray.Add(item);
+			var itemObject = item.gameObject.GetComponentInChildren<CSItemObject>();
+			itemObject.SetData(reward.id, reward.amount, null, new Action<CSItemObject>(CSMessageItem.s_instance.OverItem), true, false, false);
+			itemObject.ShowAddIcon(reward.id);
 		}
 		this.m_ItemScrollView.ResetPosition();
 		this.m_Effect.Play(new Action(this.PlayEnd), false, float.MaxValue, false);

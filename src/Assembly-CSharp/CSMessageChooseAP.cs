@@ -51,35 +51,35 @@ public class CSMessageChooseAP : MonoBehaviour
 		CSUIsManager.s_SetChildList(base.gameObject, true);
 		this.m_ItemInfo = CSDatabase.instance.GetApIem();
 		this.m_UseCallback = UseCallback;
-		var num = 0;
-		var num2 = 0;
+		var itemAp = 0;
+		var itemAmount = 0;
 		if (this.m_ItemInfo != null)
 		{
 			this.m_ItemObject.gameObject.SetActive(true);
 			this.m_ItemObject.SetData(this.m_ItemInfo.m_id, 0, null, null, false, false, true);
-			num = this.m_ItemInfo.m_effectValue;
-			num2 = this.m_ItemInfo.Amount;
+			itemAp = this.m_ItemInfo.m_effectValue;
+			itemAmount = this.m_ItemInfo.Amount;
 		}
 		else
 		{
 			this.m_ItemObject.gameObject.SetActive(false);
 		}
-		var str = "[FFB900]";
+		var colorCode = "[FFB900]";
 		var text = Localization.Get("MessageApAdd");
-		text = text.Replace("##", str + num + "[-]");
+		text = text.Replace("##", colorCode + itemAp + "[-]");
 		this.m_ItemAdd.text = this.m_ColorItemAdd + text + "[-]";
 		text = Localization.Get("OwnAcccessoryCount");
-		text = text.Replace("##", str + num2 + "[-]");
+		text = text.Replace("##", colorCode + itemAmount + "[-]");
 		this.m_ItemAmount.text = this.m_ColorItemAmount + text + "[-]";
 		var csCostData = CSDatabase.instance.GetCostData(CSDatabase.CostType.BuyAP, true);
 		this.m_BuyCost.text = csCostData.m_Cost.ToString();
 		var cost = CSDatabase.instance.GetCost(CSDatabase.CostType.BuyAP);
 		text = Localization.Get("MessageApAdd");
-		text = text.Replace("##", str + csCostData.m_Value + "[-]");
+		text = text.Replace("##", colorCode + csCostData.m_Value + "[-]");
 		this.m_BuyAdd.text = this.m_ColorBuyAdd + text + "[-]";
 		text = "(" + Localization.Get("Mes_BuyTimes") + ")";
-		var num3 = CSDataCenter.s_instance.m_VIP.m_BuyApTimes - cost.m_Times;
-		text = text.Replace("##", str + num3 + "/" + CSDataCenter.s_instance.m_VIP.m_BuyApTimes + "[-]");
+		var timesLeft = CSDataCenter.s_instance.m_VIP.m_BuyApTimes - cost.m_Times;
+		text = text.Replace("##", colorCode + timesLeft + "/" + CSDataCenter.s_instance.m_VIP.m_BuyApTimes + "[-]");
 		this.m_BuyTimes.text = this.m_ColorBuyAmount + text + "[-]";
 	}
 
@@ -174,11 +174,11 @@ public class CSMessageChooseAP : MonoBehaviour
 			}
 			else
 			{
-				Hashtable hashtable = new Hashtable();
-				hashtable.Add("res", 0);
-				hashtable.Add("id", this.m_ItemInfo.m_id);
-				hashtable.Add("amount", 1);
-				UseItemC2S.Send(this.m_ItemInfo.m_id, 1, string.Empty, hashtable);
+				Hashtable pseudo = new Hashtable();
+				pseudo.Add("res", 0);
+				pseudo.Add("id", this.m_ItemInfo.m_id);
+				pseudo.Add("amount", 1);
+				UseItemC2S.Send(this.m_ItemInfo.m_id, 1, string.Empty, pseudo);
 			}
 		}
 	}

@@ -9,7 +9,7 @@ public class CSLoginPanel_First : CSLoginPanel_Base
 
     public void Click_FastLogin()
     {
-        string[] array = new string[]
+        string[] alphabet = new string[]
         {
             "0","1","2","3","4",
 		    "5","6","7","8","9",
@@ -20,8 +20,8 @@ public class CSLoginPanel_First : CSLoginPanel_Base
 		    "u","v","w","x","y",
 		    "z"
         };
-        string text = string.Empty;
-        string text2 = string.Empty;
+        string account = string.Empty;
+        string password = string.Empty;
         byte[] bytes = new byte[24];
         using (RandomNumberGenerator rng = RandomNumberGenerator.Create())
         {
@@ -29,10 +29,10 @@ public class CSLoginPanel_First : CSLoginPanel_Base
         }
         for (int i = 0; i < 12; i++)
         {
-            text += array[bytes[i] % array.Length];
-            text2 += array[bytes[i + 12] % array.Length];
+            account += alphabet[bytes[i] % alphabet.Length];
+            password += alphabet[bytes[i + 12] % alphabet.Length];
         }
-        this.m_InterfaceLogin.Login(text, text2, 0, text2);
+        this.m_InterfaceLogin.Login(account, password, 0, password);
     }
 
     public void ClickLogin()

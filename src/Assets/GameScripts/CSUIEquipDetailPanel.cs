@@ -306,13 +306,13 @@ public class CSUIEquipDetailPanel : MonoBehaviour {
 		//recover
 		index2 = NewEquipDetailAttributeContent2(index2, index1, _noattributemultidelta, (int)_accv.BloodReply, (int)inventoryInfo.m_BuffProperty.BloodReply, "RecoverLevel", "RecoverPerSecond", 0.02f);
 
-		float itemDelta2 = m_DeltaPropertyEach * (index1 + 1) + m_DeltaProperty2Each * 2 * index2;
+		float propertyDelta = m_DeltaPropertyEach * (index1 + 1) + m_DeltaProperty2Each * 2 * index2;
 		//Set SuitInfo
 		int index3 = 0;
 		CSDatabase.SuitInfo suitInfo = CSDatabase.instance.GetSuitInfoById(m_inventoryInfo.m_suitId);
 		if (suitInfo != null)
 		{
-			m_suitInfos.localPosition = _noattributemultidelta + new Vector3(m_suitInfoStartPosition.x, m_suitInfoStartPosition.y - itemDelta - itemDelta2);
+			m_suitInfos.localPosition = _noattributemultidelta + new Vector3(m_suitInfoStartPosition.x, m_suitInfoStartPosition.y - itemDelta - propertyDelta);
 			m_suitInfos.gameObject.SetActive(true);
 			if (suitInfo.m_skillInfo != null)
 			{
@@ -323,8 +323,8 @@ public class CSUIEquipDetailPanel : MonoBehaviour {
 				m_suitDescription.text = string.Empty;
 			}
 
-			float itemDelta3 = m_suitDescription.printedSize.y - m_suitButtonBaseDelta;
-			m_WearSuitButton.transform.localPosition = new Vector3(m_suitButtonStartPosition.x, m_suitButtonStartPosition.y - itemDelta3);
+			float suitDescriptionDelta = m_suitDescription.printedSize.y - m_suitButtonBaseDelta;
+			m_WearSuitButton.transform.localPosition = new Vector3(m_suitButtonStartPosition.x, m_suitButtonStartPosition.y - suitDescriptionDelta);
 
 			for (int i = 0; i < m_partIcons.Length; ++i)
 			{
@@ -389,13 +389,13 @@ public class CSUIEquipDetailPanel : MonoBehaviour {
 
 		
 		_content.m_PropertyName.text = Localization.Get(text);
-		string str = "[FFFFFF]" + value.ToString();
-		str = str + " = " + baseValue.ToString() + " x [FFC800]" + _grows.ToString()+"[-]" ;
-		str = str + " + " + nowaccValue.ToString();
+		string valueText = "[FFFFFF]" + value.ToString();
+		valueText = valueText + " = " + baseValue.ToString() + " x [FFC800]" + _grows.ToString()+"[-]" ;
+		valueText = valueText + " + " + nowaccValue.ToString();
 		if (CSPlusBuffPanel.CanShow)
-			str = str + " + [00FF00]" + buffValue.ToString() + "[-]";
+			valueText = valueText + " + [00FF00]" + buffValue.ToString() + "[-]";
 		_content.m_PropertyValue.color = UnityEngine.Color.white;
-		_content.m_PropertyValue.text = str;
+		_content.m_PropertyValue.text = valueText;
 		++_index;
 
 		return _index;
@@ -424,10 +424,10 @@ public class CSUIEquipDetailPanel : MonoBehaviour {
 
 		_content.m_PropertyName.text = Localization.Get(text1);
 
-		string str = Localization.Get(text2);
-		str = str.Replace("##", (value * multi).ToString());
+		string valueText = Localization.Get(text2);
+		valueText = valueText.Replace("##", (value * multi).ToString());
 		
-		_content.m_PropertyValue.text = str;
+		_content.m_PropertyValue.text = valueText;
 		++_index2;
 
 		return _index2;
@@ -666,13 +666,13 @@ public class CSUIEquipDetailPanel : MonoBehaviour {
 			break;
 		}
 
-		Hashtable ht = null;
+		Hashtable pseudo = null;
 		if(!CSNetworkManager.s_NowNetwork.m_Connection)
 		{
-			ht = new Hashtable();
-			ht.Add("res", 0);
+			pseudo = new Hashtable();
+			pseudo.Add("res", 0);
 		}
-		SetupEquipC2S.Send(m_NowWearingSuit, slot,CSDataCenter.m_PKRoleInfo.RoleID,ht); 
+		SetupEquipC2S.Send(m_NowWearingSuit, slot,CSDataCenter.m_PKRoleInfo.RoleID,pseudo); 
 	}
 
 	void OnSetupEquipRespond(int error)

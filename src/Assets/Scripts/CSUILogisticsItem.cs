@@ -45,21 +45,21 @@ public class CSUILogisticsItem : MonoBehaviour
         if (m_itemInfo.m_lv < CSGlobalScript.s_MaxStarCount)
         {
             CSDatabase.FragmentInfo fragmentInfoById = CSDatabase.instance.GetFragmentInfoById(m_itemInfo.m_CombineFrom);
-            int num = 1;
+            int need = 1;
             if (itemInfo.m_currentOwn)
             {
-                int num2 = itemInfo.m_lv;
-                if (num2 >= CSGlobalScript.s_MaxStarCount)
+                int level = itemInfo.m_lv;
+                if (level >= CSGlobalScript.s_MaxStarCount)
                 {
-                    num2 = CSGlobalScript.s_MaxStarCount - 1;
+                    level = CSGlobalScript.s_MaxStarCount - 1;
                 }
-                num = fragmentInfoById?.m_condition[num2] ?? 1;
+                need = fragmentInfoById?.m_condition[level] ?? 1;
             }
             else
             {
-                num = fragmentInfoById?.m_condition[0] ?? 1;
+                need = fragmentInfoById?.m_condition[0] ?? 1;
             }
-            if (fragmentInfoById != null && fragmentInfoById.Amount >= num)
+            if (fragmentInfoById != null && fragmentInfoById.Amount >= need)
             {
                 if (!m_isEquiped)
                 {
@@ -105,9 +105,9 @@ public class CSUILogisticsItem : MonoBehaviour
         if (CSDataCenter.m_PKRoleInfo != null)
         {
             string[] logistics = CSDataCenter.m_PKRoleInfo.Logistics;
-            foreach (string text in logistics)
+            foreach (string equippedId in logistics)
             {
-                if (text == m_itemInfo.m_id)
+                if (equippedId == m_itemInfo.m_id)
                 {
                     m_equiped.SetActive(value: true);
                     m_background.color = Color.white;
@@ -147,16 +147,16 @@ public class CSUILogisticsItem : MonoBehaviour
         if (m_CanCombineIcon != null && m_itemInfo.m_lv < CSGlobalScript.s_MaxStarCount)
         {
             CSDatabase.FragmentInfo fragmentInfoById = CSDatabase.instance.GetFragmentInfoById(m_itemInfo.m_CombineFrom);
-            int num = 1;
+            int need = 1;
             if (itemInfo.m_currentOwn)
             {
-                num = fragmentInfoById?.m_condition[itemInfo.m_lv] ?? 1;
+                need = fragmentInfoById?.m_condition[itemInfo.m_lv] ?? 1;
             }
             else
             {
-                num = fragmentInfoById?.m_condition[0] ?? 1;
+                need = fragmentInfoById?.m_condition[0] ?? 1;
             }
-            if (fragmentInfoById != null && fragmentInfoById.Amount >= num)
+            if (fragmentInfoById != null && fragmentInfoById.Amount >= need)
             {
                 m_CanCombineIcon.SetActive(value: false);
             }
@@ -166,8 +166,8 @@ public class CSUILogisticsItem : MonoBehaviour
     public void ShowAlreadySelected()
     {
         string text = Localization.Get("Already equipped");
-        string text2 = $"[FF6699]{m_itemInfo.m_name}\n[FFFFFF]{text}";
-        CSMessageDisplay.s_instance.OnMessageDisplay(text2, 1.5f);
+        string message = $"[FF6699]{m_itemInfo.m_name}\n[FFFFFF]{text}";
+        CSMessageDisplay.s_instance.OnMessageDisplay(message, 1.5f);
     }
 
     public void OnItemClick()
@@ -177,8 +177,8 @@ public class CSUILogisticsItem : MonoBehaviour
         if (!m_itemInfo.m_currentOwn)
         {
             string text = Localization.Get("EquipNotOwner");
-            string text2 = $"[FF5699]{m_itemInfo.m_name}\n[FFFFFF]{text}";
-            CSMessageDisplay.s_instance.OnMessageDisplay(text2, 1.5f);
+            string message = $"[FF5699]{m_itemInfo.m_name}\n[FFFFFF]{text}";
+            CSMessageDisplay.s_instance.OnMessageDisplay(message, 1.5f);
         }
         else
         {

@@ -29,9 +29,9 @@ public class CSInterfaceSettingExchange2 : MonoBehaviour
 
 	private void Clear()
 	{
-		foreach (UnityEngine.Object mDataList in this.m_DataList)
+		foreach (UnityEngine.Object item in this.m_DataList)
 		{
-			UnityEngine.Object.Destroy(mDataList);
+			UnityEngine.Object.Destroy(item);
 		}
 		this.m_DataList.Clear();
 		this.m_ExchangeResult.SetActive(false);
@@ -60,9 +60,9 @@ public class CSInterfaceSettingExchange2 : MonoBehaviour
 		CSMessageWaitServer.s_instance.SetVisible(false);
 		if (Error != 0)
 		{
-			string[] strArrays = new string[] { "CodeRedemption_", null };
-			strArrays[1] = Error.ToString();
-			CSMessageDisplay.s_instance.OnMessageDisplay(Localization.Get(string.Concat(strArrays)), 3f);
+			string[] keyParts = new string[] { "CodeRedemption_", null };
+			keyParts[1] = Error.ToString();
+			CSMessageDisplay.s_instance.OnMessageDisplay(Localization.Get(string.Concat(keyParts)), 3f);
 			return;
 		}
 		this.m_ExchangeResult.SetActive(true);
@@ -101,41 +101,41 @@ public class CSInterfaceSettingExchange2 : MonoBehaviour
 		{
 			rewardInfos.Add(CSDatabase.NewRewardInfo("ap", Result.give_ap, string.Empty, 0));
 		}
-		PacketHallRoad mPKHallRoad = CSDataCenter.m_PKHallRoad;
-		CSGameManager.s_PKHallRoadApBefore = mPKHallRoad.AP;
-		CSGameManager.s_PKHallRoadLevelBefore = mPKHallRoad.LV;
-		mPKHallRoad.AP = Result.ap;
-		mPKHallRoad.APLastAddTime = Result.ap_time;
-		mPKHallRoad.LV = Result.lv;
-		mPKHallRoad.Exp = Result.exp;
-		CSGameManager.s_PKHallRoadLevelAfter = mPKHallRoad.LV;
+		PacketHallRoad hallRoad = CSDataCenter.m_PKHallRoad;
+		CSGameManager.s_PKHallRoadApBefore = hallRoad.AP;
+		CSGameManager.s_PKHallRoadLevelBefore = hallRoad.LV;
+		hallRoad.AP = Result.ap;
+		hallRoad.APLastAddTime = Result.ap_time;
+		hallRoad.LV = Result.lv;
+		hallRoad.Exp = Result.exp;
+		CSGameManager.s_PKHallRoadLevelAfter = hallRoad.LV;
 		this.ShowReward(rewardInfos);
 	}
 
 	private void DoExchange()
 	{
 		CSMessageWaitServer.s_instance.SetVisible(true);
-		Hashtable hashtables = null;
+		Hashtable pseudo = null;
 		if (!CSNetworkManager.s_NowNetwork.m_Connection)
 		{
-			ArrayList arrayLists = new ArrayList();
-			ArrayList arrayLists1 = new ArrayList();
-			arrayLists1.Add(100);
-			arrayLists1.Add(200);
-			arrayLists1.Add(300);
-			arrayLists1.Add(100);
-			hashtables = new Hashtable();
-			hashtables.Add("res", 0);
-			hashtables.Add("lv", CSDataCenter.m_PKHallRoad.LV);
-			hashtables.Add("exp", CSDataCenter.m_PKHallRoad.Exp);
-			hashtables.Add("ap", CSDataCenter.m_PKHallRoad.AP);
-			hashtables.Add("ap_time", CSDataCenter.m_PKHallRoad.APLastAddTime * (long)1000);
-			hashtables.Add("reward", arrayLists);
-			hashtables.Add("vcoin", arrayLists1);
-			hashtables.Add("give_exp", 0);
-			hashtables.Add("give_ap", 0);
+			ArrayList rewards = new ArrayList();
+			ArrayList vcoins = new ArrayList();
+			vcoins.Add(100);
+			vcoins.Add(200);
+			vcoins.Add(300);
+			vcoins.Add(100);
+			pseudo = new Hashtable();
+			pseudo.Add("res", 0);
+			pseudo.Add("lv", CSDataCenter.m_PKHallRoad.LV);
+			pseudo.Add("exp", CSDataCenter.m_PKHallRoad.Exp);
+			pseudo.Add("ap", CSDataCenter.m_PKHallRoad.AP);
+			pseudo.Add("ap_time", CSDataCenter.m_PKHallRoad.APLastAddTime * (long)1000);
+			pseudo.Add("reward", rewards);
+			pseudo.Add("vcoin", vcoins);
+			pseudo.Add("give_exp", 0);
+			pseudo.Add("give_ap", 0);
 		}
-		CodeRedemptionC2S.Send(this.m_ExchangeInput.value, hashtables);
+		CodeRedemptionC2S.Send(this.m_ExchangeInput.value, pseudo);
 	}
 
 	private void OnDisable()
@@ -151,27 +151,27 @@ public class CSInterfaceSettingExchange2 : MonoBehaviour
 	public void AddItem()
 	{
 		CSMessageWaitServer.s_instance.SetVisible(true);
-		Hashtable hashtables = null;
+		Hashtable pseudo = null;
 		if (!CSNetworkManager.s_NowNetwork.m_Connection)
 		{
-			ArrayList arrayLists = new ArrayList();
-			ArrayList arrayLists1 = new ArrayList();
-			arrayLists1.Add(100);
-			arrayLists1.Add(200);
-			arrayLists1.Add(300);
-			arrayLists1.Add(100);
-			hashtables = new Hashtable();
-			hashtables.Add("res", 0);
-			hashtables.Add("lv", CSDataCenter.m_PKHallRoad.LV);
-			hashtables.Add("exp", CSDataCenter.m_PKHallRoad.Exp);
-			hashtables.Add("ap", CSDataCenter.m_PKHallRoad.AP);
-			hashtables.Add("ap_time", CSDataCenter.m_PKHallRoad.APLastAddTime * (long)1000);
-			hashtables.Add("reward", arrayLists);
-			hashtables.Add("vcoin", arrayLists1);
-			hashtables.Add("give_exp", 0);
-			hashtables.Add("give_ap", 0);
+			ArrayList rewards = new ArrayList();
+			ArrayList vcoins = new ArrayList();
+			vcoins.Add(100);
+			vcoins.Add(200);
+			vcoins.Add(300);
+			vcoins.Add(100);
+			pseudo = new Hashtable();
+			pseudo.Add("res", 0);
+			pseudo.Add("lv", CSDataCenter.m_PKHallRoad.LV);
+			pseudo.Add("exp", CSDataCenter.m_PKHallRoad.Exp);
+			pseudo.Add("ap", CSDataCenter.m_PKHallRoad.AP);
+			pseudo.Add("ap_time", CSDataCenter.m_PKHallRoad.APLastAddTime * (long)1000);
+			pseudo.Add("reward", rewards);
+			pseudo.Add("vcoin", vcoins);
+			pseudo.Add("give_exp", 0);
+			pseudo.Add("give_ap", 0);
 		}
-		CodeRedemptionC2S.Send("0103501", hashtables);
+		CodeRedemptionC2S.Send("0103501", pseudo);
 	}
 
 	public void Hide()
@@ -181,16 +181,16 @@ public class CSInterfaceSettingExchange2 : MonoBehaviour
 
 	private void ShowReward(List<CSDatabase.RewardInfo> Data)
 	{
-		foreach (CSDatabase.RewardInfo datum in Data)
+		foreach (CSDatabase.RewardInfo rewardInfo in Data)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.m_ItemPrefab, Vector3.zero, Quaternion.identity);
-			gameObject.transform.parent = this.m_ItemScrollView.transform;
-			gameObject.transform.localScale = Vector3.one;
-			gameObject.transform.localPosition = new Vector3(105 * this.m_DataList.Count, 0f, 0f);
-			this.m_DataList.Add(gameObject);
-			CSItemObject componentInChildren = gameObject.gameObject.GetComponentInChildren<CSItemObject>();
-			componentInChildren.ShowNewJigsawNumber(datum, true, new Action<CSItemObject>(CSMessageItem.s_instance.OverItem));
-			componentInChildren.SetDragEnable(true);
+			GameObject item = UnityEngine.Object.Instantiate<GameObject>(this.m_ItemPrefab, Vector3.zero, Quaternion.identity);
+			item.transform.parent = this.m_ItemScrollView.transform;
+			item.transform.localScale = Vector3.one;
+			item.transform.localPosition = new Vector3(105 * this.m_DataList.Count, 0f, 0f);
+			this.m_DataList.Add(item);
+			CSItemObject itemObject = item.gameObject.GetComponentInChildren<CSItemObject>();
+			itemObject.ShowNewJigsawNumber(rewardInfo, true, new Action<CSItemObject>(CSMessageItem.s_instance.OverItem));
+			itemObject.SetDragEnable(true);
 		}
 		this.m_ItemScrollView.ResetPosition();
 	}

@@ -51,9 +51,9 @@ public class CSInterfaceSettingInvite : MonoBehaviour
 
 	private void Clear()
 	{
-		foreach (UnityEngine.Object mItemArray in this.m_ItemArray)
+		foreach (UnityEngine.Object item in this.m_ItemArray)
 		{
-			UnityEngine.Object.Destroy(mItemArray);
+			UnityEngine.Object.Destroy(item);
 		}
 		this.m_ItemArray.Clear();
 	}
@@ -82,13 +82,13 @@ public class CSInterfaceSettingInvite : MonoBehaviour
 			return;
 		}
 		CSMessageWaitServer.s_instance.SetVisible(true);
-		Hashtable hashtables = null;
+		Hashtable pseudo = null;
 		if (!CSNetworkManager.s_NowNetwork.m_Connection)
 		{
-			hashtables = new Hashtable();
-			hashtables.Add("res", 0);
+			pseudo = new Hashtable();
+			pseudo.Add("res", 0);
 		}
-		EntertainIDC2S.Send(this.m_ExchangeInput.value, hashtables);
+		EntertainIDC2S.Send(this.m_ExchangeInput.value, pseudo);
 	}
 
 	public void CodeInviteResult(int Error)
@@ -96,9 +96,9 @@ public class CSInterfaceSettingInvite : MonoBehaviour
 		CSMessageWaitServer.s_instance.SetVisible(false);
 		if (Error != 0)
 		{
-			string[] strArrays = new string[] { "EntertainID_", null };
-			strArrays[1] = Error.ToString();
-			CSMessageDisplay.s_instance.OnMessageDisplay(Localization.Get(string.Concat(strArrays)), 3f);
+			string[] keyParts = new string[] { "EntertainID_", null };
+			keyParts[1] = Error.ToString();
+			CSMessageDisplay.s_instance.OnMessageDisplay(Localization.Get(string.Concat(keyParts)), 3f);
 			return;
 		}
 		CSDataCenter.s_instance.m_InputInviteCode = this.m_ExchangeInput.value;
@@ -143,26 +143,26 @@ public class CSInterfaceSettingInvite : MonoBehaviour
 
 	public void UpdateInfo()
 	{
-		string[] strArrays = CSDataCenter.s_instance.m_SelfInviteCode.Split(new string[] { "_" }, StringSplitOptions.None);
-		if (strArrays.Length != 1)
+		string[] codeParts = CSDataCenter.s_instance.m_SelfInviteCode.Split(new string[] { "_" }, StringSplitOptions.None);
+		if (codeParts.Length != 1)
 		{
-			this.m_SelfCode.text = strArrays[1];
+			this.m_SelfCode.text = codeParts[1];
 		}
 		else
 		{
-			this.m_SelfCode.text = strArrays[0];
+			this.m_SelfCode.text = codeParts[0];
 		}
 		this.m_ExchangeInput.defaultText = Localization.Get("Setting_PleaseInputInviteCode");
 		if (CSDataCenter.s_instance.m_InputInviteCode != string.Empty)
 		{
-			strArrays = CSDataCenter.s_instance.m_InputInviteCode.Split(new string[] { "_" }, StringSplitOptions.None);
-			if (strArrays.Length != 1)
+			codeParts = CSDataCenter.s_instance.m_InputInviteCode.Split(new string[] { "_" }, StringSplitOptions.None);
+			if (codeParts.Length != 1)
 			{
-				this.m_ExchangeInput.defaultText = strArrays[1];
+				this.m_ExchangeInput.defaultText = codeParts[1];
 			}
 			else
 			{
-				this.m_ExchangeInput.defaultText = strArrays[0];
+				this.m_ExchangeInput.defaultText = codeParts[0];
 			}
 			this.SetInputEnable(false);
 		}
@@ -170,9 +170,9 @@ public class CSInterfaceSettingInvite : MonoBehaviour
 		{
 			this.SetInputEnable(true);
 		}
-		string str = string.Concat(Localization.Get("Setting_AccInviteCount"), ":");
-		str = string.Concat(str, "[00FF00]", CSDataCenter.s_instance.m_InviteCount.ToString(), "[-]");
-		this.m_InviteCount.text = string.Concat(this.m_Color_InviteCount, str, "[-]");
+		string countText = string.Concat(Localization.Get("Setting_AccInviteCount"), ":");
+		countText = string.Concat(countText, "[00FF00]", CSDataCenter.s_instance.m_InviteCount.ToString(), "[-]");
+		this.m_InviteCount.text = string.Concat(this.m_Color_InviteCount, countText, "[-]");
 		this.Clear();
 		List<CSInviteData> inviteData = CSDatabase.instance.GetInviteData();
 		if (inviteData.Count == 0)
@@ -180,26 +180,26 @@ public class CSInterfaceSettingInvite : MonoBehaviour
 			this.SetInputEnable(false);
 			return;
 		}
-		ArrayList arrayLists = new ArrayList();
-		foreach (CSInviteData csInviteDatum in inviteData)
+		ArrayList invites = new ArrayList();
+		foreach (CSInviteData invite in inviteData)
 		{
-			arrayLists.Add(csInviteDatum);
+			invites.Add(invite);
 		}
-		arrayLists.Sort(new CSInterfaceSettingInvite.InviteDoingComparer());
-		foreach (CSInviteData csInviteDatum1 in arrayLists)
+		invites.Sort(new CSInterfaceSettingInvite.InviteDoingComparer());
+		foreach (CSInviteData invite in invites)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.m_ItemPrefab, Vector3.zero, Quaternion.identity);
-			gameObject.transform.parent = this.m_ItemScrollView.transform;
-			gameObject.transform.localScale = Vector3.one;
-			gameObject.transform.localPosition = new Vector3(0f, this.m_ItemArray.Count * -160, 0f);
-			this.m_ItemArray.Add(gameObject);
-			CSInterfaceSettingInviteReward componentInChildren = gameObject.gameObject.GetComponentInChildren<CSInterfaceSettingInviteReward>();
-			componentInChildren.SetData(csInviteDatum1);
-			if (csInviteDatum1.m_AccCount != 0)
+			GameObject item = UnityEngine.Object.Instantiate<GameObject>(this.m_ItemPrefab, Vector3.zero, Quaternion.identity);
+			item.transform.parent = this.m_ItemScrollView.transform;
+			item.transform.localScale = Vector3.one;
+			item.transform.localPosition = new Vector3(0f, this.m_ItemArray.Count * -160, 0f);
+			this.m_ItemArray.Add(item);
+			CSInterfaceSettingInviteReward rewardItem = item.gameObject.GetComponentInChildren<CSInterfaceSettingInviteReward>();
+			rewardItem.SetData(invite);
+			if (invite.m_AccCount != 0)
 			{
 				continue;
 			}
-			this.m_SelfScript = componentInChildren;
+			this.m_SelfScript = rewardItem;
 		}
 		this.m_ItemScrollView.ResetPosition();
 	}
@@ -216,13 +216,13 @@ public class CSInterfaceSettingInvite : MonoBehaviour
 			{
 				return 0;
 			}
-			CSInviteData csInviteDatum = (CSInviteData)x;
-			CSInviteData csInviteDatum1 = (CSInviteData)y;
-			if (csInviteDatum.m_AccCount < csInviteDatum1.m_AccCount)
+			CSInviteData inviteX = (CSInviteData)x;
+			CSInviteData inviteY = (CSInviteData)y;
+			if (inviteX.m_AccCount < inviteY.m_AccCount)
 			{
 				return -1;
 			}
-			if (csInviteDatum.m_AccCount > csInviteDatum1.m_AccCount)
+			if (inviteX.m_AccCount > inviteY.m_AccCount)
 			{
 				return 1;
 			}

@@ -53,9 +53,9 @@ public class CSInterfaceSignInReward : MonoBehaviour
 
 	private void Clear()
 	{
-		foreach (CSInterfaceSignInRewardGroup mDayGroup in this.m_DayGroup)
+		foreach (CSInterfaceSignInRewardGroup group in this.m_DayGroup)
 		{
-			UnityEngine.Object.Destroy(mDayGroup.gameObject);
+			UnityEngine.Object.Destroy(group.gameObject);
 		}
 		this.m_DayGroup.Clear();
 	}
@@ -69,17 +69,17 @@ public class CSInterfaceSignInReward : MonoBehaviour
 	public void ClickGet()
 	{
 		CSMessageWaitServer.s_instance.SetVisible(true);
-		Hashtable hashtables = null;
+		Hashtable pseudo = null;
 		if (!CSNetworkManager.s_NowNetwork.m_Connection)
 		{
-			Hashtable hashtables1 = new Hashtable();
-			hashtables1.Add("id", this.GetTodayItem(1).m_ItemID);
-			hashtables1.Add("amount", this.GetTodayItem(1).m_ItemAmount);
-			hashtables = new Hashtable();
-			hashtables.Add("res", "0");
-			hashtables.Add("reward", hashtables1);
+			Hashtable reward = new Hashtable();
+			reward.Add("id", this.GetTodayItem(1).m_ItemID);
+			reward.Add("amount", this.GetTodayItem(1).m_ItemAmount);
+			pseudo = new Hashtable();
+			pseudo.Add("res", "0");
+			pseudo.Add("reward", reward);
 		}
-		DoSigninC2S.Send(hashtables);
+		DoSigninC2S.Send(pseudo);
 	}
 
 	public void CloseFinish()
@@ -91,15 +91,15 @@ public class CSInterfaceSignInReward : MonoBehaviour
 
 	private CSInterfaceSignInRewadDay GetTodayItem(int AddValue)
 	{
-		foreach (CSInterfaceSignInRewardGroup mDayGroup in this.m_DayGroup)
+		foreach (CSInterfaceSignInRewardGroup group in this.m_DayGroup)
 		{
-			CSInterfaceSignInRewadDay[] mDayItem = mDayGroup.m_DayItem;
-			for (int i = 0; i < mDayItem.Length; i++)
+			CSInterfaceSignInRewadDay[] days = group.m_DayItem;
+			for (int i = 0; i < days.Length; i++)
 			{
-				CSInterfaceSignInRewadDay cSInterfaceSignInRewadDay = mDayItem[i];
-				if (cSInterfaceSignInRewadDay.m_Index == CSDataCenter.s_instance.m_AccSignIn + AddValue)
+				CSInterfaceSignInRewadDay day = days[i];
+				if (day.m_Index == CSDataCenter.s_instance.m_AccSignIn + AddValue)
 				{
-					return cSInterfaceSignInRewadDay;
+					return day;
 				}
 			}
 		}
@@ -110,33 +110,33 @@ public class CSInterfaceSignInReward : MonoBehaviour
 	{
 		this.m_InterfaceSignInRewardMessage.CloseFinish();
 		this.Clear();
-		DateTime time = CSCommonFunctionScript.GetTime(CSDataCenter.s_instance.m_SignInStartTime);
-		DateTime dateTime = CSCommonFunctionScript.GetTime(CSDataCenter.s_instance.m_SignInEndTime);
-		string str = Localization.Get("SignInRewardTitle");
-		str = str.Replace("##", string.Concat(new string[] { time.Month.ToString(), ".", time.Day.ToString(), "~", dateTime.Month.ToString(), ".", dateTime.Day.ToString(), " " }));
-		this.m_Title.text = str;
+		DateTime startTime = CSCommonFunctionScript.GetTime(CSDataCenter.s_instance.m_SignInStartTime);
+		DateTime endTime = CSCommonFunctionScript.GetTime(CSDataCenter.s_instance.m_SignInEndTime);
+		string title = Localization.Get("SignInRewardTitle");
+		title = title.Replace("##", string.Concat(new string[] { startTime.Month.ToString(), ".", startTime.Day.ToString(), "~", endTime.Month.ToString(), ".", endTime.Day.ToString(), " " }));
+		this.m_Title.text = title;
 		ArrayList signInData = CSDataCenter.s_instance.GetSignInData();
-		int num = (signInData.Count - 1) / CSInterfaceSignInReward.s_DayGroupCount + 1;
-		int mAccSignIn = (CSDataCenter.s_instance.m_AccSignIn + 1 - 1) / CSInterfaceSignInReward.s_DayGroupCount + 1;
-		int mHeight = 0;
-		if (mAccSignIn > 2)
+		int groupCount = (signInData.Count - 1) / CSInterfaceSignInReward.s_DayGroupCount + 1;
+		int currentGroup = (CSDataCenter.s_instance.m_AccSignIn + 1 - 1) / CSInterfaceSignInReward.s_DayGroupCount + 1;
+		int offset = 0;
+		if (currentGroup > 2)
 		{
-			mHeight = (mAccSignIn != num ? CSInterfaceSignInReward.s_Height * (mAccSignIn - 2) : CSInterfaceSignInReward.s_Height * (num - 3));
+			offset = (currentGroup != groupCount ? CSInterfaceSignInReward.s_Height * (currentGroup - 2) : CSInterfaceSignInReward.s_Height * (groupCount - 3));
 		}
-		foreach (CSRespondData.SignInData signInDatum in signInData)
+		foreach (CSRespondData.SignInData dayReward in signInData)
 		{
-			int num1 = (signInDatum.index - 1) / CSInterfaceSignInReward.s_DayGroupCount;
-			int mDayGroupCount = (signInDatum.index - 1) % CSInterfaceSignInReward.s_DayGroupCount;
-			if (mDayGroupCount == 0)
+			int groupIndex = (dayReward.index - 1) / CSInterfaceSignInReward.s_DayGroupCount;
+			int dayIndex = (dayReward.index - 1) % CSInterfaceSignInReward.s_DayGroupCount;
+			if (dayIndex == 0)
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.m_ItemPrefab, Vector3.zero, Quaternion.identity);
-				gameObject.transform.parent = this.m_ItemScrollView.transform;
-				gameObject.transform.localScale = Vector3.one;
-				gameObject.transform.localPosition = new Vector3(0f, -CSInterfaceSignInReward.s_Height * num1 + mHeight, 0f);
-				CSInterfaceSignInRewardGroup componentInChildren = gameObject.gameObject.GetComponentInChildren<CSInterfaceSignInRewardGroup>();
-				this.m_DayGroup.Add(componentInChildren);
+				GameObject groupObject = UnityEngine.Object.Instantiate<GameObject>(this.m_ItemPrefab, Vector3.zero, Quaternion.identity);
+				groupObject.transform.parent = this.m_ItemScrollView.transform;
+				groupObject.transform.localScale = Vector3.one;
+				groupObject.transform.localPosition = new Vector3(0f, -CSInterfaceSignInReward.s_Height * groupIndex + offset, 0f);
+				CSInterfaceSignInRewardGroup group = groupObject.gameObject.GetComponentInChildren<CSInterfaceSignInRewardGroup>();
+				this.m_DayGroup.Add(group);
 			}
-			this.m_DayGroup[num1].m_DayItem[mDayGroupCount].SetData(this.m_ItemObjectPrefab, signInDatum.index, signInDatum.id, signInDatum.amount);
+			this.m_DayGroup[groupIndex].m_DayItem[dayIndex].SetData(this.m_ItemObjectPrefab, dayReward.index, dayReward.id, dayReward.amount);
 		}
 		this.UpdateCloseButton();
 		this.UpdateCount();
@@ -185,14 +185,14 @@ public class CSInterfaceSignInReward : MonoBehaviour
 		if (error != 0)
 		{
 			this.m_CloseBtn.gameObject.SetActive(true);
-			string[] strArrays = new string[] { "DoSignin_", null };
-			strArrays[1] = error.ToString();
-			CSMessageDisplay.s_instance.OnMessageDisplay(Localization.Get(string.Concat(strArrays)), 3f);
+			string[] keyParts = new string[] { "DoSignin_", null };
+			keyParts[1] = error.ToString();
+			CSMessageDisplay.s_instance.OnMessageDisplay(Localization.Get(string.Concat(keyParts)), 3f);
 			return;
 		}
 		this.m_SignInData = result;
-		CSDataCenter s_instance = CSDataCenter.s_instance;
-		s_instance.m_AccSignIn = s_instance.m_AccSignIn + 1;
+		CSDataCenter dataCenter = CSDataCenter.s_instance;
+		dataCenter.m_AccSignIn = dataCenter.m_AccSignIn + 1;
 		CSDataCenter.s_instance.m_SignInCanGet = false;
 		if (CSInterfaceLobby.s_instance != null)
 		{
@@ -240,8 +240,8 @@ public class CSInterfaceSignInReward : MonoBehaviour
 	private void UpdateCount()
 	{
 		this.m_AccCount.color = Color.white;
-		string str = Localization.Get("AccSignInReward");
-		str = str.Replace("##", string.Concat(CSMessage.s_Color, CSDataCenter.s_instance.m_AccSignIn.ToString(), "[-]"));
-		this.m_AccCount.text = string.Concat(CSColor.GetBBCode(this.m_Color), str, "[-]");
+		string countText = Localization.Get("AccSignInReward");
+		countText = countText.Replace("##", string.Concat(CSMessage.s_Color, CSDataCenter.s_instance.m_AccSignIn.ToString(), "[-]"));
+		this.m_AccCount.text = string.Concat(CSColor.GetBBCode(this.m_Color), countText, "[-]");
 	}
 }

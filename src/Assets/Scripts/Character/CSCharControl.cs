@@ -103,17 +103,17 @@ public class CSCharControl:MonoBehaviour
 		}
 		if (this.m_UVBall.Count > 0)
 		{
-			foreach (GameObject gameObject in this.m_UVBall)
+			foreach (GameObject uvBall in this.m_UVBall)
 			{
-				UnityEngine.Object.Destroy(gameObject);
+				UnityEngine.Object.Destroy(uvBall);
 			}
 			this.m_UVBall.Clear();
 		}
 		if (m_quality > 0 && m_quality <= 6)
 		{
-			foreach (GameObject flag in this.m_FlagUVBall)
+			foreach (GameObject attachObject in this.m_FlagUVBall)
 			{
-				CSLoadingGameObject.LoadPrefabAndInstanceByAsync("FX_UVBall_" + m_quality.ToString(), "Prefab/Effect", true, new Action<GameObject>(this.CallbackUVBall), flag);
+				CSLoadingGameObject.LoadPrefabAndInstanceByAsync("FX_UVBall_" + m_quality.ToString(), "Prefab/Effect", true, new Action<GameObject>(this.CallbackUVBall), attachObject);
 			}
 			this.m_GloveQuality = m_quality;
 		}
@@ -137,9 +137,9 @@ public class CSCharControl:MonoBehaviour
 		{
 			return;
 		}
-		foreach (GameObject x in this.m_UVBall)
+		foreach (GameObject uvBall in this.m_UVBall)
 		{
-			x.SetActive(enable);
+			uvBall.SetActive(enable);
 		}
 	}
 
@@ -180,9 +180,9 @@ public class CSCharControl:MonoBehaviour
 		}
 		if (action != null)
 		{
-			foreach (GameObject flag in this.m_FlagUVBall)
+			foreach (GameObject attachObject in this.m_FlagUVBall)
 			{
-				CSLoadingGameObject.LoadPrefabAndInstanceByAsync(effectName, "Prefab/Effect", true, action, flag);
+				CSLoadingGameObject.LoadPrefabAndInstanceByAsync(effectName, "Prefab/Effect", true, action, attachObject);
 			}
 		}
 	}
@@ -235,9 +235,9 @@ public class CSCharControl:MonoBehaviour
 		{
 			return;
 		}
-		foreach (object obj in this.m_ModelAppendEffect[part])
+		foreach (object effect in this.m_ModelAppendEffect[part])
 		{
-			UnityEngine.Object.Destroy((GameObject)obj);
+			UnityEngine.Object.Destroy((GameObject)effect);
 		}
 		this.m_ModelAppendEffect[part].Clear();
 	}
@@ -270,9 +270,9 @@ public class CSCharControl:MonoBehaviour
 		}
 		if (action != null)
 		{
-			foreach (GameObject flag in this.m_FlagUVBall)
+			foreach (GameObject attachObject in this.m_FlagUVBall)
 			{
-				CSLoadingGameObject.LoadPrefabAndInstanceByAsync(objectName, "Prefab/Effect", true, action, flag);
+				CSLoadingGameObject.LoadPrefabAndInstanceByAsync(objectName, "Prefab/Effect", true, action, attachObject);
 			}
 		}
 	}
@@ -325,22 +325,22 @@ public class CSCharControl:MonoBehaviour
 		{
 			return;
 		}
-		foreach (object obj in this.m_ModelAppendObject[part])
+		foreach (object appendObject in this.m_ModelAppendObject[part])
 		{
-			UnityEngine.Object.Destroy((GameObject)obj);
+			UnityEngine.Object.Destroy((GameObject)appendObject);
 		}
 		this.m_ModelAppendObject[part].Clear();
 	}
 
 	private void FindChildObject(Transform obj)
 	{
-		foreach (object obj2 in obj)
+		foreach (object child in obj)
 		{
-			Transform transform = (Transform)obj2;
-			transform.gameObject.layer = obj.gameObject.layer;
-			if (transform.childCount > 0)
+			Transform childTransform = (Transform)child;
+			childTransform.gameObject.layer = obj.gameObject.layer;
+			if (childTransform.childCount > 0)
 			{
-				this.FindChildObject(transform);
+				this.FindChildObject(childTransform);
 			}
 		}
 	}

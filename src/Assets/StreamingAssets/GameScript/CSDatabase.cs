@@ -10,16 +10,16 @@ public partial class CSDatabase
 		List<CSDatabase.ItemInfo> list = new List<CSDatabase.ItemInfo>();
 		if (!string.IsNullOrEmpty(materialId))
 		{
-			foreach (CSDatabase.ItemInfo current in this.m_itemTable.Values)
+			foreach (CSDatabase.ItemInfo item in this.m_itemTable.Values)
 			{
-				if (current.m_BlueprintEquip != null)
+				if (item.m_BlueprintEquip != null)
 				{
-					List<string> material = current.m_BlueprintEquip.m_material;
-					foreach (string current2 in material)
+					List<string> material = item.m_BlueprintEquip.m_material;
+					foreach (string blueprintMaterial in material)
 					{
-						if (current2 == materialId)
+						if (blueprintMaterial == materialId)
 						{
-							list.Add(current);
+							list.Add(item);
 						}
 					}
 				}
@@ -48,11 +48,11 @@ public partial class CSDatabase
 	public List<CSDatabase.ItemInfo> GetItemListByItemEffectCode(CSDatabase.ItemEffectCode itemEffectCode)
 	{
 		List<CSDatabase.ItemInfo> list = new List<CSDatabase.ItemInfo>();
-		foreach (KeyValuePair<string, CSDatabase.ItemInfo> current in this.m_itemTable)
+		foreach (KeyValuePair<string, CSDatabase.ItemInfo> entry in this.m_itemTable)
 		{
-			if (current.Value.m_effectCode == itemEffectCode)
+			if (entry.Value.m_effectCode == itemEffectCode)
 			{
-				list.Add(current.Value);
+				list.Add(entry.Value);
 			}
 		}
 		return list;
@@ -60,18 +60,18 @@ public partial class CSDatabase
 
 	public CSDatabase.ItemInfo GetApIem()
 	{
-		foreach (KeyValuePair<string, CSDatabase.ItemInfo> current in this.m_itemTable)
+		foreach (KeyValuePair<string, CSDatabase.ItemInfo> entry in this.m_itemTable)
 		{
-			if (current.Value.m_effectCode == CSDatabase.ItemEffectCode.Activity && current.Value.Amount > 0)
+			if (entry.Value.m_effectCode == CSDatabase.ItemEffectCode.Activity && entry.Value.Amount > 0)
 			{
-				return current.Value;
+				return entry.Value;
 			}
 		}
-		foreach (KeyValuePair<string, CSDatabase.ItemInfo> current2 in this.m_itemTable)
+		foreach (KeyValuePair<string, CSDatabase.ItemInfo> entry in this.m_itemTable)
 		{
-			if (current2.Value.m_effectCode == CSDatabase.ItemEffectCode.Activity)
+			if (entry.Value.m_effectCode == CSDatabase.ItemEffectCode.Activity)
 			{
-				return current2.Value;
+				return entry.Value;
 			}
 		}
 		return null;
@@ -120,43 +120,43 @@ public partial class CSDatabase
 				itemInfo.m_id = fields[0];
 				itemInfo.m_name = CSLocalization.Get(fields[1]);
 				itemInfo.m_description = CSLocalization.Get(fields[2]);
-				Hashtable hashtable = (Hashtable)MiniJSON.jsonDecode(fields[3]);
-				foreach (DictionaryEntry dictionaryEntry in hashtable)
+				Hashtable effects = (Hashtable)MiniJSON.jsonDecode(fields[3]);
+				foreach (DictionaryEntry effect in effects)
 				{
-					string text2 = dictionaryEntry.Key.ToString();
-					if (text2 != "LV")
+					string key = effect.Key.ToString();
+					if (key != "LV")
 					{
-						itemInfo.m_effectCode = (CSDatabase.ItemEffectCode)int.Parse(text2);
+						itemInfo.m_effectCode = (CSDatabase.ItemEffectCode)int.Parse(key);
 						if (itemInfo.m_effectCode == CSDatabase.ItemEffectCode.Components)
 						{
 							itemInfo.m_attrValue = new CSDatabase.AttrValue();
-							Hashtable hashtable2 = (Hashtable)dictionaryEntry.Value;
-							foreach (DictionaryEntry dictionaryEntry2 in hashtable2)
+							Hashtable attributes = (Hashtable)effect.Value;
+							foreach (DictionaryEntry attribute in attributes)
 							{
-								itemInfo.m_attrValue.m_key = int.Parse(dictionaryEntry2.Key.ToString());
-								itemInfo.m_attrValue.m_value = int.Parse(dictionaryEntry2.Value.ToString());
+								itemInfo.m_attrValue.m_key = int.Parse(attribute.Key.ToString());
+								itemInfo.m_attrValue.m_value = int.Parse(attribute.Value.ToString());
 							}
 							break;
 						}
 						if (itemInfo.m_effectCode == CSDatabase.ItemEffectCode.Blueprint)
 						{
 							itemInfo.m_BlueprintEquip = new CSDatabase.ItemInfo.BlueprintEquip();
-							Hashtable hashtable3 = (Hashtable)dictionaryEntry.Value;
-							if (hashtable3.ContainsKey("id"))
+							Hashtable blueprint = (Hashtable)effect.Value;
+							if (blueprint.ContainsKey("id"))
 							{
-								itemInfo.m_BlueprintEquip.m_id = hashtable3["id"].ToString();
+								itemInfo.m_BlueprintEquip.m_id = blueprint["id"].ToString();
 							}
-							if (hashtable3.ContainsKey("slot"))
+							if (blueprint.ContainsKey("slot"))
 							{
-								ArrayList arrayList = (ArrayList)hashtable3["slot"];
-								for (int i = 0; i < arrayList.Count; i++)
+								ArrayList slots = (ArrayList)blueprint["slot"];
+								for (int i = 0; i < slots.Count; i++)
 								{
-									itemInfo.m_BlueprintEquip.m_material.Add(arrayList[i].ToString());
+									itemInfo.m_BlueprintEquip.m_material.Add(slots[i].ToString());
 								}
 							}
-							if (hashtable3.ContainsKey("gcoin"))
+							if (blueprint.ContainsKey("gcoin"))
 							{
-								itemInfo.m_BlueprintEquip.m_gcoin = int.Parse(hashtable3["gcoin"].ToString());
+								itemInfo.m_BlueprintEquip.m_gcoin = int.Parse(blueprint["gcoin"].ToString());
 							}
 							break;
 						}
@@ -164,19 +164,19 @@ public partial class CSDatabase
 						{
 							break;
 						}
-						itemInfo.m_effectValue = int.Parse(dictionaryEntry.Value.ToString());
+						itemInfo.m_effectValue = int.Parse(effect.Value.ToString());
 						break;
 					}
 					else
 					{
-						itemInfo.m_lv = int.Parse(dictionaryEntry.Value.ToString());
+						itemInfo.m_lv = int.Parse(effect.Value.ToString());
 					}
 				}
 				itemInfo.m_buyPrice = new List<int>();
-				Hashtable hashtable4 = (Hashtable)MiniJSON.jsonDecode(fields[4]);
-				foreach (DictionaryEntry dictionaryEntry3 in hashtable4)
+				Hashtable prices = (Hashtable)MiniJSON.jsonDecode(fields[4]);
+				foreach (DictionaryEntry price in prices)
 				{
-					itemInfo.m_buyPrice.Add(int.Parse(dictionaryEntry3.Value.ToString()));
+					itemInfo.m_buyPrice.Add(int.Parse(price.Value.ToString()));
 				}
 				itemInfo.m_sellPrice = int.Parse(fields[5]);
 				itemInfo.m_icon = fields[6];
@@ -191,30 +191,30 @@ public partial class CSDatabase
 				}
 				if (fields.Length > 9 && !string.IsNullOrEmpty(fields[9]))
 				{
-					ArrayList arrayList2 = (ArrayList)MiniJSON.jsonDecode(fields[9]);
-					foreach (ArrayList arrayList3 in arrayList2)
+					ArrayList buffProperties = (ArrayList)MiniJSON.jsonDecode(fields[9]);
+					foreach (ArrayList buffValues in buffProperties)
 					{
-						List<int> list = new List<int>();
-						foreach (object current in arrayList3)
+						List<int> buffProperty = new List<int>();
+						foreach (object value in buffValues)
 						{
-							list.Add(int.Parse(current.ToString()));
+							buffProperty.Add(int.Parse(value.ToString()));
 						}
-						itemInfo.m_BuffProperty.Add(list);
+						itemInfo.m_BuffProperty.Add(buffProperty);
 					}
 				}
 				_itemTable.Add(itemInfo);
 			}
 		});
 		_itemTable.Sort(new CSDatabase.SkillDoingComparer());
-		foreach (CSDatabase.ItemInfo current in _itemTable)
+		foreach (CSDatabase.ItemInfo item in _itemTable)
 		{
-			if (this.m_itemTable.ContainsKey(current.m_id))
+			if (this.m_itemTable.ContainsKey(item.m_id))
 			{
-				this.m_itemTable[current.m_id] = current;
+				this.m_itemTable[item.m_id] = item;
 			}
 			else
 			{
-				this.m_itemTable.Add(current.m_id, current);
+				this.m_itemTable.Add(item.m_id, item);
 			}
 		}
 		if (this.m_itemTable.Count == 0)
@@ -292,13 +292,13 @@ public partial class CSDatabase
 			{
 				return false;
 			}
-			int num = 1;
-			num = ((!logisticsInfo.m_currentOwn) ? fragmentInfoById.m_condition[0] : fragmentInfoById.m_condition[logisticsInfo.m_lv]);
+			int need = 1;
+			need = ((!logisticsInfo.m_currentOwn) ? fragmentInfoById.m_condition[0] : fragmentInfoById.m_condition[logisticsInfo.m_lv]);
 			if (logisticsInfo.m_lv >= fragmentInfoById.m_starMaxLv)
 			{
 				return false;
 			}
-			if (fragmentInfoById.Amount >= num)
+			if (fragmentInfoById.Amount >= need)
 			{
 				return true;
 			}
@@ -311,16 +311,16 @@ public partial class CSDatabase
 		float result = 0f;
 		if (_LogisticsInfo != null)
 		{
-			int num = _LogisticsInfo.m_lv - 1;
-			if (num < _LogisticsInfo.m_levelAddition.Count)
+			int levelIndex = _LogisticsInfo.m_lv - 1;
+			if (levelIndex < _LogisticsInfo.m_levelAddition.Count)
 			{
-				if (num < 0)
+				if (levelIndex < 0)
 				{
-					num = 0;
+					levelIndex = 0;
 				}
-				if (_LogisticsInfo.m_levelAddition[num].Count > 0)
+				if (_LogisticsInfo.m_levelAddition[levelIndex].Count > 0)
 				{
-					result = _LogisticsInfo.m_levelAddition[num][0];
+					result = _LogisticsInfo.m_levelAddition[levelIndex][0];
 				}
 			}
 		}
@@ -355,11 +355,11 @@ public partial class CSDatabase
 	{
 		if (!string.IsNullOrEmpty(id))
 		{
-			foreach (CSDatabase.LogisticsTable current in this.m_logisticsDatabase.Values)
+			foreach (CSDatabase.LogisticsTable table in this.m_logisticsDatabase.Values)
 			{
-				if (current.ContainsKey(id))
+				if (table.ContainsKey(id))
 				{
-					return current[id];
+					return table[id];
 				}
 			}
 		}
@@ -458,15 +458,15 @@ public partial class CSDatabase
 			else
 			{
 				CSDatabase.LogisticsInfo logisticsInfo = new CSDatabase.LogisticsInfo();
-				string text2 = fields[0];
-				if (text2[0] == '-')
+				string id = fields[0];
+				if (id[0] == '-')
 				{
-					logisticsInfo.m_id = text2.Substring(1);
+					logisticsInfo.m_id = id.Substring(1);
 					logisticsInfo.m_dontOpen = true;
 				}
 				else
 				{
-					logisticsInfo.m_id = text2;
+					logisticsInfo.m_id = id;
 					logisticsInfo.m_dontOpen = false;
 				}
 				if (!(logisticsInfo.m_id.Substring(0, 2) != "04"))
@@ -475,20 +475,20 @@ public partial class CSDatabase
 					logisticsInfo.m_levelAddition = new List<List<float>>();
 					for (int i = 2; i <= 6; i++)
 					{
-						List<float> list = new List<float>();
-						ArrayList arrayList = (ArrayList)MiniJSON.jsonDecode(fields[i]);
-						foreach (object current in arrayList)
+						List<float> levelAddition = new List<float>();
+						ArrayList levelValues = (ArrayList)MiniJSON.jsonDecode(fields[i]);
+						foreach (object value in levelValues)
 						{
-							list.Add(float.Parse(current.ToString()));
+							levelAddition.Add(float.Parse(value.ToString()));
 						}
-						logisticsInfo.m_levelAddition.Add(list);
+						logisticsInfo.m_levelAddition.Add(levelAddition);
 					}
 					logisticsInfo.m_sellPrice = int.Parse(fields[7]);
 					logisticsInfo.m_buyPrice = new List<int>();
-					Hashtable hashtable = (Hashtable)MiniJSON.jsonDecode(fields[8]);
-					foreach (DictionaryEntry dictionaryEntry in hashtable)
+					Hashtable prices = (Hashtable)MiniJSON.jsonDecode(fields[8]);
+					foreach (DictionaryEntry price in prices)
 					{
-						logisticsInfo.m_buyPrice.Add(int.Parse(dictionaryEntry.Value.ToString()));
+						logisticsInfo.m_buyPrice.Add(int.Parse(price.Value.ToString()));
 					}
 					logisticsInfo.m_description = CSLocalization.Get(fields[9]);
 					logisticsInfo.m_equippedLevel = int.Parse(fields[10]);
@@ -527,9 +527,9 @@ public partial class CSDatabase
 				}
 			}
 		});
-		foreach (KeyValuePair<CSDatabase.LogisticsType, CSDatabase.LogisticsTable> current in this.m_logisticsDatabase)
+		foreach (KeyValuePair<CSDatabase.LogisticsType, CSDatabase.LogisticsTable> entry in this.m_logisticsDatabase)
 		{
-			if (current.Value.Count == 0)
+			if (entry.Value.Count == 0)
 			{
 				if (CSTalkingData.s_instance != null)
 				{
@@ -572,20 +572,20 @@ public partial class CSDatabase
 			text = Localization.Get("RecoverResistPointAfterTurn");
 			break;
 		}
-		int num = info.m_lv - 1;
-		float num2 = 0f;
-		if (num < info.m_levelAddition.Count)
+		int levelIndex = info.m_lv - 1;
+		float addition = 0f;
+		if (levelIndex < info.m_levelAddition.Count)
 		{
-			if (num < 0)
+			if (levelIndex < 0)
 			{
-				num = 0;
+				levelIndex = 0;
 			}
-			if (info.m_levelAddition[num].Count > 0)
+			if (info.m_levelAddition[levelIndex].Count > 0)
 			{
-				num2 = info.m_levelAddition[num][0];
+				addition = info.m_levelAddition[levelIndex][0];
 			}
 		}
-		return text.Replace("##", num2.ToString());
+		return text.Replace("##", addition.ToString());
 	}
 
 	private void LoadMessageInfoData()
@@ -661,15 +661,15 @@ public partial class CSDatabase
 			return null;
 		}
 		Dictionary<string, CSDatabase.MessageInfo> dictionary = this.m_messageTable[type];
-		int num = 0;
-		int num2 = UnityEngine.Random.Range(0, dictionary.Count);
-		foreach (KeyValuePair<string, CSDatabase.MessageInfo> current in dictionary)
+		int index = 0;
+		int pick = UnityEngine.Random.Range(0, dictionary.Count);
+		foreach (KeyValuePair<string, CSDatabase.MessageInfo> entry in dictionary)
 		{
-			if (num == num2)
+			if (index == pick)
 			{
-				return current.Value;
+				return entry.Value;
 			}
-			num++;
+			index++;
 		}
 		return null;
 	}
@@ -865,24 +865,24 @@ public partial class CSDatabase
 			missionInfo.m_reward = new List<CSDatabase.RewardInfo>();
 			if (fields[7] != null && fields[7] != string.Empty)
 			{
-				ArrayList arrayList = new ArrayList();
-				Hashtable hashtable = (Hashtable)MiniJSON.jsonDecode(fields[7]);
-				foreach (DictionaryEntry dictionaryEntry in hashtable)
+				ArrayList rewards = new ArrayList();
+				Hashtable rewardAmounts = (Hashtable)MiniJSON.jsonDecode(fields[7]);
+				foreach (DictionaryEntry rewardAmount in rewardAmounts)
 				{
-					arrayList.Add(CSDatabase.NewRewardInfo(dictionaryEntry.Key.ToString(), int.Parse(dictionaryEntry.Value.ToString()), string.Empty, 0));
+					rewards.Add(CSDatabase.NewRewardInfo(rewardAmount.Key.ToString(), int.Parse(rewardAmount.Value.ToString()), string.Empty, 0));
 				}
-				foreach (CSDatabase.RewardInfo rewardInfo in arrayList)
+				foreach (CSDatabase.RewardInfo rewardInfo in rewards)
 				{
 					if (rewardInfo.m_ID == "exp")
 					{
 						missionInfo.m_reward.Add(rewardInfo);
 					}
 				}
-				foreach (CSDatabase.RewardInfo rewardInfo2 in arrayList)
+				foreach (CSDatabase.RewardInfo rewardInfo in rewards)
 				{
-					if (rewardInfo2.m_ID != "exp")
+					if (rewardInfo.m_ID != "exp")
 					{
-						missionInfo.m_reward.Add(rewardInfo2);
+						missionInfo.m_reward.Add(rewardInfo);
 					}
 				}
 			}
@@ -895,16 +895,16 @@ public partial class CSDatabase
 	public CSDatabase.MissionTypePic GetMissionTypePicByMission(CSDatabase.MissionInfo Data)
 	{
 		int targetType = (int)Data.m_targetType;
-		string text = targetType.ToString();
+		string key = targetType.ToString();
 		if (Data.m_targetType == CSDatabase.MissionType.CollectionEquip)
 		{
-			text = text + "_0" + Data.m_targetId;
+			key = key + "_0" + Data.m_targetId;
 		}
-		if (!this.m_MissionTypePicTable.ContainsKey(text))
+		if (!this.m_MissionTypePicTable.ContainsKey(key))
 		{
 			return null;
 		}
-		return this.m_MissionTypePicTable[text];
+		return this.m_MissionTypePicTable[key];
 	}
 
 	private void LoadMissionTypePicData()
@@ -926,20 +926,20 @@ public partial class CSDatabase
 		string text = this.LoadTextData("npc_equip", "UrlFile", true);
 		this.ParseTextData(text, delegate(string[] fields)
 		{
-			string text2 = fields[0];
-			if (!string.IsNullOrEmpty(text2))
+			string equipId = fields[0];
+			if (!string.IsNullOrEmpty(equipId))
 			{
-				this.m_NpcEquip_Gloves.Add(text2);
+				this.m_NpcEquip_Gloves.Add(equipId);
 			}
-			text2 = fields[1];
-			if (!string.IsNullOrEmpty(text2))
+			equipId = fields[1];
+			if (!string.IsNullOrEmpty(equipId))
 			{
-				this.m_NpcEquip_Shoes.Add(text2);
+				this.m_NpcEquip_Shoes.Add(equipId);
 			}
-			text2 = fields[2];
-			if (!string.IsNullOrEmpty(text2))
+			equipId = fields[2];
+			if (!string.IsNullOrEmpty(equipId))
 			{
-				this.m_NpcEquip_Bikini.Add(text2);
+				this.m_NpcEquip_Bikini.Add(equipId);
 			}
 		});
 	}

@@ -347,13 +347,13 @@ public class CSUIEquipAccessoryInsertPanel : MonoBehaviour
             if (m_NowSelecetedEquipment != null)
             {
                 CSMessageWaitServer.s_instance.SetVisible(true);
-                Hashtable _TempHash = null;
+                Hashtable _Pseudo = null;
                 if (CSNetworkManager.s_NowNetwork.m_Connection == false)
                 {
-                    _TempHash = new Hashtable();
-                    _TempHash.Add("res", 0);
+                    _Pseudo = new Hashtable();
+                    _Pseudo.Add("res", 0);
                 }
-                EquipInsertPartsC2S.Send(m_SlotIndex, m_NowSelecetedEquipment.m_id, m_itemInfo.m_id, _TempHash);
+                EquipInsertPartsC2S.Send(m_SlotIndex, m_NowSelecetedEquipment.m_id, m_itemInfo.m_id, _Pseudo);
             }
         }
         else
