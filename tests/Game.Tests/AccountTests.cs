@@ -51,6 +51,25 @@ public class AccountTests
         }
     }
 
+    // An account registered with a comma in its password is saved on the device; the game started again reads it back
+    // whole, with its world.
+    [Fact]
+    public void PasswordWithACommaIsReadBackWhenTheGameStartsAgain()
+    {
+        Engine.Reset();
+        OfflineGame.ToLoginScreen();
+        CSNetworkManager.s_instance.SetNetwork(OfflineWorld);
+        OfflineGame.Register("boxer02", password: "pass,word");
+        Engine.Until(() => CSDataManager.s_instance.GetCurrentAccount() == "boxer02");
+
+        string device = Application.persistentDataPath;   // the game started again on the same device
+        Engine.Reset();
+        Application.persistentDataPath = device;
+        OfflineGame.ToLoginScreen();
+        Assert.Equal("pass,word", CSDataManager.s_instance.GetCurrentPassword());
+        Assert.Equal(OfflineWorld, CSDataManager.s_instance.GetCurrentNetworkId());
+    }
+
     [Fact]
     public void WorldChosenFromTheListBecomesTheCurrentWorld()
     {

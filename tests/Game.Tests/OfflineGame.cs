@@ -46,15 +46,15 @@ internal static class OfflineGame
     }
 
     // The login screen's register panel, by the register button of the panel shown: a new account with that name and
-    // the password "secret01".
-    internal static void Register(string account, string shown = "First")
+    // password.
+    internal static void Register(string account, string shown = "First", string password = "secret01")
     {
         Engine.Click(CSInterfaceLogin.s_instance, "BtnLogin");
         Engine.Click(CSInterfaceLogin.s_instance, "LoginPanel/" + shown + "/BtnRegister");
         Transform panel = CSInterfaceLogin.s_instance.transform.Find("LoginPanel/Register");
         panel.Find("Account").GetComponent<UIInput>().value = account;
-        panel.Find("Password").GetComponent<UIInput>().value = "secret01";
-        panel.Find("Password_R").GetComponent<UIInput>().value = "secret01";
+        panel.Find("Password").GetComponent<UIInput>().value = password;
+        panel.Find("Password_R").GetComponent<UIInput>().value = password;
         Engine.Click(panel, "BtnEnter");
     }
 

@@ -52,8 +52,8 @@ public class CSDataManager: MonoBehaviour
 				}
 				else
 				{
-					acc.m_Account 	= result[0];
-					acc.m_Password 	= result[1];
+					acc.m_Account 	= System.Uri.UnescapeDataString(result[0]);
+					acc.m_Password 	= System.Uri.UnescapeDataString(result[1]);
 					acc.m_Type		= int.Parse(result[2]);
 				}
 				
@@ -225,7 +225,7 @@ public class CSDataManager: MonoBehaviour
 	
 	string	ProduceAccountDataString(string Account,string Password,int Type,int NetworkId,string Name)
 	{
-		return string.Format("{0},{1},{2},{3},{4}",Account,Password,Type,NetworkId,Name);
+		return string.Format("{0},{1},{2},{3},{4}",System.Uri.EscapeDataString(Account),System.Uri.EscapeDataString(Password),Type,NetworkId,Name);
 	}	
 	public	void	SetAccount(string Account,string Password,int Type,int NetworkId)
 	{

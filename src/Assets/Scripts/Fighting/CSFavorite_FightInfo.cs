@@ -256,9 +256,9 @@ public class CSFavorite_FightInfo : MonoBehaviour
 		info.m_speedH.text = roleManager.m_RoleData.m_Speed_Hook.ToString() + string.Empty;//右鉤最低速度
 		info.m_speedU.text = roleManager.m_RoleData.m_Speed_Uppercut.ToString() + string.Empty;//上鉤最低速度
 
-		info.m_atkJ.text = roleManager.m_RoleData.m_Speed_Jab.ToString() + string.Empty;//左拳傷害
-		info.m_atkH.text = roleManager.m_RoleData.m_Speed_Hook.ToString() + string.Empty;//右窩傷害
-		info.m_atkU.text = roleManager.m_RoleData.m_Speed_Uppercut.ToString() + string.Empty;//上鉤傷害
+		info.m_atkJ.text = roleManager.m_RoleData.m_ATK_Jab.ToString() + string.Empty;//左拳傷害
+		info.m_atkH.text = roleManager.m_RoleData.m_ATK_Hook.ToString() + string.Empty;//右窩傷害
+		info.m_atkU.text = roleManager.m_RoleData.m_ATK_Uppercut.ToString() + string.Empty;//上鉤傷害
 		
 		info.m_indexATK.text = roleManager.m_RoleData.IndexAttackTotalSuccess.ToString() + "/" + roleManager.m_RoleData.IndexAttackTotal.ToString();//總攻擊次數/出拳次數
 		info.m_indexDodge.text = roleManager.m_RoleData.IndexDodgeSuccess.ToString() + "/" + roleManager.m_RoleData.IndexDodge.ToString();//閃躲次數/閃躲次數
